@@ -1,0 +1,14 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace ZenreVex.Common
+{
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public sealed class ConverterAttribute : Attribute
+    {
+        /// <summary>
+        /// Names the type that turns a value into log text.
+        /// </summary>
+        public Type ConverterType { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)]set; }
+    }
+}

@@ -1,0 +1,73 @@
+using System.Runtime.CompilerServices;
+
+namespace ZenreVex.Common
+{
+	/// <summary>
+	/// This is a value type, so a copy taken from a property or a collection does not share later
+	/// edits.
+	/// </summary>
+	public struct IntRect
+	{
+		public int X
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set;
+		}
+
+		public int Y
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set;
+		}
+
+		public int Width
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set;
+		}
+
+		public int Height
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set;
+		}
+
+		/// <summary>
+		/// Right is the exclusive edge, so X 10 with Width 5 gives Right 15.
+		/// </summary>
+		public int Right
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return X + Width;
+			}
+		}
+
+		public int Bottom
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return Y + Height;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IntRect(int x, int y, int width, int height)
+		{
+			X = x;
+			Y = y;
+			Width = width;
+			Height = height;
+		}
+	}
+}

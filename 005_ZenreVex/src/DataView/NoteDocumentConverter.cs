@@ -1,0 +1,107 @@
+using Common;
+using ZenreVex.Common;
+using ZenreVex.DataModel;
+using ZenreVex.ParseAndProcess;
+using System.Linq;
+using System.Windows.Documents;
+using System.Windows.Markup;
+
+namespace ZenreVex.DataView
+{
+    public class NoteDocumentConverter : IConverter<NoteBoxData, FlowDocument>, IConverter<FlowDocument, NoteBoxData>
+    {
+        private readonly string heroname;
+
+        public FlowDocument Convert(NoteBoxData data)
+        {
+            if (data == null)
+            {
+                return new FlowDocument();
+            }
+
+            var doc = (FlowDocument)XamlReader.Parse(data.DocumentsXaml);
+
+            foreach (var notedHand in data.NotedHands)
+            {
+                try
+                {
+                    var hh = notedHand.Hh.GetStrokes();
+                    var hand = ParseManager.ParseHand(hh, notedHand.Hh, null, false);
+                    hand.Process(null);
+                    AddParsedHandToNoteDocument(doc, notedHand.OffsetIndex, hand);
+                }
+                catch (HandProcessingException)
+                {
+                }
+                catch (HandParsingException)
+                {
+                }
+            }
+
+            return doc;
+        }
+
+        public NoteBoxData Convert(FlowDocument doc)
+        {
+            var inlines = new System.Collections.Generic.List<System.Tuple<Paragraph, Inline>>();
+            var data = new NoteBoxData();
+
+            foreach (var par in doc.Blocks.OfType<Paragraph>())
+            {
+                foreach (var inline in par.Inlines.OfType<InlineUIContainer>())
+                {
+                    if (inline.Child is HandView)
+                    {
+                        data.NotedHands.Add(new NotedHand
+                        {
+                            Hh = (inline.Child as HandView).Hand.HH,
+                            OffsetIndex = doc.ContentStart.GetOffsetToPosition(inline.ContentStart)
+                        });
+
+                        inlines.Add(new System.Tuple<Paragraph, Inline>(par, inline));
+                    }
+                }
+            }
+
+            foreach (var tuple in inlines)
+            {
+                tuple.Item1.Inlines.Remove(tuple.Item2);
+            }
+
+            data.DocumentsXaml = XamlWriter.Save(doc);
+            return data;
+        }
+
+        private void AddParsedHandToNoteDocument(FlowDocument doc, int offsetIndex, Hand hand)
+        {
+            HandView handView = new HandView(hand, heroname, null, null, true, true);
+
+            var pointer = doc.ContentStart.GetPositionAtOffset(offsetIndex);
+            if (pointer != null && pointer.Paragraph != null && pointer.Parent is Inline par)
+            {
+                pointer.Paragraph.Inlines.InsertAfter(par, new InlineUIContainer(handView));
+            }
+            else if (pointer != null && pointer.Paragraph != null && !(pointer.Parent is Inline))
+            {
+                pointer.Paragraph.Inlines.Add(handView);
+            }
+            else
+            {
+                var run = new InlineUIContainer(handView);
+                GetRootPar(doc).Inlines.Add(run);
+            }
+        }
+
+        private Paragraph GetRootPar(FlowDocument doc)
+        {
+            var par = doc.Blocks.OfType<Paragraph>().FirstOrDefault();
+            if (par == null)
+            {
+                par = new Paragraph();
+                doc.Blocks.Add(par);
+            }
+
+            return par;
+        }
+    }
+}

@@ -1,0 +1,134 @@
+using System;
+using System.Linq;
+using System.Text;
+using Common;
+using Gurock.SmartInspect;
+using ZenreVex.Common;
+using ZenreVex.DataModel;
+using ZenreVex.Database;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Import
+{
+    public class LightImportHelper
+    {
+        private readonly CheckDuplicates duplicateChecker = new CheckDuplicates();
+        private readonly SaveHandLightService saveHandService = new SaveHandLightService();
+        private readonly PlayersBaseStatsRepository _playersBaseStatsRepository = new PlayersBaseStatsRepository();
+
+        public void ImportFile(string filePath, ILightImportObserver observer)
+        {
+	    var content = new EnumeratorThreadSafe<StringBuilder>(new HhFromFileEnumerator(filePath)).ToIEnumerable();
+	    // Hands are parsed and imported in parallel, so ImportHand and everything it calls must
+	    // tolerate concurrent calls; completion order is not the file order.
+	    content.AsParallel()
+		    .Select(hh => ParseManager.ParseHandLightOrCatch(hh.ToString().GetStrokes(), hh))
+                    .Where(x => x.Room != Rooms.Unrecognized)
+		    .ForEach(x => ImportHand(x, observer));
+            // Runs only after every hand in the file has been processed, because ForEach blocks
+            // until the parallel query finishes.
+            if (observer != null)
+                observer.OnFileProcessed(filePath);
+            ImportedFilesService.MarkFileAsImported(filePath);
+        }
+
+        public void ImportHand(HandLight handLight, ILightImportObserver observer)
+        {
+            try
+            {
+                if (handLight == null)
+                    throw new ArgumentNullException(nameof(handLight));
+
+                // An errored hand is reported and dropped only when an observer exists; with a
+                // null observer it continues to the duplicate check.
+                if (handLight.ErrorOccured && observer != null)
+                {
+                    observer.OnError(handLight.HH.ToString());
+                    return;
+                }
+
+                // Only hands not already stored are cached and counted, so a re-imported file
+                // changes no player stats.
+                if (!duplicateChecker.DoesHandsExistsInDb(handLight.Room, handLight.GameNumber))
+                {
+                    saveHandService.AddHandToCache(handLight);
+                    handLight.BaseStatsDatas.ForEach(x =>
+                    {
+                        _playersBaseStatsRepository.UpdateBaseStats(x.Nickname, handLight.Room, x.DidVpip, x.DidPfr,
+                            x.VpipOpp, x.DidLimp, x.LimpOpp);
+                    });
+                    if (observer != null)
+                        observer.OnHandImported(handLight);
+                }
+                else
+                {
+                    if (observer != null)
+                        observer.OnDuplicate(handLight);
+                }
+            }
+            catch (Exception ex)
+            {
+                // Any failure is reported and logged rather than rethrown, so one bad hand never
+                // stops the rest of the file.
+                observer?.OnError(handLight?.HH.ToString());
+
+                LogSessions.Import.LogExceptionUnique("in LightImportHelper.ImportHand\n" + handLight?.HH.ToString(),
+                    ex, null, Level.Warning);
+            }
+        }
+
+        /// <summary>
+        /// Same checks and stat updates as ImportHand, but the hand is not added to the save cache;
+        /// returns true only for a new, error-free hand.
+        /// </summary>
+        public bool PreprocessHandBeforeSaving(HandLight handLight, ILightImportObserver observer)
+        {
+            try
+            {
+                if (handLight == null)
+                    throw new ArgumentNullException(nameof(handLight));
+
+                if (handLight.ErrorOccured && observer != null)
+                {
+                    observer?.OnError(handLight?.HH.ToString());
+                    return false;
+                }
+
+                if (!duplicateChecker.DoesHandsExistsInDb(handLight.Room, handLight.GameNumber))
+                {
+                    handLight.BaseStatsDatas.ForEach(x =>
+                    {
+                        _playersBaseStatsRepository.UpdateBaseStats(x.Nickname, handLight.Room, x.DidVpip, x.DidPfr,
+                            x.VpipOpp, x.DidLimp, x.LimpOpp);
+                    });
+                    if (observer != null)
+                        observer.OnHandImported(handLight);
+                    return true;
+                }
+                else
+                {
+                    if (observer != null)
+                        observer.OnDuplicate(handLight);
+                }
+            }
+            catch (Exception ex)
+            {
+                observer?.OnError(handLight?.HH.ToString());
+
+                LogSessions.Import.LogExceptionUnique("in LightImportHelper.ImportHandWithoutSaving\n" + handLight?.HH.ToString(),
+                    ex, null, Level.Warning);
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Stat updates stay pending in the repository until this is called.
+        /// </summary>
+        public void FlushCache()
+        {
+            _playersBaseStatsRepository.FlushChanges();
+        }
+    }
+}

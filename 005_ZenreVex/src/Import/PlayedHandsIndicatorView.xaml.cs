@@ -1,0 +1,12 @@
+using System.Windows;
+using System.Windows.Controls;
+using ZenreVex.ViewModels;
+using Application = System.Windows.Application;
+using TextBox = System.Windows.Controls.TextBox;
+
+namespace ZenreVex.Import
+{
+    public partial class PlayedHandsIndicatorView : UserControl
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using ZenreVex.Poker;
+
+namespace ZenreVex.Model;
+
+/// <summary>
+/// Picks the HUD and popup profiles for a given game type.
+/// </summary>
+public interface IProfileForGametypeProvider
+{
+    HudProfile GetHudProfile(GameType hand);
+    PopupProfile GetPopupProfile(GameType hand);
+}

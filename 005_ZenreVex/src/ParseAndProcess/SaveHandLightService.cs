@@ -1,0 +1,114 @@
+using Common;
+using Common.Services;
+using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.ParseAndProcess;
+using Npgsql;
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Data.Common;
+using NpgsqlTypes;
+
+namespace ZenreVex.ParseAndProcess
+{
+    public class SaveHandLightService : ISaveHandLightService
+    {
+        private int _cacheMaxSize;
+        private int _cacheSize;
+
+        public int CacheMaxSize
+        {
+            get => _cacheMaxSize;
+            set => _cacheMaxSize = value;
+        }
+
+        public int CacheSize
+        {
+            get => _cacheSize;
+            private set => _cacheSize = value;
+        }
+
+        public string ImportNmbStr = null;
+        private StringBuilder _cache = new StringBuilder();
+        public void AddHandToCache(HandLight hand)
+        {
+            lock (_cache)
+            {
+                _cache.Append("\n(");
+                _cache.Append((short)hand.Room);
+                _cache.Append(",");
+                _cache.Append(hand.GameNumber);
+                _cache.Append(",'");
+                _cache.Append(hand.HH.ToString().Replace("'", "''").Replace("\\", string.Empty));
+                _cache.Append("',");
+                _cache.Append("default");
+
+                if (ImportNmbStr != null)
+                {
+                   _cache.Append(",");
+                   _cache.Append(ImportNmbStr);
+                }
+                _cache.Append("),");
+            }
+
+            CacheSize++;
+            if (CacheMaxSize != 0 && CacheSize > CacheMaxSize)
+                FlushCache();
+        }
+
+        public void FlushCache()
+        {
+            lock (_cache)
+            {
+                try
+                {
+                    if (CacheSize <= 0)
+                        return;
+                    string valString = _cache.ToString().CutLastChar();
+                    _cache.Clear();
+
+                    string query = "INSERT INTO handhistory (room_id, gamenumber, hh, date_played" +
+                                (ImportNmbStr != null ? ",last_import_nmb" : null) + ") VALUES" + valString +
+                                string.Format(";" +
+                                            "\nUPDATE key_value SET value = value + {0} where key = 'hh_count'", CacheSize);
+
+                    using (var connection = ConnectionProvider.GetOpened())
+                    using (var command = new NpgsqlCommand(query, connection))
+                    {
+                        command.ExecuteNonQuery();
+                    }
+
+                    CacheSize = 0;
+                }
+                catch (Exception e)
+                {
+                    LogSessions.Import.LogExceptionUnique("in SaveHandLight.FlushCache", e);
+                }
+            }
+        }
+
+
+    }
+    public class SaveHandLightServiceCopyIn : PgCopyIn<HandLight>
+    {
+        private readonly string _importNmbStr;
+        private static string _strDelim;
+
+        protected override void WriteIntoStream(HandLight hand, NpgsqlBinaryImporter writer)
+        {
+            writer.Write(hand.DatePlayed, NpgsqlDbType.Timestamp);
+            writer.Write((short)hand.Room, NpgsqlDbType.Smallint);
+            writer.Write(hand.GameNumber, NpgsqlDbType.Bigint);
+            writer.Write(hand.HH.ToString().Replace("\r\n", "\n").Remove(_strDelim).Remove("\0"), NpgsqlDbType.Text);
+            writer.Write(_importNmbStr, NpgsqlDbType.Integer);
+        }
+
+        static SaveHandLightServiceCopyIn()
+        {
+            char dChar = (char)9;
+            _strDelim = dChar.ToString();
+        }
+    }
+}

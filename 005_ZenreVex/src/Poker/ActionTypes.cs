@@ -1,0 +1,10 @@
+namespace ZenreVex.Poker
+{
+    /// <summary>
+    /// Values run from Fold = 0 to Bet = 4 in declaration order.
+    /// </summary>
+    public enum ActionTypes
+    {
+        Fold, Call, Raise, Check, Bet
+    }
+}

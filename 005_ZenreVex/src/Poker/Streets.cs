@@ -1,0 +1,13 @@
+namespace ZenreVex.Poker
+{
+    /// <summary>
+    /// Preflop is 0, Flop 3, Turn 4 and River 5.
+    /// </summary>
+    public enum Streets
+    {
+        Preflop = 0b_000,
+        Flop    = 0b_011,
+        Turn    = 0b_100,
+        River   = 0b_101
+    }
+}

@@ -1,0 +1,228 @@
+#region Usings
+
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.ParseAndProcess;
+using ProtoBuf;
+
+#endregion
+
+namespace ZenreVex.Poker
+{
+    /// <summary>
+    /// Only Id, BuyIn, Rake, InitialStacksize, TotalPlayers, BitData and TableIdHash are
+    /// serialized; every bit-packed property lives inside BitData.
+    /// </summary>
+    [ProtoContract]
+    public class TournamentInfo : IHasId
+    {
+        [ProtoMember(1)]
+        public int Id { get; set; }
+
+        [ProtoMember(2)]
+        public float? BuyIn;
+
+        /// <summary>
+        /// Rebuys cost the same as the buy-in, so this just widens BuyIn to double.
+        /// </summary>
+        public double? RebuyAmount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BuyIn; }
+        }
+
+        [ProtoMember(3)]
+        public float? Rake;
+
+        [ProtoMember(4)]
+        public short InitialStacksize;
+
+        /// <summary>
+        /// Divides by InitialBbAmount, so an unset zero gives infinity or NaN, not an exception.
+        /// </summary>
+        public double InitialStacksizeInBb
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return (double)InitialStacksize / InitialBbAmount; }
+        }
+
+        [ProtoMember(5)]
+        public int TotalPlayers;
+
+        /// <summary>
+        /// Bits 3-4 store size minus 2, so only sizes 2 to 5 round-trip; e.g. 6 stores 4 and reads
+        /// back as 2.
+        /// </summary>
+        public int TableSize
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBits(BitData, 3, 2) + 2; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBits(BitData, value - 2, 3, 2); }
+        }
+
+        /// <summary>
+        /// Bits 0-1: at most four speed values fit.
+        /// </summary>
+        public TournamentSpeedTypes SpeedType
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return (TournamentSpeedTypes)BitHelper.GetBits(BitData, 2, 0); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBits(BitData, (int)value, 2, 0); }
+        }
+
+        /// <summary>
+        /// Bits 5-8: room values above 15 spill into the HasBounty bit.
+        /// </summary>
+        public Rooms Room
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return (Rooms)BitHelper.GetBits(BitData, 4, 5); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBits(BitData, (int)value, 4, 5); }
+        }
+
+        public bool HasBounty
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 9); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 9, value); }
+        }
+
+        /// <summary>
+        /// Bits 10-18, so big blinds of 0 to 511 round-trip; the cast to short does not widen that
+        /// range.
+        /// </summary>
+        public int InitialBbAmount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBits(BitData, 9, 10); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBits(BitData, (short)value, 9, 10); }
+        }
+
+        /// <summary>
+        /// Bits 20-22: at most eight currencies.
+        /// </summary>
+        public Currencies Currency
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return (Currencies)BitHelper.GetBits(BitData, 3, 20); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBits(BitData, (int)value, 3, 20); }
+        }
+
+        /// <summary>
+        /// Bits 23-24 hold a nullable bool; null means not yet decided.
+        /// </summary>
+        public bool? IsMtt
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetNullableBoolFromBits(BitData, 23); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetNullableBool(BitData, value, 23); }
+        }
+
+        public bool IsDoubleOrNothing
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 25); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 25, value); }
+        }
+
+        public bool IsOmaha
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 26); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 26, value); }
+        }
+
+        public bool IsLimit
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 27); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 27, value); }
+        }
+
+        /// <summary>
+        /// Layout: 0-1 speed, 3-4 table size, 5-8 room, 9 bounty, 10-18 big blind, 20-22 currency,
+        /// 23-24 MTT, 25 double or nothing, 26 Omaha, 27 limit. Changing it breaks stored data.
+        /// </summary>
+        [ProtoMember(6)]
+        public int BitData;
+
+        /// <summary>
+        /// Zero means no table seen yet; string.GetHashCode is not stable across processes, so a
+        /// stored hash can mismatch after restart.
+        /// </summary>
+        [ProtoMember(7)]
+        public int TableIdHash;
+
+        /// <summary>
+        /// Called per hand; each decisive branch stores its answer so later hands return early.
+        /// Returns null while still undecided.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool? DetectIsMtt(Hand hand)
+        {
+            if (IsMtt.HasValue)
+                return IsMtt;
+
+            if (hand.TableNumber > 1)
+            {
+                // only MTT can have this
+                return IsMtt = true;
+            }
+
+            int hash = hand.TableName.GetHashCode();
+            // The first hand records its table; a later hand from a different table proves
+            // multiple tables.
+            if (TableIdHash == 0)
+            {
+                TableIdHash = hash;
+            }
+            else if (TableIdHash != hash)
+            {
+                // only mtt can have multiple tables in one tournament
+                return IsMtt = true;
+            }
+
+            {
+                // Order matters: a place above 11 wins over a prize found on the same player.
+                foreach (var heroPlayer in hand.Players.Where(x => x.TournamentInfo.LeftTournament))
+                {
+                    // only can be MTT, big place
+                    if (heroPlayer.TournamentInfo.Place > 11)
+                        return IsMtt = true;
+
+                    // since we found player who finished the tournament and has prize we can finish as SNG
+                    if (heroPlayer.TournamentInfo.Prize > 0 && hand.Room == Rooms.PokerStars)
+                        return IsMtt = false;
+                }
+            }
+
+            // this tournament is definitely MTT, since a player left at a big place
+            if (hand.Players.Any(x => x.TournamentInfo.LeftTournament && x.TournamentInfo.Place > 11))
+                return IsMtt = true;
+
+            if (hand.TournamentInfo.SpecialTournamentInfo != null && hand.TournamentInfo.SpecialTournamentInfo.IsMtt)
+                return IsMtt = true;
+
+            // Double-or-nothing and Spin&Go are checked only after every MTT signal has failed.
+            if (hand.TournamentInfo.IsDoubleOrNothing)
+                return IsMtt = false;
+
+            if (hand.IsSpinNGo)
+                return IsMtt = false;
+            return null;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZenreVex.Poker
+{
+	/// <summary>
+	/// Trips is 0 and Set is 1.
+	/// </summary>
+	public enum TripsTypes
+	{
+		Trips,
+		Set
+	}
+}

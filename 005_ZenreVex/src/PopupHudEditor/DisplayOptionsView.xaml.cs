@@ -1,0 +1,9 @@
+namespace ZenreVex.PopupHudEditor
+{
+	/// <summary>
+	/// Interaction logic for DisplayOptionsView.xaml
+	/// </summary>
+	public partial class DisplayOptionsView
+	{
+	}
+}

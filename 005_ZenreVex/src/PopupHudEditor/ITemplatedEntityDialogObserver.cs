@@ -1,0 +1,13 @@
+using ZenreVex.Model;
+
+namespace ZenreVex.PopupHudEditor
+{
+    /// <summary>
+    /// Receives either a custom value or a template chosen in the dialog.
+    /// </summary>
+    public interface ITemplatedEntityDialogObserver<T>
+    {
+        void OnApplyCustomEntityExecute(T customValue);
+        void OnApplyTemplateExecute(Template<T> template);
+    }
+}
