@@ -1,0 +1,9 @@
+namespace ClientServerCommon
+{
+    public enum ClosingReasons
+    {
+        None,
+        VersionIsOutdated,
+        LicenseRevoked
+    }
+}

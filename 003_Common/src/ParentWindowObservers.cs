@@ -1,0 +1,12 @@
+namespace Common
+{
+    public interface IParentWindowClosingObserver
+    {
+        void OnParentWindowClosing();
+    }
+
+    public interface IParentWindowLoadedObserver
+    {
+        void OnParentWindowLoaded();
+    }
+}

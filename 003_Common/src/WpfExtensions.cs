@@ -1,0 +1,45 @@
+using System.Windows;
+using System.Windows.Media;
+
+namespace Common
+{
+    public static class WpfExtensions
+    {
+        public static Thickness Shift(this Thickness thickness, double left, double top, double right, double bottom)
+        {
+            return new Thickness(thickness.Left + left, thickness.Top + top, thickness.Right + right, thickness.Bottom + bottom);
+        }
+
+        public static Point Shift(this Point point, double dx, double dy)
+        {
+            return new Point(point.X + dx, point.Y + dy);
+        }
+
+        public static Rect Shift(this Rect rect, double dx, double dy)
+        {
+            return new Rect(rect.X + dx, rect.Y + dy, rect.Width, rect.Height);
+        }
+
+        public static void ShiftMargin(this FrameworkElement element, double dx, double dy)
+        {
+            element.Margin = element.Margin.Shift(dx, dy, 0, 0);
+        }
+
+        /// <summary>
+        /// The window that holds the element: up the visual tree, then up the logical tree (popups).
+        /// </summary>
+        public static Window FindParentWindow(this DependencyObject element)
+        {
+            var current = element;
+            while (current != null)
+            {
+                var window = current as Window;
+                if (window != null)
+                    return window;
+                var parent = current is Visual ? VisualTreeHelper.GetParent(current) : null;
+                current = parent ?? LogicalTreeHelper.GetParent(current);
+            }
+            return null;
+        }
+    }
+}

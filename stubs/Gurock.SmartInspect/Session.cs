@@ -1,0 +1,93 @@
+// Stand-in for the Gurock SmartInspect logging library (not served by any registry):
+// a session writes one text line per call to the log writer, with the members the program calls.
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Gurock.SmartInspect
+{
+    public enum Level
+    {
+        Debug,
+        Verbose,
+        Message,
+        Warning,
+        Error,
+        Fatal,
+        Control
+    }
+
+    public class Session
+    {
+        private static readonly object Sync = new object();
+
+        /// <summary>Where every session writes; Trace when not set.</summary>
+        public static TextWriter Writer { get; set; }
+
+        public Session(string name)
+        {
+            Name = name;
+            Active = true;
+            Level = Level.Debug;
+        }
+
+        public string Name { get; private set; }
+
+        public bool Active { get; set; }
+
+        public Level Level { get; set; }
+
+        public bool IsOn(Level level)
+        {
+            return Active && level >= Level;
+        }
+
+        public void Log(Level level, string text)
+        {
+            if (!IsOn(level))
+                return;
+
+            var line = string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}: {3}", DateTime.Now, Name, level, text);
+            lock (Sync)
+            {
+                if (Writer != null)
+                {
+                    Writer.WriteLine(line);
+                    Writer.Flush();
+                }
+                else
+                    Trace.WriteLine(line);
+            }
+        }
+
+        public void LogMessage(string text) { Log(Level.Message, text); }
+
+        public void LogMessage(string format, params object[] args) { Log(Level.Message, string.Format(format, args)); }
+
+        public void LogWarning(string text) { Log(Level.Warning, text); }
+
+        public void LogError(string text) { Log(Level.Error, text); }
+
+        public void LogDebug(string text) { Log(Level.Debug, text); }
+
+        public void LogString(string name, string value) { Log(Level.Message, name + " = " + value); }
+
+        public void LogInt(string name, int value) { Log(Level.Message, name + " = " + value); }
+
+        public void LogObject(Level level, string title, object instance) { Log(level, title + ": " + instance); }
+
+        public void LogObject(string title, object instance) { LogObject(Level.Message, title, instance); }
+
+        public void LogException(Exception ex) { Log(Level.Error, ex.ToString()); }
+
+        public void LogException(string title, Exception ex) { Log(Level.Error, title + ": " + ex); }
+
+        public void LogStackTrace(string title) { Log(Level.Debug, title + Environment.NewLine + Environment.StackTrace); }
+
+        public void EnterMethod(string methodName) { Log(Level.Debug, "Enter " + methodName); }
+
+        public void LeaveMethod(string methodName) { Log(Level.Debug, "Leave " + methodName); }
+
+        public void IncCounter(string name) { Log(Level.Debug, "Counter " + name + " +1"); }
+    }
+}
