@@ -16,6 +16,8 @@ namespace ClientServerCommon
         SerialNicknameBindRequest = 8,
         SerialNicknameBindAnswer = 9,
         TableTitleDataRequest = 10,
-        TableTitleData = 11
+        TableTitleData = 11,
+        LicenseInfoRequest = 12,
+        LicenseInfoAnswer = 13
     }
 }

@@ -8,7 +8,7 @@ using Common.CompositeEvents;
 using ZenreVex.Hud;
 using ZenreVex.Import;
 using Microsoft.ApplicationInsights;
-using Common.Workflow;
+using static Common.Workflow;
 
 namespace ZenreVex.Telemetry
 {
