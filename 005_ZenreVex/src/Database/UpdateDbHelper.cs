@@ -1,5 +1,6 @@
 using Common;
 using Npgsql;
+using ZenreVex.Migration;
 
 namespace ZenreVex.Database
 {
@@ -7,6 +8,54 @@ namespace ZenreVex.Database
     {
         public static void Update()
         {
+            var config = ConfigDbServer.I;
+            if (PgDatabaseHelper.DatabaseExists(config.DatabaseName, config.ServerConnection) == false)
+            {
+                PgDatabaseHelper.CreateDatabase(config.DatabaseName, config.ServerConnection);
+            }
+
+            if (PgDatabaseHelper.TableExists(DatabaseService.KeyValueTable) == false)
+            {
+                QueryExtensions.ExecuteNonQuery($@" CREATE TABLE {DatabaseService.KeyValueTable}
+            (
+                key text PRIMARY KEY,
+                value bigint NOT NULL DEFAULT 0
+            );");
+                // The hand count row must exist: the INSERT of hands only updates it.
+                DatabaseService.IncrementValue(DatabaseService.HandsCountKey, 0);
+                DatabaseService.SetValue(DatabaseService.DbVersionKey, VersionChecker.DbVersion);
+            }
+
+            if (PgDatabaseHelper.TableExists("handhistory") == false)
+            {
+                QueryExtensions.ExecuteNonQuery(@" CREATE TABLE handhistory
+            (
+                hh_id serial PRIMARY KEY,
+                room_id smallint,
+                gamenumber bigint,
+                hh text,
+                date_played timestamp,
+                last_import_nmb integer
+            );
+            CREATE INDEX handhistory_room_gamenumber ON handhistory (room_id, gamenumber);");
+            }
+
+            if (PgDatabaseHelper.TableExists("players") == false)
+            {
+                QueryExtensions.ExecuteNonQuery(@" CREATE TABLE players
+            (
+                room_id smallint NOT NULL,
+                nickname text NOT NULL,
+                vpip_cases integer NOT NULL DEFAULT 0,
+                pfr_cases integer NOT NULL DEFAULT 0,
+                vpip_opps integer NOT NULL DEFAULT 0,
+                limp_cases integer NOT NULL DEFAULT 0,
+                limp_opps integer NOT NULL DEFAULT 0,
+                hands integer NOT NULL DEFAULT 0,
+                PRIMARY KEY (room_id, nickname)
+            );");
+            }
+
             var tableName = "reports";
             if (PgDatabaseHelper.TableExists(tableName) == false)
             {
