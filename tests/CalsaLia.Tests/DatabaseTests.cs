@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Common;
 using Common.Services;
 using Npgsql;
@@ -120,6 +121,37 @@ namespace CalsaLia.Tests
             DatabaseService.SetValue(DatabaseService.DbVersionKey, VersionChecker.DbVersion + 1);
 
             Assert.True(VersionChecker.IsVersionOlder());
+        }
+    }
+
+    public class ServerConnectionViewModelTests
+    {
+        private static async Task ConnectAsync(ServerConnectionViewModel vm)
+        {
+            vm.ConnectCommand.Execute(null);
+            for (var i = 0; vm.IsConnecting && i < 500; i++)
+                await Task.Delay(20);
+        }
+
+        [Fact]
+        public async Task ConnectCommandReportsAFailedConnectionAndSignalsAGoodOne()
+        {
+            var vm = new ServerConnectionViewModel(new ServerConnection { Host = "127.0.0.1", Port = 1, User = "postgres", Password = "" });
+            var connected = 0;
+            vm.Connected += () => connected++;
+            Assert.False(vm.ConnectCommand.CanExecute(null));
+
+            vm.Password = "any";
+            await ConnectAsync(vm);
+            Assert.False(vm.IsConnected);
+            Assert.NotNull(vm.ErrorMsg);
+            Assert.Equal(0, connected);
+
+            vm.Port = TestDatabase.Server.Port;
+            await ConnectAsync(vm);
+            Assert.True(vm.IsConnected);
+            Assert.Null(vm.ErrorMsg);
+            Assert.Equal(1, connected);
         }
     }
 }
