@@ -14,6 +14,14 @@ namespace Common
             }
         }
 
+        /// <summary>
+        /// A deep copy made by writing and reading the object through protobuf.
+        /// </summary>
+        public static T CloneByProto<T>(this T obj)
+        {
+            return Serializer.DeepClone(obj);
+        }
+
         public static T Deserialize<T>(byte[] data)
         {
             using (var stream = new MemoryStream(data))

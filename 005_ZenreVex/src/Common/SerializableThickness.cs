@@ -30,6 +30,15 @@ namespace ZenreVex.Common
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SerializableThickness(double left, double top, double right, double bottom)
+		{
+			Left = left;
+			Top = top;
+			Right = right;
+			Bottom = bottom;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SerializableThickness(double edge) : this(edge, edge, edge, edge)
 		{
 		}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Linq;
+using ProtoBuf;
+using ZenreVex.Common;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// A saved filter: conditions per street (at most one entry per street, only non-default
+    /// streets are kept) and hand options keyed by HandOptionParameters.
+    /// </summary>
+    [ProtoContract]
+    public class Filter : MultiEntity
+    {
+        [ProtoMember(1)]
+        public List<StreetFilterOptions> Streets = new List<StreetFilterOptions>();
+
+        /// <summary>
+        /// True: a hand hits when any street hits; false: every stored street must hit.
+        /// </summary>
+        [ProtoMember(2)]
+        public bool IsStreetsOR;
+
+        [ProtoMember(3)]
+        public Dictionary<HandOptionParameters, double> HandOptions = new Dictionary<HandOptionParameters, double>();
+
+        [ProtoMember(4)]
+        public bool IsAutoDescriptionHidden;
+
+        /// <summary>
+        /// Null when the filter stores nothing for the street.
+        /// </summary>
+        public StreetFilterOptions GetStreetOptions(Streets street)
+        {
+            return Streets.FirstOrDefault(x => x.Street == street);
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.Linq;
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// A popup: tabs of stat pages. Items and table cells may hold nested popups, and the
+    /// GetAll* methods go through those too.
+    /// </summary>
+    [ProtoContract]
+    public class Popup : ProtoObject
+    {
+        [ProtoMember(1)]
+        public List<StatPage> StatPages = new List<StatPage>();
+
+        [ProtoMember(2, IsRequired = true)]
+        public PopupTabsPlacement TabsPlacement;
+
+        public List<StatPageItem> GetAllStatPageItems()
+        {
+            var result = new List<StatPageItem>();
+            foreach (var item in StatPages.SelectMany(x => x.Items))
+            {
+                result.Add(item);
+                foreach (var popup in GetPopups(item.Content))
+                    result.AddRange(popup.GetAllStatPageItems());
+            }
+            return result;
+        }
+
+        public List<StatsTableCell> GetAllCells()
+        {
+            var result = new List<StatsTableCell>();
+            foreach (var item in StatPages.SelectMany(x => x.Items))
+                foreach (var popup in GetPopups(item.Content))
+                    result.AddRange(popup.GetAllCells());
+
+            foreach (var table in StatPages.SelectMany(x => x.Items).Select(x => x.Content).OfType<StatsTable>())
+                result.AddRange(table.Cells);
+
+            return result;
+        }
+
+        public List<NotesContainer> GetAllNotesContainers()
+        {
+            return GetAllContents().OfType<NotesContainer>().ToList();
+        }
+
+        private IEnumerable<ProtoObject> GetAllContents()
+        {
+            return GetAllStatPageItems().Select(x => x.Content).Concat(GetAllCells().Select(x => x.Content)).Where(x => x != null);
+        }
+
+        private static IEnumerable<Popup> GetPopups(ProtoObject content)
+        {
+            var popup = content as Popup;
+            if (popup != null)
+                yield return popup;
+
+            var table = content as StatsTable;
+            if (table != null)
+                foreach (var nested in table.Cells.Select(x => x.Content).OfType<Popup>())
+                    yield return nested;
+        }
+    }
+}

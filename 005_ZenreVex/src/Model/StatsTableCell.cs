@@ -1,0 +1,48 @@
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// A cell of a stats table: its place and spans, background, border, padding and content.
+    /// IsDisplayOptionsHidden is the pack lock on its display conditions.
+    /// </summary>
+    [ProtoContract]
+    public class StatsTableCell
+    {
+        /// <summary>
+        /// The look of a new cell.
+        /// </summary>
+        public static readonly StatsTableCell Default = new StatsTableCell { Padding = new SerializableThickness(1) };
+
+        [ProtoMember(1)]
+        public int Column;
+
+        [ProtoMember(2)]
+        public int Row;
+
+        [ProtoMember(3)]
+        public int ColumnSpan = 1;
+
+        [ProtoMember(4)]
+        public int RowSpan = 1;
+
+        [ProtoMember(5)]
+        public Templatable<CellBackground> Background;
+
+        [ProtoMember(6)]
+        public Templatable<BorderOptions> Border;
+
+        [ProtoMember(7)]
+        public SerializableThickness BorderThickness = new SerializableThickness();
+
+        [ProtoMember(8)]
+        public SerializableThickness Padding = new SerializableThickness();
+
+        [ProtoMember(9)]
+        public ProtoObject Content;
+
+        [ProtoMember(10)]
+        public bool IsDisplayOptionsHidden;
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using ProtoBuf;
+using ZenreVex.Common;
+
+namespace ZenreVex.RangeResearch
+{
+    /// <summary>
+    /// A saved range research report: which players it looks at and the popup it shows with.
+    /// </summary>
+    [ProtoContract]
+    public class RangeReport : MultiEntity
+    {
+        [ProtoMember(1)]
+        public bool IsReg;
+
+        [ProtoMember(2)]
+        public bool IsFish;
+
+        [ProtoMember(3)]
+        public Guid ColorMarkerId;
+
+        [ProtoMember(4)]
+        public int GameTypeOptionId;
+
+        [ProtoMember(5)]
+        public int PopupProfileId;
+    }
+}
