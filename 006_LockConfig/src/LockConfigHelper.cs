@@ -21,7 +21,7 @@ namespace LockConfig
         {
             // The pack folder is "<current dir>\Name[Id]". Deleting it first keeps files from an
             // earlier run out of the new pack.
-            var currentDir = string.Format("{0}\\{1}[{2}]", Environment.CurrentDirectory, options.PackName, options.PackId);
+            var currentDir = Path.Combine(Environment.CurrentDirectory, string.Format("{0}[{1}]", options.PackName, options.PackId));
             DirectoryHelper.DeleteIfExists(currentDir);
 
             var fileDir = $"{currentDir}{PathsProvider.GetRelativeDir<Filter>()}";
@@ -49,10 +49,10 @@ namespace LockConfig
                     filter.PackId = options.PackId;
                     filter.PackName = options.PackName;
                     if (options.MaxBb != null)
-                        filter.HandOptions.Add(HandOptionParameters.VpipBbMax, options.MaxBb.Value);
+                        filter.HandOptions.Add(HandOptionParameters.BBHiddenRight, options.MaxBb.Value);
 
                     if (options.MaxBuyIn != null)
-                        filter.HandOptions.Add(HandOptionParameters.BuyIn, options.MaxBuyIn.Value);
+                        filter.HandOptions.Add(HandOptionParameters.BuyInHiddenRight, options.MaxBuyIn.Value);
 
                     if (options.HideAutoDescriptions)
                         filter.IsAutoDescriptionHidden = true;

@@ -21,8 +21,8 @@ namespace ZenreVex.Model
 
                 var model = RuntimeTypeModel.Default;
                 model.Add(typeof(StatCellContent), true)
-                    .AddSubType(1, typeof(StatCellContent<Filter>))
-                    .AddSubType(2, typeof(StatCellContent<ExpressionStat>));
+                    .AddSubType(100, typeof(StatCellContent<Filter>))
+                    .AddSubType(101, typeof(StatCellContent<ExpressionStat>));
                 model.Add(typeof(IntRect), false).Add("X", "Y", "Width", "Height");
 
                 isLoaded = true;
