@@ -10,7 +10,7 @@ using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.RangeResearch;
+using ZenreVex.Config;
 using Xunit;
 
 namespace CalsaLia.Tests
@@ -186,9 +186,14 @@ namespace CalsaLia.Tests
         [Fact]
         public void SettingSavedIsReadBack()
         {
-            new ConfigRangeResearch { ReportPopupProfileId = 42 }.Save();
+            // Values equal to the type's default must survive over non-default initial values.
+            new ConfigHudGeneral { EnableHudScaling = false, HudAreaGapX = 0, IsHudLocked = true }.Save();
 
-            Assert.Equal(42, new ConfigRangeResearch().Load().ReportPopupProfileId);
+            var config = new ConfigHudGeneral().Load();
+            Assert.False(config.EnableHudScaling);
+            Assert.Equal(0, config.HudAreaGapX);
+            Assert.Equal(50, config.HudAreaGapY);
+            Assert.True(config.IsHudLocked);
         }
 
         [Fact]

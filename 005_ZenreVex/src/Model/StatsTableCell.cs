@@ -21,10 +21,10 @@ namespace ZenreVex.Model
         [ProtoMember(2)]
         public int Row;
 
-        [ProtoMember(3)]
+        [ProtoMember(3, IsRequired = true)]
         public int ColumnSpan = 1;
 
-        [ProtoMember(4)]
+        [ProtoMember(4, IsRequired = true)]
         public int RowSpan = 1;
 
         [ProtoMember(5)]

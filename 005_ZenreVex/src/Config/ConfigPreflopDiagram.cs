@@ -1,0 +1,30 @@
+using Common;
+using ProtoBuf;
+
+namespace ZenreVex.Config
+{
+    /// <summary>
+    /// When the second preflop diagram is shown, and the size of new diagrams.
+    /// </summary>
+    [ProtoContract]
+    public class ConfigPreflopDiagram : SingleFileObject<ConfigPreflopDiagram>
+    {
+        public static ConfigPreflopDiagram I { get { return _i ?? (_i = new ConfigPreflopDiagram().Load()); } }
+        private static ConfigPreflopDiagram _i;
+
+        [ProtoMember(1)]
+        public bool DoNotDisplaySecondDiagramAtAll;
+
+        [ProtoMember(2)]
+        public bool DisplaySecondDiagramSeparateInStatsPopup;
+
+        [ProtoMember(3)]
+        public bool DoNotDisplayDoubleDiagramInHUD;
+
+        [ProtoMember(4)]
+        public bool DoNotDisplaySecondDiagramInMainPopup;
+
+        [ProtoMember(5)]
+        public int LastCreatedDiagramSizeId;
+    }
+}

@@ -1,0 +1,21 @@
+using Common;
+using ProtoBuf;
+
+namespace ZenreVex.Config
+{
+    /// <summary>
+    /// The sessions report's last choices.
+    /// </summary>
+    [ProtoContract]
+    public class ConfigSessions : SingleFileObject<ConfigSessions>
+    {
+        public static ConfigSessions I { get { return _i ?? (_i = new ConfigSessions().Load()); } }
+        private static ConfigSessions _i;
+
+        [ProtoMember(1)]
+        public bool IsTourniesSessionsSelected;
+
+        [ProtoMember(2)]
+        public int LastSelectedAliasId;
+    }
+}
