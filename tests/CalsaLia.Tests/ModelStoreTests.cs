@@ -89,7 +89,7 @@ namespace CalsaLia.Tests
 
         private static void AssertSame(object expected, object actual)
         {
-            var compare = new CompareLogic(new ComparisonConfig { MembersToIgnore = new List<string> { "PathDirectory" }, MaxDifferences = 10 });
+            var compare = new CompareLogic(new ComparisonConfig { MembersToIgnore = new List<string> { "PathDirectory", "VerticalAlignment", "HorizontalAlignment" }, ComparePrivateFields = true, MaxDifferences = 10 });
             var result = compare.Compare(expected, actual);
             Assert.True(result.AreEqual, result.DifferencesString);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -65,6 +66,29 @@ namespace ZenreVex.Model
 
         [ProtoMember(7)]
         public bool DoNotSubstituteByVsHeroStat;
+
+        /// <summary>
+        /// Kept as numbers, so that loading and saving needs no WPF.
+        /// </summary>
+        [ProtoMember(8)]
+        private int verticalAlignment = (int)System.Windows.VerticalAlignment.Center;
+
+        [ProtoMember(9)]
+        private int horizontalAlignment = (int)System.Windows.HorizontalAlignment.Center;
+
+        [ProtoIgnore]
+        public VerticalAlignment VerticalAlignment
+        {
+            get { return (VerticalAlignment)verticalAlignment; }
+            set { verticalAlignment = (int)value; }
+        }
+
+        [ProtoIgnore]
+        public HorizontalAlignment HorizontalAlignment
+        {
+            get { return (HorizontalAlignment)horizontalAlignment; }
+            set { horizontalAlignment = (int)value; }
+        }
     }
 
     [ProtoContract]

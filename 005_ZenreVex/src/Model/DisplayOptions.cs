@@ -176,6 +176,46 @@ namespace ZenreVex.Model
 
 		#endregion
 
+		/// <summary>
+		/// Every range starts open (zero to infinity) except the two player counts, which start at
+		/// 2 to 10; all positions and all four streets are on, as are the switches stored with
+		/// IsRequired. Ranges are new instances, so loading merges into them without touching a
+		/// shared one.
+		/// </summary>
+		public DisplayOptions()
+		{
+			InitialPlayersRange = new Range(2, 10);
+			PlayersLeftRange = new Range(2, 10);
+			BBRange = Range.ZeroToInf;
+			InitialStacksizeInMRange = Range.ZeroToInf;
+			EffInitialStacksizeInMRange = Range.ZeroToInf;
+			InitialStacksizeInBBRange = Range.ZeroToInf;
+			EffInitialStacksizeInBBRange = Range.ZeroToInf;
+			HandsRange = Range.ZeroToInf;
+			HerosInitialStacksizeInBBRange = Range.ZeroToInf;
+			HerosInitialStacksizeInMRange = Range.ZeroToInf;
+			Ante = Range.ZeroToInf;
+			EffInitialStackVsHeroInBB = Range.ZeroToInf;
+			EffInitialStackVsHeroInM = Range.ZeroToInf;
+			Chipsum = Range.ZeroToInf;
+			EffStackOnFirstActionRange = Range.ZeroToInf;
+			EffStackOnFirstActionAmongVpipedRange = Range.ZeroToInf;
+			Opportunities = Range.ZeroToInf;
+			EffInitialStackAmongNextPlayersInBB = Range.ZeroToInf;
+			EffInitialStackAmongNextPlayersInM = Range.ZeroToInf;
+			Position = PositionExtensions.AllPositions;
+			HerosPosition = PositionExtensions.AllPositions;
+			ShowOnPreflop = true;
+			ShowOnFlop = true;
+			ShowOnTurn = true;
+			ShowOnRiver = true;
+			IsExcludingFiltersOR = true;
+			IsEffStackOnFirstActionInBB = true;
+			IsEffStackOnFirstActionAmongVpipedInBB = true;
+			FiltersToHit = new List<int>();
+			ExcludingFilters = new List<int>();
+		}
+
 		public string PositionDescription => Properties.PopupHudEditor.PlayerPosition + ": " + (Position == Positions.NONE ? "NONE" : Position.ToStringRepresentation());
 
 		public string HerosPositionDescription => Properties.PopupHudEditor.HerosPosition + ": " + (HerosPosition == Positions.NONE ? "NONE" : HerosPosition.ToStringRepresentation());

@@ -1,3 +1,4 @@
+using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
 
@@ -44,5 +45,28 @@ namespace ZenreVex.Model
 
         [ProtoMember(10)]
         public bool IsDisplayOptionsHidden;
+
+        /// <summary>
+        /// Kept as numbers, so that loading and saving a cell needs no WPF.
+        /// </summary>
+        [ProtoMember(11)]
+        private int verticalAlignment = (int)System.Windows.VerticalAlignment.Center;
+
+        [ProtoMember(12)]
+        private int horizontalAlignment = (int)System.Windows.HorizontalAlignment.Center;
+
+        [ProtoIgnore]
+        public VerticalAlignment VerticalAlignment
+        {
+            get { return (VerticalAlignment)verticalAlignment; }
+            set { verticalAlignment = (int)value; }
+        }
+
+        [ProtoIgnore]
+        public HorizontalAlignment HorizontalAlignment
+        {
+            get { return (HorizontalAlignment)horizontalAlignment; }
+            set { horizontalAlignment = (int)value; }
+        }
     }
 }
