@@ -7,6 +7,15 @@ namespace ZenreVex.Common
 	{
 		public double X, Y, Width, Height;
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DeltaSize(double x, double y, double width, double height)
+		{
+			X = x;
+			Y = y;
+			Width = width;
+			Height = height;
+		}
+
 		/// <summary>
 		/// Scales the position as well as the size, and returns a new instance without changing
 		/// this one.
