@@ -18,6 +18,12 @@ namespace ZenreVex.Model
         [ProtoMember(2, IsRequired = true)]
         public PopupTabsPlacement TabsPlacement;
 
+        /// <summary>
+        /// The popup's background colour, as "#AARRGGBB" text.
+        /// </summary>
+        [ProtoMember(3)]
+        public string Background;
+
         public List<StatPageItem> GetAllStatPageItems()
         {
             var result = new List<StatPageItem>();
