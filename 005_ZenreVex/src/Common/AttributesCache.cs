@@ -7,7 +7,7 @@ namespace ZenreVex.Common
 {
     public class AttributesCache<TKey, TValue, TAttribute> where TAttribute : ISingleValueAttribute<TValue>
     {
-        private Dictionary<TKey, TValue> _cache;
+        private Dictionary<TKey, TValue> _cache = new Dictionary<TKey, TValue>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TValue GetValue(TKey key)

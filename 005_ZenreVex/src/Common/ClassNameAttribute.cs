@@ -11,6 +11,11 @@ namespace ZenreVex.Common
 
     public class ClassNameAttribute : Attribute, ISingleValueAttribute<string>
     {
+        public ClassNameAttribute(string value)
+        {
+            Value = value;
+        }
+
         public string Value { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
     }
 }

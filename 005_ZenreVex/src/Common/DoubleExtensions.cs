@@ -59,5 +59,29 @@ namespace ZenreVex.Common
 
 			return str;
 		}
+	
+		/// <summary>
+		/// Within eps of zero (default 1e-6), so float noise like 0.1 + 0.2 - 0.3 counts as zero.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsAlmostZero(this double value, double eps = 1e-6)
+		{
+			return Math.Abs(value) < eps;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool IsAlmostEqual(this double value, double other, double eps = 1e-6)
+		{
+			return Math.Abs(value - other) < eps;
+		}
+
+		/// <summary>
+		/// Math.Round to the given number of decimals.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static double Rounded(this double value, int decimals)
+		{
+			return Math.Round(value, decimals);
+		}
 	}
 }

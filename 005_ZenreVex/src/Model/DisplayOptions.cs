@@ -176,9 +176,9 @@ namespace ZenreVex.Model
 
 		#endregion
 
-		public string PositionDescription => Properties.PopupHudEditor.PlayerPosition + ": " + (Position == Positions.NONE ? "NONE" : Position.ToStringRepresentation());
+		public string PositionDescription => Properties.PopupHudEditor.PlayerPosition + ": " + (Position == Positions.None ? "NONE" : Position.ToStringRepresentation());
 
-		public string HerosPositionDescription => Properties.PopupHudEditor.HerosPosition + ": " + (HerosPosition == Positions.NONE ? "NONE" : HerosPosition.ToStringRepresentation());
+		public string HerosPositionDescription => Properties.PopupHudEditor.HerosPosition + ": " + (HerosPosition == Positions.None ? "NONE" : HerosPosition.ToStringRepresentation());
 
 		public string IsIgnoredDescription => Properties.PopupHudEditor.DoNotShow;
 

@@ -25,7 +25,7 @@ namespace ZenreVex.ParseAndProcess
             ulong cardsOnTable = 0;
             foreach (var playerData in playerDatas)
             {
-                playerData.CardsNum = Hand.ParseHand(playerData.Cards.AbbreviationAhJs);
+                playerData.CardsNum = HoldemHand.Hand.ParseHand(playerData.Cards.AbbreviationAhJs);
                 // All known hole cards go into a mask so the random boards never reuse them.
                 cardsOnTable |= playerData.CardsNum;
             }
@@ -34,7 +34,7 @@ namespace ZenreVex.ParseAndProcess
             // With exactly two players, only potDatas[0] is used and any other pots are ignored.
             if (playerDatas.Count == 2)
             {
-                ulong board = potDatas[0].Board != null ? Hand.ParseHand(potDatas[0].Board) : 0;
+                ulong board = potDatas[0].Board != null ? HoldemHand.Hand.ParseHand(potDatas[0].Board) : 0;
                 //есть 2 равных игрока
                 var p1 = playerDatas[0];
                 var p2 = playerDatas[1];
@@ -48,10 +48,10 @@ namespace ZenreVex.ParseAndProcess
 
                 // Each sample fills the board up to 5 cards. Cards already on the board are kept,
                 // and dealt cards are excluded.
-                foreach (var randomHand in Hand.RandomHands(board, cardsOnTable, 5, n))
+                foreach (var randomHand in HoldemHand.Hand.RandomHands(board, cardsOnTable, 5, n))
                 {
-                    p1HandValue = Hand.Evaluate(p1.CardsNum | randomHand);
-                    p2HandValue = Hand.Evaluate(p2.CardsNum | randomHand);
+                    p1HandValue = HoldemHand.Hand.Evaluate(p1.CardsNum | randomHand);
+                    p2HandValue = HoldemHand.Hand.Evaluate(p2.CardsNum | randomHand);
 
                     // A higher Evaluate value is the better hand. On equal values the hand is a
                     // tie.
@@ -91,16 +91,16 @@ namespace ZenreVex.ParseAndProcess
                         continue;
                     }
 
-                    ulong board = potData.Board != null ? Hand.ParseHand(potData.Board) : 0;
+                    ulong board = potData.Board != null ? HoldemHand.Hand.ParseHand(potData.Board) : 0;
                     // Every pretender must be found in playerDatas by nickname, or First throws.
                     var pretendersData = potData.Pretenders.Select(x => playerDatas.First(y => y.Nickname == x)).ToList();
 
                     double[] pretendersWins = new double[pretendersData.Count];
                     double[] pretendersTies = new double[pretendersData.Count];
 
-                    foreach (var randomHand in Hand.RandomHands(board, cardsOnTable, 5, n))
+                    foreach (var randomHand in HoldemHand.Hand.RandomHands(board, cardsOnTable, 5, n))
                     {
-                        var pretendersValues = pretendersData.Select(x => Hand.Evaluate(x.CardsNum | randomHand)).ToList();
+                        var pretendersValues = pretendersData.Select(x => HoldemHand.Hand.Evaluate(x.CardsNum | randomHand)).ToList();
                         var maxHandValue = pretendersValues.Max();
                         int winnersNum = pretendersValues.Count(x => x == maxHandValue);
 

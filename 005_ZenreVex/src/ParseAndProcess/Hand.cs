@@ -13,6 +13,8 @@ using ZenreVex.Hud;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using Common;
+using DynamicAttribute = ZenreVex.Common.DynamicAttribute;
+using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex.ParseAndProcess
 {
@@ -1439,7 +1441,7 @@ namespace ZenreVex.ParseAndProcess
                 // The failure is wrapped with the hand attached and logged once;
                 // LoadingBaseStatsException passes through unwrapped.
                 var ex = new HandProcessingException(this, exc);
-                Logger.Main.LogExceptionUnique("in Process", ex, null, Level.Warning);
+                LogSessions.Main.LogExceptionUnique("in Process", ex, null, Level.Warning);
                 throw ex;
             }
         }

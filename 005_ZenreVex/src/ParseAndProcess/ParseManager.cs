@@ -278,32 +278,32 @@ namespace ZenreVex.ParseAndProcess
         {
             IHHParser parser;
 
-            parser = new ParserStars(hhStrokes, Logger.Main);
+            parser = new ParserStars(hhStrokes, LogSessions.Main);
             if (parser.VerifyRoom())
             {
                 return parser;
             }
 
-            parser = new ParserFullTilt(hhStrokes, Logger.Main);
+            parser = new ParserFullTilt(hhStrokes, LogSessions.Main);
             if (parser.VerifyRoom())
             {
                 return parser;
             }
 
-            parser = new ParserPacific(hhStrokes, Logger.Main);
+            parser = new ParserPacific(hhStrokes, LogSessions.Main);
             if (parser.VerifyRoom())
             {
                 return parser;
             }
 
 
-            parser = new ParserOngame(hhStrokes, Logger.Main);
+            parser = new ParserOngame(hhStrokes, LogSessions.Main);
             if (parser.VerifyRoom())
             {
                 return parser;
             }
 
-            parser = new ParserPartyPoker(hhStrokes, Logger.Main);
+            parser = new ParserPartyPoker(hhStrokes, LogSessions.Main);
             if (parser.VerifyRoom())
             {
                 return parser;
@@ -331,15 +331,15 @@ namespace ZenreVex.ParseAndProcess
             switch (room)
             {
                 case Rooms.FullTiltPoker:
-                    return new ParserFullTilt(hhStrokes, Logger.Main);
+                    return new ParserFullTilt(hhStrokes, LogSessions.Main);
                 case Rooms.PokerStars:
-                    return new ParserStars(hhStrokes, Logger.Main);
+                    return new ParserStars(hhStrokes, LogSessions.Main);
                 case Rooms.PartyPoker:
-                    return new ParserPartyPoker(hhStrokes, Logger.Main);
+                    return new ParserPartyPoker(hhStrokes, LogSessions.Main);
                 case Rooms.Ongame:
-                    return new ParserOngame(hhStrokes, Logger.Main);
+                    return new ParserOngame(hhStrokes, LogSessions.Main);
                 case Rooms.Pacific:
-                    return new ParserPacific(hhStrokes, Logger.Main);
+                    return new ParserPacific(hhStrokes, LogSessions.Main);
                 case Rooms.IPoker:
                     return new ParserIpoker(hhStrokes.AggregateToStr("\n"));
             }

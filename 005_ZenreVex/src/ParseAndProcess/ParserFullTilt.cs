@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Poker;
 
 namespace ZenreVex.ParseAndProcess
@@ -36,11 +37,20 @@ namespace ZenreVex.ParseAndProcess
         PostAnteStr = " antes ",
         PostBigBlindTag = "posts the big blind",
         PostSmallBlindTag = "posts the small blind",
-        CollectedFromPotTag = "wins the pot"
+        CollectedFromPotTag = "wins the pot",
+        ShownDownTag = "*** SHOW DOWN ***",
+        UncalledBetTag = "Uncalled bet of ",
+        ReturnedToTag = "returned to",
+        RunItTwiceTag = "*** FIRST"
       };
     }
 
     public string[] FirstStrokePars;
+
+    public ParserFullTilt(List<string> hhStrokes, SessionAdvanced logSession) : base(hhStrokes, ParseTags, logSession)
+    {
+      FirstStrokePars = hhStrokes.Count > 0 ? hhStrokes[0].Split(new[] { " - " }, StringSplitOptions.None) : new string[0];
+    }
     public override DateTime GetDatePlayed()
     {
       string dateStr;
@@ -103,7 +113,7 @@ namespace ZenreVex.ParseAndProcess
 
     public override bool GetIsZoom()
     {
-      return Strokes.Contains(" Rush ");
+      return Strokes[0].Contains(" Rush ");
     }
 
     public override bool GetIsLimit()

@@ -29,6 +29,11 @@ namespace ZenreVex.ParseAndProcess
 		/// </summary>
 		private int m_buttonPlayerIndex;
 
+		public ParserIpoker(string hh)
+		{
+			Hh = hh;
+		}
+
 		/// <summary>
 		/// Gets the raw hh string.
 		/// </summary>

@@ -20,6 +20,10 @@ namespace ZenreVex.ParseAndProcess
 
         public static ParseTags ParseTags;
 
+        public ParserStars(List<string> hhStrokes, SessionAdvanced logSession) : base(hhStrokes, ParseTags, logSession)
+        {
+        }
+
         /// <summary>
         /// Get hand's play date and time
         /// </summary>
@@ -412,6 +416,11 @@ namespace ZenreVex.ParseAndProcess
                 RaiseActionAmountContansTo = true,
 
                 PostAnteStr = "posts the ante",
+                ShownDownTag = "*** SHOW DOWN ***",
+                CollectedFromPotTag = "collected",
+                UncalledBetTag = "Uncalled bet (",
+                ReturnedToTag = "returned to",
+                RunItTwiceTag = "*** FIRST",
             };
         }
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Common.CompositeEvents;
+using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Poker;
 

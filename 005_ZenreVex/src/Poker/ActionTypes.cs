@@ -5,6 +5,11 @@ namespace ZenreVex.Poker
     /// </summary>
     public enum ActionTypes
     {
-        Fold, Call, Raise, Check, Bet
+        Fold, Call, Raise, Check, Bet,
+
+        /// <summary>
+        /// No action (5, after the real ones).
+        /// </summary>
+        None
     }
 }

@@ -10,6 +10,10 @@ namespace ZenreVex.Poker
         Euro = 2,
         Pound = 3,
         PlayMoney = 4,
-        Points = 5
+        Points = 5,
+        /// <summary>
+        /// Tournament chips: no money value.
+        /// </summary>
+        Chip = 6
     }
 }

@@ -4,10 +4,6 @@ using System.Runtime.CompilerServices;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
-using HandEvaluator;
-using HandEvaluator.HandRange;
-using Map.Actions;
-using Street = HandEvaluator.Street;
 
 #endregion
 
@@ -49,5 +45,13 @@ namespace ZenreVex.Poker
         public double Rake;
         public Currencies Currency;
         public bool IsMtt;
+
+        public SpecialTournamentInfo(string name, double buyIn, double rake, Currencies currency)
+        {
+            Name = name;
+            BuyIn = buyIn;
+            Rake = rake;
+            Currency = currency;
+        }
     }
 }

@@ -1,16 +1,18 @@
 using ZenreVex.Poker;
+using ZenreVex.DataView;
 using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Poker
 {
-    /// <summary>
-    /// It holds only an empty constructor and no members.
-    /// </summary>
-    public class PocketCardsExtensions
+    public static class PocketCardsExtensions
     {
+        /// <summary>
+        /// The hand's cell (0..168) in the 13x13 preflop chart.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public PocketCardsExtensions()
+        public static int GetPreflopCellNmb(this PocketCards cards)
         {
+            return PreflopDiagramHelper.GetCellNmbFromAJs(cards.AbbreviationAJs);
         }
     }
 }

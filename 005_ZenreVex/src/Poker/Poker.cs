@@ -10,10 +10,11 @@ namespace ZenreVex.Poker
 	using ZenreVex.Common;
 	using ZenreVex.DataView;
 	using ZenreVex.ParseAndProcess;
+	using Range = ZenreVex.Common.Range;
 
 	#endregion
 
-	public class ActionRowsHelper
+	public static class ActionRowsHelper
 	{
 		/// <summary>
 		/// Holds every enum value except None, in the order that EnumHelper.GetValues returns them.
@@ -26,7 +27,7 @@ namespace ZenreVex.Poker
 
 		private static Dictionary<string, PostflopActionRows> _actionStampsToPostflopActionRows;
 
-		public static PreflopActionRows ToPreflopActionRow(string actionStamp)
+		public static PreflopActionRows ToPreflopActionRow(this string actionStamp)
 		{
 			if (string.IsNullOrWhiteSpace(actionStamp))
 			{
@@ -58,7 +59,7 @@ namespace ZenreVex.Poker
 			throw new InvalidOperationException(string.Format("Can't convert actionStamp '{0}' to PreflopActionRow", actionStamp));
 		}
 
-		public static PostflopActionRows ToPostflopActionRow(string actionStamp)
+		public static PostflopActionRows ToPostflopActionRow(this string actionStamp)
 		{
 			if (string.IsNullOrWhiteSpace(actionStamp))
 			{

@@ -10,6 +10,10 @@ namespace ZenreVex.Poker
     [Flags]
     public enum Positions
     {
+        /// <summary>
+        /// No position (no bit set).
+        /// </summary>
+        None     = 0,
         UTG      = 0b_10_0000_0000,
         UTG1     = 0b_01_0000_0000,
         UTG2     = 0b_00_1000_0000,

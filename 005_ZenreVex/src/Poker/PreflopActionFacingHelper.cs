@@ -16,7 +16,7 @@ namespace ZenreVex.Poker
         /// The stamp holds one letter per earlier preflop action: F fold, X check, C call, R raise.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static PreflopActionFacing ActionStampToPreflopActionFacing(string actionStamp)
+        public static PreflopActionFacing ActionStampToPreflopActionFacing(this string actionStamp)
         {
             if (string.IsNullOrWhiteSpace(actionStamp))
                 return PreflopActionFacing.Unopened;

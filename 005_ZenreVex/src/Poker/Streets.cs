@@ -8,6 +8,10 @@ namespace ZenreVex.Poker
         Preflop = 0b_000,
         Flop    = 0b_011,
         Turn    = 0b_100,
-        River   = 0b_101
+        River   = 0b_101,
+        /// <summary>
+        /// The same value as Preflop: a hand before its first action is at Preflop too.
+        /// </summary>
+        PreflopAndBeforeHandStart = Preflop
     }
 }

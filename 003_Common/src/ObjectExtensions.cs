@@ -1,0 +1,13 @@
+namespace Common
+{
+    public static class ObjectExtensions
+    {
+        /// <summary>
+        /// A plain cast written as a call, so it can end a chain: obj.Cast&lt;IList&gt;().
+        /// </summary>
+        public static T Cast<T>(this object obj)
+        {
+            return (T)obj;
+        }
+    }
+}

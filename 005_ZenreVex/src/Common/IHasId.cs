@@ -1,0 +1,10 @@
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// An entity known by its integer id.
+    /// </summary>
+    public interface IHasId
+    {
+        int Id { get; set; }
+    }
+}

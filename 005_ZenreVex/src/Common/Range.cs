@@ -1,0 +1,54 @@
+using ProtoBuf;
+
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// A closed interval [Left, Right] of doubles. A struct, so an unset range reads as [0, 0].
+    /// </summary>
+    [ProtoContract]
+    public struct Range
+    {
+        [ProtoMember(1)]
+        public double Left;
+
+        [ProtoMember(2)]
+        public double Right;
+
+        public Range(double left, double right)
+        {
+            Left = left;
+            Right = right;
+        }
+
+        /// <summary>
+        /// The range of player counts that covers every table.
+        /// </summary>
+        public bool IsFrom2To10
+        {
+            get { return Left <= 2 && Right >= 10; }
+        }
+
+        public bool IsZeroToInf
+        {
+            get { return Left <= 0 && double.IsPositiveInfinity(Right); }
+        }
+
+        /// <summary>
+        /// Whether value lies in the range, widened by eps on both ends.
+        /// </summary>
+        public bool Contains(double value, double eps)
+        {
+            return value >= Left - eps && value <= Right + eps;
+        }
+
+        public bool Contains(Range other, double eps)
+        {
+            return Contains(other.Left, eps) && Contains(other.Right, eps);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("[{0}; {1}]", Left, Right);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using ProtoBuf;
+using ZenreVex.Common;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// A game type the program keeps statistics and HUD profiles for, known by its Id.
+    /// </summary>
+    [ProtoContract]
+    public class GameTypeOption : IHasId
+    {
+        [ProtoMember(1)]
+        public int Id { get; set; }
+
+        [ProtoMember(2)]
+        public GameType GameType { get; set; }
+
+        public override string ToString()
+        {
+            return Id.ToString();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace ZenreVex.Poker
+{
+    /// <summary>
+    /// A player: the nickname together with the room it belongs to. Equal by both values.
+    /// </summary>
+    public struct NicknameRoom
+    {
+        public string Nickname;
+
+        public Rooms Room;
+
+        public NicknameRoom(string nickname, Rooms room)
+        {
+            Nickname = nickname;
+            Room = room;
+        }
+
+        public override string ToString()
+        {
+            return Nickname + " (" + Room + ")";
+        }
+    }
+
+    public static class NicknameRoomExtensions
+    {
+        public static NicknameRoom ToNicknameRoom(this string nickname, Rooms room)
+        {
+            return new NicknameRoom(nickname, room);
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using ZenreVex.Common;
+
+namespace ZenreVex.Poker
+{
+    public static class ActionTypesExtensions
+    {
+        /// <summary>
+        /// The action word of a text hand history ("folds", "calls", ...), or null for any other
+        /// word.
+        /// </summary>
+        public static ActionTypes? ToActionType(this string word)
+        {
+            switch (word)
+            {
+                case "folds":
+                    return ActionTypes.Fold;
+                case "calls":
+                    return ActionTypes.Call;
+                case "raises":
+                    return ActionTypes.Raise;
+                case "checks":
+                    return ActionTypes.Check;
+                case "bets":
+                    return ActionTypes.Bet;
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// One letter, as in action stamps: F, C, R, X (check), B.
+        /// </summary>
+        public static string ToShortAbr(this ActionTypes type)
+        {
+            switch (type)
+            {
+                case ActionTypes.Fold:
+                    return "F";
+                case ActionTypes.Call:
+                    return "C";
+                case ActionTypes.Raise:
+                    return "R";
+                case ActionTypes.Check:
+                    return "X";
+                case ActionTypes.Bet:
+                    return "B";
+                default:
+                    return "";
+            }
+        }
+
+        public static string ToLongAbbrLowCaseS(this ActionTypes type)
+        {
+            switch (type)
+            {
+                case ActionTypes.Fold:
+                    return "folds";
+                case ActionTypes.Call:
+                    return "calls";
+                case ActionTypes.Raise:
+                    return "raises";
+                case ActionTypes.Check:
+                    return "checks";
+                case ActionTypes.Bet:
+                    return "bets";
+                default:
+                    return null;
+            }
+        }
+    }
+
+    public static class StreetsExtensions
+    {
+        /// <summary>
+        /// The street after this one; null after the river.
+        /// </summary>
+        public static Streets? NextStreet(this Streets street)
+        {
+            switch (street)
+            {
+                case Streets.Preflop:
+                    return Streets.Flop;
+                case Streets.Flop:
+                    return Streets.Turn;
+                case Streets.Turn:
+                    return Streets.River;
+                default:
+                    return null;
+            }
+        }
+    }
+
+    public static class RoomsExtensions
+    {
+        private static readonly AttributesCache<Rooms, string, AbbreviationAttribute> Abbreviations = new AttributesCache<Rooms, string, AbbreviationAttribute>();
+
+        /// <summary>
+        /// The room's short name from its Abbreviation attribute ("PS", "FTP", "888", ...).
+        /// </summary>
+        public static string ToAbbr(this Rooms room)
+        {
+            lock (Abbreviations)
+                return Abbreviations.GetValue(room);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+
+namespace ZenreVex.Poker
+{
+    public static class PositionExtensions
+    {
+        /// <summary>
+        /// Seats from the button counter-clockwise: BTN 0, CO 1, ..., UTG 7, BB 8, SB 9, so the
+        /// largest value acts first after the flop.
+        /// </summary>
+        public static int DistanceToBtn(this Positions position)
+        {
+            switch (position)
+            {
+                case Positions.SB:
+                    return 9;
+                case Positions.BB:
+                    return 8;
+                case Positions.None:
+                    return -1;
+                default:
+                    return (int)Math.Log((int)position, 2) - 2;
+            }
+        }
+
+        /// <summary>
+        /// Whether position acts after other from the flop on. Heads-up (playersCount 2) the small
+        /// blind is the button and acts last.
+        /// </summary>
+        public static bool IsInPosition(this Positions position, Positions other, int playersCount)
+        {
+            if (playersCount == 2)
+                return position == Positions.SB && other == Positions.BB;
+
+            return position.DistanceToBtn() < other.DistanceToBtn();
+        }
+
+        /// <summary>
+        /// The position in the next hand when the button moves one seat: BTN becomes SB, SB becomes
+        /// BB, BB becomes the first to act, and the others move one seat towards the button.
+        /// </summary>
+        public static Positions GetNextPosition(this Positions position, int playersCount)
+        {
+            if (position == Positions.None)
+                return Positions.None;
+
+            if (position == Positions.BB)
+                return (Positions)(1 << (playersCount - 1));
+
+            return (Positions)((int)position >> 1);
+        }
+    }
+}
