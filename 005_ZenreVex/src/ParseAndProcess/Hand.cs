@@ -60,7 +60,7 @@ namespace ZenreVex.ParseAndProcess
 
         [Initial] public GameTypeOption GameTypeOption { get; set; }
 
-        [Initial] [Converter(typeof (DictionaryLogConverter<string, bool>))] public Dictionary<string, bool> DicNickname_IsReg;
+        [Initial] [Converter(typeof (DictionaryLogConverter<string, bool>))] public Dictionary<string, bool> DicNickname_IsReg = new Dictionary<string, bool>();
 
         [LogIgnore] public string HH { get; set; }
 
@@ -112,7 +112,7 @@ namespace ZenreVex.ParseAndProcess
 
         [Initial] [Converter(typeof (ListLogConverter))] public List<PlayerInHand> Players { get; set; }
 
-        [Converter(typeof (ListLogConverter))] [Dynamic] public List<PlayerInHand> FoldedPlayers;
+        [Converter(typeof (ListLogConverter))] [Dynamic] public List<PlayerInHand> FoldedPlayers = new List<PlayerInHand>();
 
         [Dynamic] public int PlayersLeftCount;
         [Dynamic] public Positions? PositionOfFirstRaiser;
