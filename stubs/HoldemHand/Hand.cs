@@ -54,14 +54,16 @@ namespace HoldemHand
 
             var allRanks = suitRanks[0] | suitRanks[1] | suitRanks[2] | suitRanks[3];
 
+            var flushSuit = -1;
             for (var suit = 0; suit < 4; suit++)
+                if (BitCount(suitRanks[suit]) >= 5)
+                    flushSuit = suit;
+
+            if (flushSuit >= 0)
             {
-                if (BitCount(suitRanks[suit]) < 5)
-                    continue;
-                var straightFlush = StraightTop(suitRanks[suit]);
+                var straightFlush = StraightTop(suitRanks[flushSuit]);
                 if (straightFlush >= 0)
                     return Value(8, straightFlush);
-                return Value(5, TopRanks(suitRanks[suit], 5));
             }
 
             var quads = Highest(rankCounts, 4, -1);
@@ -75,6 +77,9 @@ namespace HoldemHand
                 if (pairForFull >= 0)
                     return Value(6, trips, pairForFull);
             }
+
+            if (flushSuit >= 0)
+                return Value(5, TopRanks(suitRanks[flushSuit], 5));
 
             var straight = StraightTop(allRanks);
             if (straight >= 0)

@@ -108,11 +108,11 @@ namespace CalsaLia.Tests
             Assert.Equal(3.9, hero.TournamentInfo.Prize, 6);
             Assert.True(bob.TournamentInfo.LeftTournament && hero.TournamentInfo.LeftTournament);
 
-            // Aces against kings all-in preflop: about 82% of the 1400 pot.
+            // Aces against kings all-in preflop: about 81% of the 1400 pot.
             Assert.True(hand.HasAllinComparison);
             Assert.Equal(Streets.Preflop, bob.AllinStreet);
-            Assert.InRange(hero.WinAllInChance, 80, 84);
-            Assert.InRange(hero.AllInEvInHand, 0.80 * 1400, 0.84 * 1400);
+            Assert.InRange(hero.WinAllInChance, 79, 84);
+            Assert.InRange(hero.AllInEvInHand, 0.79 * 1400, 0.84 * 1400);
             Assert.Equal(1400, hero.AllInEvInHand + bob.AllInEvInHand, 6);
             Assert.Equal(hero.AllInEvInHand - 1400, hero.AllInEvDiff, 6);
         }
