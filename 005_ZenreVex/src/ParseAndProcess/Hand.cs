@@ -13,6 +13,8 @@ using ZenreVex.Hud;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using Common;
+using DynamicAttribute = ZenreVex.Common.DynamicAttribute;
+using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex.ParseAndProcess
 {
@@ -58,7 +60,7 @@ namespace ZenreVex.ParseAndProcess
 
         [Initial] public GameTypeOption GameTypeOption { get; set; }
 
-        [Initial] [Converter(typeof (DictionaryLogConverter<string, bool>))] public Dictionary<string, bool> DicNickname_IsReg;
+        [Initial] [Converter(typeof (DictionaryLogConverter<string, bool>))] public Dictionary<string, bool> DicNickname_IsReg = new Dictionary<string, bool>();
 
         [LogIgnore] public string HH { get; set; }
 
@@ -110,7 +112,7 @@ namespace ZenreVex.ParseAndProcess
 
         [Initial] [Converter(typeof (ListLogConverter))] public List<PlayerInHand> Players { get; set; }
 
-        [Converter(typeof (ListLogConverter))] [Dynamic] public List<PlayerInHand> FoldedPlayers;
+        [Converter(typeof (ListLogConverter))] [Dynamic] public List<PlayerInHand> FoldedPlayers = new List<PlayerInHand>();
 
         [Dynamic] public int PlayersLeftCount;
         [Dynamic] public Positions? PositionOfFirstRaiser;
@@ -1439,7 +1441,7 @@ namespace ZenreVex.ParseAndProcess
                 // The failure is wrapped with the hand attached and logged once;
                 // LoadingBaseStatsException passes through unwrapped.
                 var ex = new HandProcessingException(this, exc);
-                Logger.Main.LogExceptionUnique("in Process", ex, null, Level.Warning);
+                LogSessions.Main.LogExceptionUnique("in Process", ex, null, Level.Warning);
                 throw ex;
             }
         }
