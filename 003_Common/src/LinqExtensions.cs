@@ -138,5 +138,18 @@ namespace Common
         {
             return dictionary.TryGetValue(key, out var value) ? value : default(TValue);
         }
+
+        /// <summary>
+        /// The items that are not null.
+        /// </summary>
+        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> items) where T : class
+        {
+            return items.Where(x => x != null);
+        }
+
+        public static void AddOrSet<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        {
+            dictionary[key] = value;
+        }
     }
 }

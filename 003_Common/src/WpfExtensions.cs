@@ -1,5 +1,7 @@
+using System;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Media.Animation;
 
 namespace Common
 {
@@ -40,6 +42,74 @@ namespace Common
                 current = parent ?? LogicalTreeHelper.GetParent(current);
             }
             return null;
+        }
+
+        extension(Rect rect)
+        {
+            public Point Center => new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+        }
+
+        /// <summary>
+        /// A point given in fractions of a size, in units of that size: (0.5, 0.25) in 800x600
+        /// gives (400, 150).
+        /// </summary>
+        public static Point Scale(this Point point, double width, double height)
+        {
+            return new Point(point.X * width, point.Y * height);
+        }
+
+        /// <summary>
+        /// Fades the element's opacity to the given value; with FillBehavior.Stop the opacity goes
+        /// back to its own value when the fade ends.
+        /// </summary>
+        public static void AnimateOpacity(this UIElement element, double to, int durationMs, IEasingFunction easing = null,
+            FillBehavior fillBehavior = FillBehavior.HoldEnd, Action onCompleted = null, int delayMs = 0)
+        {
+            var animation = new DoubleAnimation
+            {
+                To = to,
+                Duration = TimeSpan.FromMilliseconds(durationMs),
+                EasingFunction = easing,
+                BeginTime = TimeSpan.FromMilliseconds(delayMs),
+                FillBehavior = fillBehavior
+            };
+            if (onCompleted != null)
+            {
+                animation.Completed += (s, e) => onCompleted();
+            }
+            element.BeginAnimation(UIElement.OpacityProperty, animation);
+        }
+
+        /// <summary>
+        /// Slides the element by a render translate from (fromX, fromY) to (toX, toY) and fades it
+        /// to opacityTo (a negative value leaves the opacity alone).
+        /// </summary>
+        public static void AnimateTranslate(this UIElement element, double fromX, double fromY, double toX, double toY,
+            EasingMode easeX, EasingMode easeY, double opacityTo, Action onCompleted = null, int durationMs = 300,
+            bool keepOpacity = true, int delayMs = 0, int opacityDelayMs = 0)
+        {
+            var translate = new TranslateTransform(fromX, fromY);
+            element.RenderTransform = translate;
+            var animX = new DoubleAnimation(toX, TimeSpan.FromMilliseconds(durationMs))
+            {
+                EasingFunction = new ExponentialEase { EasingMode = easeX },
+                BeginTime = TimeSpan.FromMilliseconds(delayMs)
+            };
+            var animY = new DoubleAnimation(toY, TimeSpan.FromMilliseconds(durationMs))
+            {
+                EasingFunction = new ExponentialEase { EasingMode = easeY },
+                BeginTime = TimeSpan.FromMilliseconds(delayMs)
+            };
+            if (onCompleted != null)
+            {
+                animX.Completed += (s, e) => onCompleted();
+            }
+            translate.BeginAnimation(TranslateTransform.XProperty, animX);
+            translate.BeginAnimation(TranslateTransform.YProperty, animY);
+            if (opacityTo >= 0)
+            {
+                element.AnimateOpacity(opacityTo, durationMs, null, keepOpacity ? FillBehavior.HoldEnd : FillBehavior.Stop, null, delayMs + opacityDelayMs);
+            }
         }
     }
 }

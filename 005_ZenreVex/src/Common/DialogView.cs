@@ -18,10 +18,13 @@ namespace ZenreVex.Common
     }
 
     /// <summary>
-    /// Adds no members; its role is to be a distinct type.
+    /// A dialog with OK and Cancel around its content (DialogService draws the buttons).
     /// </summary>
     public class OkCancelDialogView : DialogView
     {
-
+        public OkCancelDialogView(FrameworkElement content = null)
+        {
+            DialogContent = content;
+        }
     }
 }

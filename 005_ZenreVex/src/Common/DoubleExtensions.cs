@@ -76,10 +76,10 @@ namespace ZenreVex.Common
 		}
 
 		/// <summary>
-		/// Math.Round to the given number of decimals.
+		/// Math.Round to the given number of decimals, two by default.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static double Rounded(this double value, int decimals)
+		public static double Rounded(this double value, int decimals = 2)
 		{
 			return Math.Round(value, decimals);
 		}

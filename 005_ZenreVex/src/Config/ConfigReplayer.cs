@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Common;
+using ZenreVex.Poker;
 using ProtoBuf;
 
 namespace ZenreVex.Config
@@ -29,5 +31,11 @@ namespace ZenreVex.Config
 
         [ProtoMember(6)]
         public bool SynscronizeHUDWithRealGame;
+
+        /// <summary>
+        /// The replayer profile (its RootDir) chosen for each room.
+        /// </summary>
+        [ProtoMember(7)]
+        public Dictionary<Rooms, string> ReplayersForRooms = new Dictionary<Rooms, string>();
     }
 }

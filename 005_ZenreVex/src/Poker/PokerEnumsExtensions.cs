@@ -49,6 +49,14 @@ namespace ZenreVex.Poker
             }
         }
 
+        /// <summary>
+        /// The action word: fold, call, raise, check, bet.
+        /// </summary>
+        public static string ToLongAbbr(this ActionTypes type)
+        {
+            return type == ActionTypes.None ? null : type.ToString().ToLower();
+        }
+
         public static string ToLongAbbrLowCaseS(this ActionTypes type)
         {
             switch (type)

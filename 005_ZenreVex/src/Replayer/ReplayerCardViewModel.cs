@@ -6,7 +6,7 @@ namespace ZenreVex.Replayer
     /// <summary>
     /// Display state of one card in a hand replay: its table position, face-down flag and identity.
     /// </summary>
-    public class ReplayerCardViewModel : Common.ObservableObject
+    public class ReplayerCardViewModel : global::Common.ObservableObject
     {
         private System.Windows.Rect mBounds;
         private bool mIsHidden;

@@ -143,6 +143,7 @@ namespace ZenreVex.Replayer
             state.InitialPotInBB = InBB(state.InitialPot, hand);
             foreach (var seat in state.Seats)
             {
+                seat.Street = state.Street;
                 seat.StacksizeInBB = InBB(seat.Stacksize, hand);
                 seat.BetAmountInBB = InBB(seat.BetAmount, hand);
                 seat.WonAmountInBB = InBB(seat.WonAmount, hand);

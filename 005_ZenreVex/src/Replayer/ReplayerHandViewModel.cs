@@ -30,6 +30,25 @@ namespace ZenreVex.Replayer
         private double _chipWidth;
         private double _colorMarkerWidth;
 
+        /// <summary>
+        /// The hand's replay steps, at the first one, drawn with the profile chosen for its room.
+        /// nicknameOnPrefferedSeat is the player shown on the preferred seat.
+        /// </summary>
+        public ReplayerHandViewModel(Hand hand, string nicknameOnPrefferedSeat)
+        {
+            Hand = hand;
+            NicknameOnPrefferedSeat = nicknameOnPrefferedSeat;
+            ReplayerProfile = ReplayerProfile.GetForRoom(hand.Room);
+            TableSize = hand.TableSize;
+            if (System.IO.File.Exists(ReplayerProfile.TableImagePath))
+            {
+                TableImage = new BitmapImage(new Uri(ReplayerProfile.TableImagePath));
+            }
+            HandStates = ReplayerHandStatesBuilder.Build(hand, nicknameOnPrefferedSeat, ConfigReplayer.I.ShowHerosCards, ConfigReplayer.I.ShowOpponentsCards);
+            InitializeCommands();
+            SetHandState(HandStates[0], false);
+        }
+
         #region Properties
         public Hand Hand { get; set; }
         public string NicknameOnPrefferedSeat { get; set; }
@@ -301,7 +320,7 @@ namespace ZenreVex.Replayer
                     }
                 }
 
-                HandStateChanged(this, handState);
+                HandStateChanged?.Invoke(this, handState);
             }
             catch (Exception e)
             {

@@ -13,6 +13,11 @@ namespace ZenreVex.Replayer
         public Positions Position { get; set; }
         public bool IsHero { get; set; }
 
+        /// <summary>
+        /// The street of the hand state that holds this seat.
+        /// </summary>
+        public Streets Street { get; set; }
+
         public double Stacksize { get; set; }
         public double StacksizeInBB { get; set; }
 

@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Poker;
 using ZenreVex.Replayer.Chips;
 using System.Windows.Media.Effects;
@@ -17,6 +18,11 @@ namespace ZenreVex.Replayer
 	public partial class ReplayerSeatView : UserControl
 	{
 
+
+		public ReplayerSeatView()
+		{
+			InitializeComponent();
+		}
 
 		#region Members
 

@@ -22,6 +22,23 @@ namespace ZenreVex.Replayer
 
         public event Action<ReplayerHandViewModel> CurrentHandChanged = delegate { };
 
+        /// <summary>
+        /// Replays hands[currentHandIndex]; next/previous step through hands. nickname is the
+        /// player shown on the preferred seat.
+        /// </summary>
+        public ReplayerViewModel(List<Hand> hands, int currentHandIndex, string nickname)
+        {
+            this.nickname = nickname;
+            this.Hands = hands;
+            this.CurrentHandIndex = currentHandIndex;
+            this.showHerosCards = ConfigReplayer.I.ShowHerosCards;
+            this.showOpponentsCards = ConfigReplayer.I.ShowOpponentsCards;
+            this.AvailableProfiles = ReplayerProfile.AvailableProfiles;
+            this.InitializeCommands();
+            this.CurrentHand = new ReplayerHandViewModel(hands[currentHandIndex], nickname);
+            this.CurrentReplayerProfile = this.CurrentHand.ReplayerProfile;
+        }
+
         private List<ReplayerProfile> availableProfiles;
 
         public List<ReplayerProfile> AvailableProfiles

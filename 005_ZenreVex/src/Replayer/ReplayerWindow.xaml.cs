@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Hud;
+using ZenreVex.Model;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Replayer
@@ -22,9 +23,27 @@ namespace ZenreVex.Replayer
 
         private double _horizontalBorderWidth;
 
+        private readonly HudProfile hudProfile;
+
+        private readonly bool isEditorsPreview;
+
         public ReplayerWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The window over viewModel; with showHud the HUD (hudProfile, or the game type's profile
+        /// when null) is drawn over it once it is loaded.
+        /// </summary>
+        public ReplayerWindow(bool showHud, ReplayerViewModel viewModel, HudProfile hudProfile = null, bool isEditorsPreview = false) : this()
+        {
+            this.showHud = showHud;
+            this.viewModel = viewModel;
+            this.hudProfile = hudProfile;
+            this.isEditorsPreview = isEditorsPreview;
+            base.DataContext = viewModel;
+            base.Width = ConfigReplayer.I.ReplayerWidth + 2.0 * MaterialGglDesign.MaterialWindow.ShadowMarginShift;
         }
 
         private void ReplayerWindow_OnClosed(object sender, EventArgs e)
@@ -44,7 +63,7 @@ namespace ZenreVex.Replayer
         #endregion
         #region Fields
 
-        public ReplayerHudController HudController;
+        public IReplayerHudController HudController;
 
         #endregion
         #region Private methods
@@ -56,7 +75,7 @@ namespace ZenreVex.Replayer
         private void ShutDown()
         {
             this.viewModel.OnReplayerClosed();
-            ReplayerHudController hudController = this.HudController;
+            IReplayerHudController hudController = this.HudController;
             if (hudController != null)
             {
                 hudController.Dispose();
@@ -76,8 +95,9 @@ namespace ZenreVex.Replayer
                 return;
             }
             // The HUD needs the native window handle, which exists only once the window is loaded.
-            this.HudController = new ReplayerHudController(new WindowInteropHelper(this).Handle, this.viewModel, null);
-            this.HudController.OnHandStarted(this.viewModel.CurrentHand.Hand, this.viewModel.CurrentHand.NicknameOnPrefferedSeat);
+            // The HUD part provides the controller (ReplayerHudController); without it no HUD is drawn.
+            this.HudController = ReplayerService.CreateHudController?.Invoke(new WindowInteropHelper(this).Handle, this.viewModel, this.hudProfile, this.isEditorsPreview);
+            this.HudController?.OnHandStarted(this.viewModel.CurrentHand.Hand, this.viewModel.CurrentHand.NicknameOnPrefferedSeat);
         }
 
         /// <summary>

@@ -18,6 +18,11 @@ namespace ZenreVex.Replayer
     /// </summary>
     public partial class ReplayingHandView
     {
+        public ReplayingHandView()
+        {
+            InitializeComponent();
+        }
+
         protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
             base.OnPropertyChanged(e);
@@ -108,6 +113,11 @@ namespace ZenreVex.Replayer
         [DebuggerStepThrough]
         private void OnSizeChanged([CanBeNull] object sender, SizeChangedEventArgs e)
         {
+            if (ViewModel != null)
+            {
+                ViewModel.ReplayerSize = e.NewSize;
+            }
+
             // A width of zero comes while the grid is collapsed or not laid out yet, and saving it
             // would overwrite the stored width.
             if (ReplayerHandViewRootGrid != null &&
