@@ -107,6 +107,12 @@ namespace ZenreVex.Replayer
         /// </summary>
         protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
         {
+            // The first layout comes before Loaded has measured the ratio; a zero ratio would
+            // shrink the window to nothing.
+            if (this.aspectRatio == 0)
+            {
+                return;
+            }
             if (sizeInfo.WidthChanged)
             {
                 base.Width = (sizeInfo.NewSize.Height - this._headerAndBorderHeight) * this.aspectRatio + 2.0 * this._horizontalBorderWidth;
