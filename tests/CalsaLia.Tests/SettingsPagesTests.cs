@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using Common;
 using Xunit;
+using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
@@ -22,6 +24,8 @@ namespace CalsaLia.Tests
         public SettingsPagesTests()
         {
             SingleFileObject.Directory = root;
+            PathsProvider.DataDirectory = Path.Combine(root, "data");
+            ModelModule.LoadProtoMetadata();
         }
 
         public void Dispose()
@@ -66,6 +70,38 @@ namespace CalsaLia.Tests
             Assert.True(saved.IsTourney);
             Assert.False(saved.IsCash);
             Assert.Equal(9, saved.PlayersInHandRange.Right);
+        }
+
+        [Fact]
+        public void HudGeneralPageSavesItsChangesIntoTheSettingsFile()
+        {
+            var page = new ConfigHudGeneralViewModel();
+            Assert.Equal(ConfigHudGeneral.I.HudAreaGapX, page.HudAreaGapX);
+
+            page.HudAreaGapX = 140;
+            page.IsHudLocked = !ConfigHudGeneral.I.IsHudLocked;
+            page.Save();
+
+            var saved = new ConfigHudGeneral().Load();
+            Assert.Equal(140, saved.HudAreaGapX);
+            Assert.Equal(page.IsHudLocked, saved.IsHudLocked);
+        }
+
+        [Fact]
+        public void MaintenancePageHidesAFilterFromTheEditorAndSavesIt()
+        {
+            var repository = new Repository<Filter>();
+            repository.SaveObject(new Filter { Id = 3, Name = "F3" });
+            Workflow.RegisterInstance(repository);
+
+            var page = new ConfigMaintainanceViewModel { FiltersMaintainance = new FiltersMaintainaceViewModel() };
+            var filters = page.FiltersMaintainance;
+            Assert.False(filters.ToggleHiddenInEditorCommand.CanExecute(null));
+            filters.SelectedFilter = filters.Filters.Single(x => x.Id == 3);
+            filters.ToggleHiddenInEditorCommand.Execute(null);
+
+            Assert.True(new Repository<Filter>().ListObjects.Single(x => x.Id == 3).IsHiddenInEditor);
+            Assert.True(filters.Filters.Single(x => x.Id == 3).IsHiddenInEditor);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using ZenreVex.Model;
 using ZenreVex.DataView;
-using ZenreVex.Template;
 
 namespace ZenreVex.Config
 {
@@ -12,5 +11,9 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigHudGeneralView : UserControl
     {
+        public ConfigHudGeneralView()
+        {
+            InitializeComponent();
+        }
     }
 }
