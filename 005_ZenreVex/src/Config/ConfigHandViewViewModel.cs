@@ -13,8 +13,13 @@ namespace ZenreVex.Config
     /// View model for the hand-view settings page; any change to a colour picker or to a bound
     /// property redraws a sample hand so the effect is visible before saving.
     /// </summary>
-    public class ConfigHandViewViewModel : ConfigViewModelBase<ConfigHandView>
+    public partial class ConfigHandViewViewModel : ConfigViewModelBase<ConfigHandView>
     {
+        public ConfigHandViewViewModel()
+        {
+            PropertyChanged += ConfigViewModelBase_PropertyChanged;
+        }
+
         /// <summary>
         /// Copies the stored settings into bindable properties. Every ColorPickerViewModel created
         /// here is subscribed to ViewSettingsChanged so that a colour change redraws the preview. A
@@ -455,18 +460,6 @@ namespace ZenreVex.Config
         }
 
 
-        private HandView handView;
-
-        /// <summary>
-        /// Rebuilt by RefreshViewSample on every settings change, and excluded from the refresh
-        /// trigger.
-        /// </summary>
-        public HandView Hand
-        {
-            get { return handView; }
-            set { handView = value; RaisePropertyChanged("Hand"); }
-        }
-
         private bool autoReplay;
 
         public bool AutoReplay
@@ -558,12 +551,12 @@ Seat 6: TightRange (button) showed [Tc 8c] and lost with a pair of Threes
                 return hand;
             });
 
-            // Hand is set through the dispatcher because the WPF binding it raises must run on the
-            // UI thread. GetModel() snapshots the current settings into a model, so the preview
-            // reflects unsaved edits. TightRange matches a player name in the sample text, so the
-            // two must change together.
-            DispatcherHelper.InvokeIfNotSTA(() => Hand = new HandView(handToShow, "TightRange", new Model.FilterGroup() { Abbreviation = "Top Pair" }, GetModel(), false, true));
+            // The processed hand is shown by the view part (ConfigHandViewViewModel.HandView.cs),
+            // which builds the HandView preview; without it the call is left out.
+            ShowSample(handToShow);
         }
+
+        partial void ShowSample(ZenreVex.ParseAndProcess.Hand handToShow);
 
         /// <summary>
         /// Changes to Hand are skipped; otherwise setting Hand would trigger another refresh and

@@ -4,20 +4,23 @@ using Common;
 namespace ZenreVex.Config
 {
     /// <summary>
-    /// A settings page: it edits the settings singleton T.I. SetModel copies the saved values in
-    /// when the page is made; Save writes the page's values back into T.I and saves its file.
+    /// A settings page for the settings singleton T.I. The page edits a copy of T.I (its Model), so
+    /// GetModel() snapshots unsaved edits without touching the live settings; Save writes the page's
+    /// values into T.I and saves its file.
     /// </summary>
     public abstract class ConfigViewModelBase<T> : ViewModelBase<T> where T : SingleFileObject<T>
     {
         protected ConfigViewModelBase()
-            : base(GetInstance())
+            : base(GetInstance().CloneByProto())
         {
         }
 
         /// <summary>Writes the page's values into the settings singleton and saves it.</summary>
         public void Save()
         {
-            GetModel().Save();
+            var instance = GetInstance();
+            GetModel(instance);
+            instance.Save();
         }
 
         /// <summary>The settings class's singleton, its static property I.</summary>

@@ -11,11 +11,13 @@ namespace ZenreVex.Config
     public class SettingsViewModel : ObservableObject
     {
         private static readonly List<double> FontSizes = new List<double> { 8, 9, 10, 11, 12, 13, 14, 15, 16, 18, 20, 22, 24 };
+        private static readonly List<double> CardSizes = new List<double> { 20, 25, 30, 35, 40, 45, 50 };
 
         public SettingsViewModel()
         {
             Notes = new ConfigNotesViewModel { AvailableFontSizes = FontSizes };
             HudGeneral = new ConfigHudGeneralViewModel();
+            HandView = new ConfigHandViewViewModel { AvailableFontSizes = FontSizes, AvailableCardSizes = CardSizes };
             GameTypes = ConfigGameTypes.I.GameTypes.Select(x => new GameTypeViewModel(x.GameType)).ToList();
             Maintainance = new ConfigMaintainanceViewModel { FiltersMaintainance = new FiltersMaintainaceViewModel() };
         }
@@ -23,6 +25,8 @@ namespace ZenreVex.Config
         public ConfigNotesViewModel Notes { get; private set; }
 
         public ConfigHudGeneralViewModel HudGeneral { get; private set; }
+
+        public ConfigHandViewViewModel HandView { get; private set; }
 
         public List<GameTypeViewModel> GameTypes { get; private set; }
 
@@ -34,6 +38,7 @@ namespace ZenreVex.Config
         {
             Notes.Save();
             HudGeneral.Save();
+            HandView.Save();
             GameTypes.ForEach(x => x.GetModel());
             ConfigGameTypes.I.Save();
         }
