@@ -16,6 +16,23 @@ namespace Common
             return string.Join(delimiter ?? "", items.Select(toStr));
         }
 
+        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> items) where T : class
+        {
+            return items.Where(x => x != null);
+        }
+
+        /// <summary>
+        /// The enumerator's items as a sequence that can be enumerated again: each enumeration
+        /// resets the enumerator first.
+        /// </summary>
+        public static IEnumerable<T> ToRepeatableIEnumerable<T>(this IEnumerator<T> enumerator)
+        {
+            enumerator.Reset();
+            while (enumerator.MoveNext())
+                yield return enumerator.Current;
+            enumerator.Reset();
+        }
+
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {
             foreach (var item in items.ToList())

@@ -9,5 +9,13 @@ namespace Common
         {
             return (T)obj;
         }
+
+        /// <summary>
+        /// A database value or boxed number as an int.
+        /// </summary>
+        public static int ToInt(this object obj)
+        {
+            return System.Convert.ToInt32(obj, System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -131,6 +131,11 @@ namespace Common
             return "<root>" + xml + "</root>";
         }
 
+        public static string PackIntoXmlNode(this string xml, string nodeName)
+        {
+            return "<" + nodeName + ">" + xml + "</" + nodeName + ">";
+        }
+
         public static string CutLastChar(this string str)
         {
             return str.Substring(0, str.Length - 1);

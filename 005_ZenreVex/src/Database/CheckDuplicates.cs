@@ -20,6 +20,14 @@ namespace ZenreVex.Database
 
 		object locker;
 
+		public CheckDuplicates()
+		{
+			locker = new object();
+			gamenumbersByRoom = new Dictionary<Rooms, HashNumbers>();
+			CreateCashes();
+			gamenumbersDatabaseProvider = new GamenumbersDatabaseProvider();
+		}
+
 		void CreateCashes()
 		{
 			for (int i = EnumHelper.GetValues<Rooms>().Min(x => (int)x); i < EnumHelper.GetValues<Rooms>().Max(x => (int)x) + 1; i++)
@@ -79,7 +87,11 @@ namespace ZenreVex.Database
 
 		public void ClearCache()
 		{
-			gamenumbersByRoom.Clear();
+			lock (locker)
+			{
+				gamenumbersByRoom.Clear();
+				CreateCashes();
+			}
 		}
 
 		public void CancelCommand()

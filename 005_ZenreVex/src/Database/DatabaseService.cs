@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using Common;
 using Npgsql;
+using NpgsqlTypes;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
@@ -98,6 +102,26 @@ namespace ZenreVex.Database
         public static bool IsCalsaLia3Database(NpgsqlConnection connection)
         {
             return PgDatabaseHelper.TableExists("handhistory", connection) && PgDatabaseHelper.TableExists(KeyValueTable, connection);
+        }
+
+        public static bool DatabaseContainsHand(long gamenumber, Rooms room)
+        {
+            using (var connection = ConnectionProvider.GetOpened())
+            using (var command = new NpgsqlCommand("SELECT EXISTS (SELECT 1 FROM handhistory WHERE room_id = @room AND gamenumber = @gamenumber)", connection))
+            {
+                command.Parameters.AddWithValue("room", NpgsqlDbType.Smallint, (short)room);
+                command.Parameters.AddWithValue("gamenumber", gamenumber);
+                return (bool)command.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// The stored hands after the id, parsed, in the order of their ids; each enumeration reads
+        /// them again. Hands that do not parse are skipped.
+        /// </summary>
+        public static IEnumerable<Hand> GetHandsWithIdGreaterThan(int id)
+        {
+            return new HandsFromDatabaseEnumerator(() => "select hh_id, room_id, hh from handhistory WHERE hh_id > " + id + " ORDER BY hh_id").ToRepeatableIEnumerable();
         }
 
         private static long? GetValue(string key)

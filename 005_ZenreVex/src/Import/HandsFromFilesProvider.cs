@@ -61,9 +61,8 @@ namespace ZenreVex.Import
 
         public static IEnumerable<string> GetHhFilesExcludingTempData(string dirPath)
         {
-            // Only backslash paths match, so temporary data is skipped by folder name on
-            // Windows-style paths.
-            return GetHhFiles(dirPath).Where(x => !x.Contains(@"\History\TempData\"));
+            // Temporary data is skipped by folder name, whichever separator the path uses.
+            return GetHhFiles(dirPath).Where(x => !x.Replace('/', '\\').Contains(@"\History\TempData\"));
         }
 
         public static IEnumerable<HandLight> GetHandsLightFromFile(string file)

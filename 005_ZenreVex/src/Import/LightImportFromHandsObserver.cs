@@ -4,6 +4,8 @@ namespace ZenreVex.Import
 
     using global::Common;
 
+    using ZenreVex.Common;
+
     using ZenreVex.Properties;
 
     public class LightImportFromHandsObserver : LightImportObserver

@@ -13,9 +13,9 @@ namespace ZenreVex.Import
 {
     public class LightImportHelper
     {
-        private readonly CheckDuplicates duplicateChecker = new CheckDuplicates();
+        private readonly CheckDuplicates duplicateChecker = Workflow.Get<CheckDuplicates>();
         private readonly SaveHandLightService saveHandService = new SaveHandLightService();
-        private readonly PlayersBaseStatsRepository _playersBaseStatsRepository = new PlayersBaseStatsRepository();
+        private readonly PlayersBaseStatsRepository _playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
 
         public void ImportFile(string filePath, ILightImportObserver observer)
         {
@@ -24,7 +24,7 @@ namespace ZenreVex.Import
 	    // tolerate concurrent calls; completion order is not the file order.
 	    content.AsParallel()
 		    .Select(hh => ParseManager.ParseHandLightOrCatch(hh.ToString().GetStrokes(), hh))
-                    .Where(x => x.Room != Rooms.Unrecognized)
+                    .Where(x => x != null && x.Room != Rooms.Unrecognized)
 		    .ForEach(x => ImportHand(x, observer));
             // Runs only after every hand in the file has been processed, because ForEach blocks
             // until the parallel query finishes.
@@ -124,10 +124,11 @@ namespace ZenreVex.Import
         }
 
         /// <summary>
-        /// Stat updates stay pending in the repository until this is called.
+        /// Cached hands and stat updates stay pending until this is called.
         /// </summary>
         public void FlushCache()
         {
+            saveHandService.FlushCache();
             _playersBaseStatsRepository.FlushChanges();
         }
     }

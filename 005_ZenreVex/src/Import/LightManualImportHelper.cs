@@ -28,11 +28,30 @@ namespace ZenreVex.Import
         private SaveHandLightServiceCopyIn _saveHandLightService;
 
         /// <summary>
+        /// Starts an import session with the registered services (DatabaseModule); each session gets the
+        /// next import number. Dispose ends the session: it stores the hands and the players' stats.
+        /// </summary>
+        /// <param name="earliestDate">hands played before it are outdated and not imported</param>
+        public LightManualImportHelper(LightImportObserver observer, DateTime earliestDate = default(DateTime))
+        {
+            _observer = observer;
+            _earliestDate = earliestDate;
+            _baseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+            _checkDuplicates = Workflow.Get<CheckDuplicates>();
+            _minDateInHistory = DateTime.MaxValue;
+            _maxDateInHistory = DateTime.MinValue;
+            DatabaseService.IncrementValue(DatabaseService.ImportNumberKey, 1);
+            _importNmb = DatabaseService.GetIntValue(DatabaseService.ImportNumberKey);
+            InitSessionSettings();
+        }
+
+        /// <summary>
         /// Съэкономим время, будем использовать copy in с импортом.
         /// </summary>
         private void InitSessionSettings()
         {
             DatabaseService.IsHandHistoryConstistent = false;
+            _baseStatsRepository.WaitLoadingPlayers();
             _saveHandLightService = new SaveHandLightServiceCopyIn(_importNmb);
         }
 

@@ -93,8 +93,27 @@ namespace ZenreVex.ParseAndProcess
     }
     public class SaveHandLightServiceCopyIn : PgCopyIn<HandLight>
     {
-        private readonly string _importNmbStr;
+        private readonly int _importNmb;
         private static string _strDelim;
+
+        public SaveHandLightServiceCopyIn(int importNmb) : base("COPY handhistory (date_played, room_id, gamenumber, hh, last_import_nmb) FROM STDIN (FORMAT BINARY)")
+        {
+            _importNmb = importNmb;
+        }
+
+        /// <summary>
+        /// Ends the COPY, then adds the written hands to hh_count, as the INSERT of SaveHandLightService does.
+        /// </summary>
+        public override void Dispose()
+        {
+            var count = Count - _countedHands;
+            _countedHands = Count;
+            base.Dispose();
+            if (count > 0)
+                DatabaseService.IncrementValue(DatabaseService.HandsCountKey, count);
+        }
+
+        private int _countedHands;
 
         protected override void WriteIntoStream(HandLight hand, NpgsqlBinaryImporter writer)
         {
@@ -102,7 +121,7 @@ namespace ZenreVex.ParseAndProcess
             writer.Write((short)hand.Room, NpgsqlDbType.Smallint);
             writer.Write(hand.GameNumber, NpgsqlDbType.Bigint);
             writer.Write(hand.HH.ToString().Replace("\r\n", "\n").Remove(_strDelim).Remove("\0"), NpgsqlDbType.Text);
-            writer.Write(_importNmbStr, NpgsqlDbType.Integer);
+            writer.Write(_importNmb, NpgsqlDbType.Integer);
         }
 
         static SaveHandLightServiceCopyIn()

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Common.Messaging
+{
+    /// <summary>
+    /// Handles the items of an enumerator one by one on a background task. Stop ends the work after
+    /// the item in hand; OnCompleted runs when the items ran out without a stop.
+    /// </summary>
+    public abstract class EnumerationWorker<T>
+    {
+        private readonly IEnumerator<T> enumerator;
+        private volatile bool isStopRequested;
+
+        protected EnumerationWorker(IEnumerator<T> enumerator)
+        {
+            this.enumerator = enumerator;
+        }
+
+        public IWorkerObserver WorkerObserver { get; set; }
+
+        public bool IsRunning { get; private set; }
+
+        /// <summary>The running work; null before Start.</summary>
+        public Task Task { get; private set; }
+
+        public abstract void Handle(T item);
+
+        public virtual void Start()
+        {
+            isStopRequested = false;
+            IsRunning = true;
+            Task = Task.Factory.StartNew(Run, TaskCreationOptions.LongRunning);
+        }
+
+        public virtual void Stop()
+        {
+            isStopRequested = true;
+        }
+
+        protected virtual void OnCompleted()
+        {
+            WorkerObserver?.OnCompleted();
+        }
+
+        protected virtual void OnStopped()
+        {
+            WorkerObserver?.OnStopped();
+        }
+
+        private void Run()
+        {
+            try
+            {
+                while (!isStopRequested && enumerator.MoveNext())
+                    Handle(enumerator.Current);
+            }
+            finally
+            {
+                enumerator.Dispose();
+                IsRunning = false;
+            }
+
+            if (isStopRequested)
+                OnStopped();
+            else
+                OnCompleted();
+        }
+    }
+}
