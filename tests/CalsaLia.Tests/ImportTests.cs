@@ -76,12 +76,13 @@ namespace CalsaLia.Tests
         {
             var hands = new[] { Hh("stars_cash.txt"), Hh("stars_sng.txt"), Broken, Hh("fulltilt_cash.txt"), Hh("fulltilt_cash.txt", "3002") };
             var first = WriteFile("a.txt", hands);
+            var xml = WriteFile("e.xml", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", "ipoker_cash.xml")));
 
             var observer = new LightImportObserver();
-            Assert.Equal(4, ImportFiles(observer, first));
+            Assert.Equal(5, ImportFiles(observer, first, xml));
             Assert.True(observer.IsCompleted);
-            Assert.Equal(new long[] { 2001, 2002, 3001, 3002 }, StoredGamenumbers());
-            Assert.Equal(4, DatabaseService.GetHandsCount());
+            Assert.Equal(new long[] { 2001, 2002, 3001, 3002, 4001 }, StoredGamenumbers());
+            Assert.Equal(5, DatabaseService.GetHandsCount());
             Assert.Equal(2, PlayerHands(Rooms.FullTiltPoker, "Hero"));
             Assert.Equal(2, PlayerHands(Rooms.PokerStars, "Hero"));
 
@@ -96,8 +97,8 @@ namespace CalsaLia.Tests
             observer = new LightImportObserver();
             Assert.Equal(1, ImportFiles(observer, second));
             Assert.Equal(4, observer.DuplicatesCount);
-            Assert.Equal(new long[] { 2001, 2002, 3001, 3002, 3003 }, StoredGamenumbers());
-            Assert.Equal(5, DatabaseService.GetHandsCount());
+            Assert.Equal(new long[] { 2001, 2002, 3001, 3002, 3003, 4001 }, StoredGamenumbers());
+            Assert.Equal(6, DatabaseService.GetHandsCount());
             Assert.Equal(3, PlayerHands(Rooms.FullTiltPoker, "Hero"));
             Assert.Equal(2, PlayerHands(Rooms.PokerStars, "Hero"));
         }
