@@ -139,3 +139,22 @@ namespace CalsaLia.Tests
         }
     }
 }
+
+namespace CalsaLia.Tests
+{
+    public class HandsFromFilesProviderTests
+    {
+        [Fact]
+        public void FilesOfTheTempDataFolderAreLeftOut()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "calsalia-files-" + Guid.NewGuid().ToString("N"));
+            var temp = Path.Combine(folder, "History", "TempData");
+            Directory.CreateDirectory(temp);
+            File.WriteAllText(Path.Combine(temp, "t.txt"), "");
+            File.WriteAllText(Path.Combine(folder, "h.txt"), "");
+            File.WriteAllText(Path.Combine(folder, "h.ini"), "");
+
+            Assert.Equal(new[] { Path.Combine(folder, "h.txt") }, HandsFromFilesProvider.GetHhFilesExcludingTempData(folder));
+        }
+    }
+}
