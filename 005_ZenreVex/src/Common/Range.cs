@@ -14,6 +14,11 @@ namespace ZenreVex.Common
         [ProtoMember(2)]
         public double Right;
 
+        /// <summary>
+        /// Zero to infinity: the range that bounds nothing.
+        /// </summary>
+        public static readonly Range ZeroToInfInstance = new Range(0d, double.PositiveInfinity);
+
         public Range(double left, double right)
         {
             Left = left;

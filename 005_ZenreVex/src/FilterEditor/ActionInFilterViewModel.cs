@@ -7,6 +7,7 @@ using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using ZenreVex.PopupHudEditor;
+using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex.FilterEditor
 {
@@ -58,10 +59,15 @@ namespace ZenreVex.FilterEditor
         private RangeViewModel potBeforeActionRange;
         private int playerId;
         private List<int> availablePlayerIds;
+        private Dictionary<ActionParameters, double> pars;
 
         #endregion
 
         #region ctor
+
+        public ActionInFilterViewModel(ActionInFilter model, object parent = null) : base(model, true, parent)
+        {
+        }
 
         public override void SetModel(ActionInFilter model)
         {
@@ -201,6 +207,7 @@ namespace ZenreVex.FilterEditor
             // below would meet keys left from the last load and Add throws on a duplicate key.
             // Clearing also drops keys of the unit that is no longer selected.
             model.Pars.Clear();
+            pars = model.Pars;
             
             AddPar(IsFirstNonFoldActionOnStreet, ActionParameters.IsFirstNonFoldActionOnStreet);
             AddPar(IsLastNonFoldActionOnStreet, ActionParameters.IsLastNonFoldActionOnStreet);
@@ -273,15 +280,15 @@ namespace ZenreVex.FilterEditor
         }
 
         /// <summary>
-        /// Writes a range back as at most two keys. A bound within 1e-06 of its default is not
+        /// Writes a range back as at most two keys, into the Pars of the model GetModel fills. A bound within 1e-06 of its default is not
         /// stored at all. For example, a zero-to-infinity range edited to 0..20 stores only the
         /// right key, with value 20. This keeps untouched ranges out of the parameter table, which
         /// IsDefault depends on.
         /// </summary>
         void AddPar(RangeViewModel par, ActionParameters left, ActionParameters right)
         {
-            if (!par.Left.IsAlmostEqual(par.DefaultValue.Left, 1e-06)) Model.Pars.Add(left, par.Left);
-            if (!par.Right.IsAlmostEqual(par.DefaultValue.Right, 1e-06)) Model.Pars.Add(right, par.Right);
+            if (!par.Left.IsAlmostEqual(par.DefaultValue.Left, 1e-06)) pars.Add(left, par.Left);
+            if (!par.Right.IsAlmostEqual(par.DefaultValue.Right, 1e-06)) pars.Add(right, par.Right);
         }
 
         /// <summary>
@@ -292,7 +299,7 @@ namespace ZenreVex.FilterEditor
         {
             // Skipping false values keeps default flags out of the table, which IsDefault depends
             // on.
-            if (value) Model.Pars.Add(p, 1);
+            if (value) pars.Add(p, 1);
         }
 
         #endregion
@@ -497,7 +504,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 isEffStacksizeInBB = value;
-                RaisePropertyChanged("IsEffStackOnFirstActionInBB");
+                RaisePropertyChanged("IsEffStacksizeInBB");
             }
         }
 
@@ -508,7 +515,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 isEffStacksizeInM = value;
-                RaisePropertyChanged("IsInitialEffStacksizeInM");
+                RaisePropertyChanged("IsEffStacksizeInM");
             }
         }
 
@@ -518,7 +525,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 effStacksizeRange = value;
-                RaisePropertyChanged("EffStackOnFirstActionRange");
+                RaisePropertyChanged("EffStacksizeRange");
             }
         }
 
@@ -529,7 +536,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 isEffStacksizeAmongVpipedInBB = value;
-                RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInBB");
+                RaisePropertyChanged("IsEffStacksizeAmongVpipedInBB");
             }
         }
 
@@ -540,7 +547,7 @@ namespace ZenreVex.FilterEditor
             set
             {
                 isEffStacksizeAmongVpipedInM = value;
-                RaisePropertyChanged("IsEffStackOnFirstActionAmongVpipedInM");
+                RaisePropertyChanged("IsEffStacksizeAmongVpipedInM");
             }
         }
 
@@ -779,13 +786,12 @@ namespace ZenreVex.FilterEditor
         /// other side open. With no default given, the range is zero to infinity. Every range built
         /// here is wired to refresh IsDefault when it changes.
         /// </summary>
-        private RangeViewModel LoadRange(ActionInFilter model, ActionParameters l, ActionParameters r, Range defaultRange = null)
+        private RangeViewModel LoadRange(ActionInFilter model, ActionParameters l, ActionParameters r, Range? defaultRangeOrNull = null)
         {
             double left;
             double right;
 
-            if (defaultRange == null)
-                defaultRange = Range.ZeroToInfInstance;
+            var defaultRange = defaultRangeOrNull ?? Range.ZeroToInfInstance;
 
             if (!model.Pars.TryGetValue(l, out left))
                 left = defaultRange.Left;

@@ -50,6 +50,17 @@ namespace ZenreVex.FilterEditor
 
         #endregion
 
+        #region ctor
+        /// <summary>The manager is set before the streets are built, since SetModel hands it to them.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FilterActionTabViewModel(Filter model, UndoRedoManager undoRedoManager) : base(model, false)
+        {
+            this.UndoRedoManager = undoRedoManager;
+            global::Common.Workflow.EventAggregator.GetEvent<ActionInFilterSelected>().Subscribe(this.OnSelectAction);
+            this.SetModel(model);
+        }
+        #endregion
+
         #region Methods
         /// <summary>Sets the model.</summary>
         /// <param name="model">The model.</param>

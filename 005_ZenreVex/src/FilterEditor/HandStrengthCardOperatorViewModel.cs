@@ -19,6 +19,13 @@ namespace ZenreVex.FilterEditor
         bool isSelected;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public HandStrengthCardOperatorViewModel(HandStrengthCardOperator model, UndoRedoManager undoRedoManager) : base(model)
+        {
+            this.undoRedoManager = undoRedoManager;
+            AvailableOperators = new List<HandStrengthOperators>((HandStrengthOperators[])System.Enum.GetValues(typeof(HandStrengthOperators)));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SetModel(HandStrengthCardOperator model)
         {
             // Goes through the property so the view is notified of the loaded value.

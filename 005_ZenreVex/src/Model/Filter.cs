@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Model
@@ -34,6 +35,17 @@ namespace ZenreVex.Model
         public StreetFilterOptions GetStreetOptions(Streets street)
         {
             return Streets.FirstOrDefault(x => x.Street == street);
+        }
+
+        /// <summary>
+        /// Whether the hand hits the filter's streets for the player named: any stored street
+        /// (IsStreetsOR) or every one; a filter that stores no street hits every hand.
+        /// </summary>
+        public bool Hits(Hand hand, string nickname)
+        {
+            if (Streets.Count == 0)
+                return true;
+            return IsStreetsOR ? Streets.Any(x => x.Hits(hand, nickname)) : Streets.All(x => x.Hits(hand, nickname));
         }
     }
 }
