@@ -69,10 +69,13 @@ namespace ZenreVex.Common
 			return Math.Abs(value) < eps;
 		}
 
+		/// <summary>
+		/// Within eps of each other; equal infinities count as equal.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool IsAlmostEqual(this double value, double other, double eps = 1e-6)
 		{
-			return Math.Abs(value - other) < eps;
+			return value == other || Math.Abs(value - other) < eps;
 		}
 
 		/// <summary>

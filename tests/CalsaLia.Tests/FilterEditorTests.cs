@@ -1,0 +1,133 @@
+using System;
+using System.IO;
+using System.Linq;
+using Common;
+using KellermanSoftware.CompareNetObjects;
+using Xunit;
+using ZenreVex;
+using ZenreVex.Common;
+using ZenreVex.FilterEditor;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// The filter editor's view models and the entity editors registered by CommonModule, saving
+    /// through the model store; and the saved filter deciding whether a processed hand hits it.
+    /// </summary>
+    [Collection("ModelStore")]
+    public class FilterEditorTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "calsalia-filter-" + Guid.NewGuid().ToString("N"));
+
+        public FilterEditorTests()
+        {
+            PathsProvider.DataDirectory = Path.Combine(root, "data");
+            ModelModule.LoadProtoMetadata();
+            Workflow.RegisterInstance(new Repository<Filter>());
+            Workflow.RegisterInstance(new Repository<Badge>());
+            Workflow.RegisterInstance(new Repository<ExpressionStat>());
+            new CommonModule().Initialize();
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
+        }
+
+        private static Hand ParseAndProcess(string file)
+        {
+            var hh = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", file));
+            var hand = ParseManager.ParseHand(hh.GetStrokes(), hh);
+            hand.Process(null);
+            return hand;
+        }
+
+        /// <summary>
+        /// Stands for the user in the entity dialog: edits the view model and confirms or cancels.
+        /// </summary>
+        private class UserDialog : IMultiEntityDialogService
+        {
+            public Action<object> Edit = x => { };
+            public bool Confirm = true;
+
+            public bool ShowDialog(object viewModel)
+            {
+                Edit(viewModel);
+                return Confirm;
+            }
+        }
+
+        [Fact]
+        public void FilterBuiltInTheEditorIsSavedLoadedAndHitsTheHandsThatFit()
+        {
+            // A preflop raise by the player facing one raiser, at an effective stack of 50 to 150 BB.
+            var editor = new FilterViewModel(new Filter());
+            editor.Name = "3bet";
+            var preflop = editor.ActionsTab.PreflopOptions;
+            var villainsRaise = preflop.AddActionRow().AddAction(new ActionInFilter());
+            villainsRaise.FilterActionType = FilterActionTypes.Raise;
+            var playersRaise = preflop.AddActionRow().AddAction(new ActionInFilter());
+            playersRaise.FilterActionType = FilterActionTypes.Raise;
+            playersRaise.IsHerosAction = true;
+            // A street's line is kept in the filter even while its actions have no parameters.
+            var unbounded = editor.GetModel(new Filter());
+            Assert.True(unbounded.Streets.Single().Actions.All(x => x.Pars.Count == 0));
+            playersRaise.EffStacksizeRange.Left = 50;
+            playersRaise.EffStacksizeRange.Right = 150;
+            Assert.False(playersRaise.IsDefault);
+
+            var saved = MultyEntityExtensions.SaveEntity(editor.GetModel());
+            var loaded = new Repository<Filter>().ListObjects.Single();
+            Assert.True(new CompareLogic().Compare(saved, loaded).AreEqual);
+            Assert.Same(saved, Workflow.Get<ISearchEntityService<Filter>>().Search("3B").Single());
+            var streets = loaded.Streets.Single();
+            Assert.Equal(Streets.Preflop, streets.Street);
+            Assert.Equal(new[] { 0, 1 }, streets.Actions.Select(x => x.Row));
+            Assert.Equal(50, streets.Actions[1].Pars[ActionParameters.EffStacksizeInBBLeft]);
+            Assert.Equal(150, streets.Actions[1].Pars[ActionParameters.EffStacksizeInBBRight]);
+
+            // Loaded back into the editor, the action gives the same parameters into another model.
+            var reloaded = new FilterViewModel(loaded).ActionsTab.PreflopOptions.ActionRows[1].Actions.Single();
+            Assert.Equal(ActionTypes.Raise, reloaded.GetModel(new ActionInFilter()).Type);
+            Assert.Equal(streets.Actions[1].Pars, reloaded.GetModel(new ActionInFilter()).Pars);
+
+            var threeBet = ParseAndProcess("stars_cash_3bet.txt");
+            Assert.True(loaded.Hits(threeBet, "Hero"));
+            Assert.False(loaded.Hits(threeBet, "Alice"));
+            Assert.False(loaded.Hits(ParseAndProcess("stars_cash.txt"), "Hero"));
+
+            streets.Actions[1].Pars[ActionParameters.EffStacksizeInBBLeft] = 120;
+            Assert.False(loaded.Hits(threeBet, "Hero"));
+        }
+
+        [Fact]
+        public void BadgeAndExpressionStatAreMadeAndEditedThroughTheirEditors()
+        {
+            var dialog = new UserDialog();
+            Workflow.RegisterInstance<IMultiEntityDialogService>(dialog);
+
+            dialog.Edit = x => ((BadgeViewModel)x).Name = "Fish";
+            var badge = Workflow.Get<IMultiEntityEditorService<Badge>>().Edit(null);
+            Assert.Equal(1, badge.Id);
+            Assert.Equal("Fish", new Repository<Badge>().ListObjects.Single().Name);
+
+            dialog.Edit = x => ((ExpressionStatViewModel)x).Name = "WTSD-WSD";
+            var stat = Workflow.Get<IMultiEntityEditorService<ExpressionStat>>().Edit(null);
+            dialog.Edit = x => ((ExpressionStatViewModel)x).Description = "edited";
+            var edited = Workflow.Get<IMultiEntityEditorService<ExpressionStat>>().Edit(stat);
+            Assert.Equal(stat.Id, edited.Id);
+            Assert.Null(stat.Description);
+            Assert.Equal("edited", new Repository<ExpressionStat>().ListObjects.Single().Description);
+
+            // Cancelled: nothing is saved.
+            dialog.Confirm = false;
+            dialog.Edit = x => ((BadgeViewModel)x).Name = "Reg";
+            Assert.Null(Workflow.Get<IMultiEntityEditorService<Badge>>().Edit(badge));
+            Assert.Equal("Fish", new Repository<Badge>().ListObjects.Single().Name);
+        }
+    }
+}
