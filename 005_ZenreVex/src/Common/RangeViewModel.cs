@@ -1,20 +1,51 @@
 using Common;
+using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Edits a Range's two ends; IsRightInfinityPossible says whether the right end may be left
-    /// open (infinity).
+    /// Edits a range's bounds; DefaultValue is the range that counts as untouched.
     /// </summary>
     public class RangeViewModel : ViewModelBase<Range>
     {
         private double left;
         private double right;
-        private bool isRightInfinityPossible = true;
 
-        public RangeViewModel(Range model)
-            : base(model)
+        public RangeViewModel(Range model) : this(model, Range.ZeroToInfInstance)
         {
+        }
+
+        public RangeViewModel(Range model, Range defaultValue) : base(model)
+        {
+            DefaultValue = defaultValue;
+            IsRightInfinityPossible = true;
+        }
+
+        public Range DefaultValue { get; private set; }
+
+        /// <summary>
+        /// Whether the view lets the right bound be opened to infinity.
+        /// </summary>
+        public bool IsRightInfinityPossible { get; set; }
+
+        public double Left
+        {
+            get { return left; }
+            set
+            {
+                left = value;
+                RaisePropertyChanged("Left");
+            }
+        }
+
+        public double Right
+        {
+            get { return right; }
+            set
+            {
+                right = value;
+                RaisePropertyChanged("Right");
+            }
         }
 
         public override void SetModel(Range model)
@@ -26,24 +57,6 @@ namespace ZenreVex.Common
         public override Range GetModel(Range model)
         {
             return new Range(Left, Right);
-        }
-
-        public double Left
-        {
-            get { return left; }
-            set { left = value; RaisePropertyChanged("Left"); }
-        }
-
-        public double Right
-        {
-            get { return right; }
-            set { right = value; RaisePropertyChanged("Right"); }
-        }
-
-        public bool IsRightInfinityPossible
-        {
-            get { return isRightInfinityPossible; }
-            set { isRightInfinityPossible = value; RaisePropertyChanged("IsRightInfinityPossible"); }
         }
     }
 }
