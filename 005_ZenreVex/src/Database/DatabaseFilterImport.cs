@@ -15,7 +15,7 @@ namespace ZenreVex.Database
                     sc.Equals(ConfigDbServer.I.ServerConnection) &&
                     databaseName == ConfigDbServer.I.DatabaseName
                 ) == false &&
-                DatabaseTypesHelper.VerifyAnyOfType(sc, databaseName, DatabaseTypesExtensions.AllDatabaseTypes);
+                DatabaseTypesHelper.VerifyAnyOfType(sc, databaseName, DatabaseTypesHelper.AllDatabaseTypes);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using ZenreVex.Database.Services;
 using System.Linq;
 using Common;
 using ZenreVex.Common;

@@ -2,7 +2,7 @@ using System;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using Common;
-using ZenreVex.Common.LogSessions;
+using static ZenreVex.Common.LogSessions;
 
 namespace ZenreVex.Database
 {
