@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
@@ -23,6 +24,39 @@ namespace ZenreVex.Common
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return global::Common.Workflow.Get<IEncryptedMessageSender>().Decryptor; }
+        }
+
+        /// <summary>
+        /// Whether the hand's stakes are covered, with the limits of TableHudManager.CreateHud: an active trial covers
+        /// every hand; an active, unexpired subscription covers hands within its limits; otherwise the free limits
+        /// apply. Limits are in cents (a buy-in or big blind times 100).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool Hits(ParseAndProcess.Hand hand, TrialInfo trial, SubscriptionInfo subscription)
+        {
+            if (trial != null && trial.IsActive)
+            {
+                return true;
+            }
+
+            if (subscription != null && subscription.IsActive && subscription.DateEnds > DateTime.Now)
+            {
+                return !(hand.IsTourney && hand.TournamentInfo.BuyIn * 100 > subscription.MaxBuyIn ||
+                         !hand.IsTourney && hand.IsLimit && hand.BBAmount * 100 > subscription.LimCashMaxBb ||
+                         !hand.IsTourney && !hand.IsLimit && hand.BBAmount * 100 > subscription.NlCashMaxBb);
+            }
+
+            if (hand.IsTourney)
+            {
+                return hand.TournamentInfo.BuyIn * 100 <= 1300.0;
+            }
+
+            if (hand.IsLimit)
+            {
+                return hand.BBAmount * 100 <= 200;
+            }
+
+            return hand.BBAmount * 100 <= 25;
         }
 
         /// <summary>
