@@ -33,6 +33,14 @@ namespace Common
             return count;
         }
 
+        /// <summary>
+        /// The number of set bits (isOnes) or of clear bits among the 32.
+        /// </summary>
+        public static int GetBitsCount(int data, bool isOnes)
+        {
+            return isOnes ? GetBitsCount(data) : 32 - GetBitsCount(data);
+        }
+
         public static bool GetBoolFromBits(int data, int bit)
         {
             return GetBits(data, 1, bit) == 1;
@@ -57,6 +65,30 @@ namespace Common
         {
             data = SetBool(data, bit, value.HasValue);
             return SetBool(data, bit + 1, value ?? false);
+        }
+    
+        /// <summary>
+        /// The same for fields packed into a long.
+        /// </summary>
+        public static long GetBits(long data, int count, int offset)
+        {
+            return (data >> offset) & ((1L << count) - 1);
+        }
+
+        public static long SetBits(long data, long value, int count, int offset)
+        {
+            var mask = ((1L << count) - 1) << offset;
+            return (data & ~mask) | ((value << offset) & mask);
+        }
+
+        public static bool GetBoolFromBits(long data, int bit)
+        {
+            return GetBits(data, 1, bit) == 1;
+        }
+
+        public static long SetBool(long data, int bit, bool value)
+        {
+            return SetBits(data, value ? 1L : 0L, 1, bit);
         }
     }
 }

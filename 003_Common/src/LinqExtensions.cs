@@ -16,6 +16,20 @@ namespace Common
             return string.Join(delimiter ?? "", items.Select(toStr));
         }
 
+        /// <summary>
+        /// The first item that matches; when none does, a new one made with the arguments is added.
+        /// </summary>
+        public static T GetOrCreate<T>(this List<T> items, Func<T, bool> predicate, params object[] args)
+        {
+            var item = items.FirstOrDefault(predicate);
+            if (item == null)
+            {
+                item = (T)Activator.CreateInstance(typeof(T), args);
+                items.Add(item);
+            }
+            return item;
+        }
+
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
         {
             foreach (var item in items.ToList())

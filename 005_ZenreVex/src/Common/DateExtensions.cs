@@ -45,6 +45,14 @@ namespace ZenreVex.Common
 			return (ushort)((datetime.Year - 2010) * 1000 + datetime.DayOfYear);
 		}
 
+		/// <summary>
+		/// True when the date mask lies between the two masks, both included.
+		/// </summary>
+		public static bool IsInRange(this int dateMask, ushort startDate, ushort endDate)
+		{
+			return startDate <= dateMask && dateMask <= endDate;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static ushort IncrementDays(this ushort date, ushort daysToincrement)
 		{

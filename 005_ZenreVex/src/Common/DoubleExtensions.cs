@@ -79,7 +79,7 @@ namespace ZenreVex.Common
 		/// Math.Round to the given number of decimals.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static double Rounded(this double value, int decimals)
+		public static double Rounded(this double value, int decimals = 0)
 		{
 			return Math.Round(value, decimals);
 		}

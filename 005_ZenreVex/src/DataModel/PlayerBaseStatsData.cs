@@ -18,5 +18,28 @@ namespace ZenreVex.DataModel
         public bool LimpOpp;
 
         public bool DidLimp;
+
+        /// <summary>
+        /// The player's totals over all imported hands (table players), which PlayersBaseStatsRepository reads.
+        /// </summary>
+        public int VpipCases;
+
+        public int VpipOpps;
+
+        public int PfrCases;
+
+        public int LimpCases;
+
+        public int LimpOpps;
+
+        public int HandsCount;
+
+        /// <summary>
+        /// VPIP in percent of its opportunities; 0 without any.
+        /// </summary>
+        public double Vpip
+        {
+            get { return VpipOpps == 0 ? 0 : 100.0 * VpipCases / VpipOpps; }
+        }
     }
 }

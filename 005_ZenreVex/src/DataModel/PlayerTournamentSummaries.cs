@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Common;
+using ZenreVex.Common;
 using ZenreVex.ParseAndProcess;
 using ProtoBuf;
 

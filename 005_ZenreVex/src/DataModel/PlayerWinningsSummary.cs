@@ -7,14 +7,11 @@ namespace ZenreVex.DataModel
 	public class PlayerWinningsSummary
 	{
 		[ProtoMember(1)]
-		public PlayerStatisticsWinData CashWinData { get; set; }
+		public PlayerStatisticsWinData CashWinData { get; set; } = new PlayerStatisticsWinData();
 
 		[ProtoMember(2)]
-		public TournamentsWinData TournamentsWinData { get; set; }
+		public TournamentsWinData TournamentsWinData { get; set; } = new TournamentsWinData();
 
-		/// <summary>
-		/// Assumes both parts are set, so neither may be left null.
-		/// </summary>
 		public int TotalHandsCount => this.CashWinData.HandsCount + this.TournamentsWinData.HandsCount;
 
         public static PlayerWinningsSummary FromPlayerInHand(PlayerInHand player, Hand hand)

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using Common;
+using ZenreVex.Common;
 
 namespace ZenreVex.DataModel
 {
@@ -10,7 +11,7 @@ namespace ZenreVex.DataModel
     /// </summary>
     public class TournamentsPlacesData
     {
-        public int[] PlaceCounts;
+        public int[] PlaceCounts = new int[12];
         public int TotalPlaces;
 
         #region Public methods

@@ -29,6 +29,24 @@ namespace ZenreVex.Model
         public bool IsAutoDescriptionHidden;
 
         /// <summary>
+        /// The preflop diagram also shows the hands where the player's last action in the filter was
+        /// another one than the hit action.
+        /// </summary>
+        [ProtoMember(5)]
+        public bool BuildSecondDiagram;
+
+        /// <summary>
+        /// Short ids of the filter groups that the postflop diagram splits the hands into.
+        /// </summary>
+        [ProtoMember(6)]
+        public List<int> PostflopGroupsIds = new List<int>();
+
+        public List<int> GetPostflopGroupsIds()
+        {
+            return PostflopGroupsIds;
+        }
+
+        /// <summary>
         /// Null when the filter stores nothing for the street.
         /// </summary>
         public StreetFilterOptions GetStreetOptions(Streets street)

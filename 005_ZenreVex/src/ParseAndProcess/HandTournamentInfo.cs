@@ -7,7 +7,7 @@ namespace ZenreVex.ParseAndProcess
     /// </summary>
     public class HandTournamentInfo
     {
-        public long TournamentId;
+        public int TournamentId;
 
         public double BuyIn;
 

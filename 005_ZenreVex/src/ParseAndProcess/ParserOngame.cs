@@ -158,7 +158,7 @@ namespace ZenreVex.ParseAndProcess
             var prices = line.FromLastToEnd(Tags.TourneyTag);
             var info = new HandTournamentInfo
             {
-                TournamentId = Convert.ToInt64(line.BetweenFirstAndNext("Tournament ", " ")),
+                TournamentId = Convert.ToInt32(line.BetweenFirstAndNext("Tournament ", " ")),
                 Currency = Currencies.Chip
             };
 

@@ -170,7 +170,7 @@ namespace ZenreVex.ParseAndProcess
             var line = Strokes[Tags.TourneyStrokeIndex];
             var info = new HandTournamentInfo
             {
-                TournamentId = Convert.ToInt64(line.BetweenFirstAndNext(Tags.TourneyTag, " ")),
+                TournamentId = Convert.ToInt32(line.BetweenFirstAndNext(Tags.TourneyTag, " ")),
                 Currency = Currencies.Chip
             };
 

@@ -9,7 +9,7 @@ namespace ZenreVex.Poker
     public static class PlayersCountOnFlopHelper
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static PlayersCountOnFlop ToPlayersCountOnFlop(int playersCount)
+        public static PlayersCountOnFlop ToPlayersCountOnFlop(this int playersCount)
         {
             // One player never reaches the flop, so 1 and negatives throw.
             if (playersCount == 0)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ZenreVex.Common;
 
 namespace ZenreVex.Poker
@@ -30,6 +31,29 @@ namespace ZenreVex.Poker
         /// <summary>
         /// One letter, as in action stamps: F, C, R, X (check), B.
         /// </summary>
+        /// <summary>
+        /// The other actions that were open at the same decision: fold, call and raise facing a bet,
+        /// check and bet otherwise.
+        /// </summary>
+        public static List<ActionTypes> GetAnalogActionTypes(this ActionTypes type)
+        {
+            switch (type)
+            {
+                case ActionTypes.Fold:
+                    return new List<ActionTypes> { ActionTypes.Call, ActionTypes.Raise };
+                case ActionTypes.Call:
+                    return new List<ActionTypes> { ActionTypes.Fold, ActionTypes.Raise };
+                case ActionTypes.Raise:
+                    return new List<ActionTypes> { ActionTypes.Fold, ActionTypes.Call };
+                case ActionTypes.Check:
+                    return new List<ActionTypes> { ActionTypes.Bet };
+                case ActionTypes.Bet:
+                    return new List<ActionTypes> { ActionTypes.Check };
+                default:
+                    return new List<ActionTypes>();
+            }
+        }
+
         public static string ToShortAbr(this ActionTypes type)
         {
             switch (type)
