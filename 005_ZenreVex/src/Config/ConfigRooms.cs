@@ -31,6 +31,11 @@ namespace ZenreVex.Config
             return Heronames.GetValue(room);
         }
 
+        public void SetHeroname(Rooms room, string heroname)
+        {
+            Heronames[room] = heroname;
+        }
+
         /// <summary>
         /// The hours to add to the room's hand-history times, or null to use the default shift.
         /// </summary>

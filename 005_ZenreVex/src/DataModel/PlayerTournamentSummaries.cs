@@ -17,7 +17,7 @@ namespace ZenreVex.DataModel
     public class PlayerTournamentSummaries
     {
         [ProtoMember(1)]
-        public Dictionary<int, PlayerTournamentSummary> Summaries;
+        public Dictionary<int, PlayerTournamentSummary> Summaries = new Dictionary<int, PlayerTournamentSummary>();
 
         /// <summary>
         /// Not serialized, so a deserialized instance gets a fresh lock object from the field

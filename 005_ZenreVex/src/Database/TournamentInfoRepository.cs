@@ -12,7 +12,12 @@ namespace ZenreVex.Database
     /// </summary>
     public class TournamentInfoRepository : EntitiesToSingleBlob<TournamentInfo>
     {
-        private readonly object lockObject;
+        private readonly object lockObject = new object();
+
+        public TournamentInfoRepository()
+        {
+            Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnClearRequested);
+        }
 
         public void OnHandImported(Hand hand)
         {

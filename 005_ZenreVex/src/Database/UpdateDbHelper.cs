@@ -56,6 +56,28 @@ namespace ZenreVex.Database
             );");
             }
 
+            // The players' statistics (PsdCache) and the partial ones written in bulk (PsdPartialCache).
+            if (PgDatabaseHelper.TableExists(PsdCache.TableName) == false)
+            {
+                QueryExtensions.ExecuteNonQuery($@" CREATE TABLE {PsdCache.TableName}
+            (
+                room_id smallint NOT NULL,
+                nickname text NOT NULL,
+                data bytea,
+                PRIMARY KEY (room_id, nickname)
+            );");
+            }
+
+            if (PgDatabaseHelper.TableExists(SavePsdCachePartialCopyIn.TableName) == false)
+            {
+                QueryExtensions.ExecuteNonQuery($@" CREATE TABLE {SavePsdCachePartialCopyIn.TableName}
+            (
+                room_id smallint NOT NULL,
+                nickname text NOT NULL,
+                data bytea
+            );");
+            }
+
             var tableName = "reports";
             if (PgDatabaseHelper.TableExists(tableName) == false)
             {

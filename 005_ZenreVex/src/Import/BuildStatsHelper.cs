@@ -56,6 +56,20 @@ namespace ZenreVex.Import
 
         #endregion
 
+        #region Constructors
+
+        public BuildStatsHelper(PsdCache psdCache, IUnbuiltHandsProvider handsProvider)
+        {
+            this.PsdCache = psdCache;
+            this.handsProvider = handsProvider;
+            this.buildStatsDataHelper = new BuildStatsDataHelper();
+            this.preparedFiltersRepository = new PreparedFiltersRepository();
+            this.playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+            this.tournamentInfoRepository = Workflow.Get<TournamentInfoRepository>();
+        }
+
+        #endregion
+
         #region Methods
 
         /// <summary>
@@ -260,12 +274,13 @@ namespace ZenreVex.Import
                 // Running maximum, so hands can arrive out of id order without moving progress
                 // backwards.
                 this.MaxImportedHandId = Math.Max(this.MaxImportedHandId, hand.IdInDatabase);
+                this.HandsBuiltCount++;
 
                 // если происходит импорт с другого рума, то заменяем текущий ник
-                if (hand.Heroname != null && ConfigHeronames.I.GetHeroname(hand.Room) != hand.Heroname)
+                if (hand.Heroname != null && ConfigRooms.I.GetHeroname(hand.Room) != hand.Heroname)
                 {
-                    ConfigHeronames.I.SetHeroname(hand.Room, hand.Heroname);
-                    ConfigHeronames.I.Save();
+                    ConfigRooms.I.SetHeroname(hand.Room, hand.Heroname);
+                    ConfigRooms.I.Save();
                 }
 
                 // проверка надо ли обновлять информацию по турам из зп
