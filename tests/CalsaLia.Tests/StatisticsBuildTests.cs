@@ -1,0 +1,132 @@
+using System;
+using System.IO;
+using ClientServerCommon;
+using Common;
+using Xunit;
+using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Import;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace CalsaLia.Tests
+{
+    /// <summary>
+    /// The statistics build: processed hands through BuildStatsHelper.HandleHand into PsdCache, with
+    /// filters for a preflop call, a preflop raise and a call facing a raise, unlicensed (free limits).
+    /// </summary>
+    [Collection("Database")]
+    public class StatisticsBuildTests
+    {
+        private const int CallId = 1, RaiseId = 2, CallVsRaiseId = 3;
+
+        public StatisticsBuildTests(OwnDatabaseFixture fixture)
+        {
+            fixture.UseFreshDatabase();
+            UpdateDbHelper.Update();
+            LargeObjectsTableHelper.CreateTableIfNotExists();
+
+            var filters = new Repository<Filter>();
+            filters.ListObjects.Clear();
+            filters.ListObjects.Add(Preflop(CallId, Players(ActionTypes.Call)));
+            filters.ListObjects.Add(Preflop(RaiseId, Players(ActionTypes.Raise)));
+            filters.ListObjects.Add(Preflop(CallVsRaiseId, new ActionInFilter { Type = ActionTypes.Raise }, Players(ActionTypes.Call)));
+            Workflow.RegisterInstance(filters);
+            var groups = new Repository<FilterGroup>();
+            groups.ListObjects.Clear();
+            Workflow.RegisterInstance(groups);
+            Workflow.RegisterInstance(new FilterCheckProxyProvider());
+            Workflow.RegisterInstance(new PlayersBaseStatsRepository());
+            Workflow.RegisterInstance(new TournamentInfoRepository());
+            Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
+        }
+
+        private static ActionInFilter Players(ActionTypes type)
+        {
+            return new ActionInFilter { Type = type, IsPlayersAction = true };
+        }
+
+        private static Filter Preflop(int id, params ActionInFilter[] actions)
+        {
+            var filter = new Filter { Id = id };
+            filter.Streets.Add(new StreetFilterOptions { Street = Streets.Preflop, Actions = new System.Collections.Generic.List<ActionInFilter>(actions) });
+            return filter;
+        }
+
+        private static Hand Processed(string file, int id)
+        {
+            var hand = ParseManager.ParseHand(id, Rooms.PokerStars, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", file)));
+            hand.Process(null);
+            return hand;
+        }
+
+        private static (int, int) CasesOpps(PlayersStatisticsData psd, int filterId, Hand hand)
+        {
+            var statData = psd.GetFilterStatData(filterId, hand.GameTypeOption.Id);
+            return statData == null ? (0, 0) : (statData.Cases, statData.Opportunities);
+        }
+
+        [Fact]
+        public void HandsOfTwoPlayersBuildTheirPreflopStatistics()
+        {
+            var cache = new PsdCache();
+            var helper = new BuildStatsHelper(cache, new UnbuiltHandsProvider());
+            var hand1 = Processed("stars_hu_1.txt", 1);
+            helper.HandleHand(hand1);
+            helper.HandleHand(Processed("stars_hu_2.txt", 2));
+
+            // Hand 1: Alice raises, Hero calls the raise; hand 2: Hero limps, Alice checks.
+            var alice = cache.GetItem("Alice".ToNicknameRoom(Rooms.PokerStars));
+            var hero = cache.GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
+            Assert.Equal((0, 2), CasesOpps(alice, CallId, hand1));
+            Assert.Equal((1, 2), CasesOpps(alice, RaiseId, hand1));
+            Assert.Equal((0, 0), CasesOpps(alice, CallVsRaiseId, hand1));
+            Assert.Equal((2, 2), CasesOpps(hero, CallId, hand1));
+            Assert.Equal((0, 2), CasesOpps(hero, RaiseId, hand1));
+            Assert.Equal((1, 1), CasesOpps(hero, CallVsRaiseId, hand1));
+            Assert.Equal(2, hero.TotalHandsCount);
+            Assert.Equal(2, hero.GetGameTypeDateOrCreate(hand1.GameTypeOption.Id).HandsCount);
+            Assert.Equal(2, hero.HandsData.Count);
+            Assert.Equal(2, hero.WinnningsSummary.CashWinData.HandsCount);
+            Assert.Equal(2, helper.HandsBuiltCount);
+
+            // The flush stores the statistics; a new cache reads them back.
+            cache.FlushAllItems();
+            var stored = new PsdCache().GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
+            Assert.Equal((2, 2), CasesOpps(stored, CallId, hand1));
+            Assert.Equal(2, stored.TotalHandsCount);
+        }
+
+        [Fact]
+        public void HandAboveTheFreeLimitsIsNotCountedWithoutLicence()
+        {
+            var cache = new PsdCache();
+            var helper = new BuildStatsHelper(cache, new UnbuiltHandsProvider());
+
+            helper.HandleHand(Processed("stars_hu_high.txt", 3));
+
+            Assert.Equal(0, cache.GetItem("Carol".ToNicknameRoom(Rooms.PokerStars)).TotalHandsCount);
+            Assert.Equal(0, helper.MaxImportedHandId);
+        }
+
+        [Fact]
+        public void LicenceLimitsOfStatistics()
+        {
+            var micro = Processed("stars_hu_1.txt", 1);
+            var high = Processed("stars_hu_high.txt", 3);
+            var subscription = new SubscriptionInfo { IsActive = true, DateEnds = DateTime.Now.AddDays(1), NlCashMaxBb = 50 };
+
+            Assert.True(LicenseProvider.Hits(micro, null, null));
+            Assert.False(LicenseProvider.Hits(high, null, null));
+            Assert.True(LicenseProvider.Hits(high, new TrialInfo { IsActive = true }, null));
+            Assert.True(LicenseProvider.Hits(high, null, subscription));
+            subscription.NlCashMaxBb = 25;
+            Assert.False(LicenseProvider.Hits(high, null, subscription));
+            subscription.NlCashMaxBb = 50;
+            subscription.DateEnds = DateTime.Now.AddDays(-1);
+            Assert.False(LicenseProvider.Hits(high, null, subscription));
+        }
+    }
+}
