@@ -47,7 +47,7 @@ namespace ZenreVex.Import
             }
             catch (Exception scoped)
             {
-                Logger.Main.LogExceptionUnique("In WriteHandsIntoFile", scoped, "writehands");
+                ZenreVex.Common.LogSessions.Main.LogExceptionUnique("In WriteHandsIntoFile", scoped, "writehands");
             }
             finally
             {
