@@ -108,6 +108,43 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void TournamentHandUpdatesTournamentInfoAndSummaries()
+        {
+            var helper = new BuildStatsHelper(new PsdCache(), new UnbuiltHandsProvider());
+            var hand = Processed("stars_sng.txt", 5);
+
+            helper.HandleHand(hand);
+
+            var bob = helper.PsdCache.GetItem("Bob".ToNicknameRoom(Rooms.PokerStars));
+            Assert.Equal(1, bob.WinnningsSummary.TournamentsWinData.HandsCount);
+            Assert.Equal(1, bob.TournamentSummaries.GetSummary(456).HandsCount);
+
+            // The tournament's info is kept in the large-objects table and read back.
+            Workflow.Get<TournamentInfoRepository>().Save();
+            var repository = new TournamentInfoRepository();
+            repository.Load();
+            var info = repository.Get(456);
+            Assert.Equal(1.10, info.BuyIn.Value, 3);
+            Assert.Equal(0.10, info.Rake.Value, 3);
+            Assert.Equal(Rooms.PokerStars, info.Room);
+            Assert.Equal(700, info.InitialStacksize);
+        }
+
+        [Fact]
+        public void PartialStatisticsAreWrittenInBulkAndLeaveTheCache()
+        {
+            var cache = new PsdPartialCache();
+            var helper = new BuildStatsHelper(cache, new UnbuiltHandsProvider());
+            helper.HandleHand(Processed("stars_hu_1.txt", 1));
+            Assert.True(cache.GetItem("Hero".ToNicknameRoom(Rooms.PokerStars)).IsPartial);
+
+            cache.FlushAllItems();
+
+            Assert.Equal(2, $"SELECT count(*) FROM {SavePsdCachePartialCopyIn.TableName}".ExecuteQuery(x => x.GetInt64(0))[0]);
+            Assert.Equal(0, cache.GetItem("Hero".ToNicknameRoom(Rooms.PokerStars)).TotalHandsCount);
+        }
+
+        [Fact]
         public void HandAboveTheFreeLimitsIsNotCountedWithoutLicence()
         {
             var cache = new PsdCache();

@@ -10,7 +10,7 @@ namespace ZenreVex.Database
     /// Picks the tracker service class that matches a tracker database on a given server, or maps a
     /// known database type to its service.
     /// </summary>
-    public class SideTrackersHelper
+    public static class SideTrackersHelper
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static ISideTrackerService GetSideTrackerService(ServerConnection sc, String databaseName)
@@ -100,7 +100,7 @@ namespace ZenreVex.Database
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static String GetSideTracker(ISideTrackerService iSideTrackerService)
+        public static String GetSideTracker(this ISideTrackerService iSideTrackerService)
         {
             if (iSideTrackerService == null)
             {
