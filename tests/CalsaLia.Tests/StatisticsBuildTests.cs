@@ -20,7 +20,7 @@ namespace CalsaLia.Tests
     [Collection("Database")]
     public class StatisticsBuildTests
     {
-        private const int CallId = 1, RaiseId = 2, CallVsRaiseId = 3;
+        private const int CallId = 1, RaiseId = 2, CallVsRaiseId = 3, VillainRaisesId = 4;
 
         public StatisticsBuildTests(OwnDatabaseFixture fixture)
         {
@@ -33,6 +33,7 @@ namespace CalsaLia.Tests
             filters.ListObjects.Add(Preflop(CallId, Players(ActionTypes.Call)));
             filters.ListObjects.Add(Preflop(RaiseId, Players(ActionTypes.Raise)));
             filters.ListObjects.Add(Preflop(CallVsRaiseId, new ActionInFilter { Type = ActionTypes.Raise }, Players(ActionTypes.Call)));
+            filters.ListObjects.Add(Preflop(VillainRaisesId, new ActionInFilter { Type = ActionTypes.Raise }));
             Workflow.RegisterInstance(filters);
             var groups = new Repository<FilterGroup>();
             groups.ListObjects.Clear();
@@ -94,6 +95,9 @@ namespace CalsaLia.Tests
             Assert.Equal((2, 2), CasesOpps(hero, CallId, hand1));
             Assert.Equal((0, 2), CasesOpps(hero, RaiseId, hand1));
             Assert.Equal((1, 1), CasesOpps(hero, CallVsRaiseId, hand1));
+            // Without a player's action every hand is an opportunity.
+            Assert.Equal((1, 2), CasesOpps(hero, VillainRaisesId, hand1));
+            Assert.Equal((0, 2), CasesOpps(alice, VillainRaisesId, hand1));
             Assert.Equal(2, hero.TotalHandsCount);
             Assert.Equal(2, hero.GetGameTypeDateOrCreate(hand1.GameTypeOption.Id).HandsCount);
             Assert.Equal(2, hero.HandsData.Count);

@@ -59,6 +59,8 @@ namespace ZenreVex.Import
 
                 if (streets.Count == 0)
                     result.HitCaseOpp = new HitCaseOpp { Hit = true, Case = true, Opp = true };
+                if (decision == null)
+                    result.HitCaseOpp.Opp = true;
             }
             else
             {
@@ -77,7 +79,7 @@ namespace ZenreVex.Import
                     {
                         // Before the decision a street must follow its pattern fully; after it, a
                         // street that does not takes away the case only.
-                        if (decision == null || street.Street < decision.Street.Street)
+                        if (decision != null && street.Street < decision.Street.Street)
                             hitCaseOpp = new HitCaseOpp();
                         else
                             hitCaseOpp.Case = hitCaseOpp.Hit = false;
