@@ -17,5 +17,14 @@ namespace Common
         {
             return System.Convert.ToInt32(obj, System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// Runs the action on the object and returns the object, so it can be passed on in one expression.
+        /// </summary>
+        public static T Do<T>(this T obj, System.Action<T> action)
+        {
+            action(obj);
+            return obj;
+        }
     }
 }

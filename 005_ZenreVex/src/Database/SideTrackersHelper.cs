@@ -2,7 +2,7 @@ using System;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using Common;
-using ZenreVex.Common.LogSessions;
+using static ZenreVex.Common.LogSessions;
 
 namespace ZenreVex.Database
 {
@@ -10,7 +10,7 @@ namespace ZenreVex.Database
     /// Picks the tracker service class that matches a tracker database on a given server, or maps a
     /// known database type to its service.
     /// </summary>
-    public class SideTrackersHelper
+    public static class SideTrackersHelper
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static ISideTrackerService GetSideTrackerService(ServerConnection sc, String databaseName)
@@ -100,7 +100,7 @@ namespace ZenreVex.Database
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static String GetSideTracker(ISideTrackerService iSideTrackerService)
+        public static String GetSideTracker(this ISideTrackerService iSideTrackerService)
         {
             if (iSideTrackerService == null)
             {
