@@ -6,6 +6,12 @@ namespace Common
 {
     public static class LinqExtensions
     {
+        /// <summary>The items that are not null.</summary>
+        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> items) where T : class
+        {
+            return items.Where(x => x != null);
+        }
+
         public static string AggregateToStr(this IEnumerable<string> items, string delimiter)
         {
             return string.Join(delimiter ?? "", items);

@@ -14,6 +14,12 @@ namespace ZenreVex.Common
         [ProtoMember(2)]
         public double Right;
 
+        /// <summary>The range that puts no limit: [0, +inf].</summary>
+        public static Range ZeroToInf => new Range(0, double.PositiveInfinity);
+
+        /// <summary>The same [0, +inf] range, as the default that a range view model resets to.</summary>
+        public static readonly Range ZeroToInfInstance = new Range(0, double.PositiveInfinity);
+
         public Range(double left, double right)
         {
             Left = left;

@@ -6,7 +6,9 @@ using System.Reflection;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Common;
+using Range = ZenreVex.Common.Range;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.DataView;
 using ZenreVex.Model.Interfaces;
 using ZenreVex.Poker;
@@ -595,6 +597,23 @@ namespace ZenreVex.Model
 
 		public static IEnumerable<PropertyInfo> GetCustomDescriptions() =>
 			typeof(DisplayOptions).GetProperties().Where(x => x.Name.EndsWith("Description"));
+
+		/// <summary>
+		/// Copies into target each stored field whose value here differs from Default's (lists as
+		/// copies).
+		/// </summary>
+		public void CopyNonDefaultValuesTo(DisplayOptions target)
+		{
+			foreach (var field in typeof(DisplayOptions).GetFieldsWithAttribute<ProtoMemberAttribute>())
+			{
+				if (IsEqualsToDefault(field))
+					continue;
+				var value = field.GetValue(this);
+				if (value is IList list)
+					value = Activator.CreateInstance(field.FieldType, list);
+				field.SetValue(target, value);
+			}
+		}
 
 		public IEnumerable<int> GetDisplayFiltersIds()
 		{

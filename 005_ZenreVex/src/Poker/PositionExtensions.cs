@@ -4,6 +4,20 @@ namespace ZenreVex.Poker
 {
     public static class PositionExtensions
     {
+        /// <summary>Every position at once: the positions filter that lets all through.</summary>
+        public const Positions AllPositions = Positions.UTG | Positions.UTG1 | Positions.UTG2 | Positions.MP | Positions.MP1
+            | Positions.MP2 | Positions.CO | Positions.BTN | Positions.SB | Positions.BB;
+
+        /// <summary>The set positions' names, separated by spaces, in the enum's order.</summary>
+        public static string ToStringRepresentation(this Positions positions)
+        {
+            var names = new System.Collections.Generic.List<string>();
+            foreach (Positions position in Enum.GetValues(typeof(Positions)))
+                if (position != Positions.None && (positions & position) == position)
+                    names.Add(position.ToString());
+            return string.Join(" ", names);
+        }
+
         /// <summary>
         /// Seats from the button counter-clockwise: BTN 0, CO 1, ..., UTG 7, BB 8, SB 9, so the
         /// largest value acts first after the flop.

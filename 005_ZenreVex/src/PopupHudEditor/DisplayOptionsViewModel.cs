@@ -5,6 +5,7 @@ using ZenreVex.Common;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using Common;
+using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -27,6 +28,10 @@ namespace ZenreVex.PopupHudEditor
         /// edit.
         /// </summary>
         public bool IsSettingModel;
+
+        public DisplayOptionsViewModel(DisplayOptions model) : base(model)
+        {
+        }
 
         /// <summary>
         /// Replaces every child view model, so handlers on the previous children are not carried
@@ -178,7 +183,7 @@ namespace ZenreVex.PopupHudEditor
             IsSettingModel = false;
             // Raised before the change handlers are attached, so a listener reacting to the new
             // children triggers no Changed from the load itself.
-            ModelUpdated();
+            ModelUpdated?.Invoke();
             PlayersInHandRange.PropertyChanged += RangePropertyChanged;
             BigBlindRange.PropertyChanged += RangePropertyChanged;
             AnteRange.PropertyChanged += RangePropertyChanged;
@@ -1074,7 +1079,7 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         void RangePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            Changed();
+            Changed?.Invoke();
         }
 
         /// <summary>
@@ -1111,7 +1116,7 @@ namespace ZenreVex.PopupHudEditor
         /// </summary>
         void FilterCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            Changed();
+            Changed?.Invoke();
         }
     }
 }

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
-using ZenreVex.Common.UndoRedo.Zenmenia.UndoRedo;
 using ZenreVex.Config;
 using ZenreVex.DataView;
 using ZenreVex.Model;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using Common;
 
 namespace ZenreVex.PopupHudEditor

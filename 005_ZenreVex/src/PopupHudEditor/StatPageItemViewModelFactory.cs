@@ -1,5 +1,5 @@
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 using Common;
 

@@ -4,7 +4,7 @@ namespace ZenreVex.PopupHudEditor
   using System.Windows;
   using global::Common;
   using ZenreVex.Common;
-  using ZenreVex.Common.UndoRedo.Sujan;
+  using ZenreVex.Common.UndoRedo.Zenmenia;
   using ZenreVex.Model;
 
   using GlobalModel = ZenreVex.Model;

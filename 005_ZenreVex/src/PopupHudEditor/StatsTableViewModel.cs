@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor

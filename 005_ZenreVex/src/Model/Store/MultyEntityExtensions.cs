@@ -11,6 +11,14 @@ namespace ZenreVex.Common
     public static class MultyEntityExtensions
     {
         /// <summary>
+        /// The entities of T with the given ids, in the ids' order; ids no entity has are skipped.
+        /// </summary>
+        public static IEnumerable<T> GetEntities<T>(this IEnumerable<int> ids) where T : MultiEntity
+        {
+            return ids.Select(x => x.GetEntity<T>()).Where(x => x != null);
+        }
+
+        /// <summary>
         /// Null when no entity of T has the id.
         /// </summary>
         public static T GetEntity<T>(this int id) where T : MultiEntity

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Common;
+using ZenreVex.Poker;
+
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// Picks a set of table positions (the [Flags] Positions): one checkable item per position.
+    /// </summary>
+    public class PositionsDialogViewModel : ViewModelBase<Positions>
+    {
+        private Positions positions;
+
+        public PositionsDialogViewModel(Positions model) : base(model)
+        {
+        }
+
+        public Positions Positions
+        {
+            get { return positions; }
+            set
+            {
+                positions = value;
+                RaisePropertyChanged();
+                RaisePropertyChanged(nameof(Description));
+            }
+        }
+
+        public IEnumerable<Positions> AllPositions =>
+            Enum.GetValues(typeof(Positions)).Cast<Positions>().Where(x => x != Positions.None);
+
+        public string Description => Positions.ToString();
+
+        public bool IsChecked(Positions position) => (Positions & position) == position;
+
+        public void SetChecked(Positions position, bool isChecked)
+        {
+            Positions = isChecked ? Positions | position : Positions & ~position;
+        }
+
+        public override void SetModel(Positions model)
+        {
+            Positions = model;
+        }
+
+        public override Positions GetModel(Positions model)
+        {
+            return Positions;
+        }
+    }
+}
