@@ -6,6 +6,60 @@ namespace Common
 {
     public static class LinqExtensions
     {
+        public static System.Collections.ObjectModel.ObservableCollection<TResult> ToObservableCollection<T, TResult>(this IEnumerable<T> items, Func<T, TResult> selector)
+        {
+            return new System.Collections.ObjectModel.ObservableCollection<TResult>(items.Select(selector));
+        }
+
+        /// <summary>Adds the item unless the list holds it already.</summary>
+        public static void AddIfNotContains<T>(this ICollection<T> items, T item)
+        {
+            if (!items.Contains(item))
+                items.Add(item);
+        }
+
+        public static bool RemoveIfExists<T>(this ICollection<T> items, T item)
+        {
+            return items.Remove(item);
+        }
+
+        /// <summary>Runs the action on each item as it passes, lazily.</summary>
+        public static IEnumerable<T> ForEachAndSelect<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+            {
+                action(item);
+                yield return item;
+            }
+        }
+
+        /// <summary>
+        /// Passes the items on, skipping each item whose evaluation throws (the exception goes to
+        /// onException when given).
+        /// </summary>
+        public static IEnumerable<T> CatchExceptions<T>(this IEnumerable<T> items, Action<Exception> onException)
+        {
+            using (var enumerator = items.GetEnumerator())
+            {
+                while (true)
+                {
+                    T current;
+                    try
+                    {
+                        if (!enumerator.MoveNext())
+                            yield break;
+                        current = enumerator.Current;
+                    }
+                    catch (Exception e)
+                    {
+                        onException?.Invoke(e);
+                        continue;
+                    }
+                    yield return current;
+                }
+            }
+        }
+
         /// <summary>The items that are not null.</summary>
         public static IEnumerable<T> NotNull<T>(this IEnumerable<T> items) where T : class
         {

@@ -5,6 +5,23 @@ namespace Common
 {
     public static class WpfExtensions
     {
+        public static Point Center(this Rect rect)
+        {
+            return new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+        }
+
+        /// <summary>Whether the two rectangles share some area (touching edges do not count).</summary>
+        public static bool OverlayedBy(this Rect rect, Rect other)
+        {
+            return rect.X < other.X + other.Width && other.X < rect.X + rect.Width
+                && rect.Y < other.Y + other.Height && other.Y < rect.Y + rect.Height;
+        }
+
+        public static Thickness Multiply(this Thickness thickness, double factor)
+        {
+            return new Thickness(thickness.Left * factor, thickness.Top * factor, thickness.Right * factor, thickness.Bottom * factor);
+        }
+
         public static Thickness Shift(this Thickness thickness, double left, double top, double right, double bottom)
         {
             return new Thickness(thickness.Left + left, thickness.Top + top, thickness.Right + right, thickness.Bottom + bottom);

@@ -13,6 +13,16 @@ namespace ZenreVex.Common
     public class AlignmentDialogViewModel : global::Common.ObservableObject
     {
         private EventHandler _AlignmentChanged;
+        public AlignmentDialogViewModel()
+        {
+            PropertyChanged += AlignmentDialogViewModel_PropertyChanged;
+        }
+
+        public AlignmentDialogViewModel(VerticalAlignment vertical, HorizontalAlignment horizontal) : this()
+        {
+            SetAlignment(vertical, horizontal);
+        }
+
         public event EventHandler AlignmentChanged
         {
             // Lock-free subscribe: if another thread swaps the field between the read and the
@@ -82,7 +92,7 @@ namespace ZenreVex.Common
         {
             if (e.PropertyName.Contains("Is") && AnyIsTrue())
             {
-                _PreviewAlignmentChanged(null, EventArgs.Empty);
+                _PreviewAlignmentChanged?.Invoke(null, EventArgs.Empty);
 
                 // Assigns only on a mismatch, because each setter raises preview and changed
                 // events of its own.
@@ -92,7 +102,7 @@ namespace ZenreVex.Common
                 if (SelectedHorizontalAlignment != GetHorizontalAlignment())
                     SelectedHorizontalAlignment = GetHorizontalAlignment();
 
-                _AlignmentChanged(null, EventArgs.Empty);
+                _AlignmentChanged?.Invoke(null, EventArgs.Empty);
             }
         }
 
@@ -174,12 +184,12 @@ namespace ZenreVex.Common
             {
                 // Preview fires before the field changes, so listeners still read the old value.
                 // It fires even when the value is unchanged.
-                _PreviewAlignmentChanged(this, EventArgs.Empty);
+                _PreviewAlignmentChanged?.Invoke(this, EventArgs.Empty);
                 _SelectedVerticalAlignment = value;
                 // Combines the new row with the current column: Top with Center selects
                 // IsTopCenter.
                 UpdateFlags(value, SelectedHorizontalAlignment);
-                _AlignmentChanged(this, EventArgs.Empty);
+                _AlignmentChanged?.Invoke(this, EventArgs.Empty);
                 RaisePropertyChanged("SelectedVerticalAlignment");
             }
         }
@@ -190,11 +200,11 @@ namespace ZenreVex.Common
             get { return _SelectedHorizontalAlignment; }
             set
             {
-                _PreviewAlignmentChanged(this, EventArgs.Empty);
+                _PreviewAlignmentChanged?.Invoke(this, EventArgs.Empty);
                 _SelectedHorizontalAlignment = value;
                 // Combines the current row with the new column.
                 UpdateFlags(SelectedVerticalAlignment, value);
-                _AlignmentChanged(this, EventArgs.Empty);
+                _AlignmentChanged?.Invoke(this, EventArgs.Empty);
                 RaisePropertyChanged("SelectedHorizontalAlignment");
             }
         }

@@ -36,16 +36,37 @@ namespace ZenreVex.Common
             }
         }
 
+        private TViewModel selectedItem;
+
+        public event Action<TViewModel> SelectedItemChanged;
+
+        public TViewModel SelectedItem
+        {
+            get { return selectedItem; }
+            set
+            {
+                selectedItem = value;
+                RaisePropertyChanged();
+                SelectedItemChanged?.Invoke(value);
+            }
+        }
+
         public TViewModel Add(TModel model)
         {
             var item = factory(model);
             item.Parent = this;
             Items.Add(item);
-            UndoRedoManager?.Push<ListViewModel<TModel, TViewModel>>(x => x.Remove(item), this, "ListAdd");
+            UndoRedoManager?.Push<ListViewModel<TModel, TViewModel>>(x => x.RemoveItem(item), this, "ListAdd");
             return item;
         }
 
-        public void Remove(TViewModel item)
+        public void InsertItem(TViewModel item, int index)
+        {
+            item.Parent = this;
+            Insert(index, item);
+        }
+
+        public void RemoveItem(TViewModel item)
         {
             var index = Items.IndexOf(item);
             if (index < 0)
@@ -57,7 +78,7 @@ namespace ZenreVex.Common
         private void Insert(int index, TViewModel item)
         {
             Items.Insert(index, item);
-            UndoRedoManager?.Push<ListViewModel<TModel, TViewModel>>(x => x.Remove(item), this, "ListInsert");
+            UndoRedoManager?.Push<ListViewModel<TModel, TViewModel>>(x => x.RemoveItem(item), this, "ListInsert");
         }
 
         public override void SetModel(List<TModel> model)

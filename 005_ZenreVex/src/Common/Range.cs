@@ -52,6 +52,21 @@ namespace ZenreVex.Common
             return Contains(other.Left, eps) && Contains(other.Right, eps);
         }
 
+        /// <summary>
+        /// Whether the other range starts inside this one, the ranges read as [Left, Right): so
+        /// [0, 1) and [1, 2) do not overlap. eps widens this range.
+        /// </summary>
+        public bool Overlaps(Range other, double eps)
+        {
+            return other.Left >= Left - eps && other.Left < Right + eps;
+        }
+
+        /// <summary>Whether this range starts inside the other one.</summary>
+        public bool IsOverlappedBy(Range other, double eps)
+        {
+            return other.Overlaps(this, eps);
+        }
+
         public override string ToString()
         {
             return string.Format("[{0}; {1}]", Left, Right);

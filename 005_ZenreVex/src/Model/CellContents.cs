@@ -124,10 +124,10 @@ namespace ZenreVex.Model
     /// Bars of the hand-strength groups a filter's hands reach postflop.
     /// </summary>
     [ProtoContract]
-    public class PostflopDiagramCellContent : ProtoObject
+    public class PostflopDiagramCellContent : ProtoObject, IFilterContainer
     {
         [ProtoMember(1)]
-        public int FilterId;
+        public int FilterId { get; set; }
 
         [ProtoMember(2)]
         public bool IsVertical;
@@ -180,10 +180,10 @@ namespace ZenreVex.Model
     /// The preflop range chart of a filter, at one of the allowed sizes.
     /// </summary>
     [ProtoContract]
-    public class PreflopDiagramOptions : ProtoObject
+    public class PreflopDiagramOptions : ProtoObject, IFilterContainer
     {
         [ProtoMember(1)]
-        public int FilterId;
+        public int FilterId { get; set; }
 
         [ProtoMember(2)]
         public int SizeId;

@@ -14,5 +14,25 @@ namespace ZenreVex.Model
 
         [ProtoMember(2)]
         public Templatable<CellBackground> Background;
+
+        [ProtoMember(3)]
+        private int verticalAlignment = (int)System.Windows.VerticalAlignment.Center;
+
+        [ProtoMember(4)]
+        private int horizontalAlignment = (int)System.Windows.HorizontalAlignment.Center;
+
+        [ProtoIgnore]
+        public System.Windows.VerticalAlignment VerticalAlignment
+        {
+            get { return (System.Windows.VerticalAlignment)verticalAlignment; }
+            set { verticalAlignment = (int)value; }
+        }
+
+        [ProtoIgnore]
+        public System.Windows.HorizontalAlignment HorizontalAlignment
+        {
+            get { return (System.Windows.HorizontalAlignment)horizontalAlignment; }
+            set { horizontalAlignment = (int)value; }
+        }
     }
 }

@@ -2,6 +2,6 @@ namespace ZenreVex.Model
 {
     public interface IHasPopup
     {
-        Popup Popup { get; }
+        Popup Popup { get; set; }
     }
 }

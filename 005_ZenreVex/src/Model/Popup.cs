@@ -24,6 +24,9 @@ namespace ZenreVex.Model
         [ProtoMember(3)]
         public string Background;
 
+        [ProtoMember(4)]
+        public bool IsSmallerTabsSize;
+
         public List<StatPageItem> GetAllStatPageItems()
         {
             var result = new List<StatPageItem>();
@@ -47,6 +50,12 @@ namespace ZenreVex.Model
                 result.AddRange(table.Cells);
 
             return result;
+        }
+
+        /// <summary>The contents, of items and cells, nested popups' included, that show a filter.</summary>
+        public List<IFilterContainer> GetAllFilterContainers()
+        {
+            return GetAllContents().OfType<IFilterContainer>().ToList();
         }
 
         public List<NotesContainer> GetAllNotesContainers()

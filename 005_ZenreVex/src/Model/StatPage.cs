@@ -15,5 +15,11 @@ namespace ZenreVex.Model
 
         [ProtoMember(2)]
         public List<StatPageItem> Items = new List<StatPageItem>();
+
+        /// <summary>A deep copy (items included).</summary>
+        public StatPage Clone()
+        {
+            return global::Common.ProtoHelper.CloneByProto(this);
+        }
     }
 }

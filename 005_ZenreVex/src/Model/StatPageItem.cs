@@ -28,5 +28,14 @@ namespace ZenreVex.Model
         /// </summary>
         [ProtoMember(5)]
         public Guid IdInPage = Guid.NewGuid();
+
+        /// <summary>When the item is shown; null for always.</summary>
+        [ProtoMember(6)]
+        public DisplayOptions DisplayOptions;
+
+        public DisplayOptions GetOrCreateDisplayOptions()
+        {
+            return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
+        }
     }
 }

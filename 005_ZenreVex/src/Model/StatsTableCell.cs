@@ -55,6 +55,15 @@ namespace ZenreVex.Model
         [ProtoMember(12)]
         private int horizontalAlignment = (int)System.Windows.HorizontalAlignment.Center;
 
+        /// <summary>When the cell's content is shown; null for always.</summary>
+        [ProtoMember(13)]
+        public DisplayOptions DisplayOptions;
+
+        public DisplayOptions GetOrCreateDisplayOptions()
+        {
+            return DisplayOptions ?? (DisplayOptions = new DisplayOptions());
+        }
+
         [ProtoIgnore]
         public VerticalAlignment VerticalAlignment
         {

@@ -10,7 +10,7 @@ namespace ZenreVex.Model
     public class Template<T> : MultiEntity where T : class
     {
         [ProtoMember(1)]
-        public T Entity;
+        public T Value;
 
         public Template()
         {
@@ -18,7 +18,7 @@ namespace ZenreVex.Model
 
         public Template(T entity)
         {
-            Entity = entity;
+            Value = entity;
         }
     }
 }

@@ -1,4 +1,5 @@
 using ZenreVex.Common;
+using ZenreVex.Config;
 using Common;
 using System;
 using System.Data.SqlClient;

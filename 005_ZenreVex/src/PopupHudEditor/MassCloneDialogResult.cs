@@ -18,6 +18,9 @@ namespace ZenreVex.PopupHudEditor
         /// <summary>The display options merged into each clone's options when ApplyDisplayConditions is set.</summary>
         public ZenreVex.Model.DisplayOptions DisplayOptions;
 
+        /// <summary>The action parameters' new values in the cloned filters.</summary>
+        public Dictionary<ZenreVex.Model.ActionParameters, double> Parameters = new Dictionary<ZenreVex.Model.ActionParameters, double>();
+
         /// <summary>Ids of the filters the dialog was shown for.</summary>
         public List<int> FilterIds = new List<int>();
     }

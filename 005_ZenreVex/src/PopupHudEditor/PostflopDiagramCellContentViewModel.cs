@@ -29,6 +29,18 @@ namespace ZenreVex.PopupHudEditor
 		StatsTableCellViewModel parentCell = null;
 
 		#endregion
+		public PostflopDiagramCellContentViewModel(PostflopDiagramCellContent model, StatsTableCellViewModel parentCell, UndoRedoManager undoRedoManager, bool isNew)
+			: base(model, false, parentCell)
+		{
+			this.undoRedoManager = undoRedoManager;
+			this.parentCell = parentCell;
+			IsNew = isNew;
+			SetModel(model);
+		}
+
+		/// <summary>Dropped just now (not loaded).</summary>
+		public bool IsNew { get; }
+
 		#region Properties
 		
 		public StatsTableCellViewModel ParentCell

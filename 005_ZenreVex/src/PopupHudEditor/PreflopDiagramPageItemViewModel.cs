@@ -10,6 +10,13 @@ namespace ZenreVex.PopupHudEditor
 		private readonly PreflopDiagramViewModel viewModel;
 		private readonly UndoRedoManager undoRedoManager;
 
+		public PreflopDiagramPageItemViewModel(StatPageItem model, PreflopDiagramViewModel viewModel, UndoRedoManager undoRedoManager, object parent)
+			: base(model, viewModel, undoRedoManager, parent)
+		{
+			this.viewModel = viewModel;
+			this.undoRedoManager = undoRedoManager;
+		}
+
 		public override void Shift(DeltaSize delta)
 		{
 			base.Shift(delta);

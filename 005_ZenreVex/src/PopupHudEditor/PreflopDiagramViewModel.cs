@@ -4,7 +4,6 @@ using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Config;
 using ZenreVex.DataView;
 using ZenreVex.Model;
-using ZenreVex.PopupHudEditor.Commands;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -15,6 +14,14 @@ namespace ZenreVex.PopupHudEditor
 		private double edge;
 		private ICommand incrementSizeCommand;
 		private ICommand decrementSizeCommand;
+
+		public PreflopDiagramViewModel(PreflopDiagramOptions model, object parent, UndoRedoManager undoRedoManager)
+			: base(model, undoRedoManager, parent)
+		{
+			this.undoRedoManager = undoRedoManager;
+			IncrementSizeCommand = new global::Common.RelayCommand(IncrementSizeExecute);
+			DecrementSizeCommand = new global::Common.RelayCommand(DecrementSizeExecute);
+		}
 
 		public override PreflopDiagramOptions GetModel(PreflopDiagramOptions model)
 		{

@@ -23,6 +23,11 @@ namespace ZenreVex.PopupHudEditor
 		private StatPageViewModel endPageParent;
 		private StatPageViewModel currentPageParent;
 
+		public StatPageItemDragObserver(StatPageItemViewModel draggedItem)
+		{
+			this.draggedItem = draggedItem;
+		}
+
 		public void OnDragCompleted()
 		{
 			// No target page was found during the drag, so the item stays where it is.

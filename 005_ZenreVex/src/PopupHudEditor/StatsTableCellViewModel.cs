@@ -53,6 +53,28 @@ namespace ZenreVex.PopupHudEditor
     private TemplatableViewModel<BorderOptions, BorderOptionsViewModel> border;
     private Thickness borderThickness;
 
+    public StatsTableCellViewModel(GlobalModel.StatsTableCell model, StatsTableViewModel parentTable, UndoRedoManager undoRedoManager)
+      : base(model, false, parentTable)
+    {
+      this.UndoRedoManager = undoRedoManager;
+      this.ParentTable = parentTable;
+      this.SetModel(model);
+    }
+
+    public void SetColumn(int column)
+    {
+      var buf = this.column;
+      this.UndoRedoManager.Push(new UndoRedoOperation<StatsTableCellViewModel>(x => x.SetColumn(buf)), this, "Cell.SetColumn");
+      this.Column = column;
+    }
+
+    public void SetRow(int row)
+    {
+      var buf = this.row;
+      this.UndoRedoManager.Push(new UndoRedoOperation<StatsTableCellViewModel>(x => x.SetRow(buf)), this, "Cell.SetRow");
+      this.Row = row;
+    }
+
     public override void SetModel(GlobalModel.StatsTableCell model)
     {
       Column = model.Column;
@@ -382,6 +404,19 @@ namespace ZenreVex.PopupHudEditor
       }
     }
 
+    /// <summary>Set on the cells a dragged postflop diagram would cover.</summary>
+    public bool AvoidSaveMark
+    {
+      get => this.avoidSaveMark;
+      set
+      {
+        this.avoidSaveMark = value;
+        this.RaisePropertyChanged(nameof(this.AvoidSaveMark));
+      }
+    }
+
+    private bool avoidSaveMark;
+
     public bool IsHighLighted
     {
       get => this.isHighLighted;
@@ -672,7 +707,7 @@ namespace ZenreVex.PopupHudEditor
     /// <summary>
     /// save undo history before replacing cell
     /// </summary>
-    private void SetModelUndoable(GlobalModel.StatsTableCell model)
+    public void SetModelUndoable(GlobalModel.StatsTableCell model)
     {
       var modelBuf = this.GetModel().CloneByProto();
       this.UndoRedoManager.Push(new UndoRedoOperation<StatsTableCellViewModel>(x => x.SetModelUndoable(modelBuf)), this, "StatsTableCell.SetModelUndoable");

@@ -101,7 +101,7 @@ namespace ZenreVex.PopupHudEditor
         {
             ActualHeight = 0;
             ActualWidth = 0;
-            Cells.ForEach(cell => cell.SetDefaultActualSize());
+            Cells.ForEach(cell => cell.SetActualSizeToDefault());
         }
 
         public Rect GetColumnBounds(int column)

@@ -15,7 +15,7 @@ namespace ZenreVex.PopupHudEditor
     /// current, so callers must type-test it.
     /// </summary>
     public class TemplatableEntityDialogViewModel<T, TViewModel> : ObservableObject,
-        IMouseClickOnItemObserver where TViewModel : IHasChangedEvent<TViewModel>, ViewModelBase<T>
+        IMouseClickOnItemObserver where T : class where TViewModel : ViewModelBase<T>, IHasChangedEvent<TViewModel>
     {
         public readonly ITemplatedEntityDialogObserver<T> DialogObserver;
         private readonly Func<T, TViewModel> viewModelCtor;

@@ -1,0 +1,10 @@
+namespace ZenreVex.Common
+{
+    /// <summary>
+    /// A view model that tells when the user changed it.
+    /// </summary>
+    public interface IHasChangedEvent<T>
+    {
+        event System.Action<T> Changed;
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenreVex.PopupHudEditor
+{
+    /// <summary>
+    /// A cell content with a font.
+    /// </summary>
+    public interface IHasFontOptionsViewModel
+    {
+    }
+}
