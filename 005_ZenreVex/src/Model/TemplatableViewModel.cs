@@ -92,7 +92,7 @@ namespace ZenreVex.Model
         {
             model = model ?? new Templatable<T>();
             model.TemplateId = TemplateId;
-            model.Custom = TemplateId != 0 ? null : Custom?.GetModel();
+            model.Custom = Custom?.GetModel();
             return model;
         }
     }

@@ -22,6 +22,26 @@ namespace ZenreVex.PopupHudEditor
         protected readonly Factory<Template<T>> Factory;
         public Repository<Template<T>> Repository;
 
+        /// <summary>
+        /// The dialog over the stored templates of T (Repository&lt;Template&lt;T&gt;&gt; from the
+        /// Workflow); the observer is told which value the user applies.
+        /// </summary>
+        public TemplatableEntityDialogViewModel(ITemplatedEntityDialogObserver<T> dialogObserver, Func<T, TViewModel> viewModelCtor)
+        {
+            DialogObserver = dialogObserver;
+            this.viewModelCtor = viewModelCtor;
+            Repository = Workflow.Get<Repository<Template<T>>>();
+            Factory = new Factory<Template<T>>(Repository);
+            Templates = new ListViewModel<Template<T>, TemplateViewModel<T, TViewModel>>(Repository.ListObjects.ToList(), null,
+                x => new TemplateViewModel<T, TViewModel>(x, viewModelCtor));
+            Templates.SelectedItemChanged += x =>
+            {
+                if (x != null)
+                    OnTemplateSelected(x);
+            };
+            SetCommands();
+        }
+
         public TViewModel CustomEntity
         {
             get => customEntity;
@@ -189,7 +209,7 @@ namespace ZenreVex.PopupHudEditor
             // saved template.
             var template = new Template<T>(CustomEntity.GetModel().CloneByProto());
 
-            Factory.CreateObject(template, "new name");
+            template = Factory.CreateObject(template, "new name");
 
             var templateVm = new TemplateViewModel<T, TViewModel>(template, viewModelCtor)
             {
