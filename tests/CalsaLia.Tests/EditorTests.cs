@@ -43,13 +43,13 @@ namespace CalsaLia.Tests
 
         private static void AssertSame(object expected, object actual)
         {
-            var compare = new CompareLogic(new ComparisonConfig { MembersToIgnore = new List<string> { "PathDirectory", "VerticalAlignment", "HorizontalAlignment" }, ComparePrivateFields = true, MaxDifferences = 10 });
+            var compare = new CompareLogic(new ComparisonConfig { MembersToIgnore = new List<string> { "PathDirectory", "VerticalAlignment", "HorizontalAlignment", "_items", "_version" }, ComparePrivateFields = true, MaxDifferences = 10 });
             var result = compare.Compare(expected, actual);
             Assert.True(result.AreEqual, result.DifferencesString);
         }
 
         [Fact]
-        public void DisplayConditionsSetInTheEditorComeBackEqual()
+        public void DisplayConditionsSetInTheEditorAreSavedAndLoadBackEqual()
         {
             var filter = MultyEntityExtensions.SaveEntity(new Filter { Name = "3bet" });
             var vm = new DisplayOptionsViewModel(new DisplayOptions());
@@ -70,12 +70,17 @@ namespace CalsaLia.Tests
             Assert.Equal(new Range(0, 40), options.HerosInitialStacksizeInBBRange);
             Assert.True(new DisplayOptionsViewModel(new DisplayOptions()).GetModel(new DisplayOptions()).IsDefault());
 
-            // Opened again in the editor, the options come back unchanged. (Saving them is not
-            // tried here: DisplayOptions' description iterator yields WPF Runs, which protobuf-net
-            // loads when it reflects over the type.)
-            var compare = new CompareLogic(new ComparisonConfig { CompareProperties = false, ComparePrivateFields = true, MaxDifferences = 10 });
-            var result = compare.Compare(options, new DisplayOptionsViewModel(options).GetModel(new DisplayOptions()));
-            Assert.True(result.AreEqual, result.DifferencesString);
+            // Saved on an item and a cell of a popup profile, loaded back, and opened again in the
+            // editor, the options come back unchanged.
+            var table = new StatsTable();
+            table.Cells.Add(new StatsTableCell { Content = new StatCellContent<Filter>(filter), DisplayOptions = options });
+            var popup = new Popup();
+            popup.StatPages.Add(new StatPage { Title = "Main", Items = { new StatPageItem { Bounds = new IntRect(2, 2, 100, 40), Content = table, DisplayOptions = options.CloneByProto() } } });
+            var profile = MultyEntityExtensions.SaveEntity(new PopupProfile { Name = "P", Popup = popup });
+
+            var loaded = new Repository<PopupProfile>().ListObjects.Single();
+            AssertSame(profile, loaded);
+            AssertSame(options, new DisplayOptionsViewModel(loaded.Popup.StatPages[0].Items[0].DisplayOptions).GetModel(new DisplayOptions()));
         }
 
         private class BorderObserver : ITemplatedEntityDialogObserver<BorderOptions>
