@@ -31,6 +31,11 @@ namespace ZenreVex.PopupHudEditor
 
         #endregion
 
+        public StatPageStartingDialogView()
+        {
+            InitializeComponent();
+        }
+
         #region Methods
 
         private void Popup_Opened(object sender, EventArgs e)
