@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 using Common;
 using Npgsql;
 
@@ -35,6 +38,21 @@ namespace ZenreVex.Database
         public static int GetBuiltHandsCount()
         {
             return GetIntValue(BuiltHandsCountKey);
+        }
+
+        /// <summary>
+        /// The stored hands whose hh_id is above the id, in id order, each parsed as it is read.
+        /// </summary>
+        public static IEnumerable<Hand> GetHandsWithIdGreaterThan(int id)
+        {
+            using (var connection = ConnectionProvider.GetOpened())
+            using (var command = new NpgsqlCommand("SELECT hh_id, room_id, hh FROM handhistory WHERE hh_id > @id ORDER BY hh_id", connection))
+            {
+                command.Parameters.AddWithValue("id", id);
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read())
+                        yield return ParseManager.ParseHand(reader.GetInt32(0), (Rooms)Convert.ToInt32(reader.GetValue(1)), reader.GetString(2));
+            }
         }
 
         public static int GetIntValue(string key)

@@ -7,8 +7,8 @@ namespace ZenreVex.PopupHudEditor
 {
     /// <summary>
     /// Makes the editor's view model for a model (a cell or item content, a popup, a table), and
-    /// the editor window itself: the main window opens an editor through
-    /// ShowEditor(new HudEditorViewModel()) or ShowEditor(new PopupEditorViewModel(profile)).
+    /// the editor window itself: the main window opens the HUD editor with ShowHudEditor() and a
+    /// popup editor with ShowEditor(new PopupEditorViewModel(profile)).
     /// </summary>
     public static class EditorFactory
     {

@@ -10,6 +10,7 @@ using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.Telemetry;
 using ZenreVex.Model;
+using ZenreVex.Config;
 
 namespace ZenreVex.PopupHudEditor
 {
