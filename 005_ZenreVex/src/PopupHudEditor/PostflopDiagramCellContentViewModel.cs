@@ -20,8 +20,7 @@ namespace ZenreVex.PopupHudEditor
 
 
 		/// <summary>
-		/// Undo stack that SetParentCell and SetFilter push their inverse operations onto; never
-		/// assigned in the code shown here.
+		/// Undo stack that SetParentCell and SetFilter push their inverse operations onto.
 		/// </summary>
 		private readonly UndoRedoManager undoRedoManager;
 

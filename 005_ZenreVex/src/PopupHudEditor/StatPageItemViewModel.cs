@@ -54,6 +54,7 @@ namespace ZenreVex.PopupHudEditor
             if (model.DisplayOptions.IsDefault())
                 model.DisplayOptions = null;
             model.Border = Border.GetModel();
+            model.IsDisplayOptionsHidden = IsDisplayOptionsHidden;
             return model;
 		}
 

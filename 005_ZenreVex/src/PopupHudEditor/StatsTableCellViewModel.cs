@@ -101,6 +101,7 @@ namespace ZenreVex.PopupHudEditor
       model.BorderThickness = this.BorderThickness.ToSerializableThickness();
       model.Padding = this.Padding.ToSerializableThickness();
       model.Content = this.Content.GetModelBase() as ProtoObject;
+      model.IsDisplayOptionsHidden = this.IsDisplayOptionsHidden;
 
       if (this.alignmentDialog != null)
       {
