@@ -15,8 +15,57 @@ namespace ZenreVex.PopupHudEditor
     /// The table's cells and their editing: rows and columns, merging, copy/cut/paste/clear. Every
     /// change goes through the undo/redo manager.
     /// </summary>
-    public partial class StatsTableViewModel
+    public partial class StatsTableViewModel : ITemplatedEntityDialogObserver<BorderOptions>, ITemplatedEntityDialogObserver<CellBackground>, ITemplatedEntityDialogObserver<FontOptions>
     {
+        private TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel> borderDialog;
+        private TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel> backgroundDialog;
+
+        /// <summary>The border picker (custom or template) for the selected cells.</summary>
+        public TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel> BorderDialog =>
+            borderDialog ?? (borderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this, x => new BorderOptionsViewModel(x)));
+
+        /// <summary>The background picker (custom or template) for the selected cells.</summary>
+        public TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel> BackgroundDialog =>
+            backgroundDialog ?? (backgroundDialog = new TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel>(this, x => new CellBackgroundViewModel(x)));
+
+        private TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel> fontDialog;
+
+        /// <summary>The font picker (custom or template) for the selected cells' texts and stats.</summary>
+        public TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel> FontDialog =>
+            fontDialog ?? (fontDialog = new TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel>(this, x => new FontOptionsViewModel(x)));
+
+        public void OnApplyCustomEntityExecute(FontOptions customValue)
+        {
+            SelectedCells.Select(x => x.Content).OfType<IHasTemplatableFontOptionsViewModel>().ForEach(x => x.FontOptions.SetModel(customValue.CloneByProto()));
+        }
+
+        public void OnApplyTemplateExecute(Template<FontOptions> template)
+        {
+            OnApplyCustomEntityExecute(template.Value);
+        }
+
+        public void OnApplyCustomEntityExecute(BorderOptions customValue)
+        {
+            SetBorderToSelectedCells(customValue, null);
+        }
+
+        public void OnApplyTemplateExecute(Template<BorderOptions> template)
+        {
+            SetBorderToSelectedCells(null, template);
+        }
+
+        public void OnApplyCustomEntityExecute(CellBackground customValue)
+        {
+            using (new UndoTransaction(UndoRedoManager, "SetBackgroundToSelectedCells"))
+                SelectedCells.ForEach(x => x.Background.SetValuesUndoable(customValue, null));
+        }
+
+        public void OnApplyTemplateExecute(Template<CellBackground> template)
+        {
+            using (new UndoTransaction(UndoRedoManager, "SetBackgroundToSelectedCells"))
+                SelectedCells.ForEach(x => x.Background.SetValuesUndoable(null, template));
+        }
+
         private List<StatsTableCellViewModel> flj = new List<StatsTableCellViewModel>();
         private AlignmentDialogViewModel alignmentDialog;
         private StatsTableCellViewModel focusedCell;
