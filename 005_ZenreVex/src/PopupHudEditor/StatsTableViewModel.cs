@@ -256,7 +256,7 @@ namespace ZenreVex.PopupHudEditor
                 }
             }
 
-            return cells.All(cell => cell.Column == minColumn && cell.Row == minRow);
+            return true;
         }
 
         private void CreateAlignmentDialog()
