@@ -33,6 +33,7 @@ namespace ZenreVex.PopupHudEditor
 		{
 			this.undoRedoManager = undoRedoManager;
 			this.parentCell = parentCell;
+			IDragObserver = new PostflopDiagramDragObserver(this);
 			IsNew = isNew;
 			SetModel(model);
 		}
