@@ -4,30 +4,39 @@ using Common;
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// One colour setting on a settings page, held as "#AARRGGBB" text; SelectedColorChanged tells
-    /// of each change.
+    /// Picks a colour, kept as its "#AARRGGBB" text.
     /// </summary>
-    public class ColorPickerViewModel : ObservableObject
+    public class ColorPickerViewModel : ViewModelBase<string>
     {
-        public ColorPickerViewModel(string color)
+        private string selectedColor;
+
+        public ColorPickerViewModel(string color = null) : base(color)
         {
-            selectedColor = color;
         }
 
-        /// <summary>Starts with an empty handler so it can be invoked without a null check.</summary>
-        public event Action<string> SelectedColorChanged = x => { };
-
-        private string selectedColor;
+        public event Action<string> SelectedColorChanged;
 
         public string SelectedColor
         {
             get { return selectedColor; }
             set
             {
+                if (selectedColor == value)
+                    return;
                 selectedColor = value;
-                RaisePropertyChanged("SelectedColor");
-                SelectedColorChanged(value);
+                RaisePropertyChanged();
+                SelectedColorChanged?.Invoke(value);
             }
+        }
+
+        public override void SetModel(string model)
+        {
+            SelectedColor = model;
+        }
+
+        public override string GetModel(string model)
+        {
+            return SelectedColor;
         }
     }
 }

@@ -1,10 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Common;
 using ZenreVex.Poker;
 
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Edits a set of positions (None: any position).
+    /// Picks a set of table positions (the [Flags] Positions): one checkable item per position.
     /// </summary>
     public class PositionsDialogViewModel : ViewModelBase<Positions>
     {
@@ -20,8 +23,21 @@ namespace ZenreVex.Common
             set
             {
                 positions = value;
-                RaisePropertyChanged("Positions");
+                RaisePropertyChanged();
+                RaisePropertyChanged(nameof(Description));
             }
+        }
+
+        public IEnumerable<Positions> AllPositions =>
+            Enum.GetValues(typeof(Positions)).Cast<Positions>().Where(x => x != Positions.None);
+
+        public string Description => Positions.ToString();
+
+        public bool IsChecked(Positions position) => (Positions & position) == position;
+
+        public void SetChecked(Positions position, bool isChecked)
+        {
+            Positions = isChecked ? Positions | position : Positions & ~position;
         }
 
         public override void SetModel(Positions model)

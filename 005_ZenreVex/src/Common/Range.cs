@@ -14,10 +14,11 @@ namespace ZenreVex.Common
         [ProtoMember(2)]
         public double Right;
 
-        /// <summary>
-        /// Zero to infinity: the range that bounds nothing.
-        /// </summary>
-        public static readonly Range ZeroToInfInstance = new Range(0d, double.PositiveInfinity);
+        /// <summary>The range that puts no limit: [0, +inf].</summary>
+        public static Range ZeroToInf => new Range(0, double.PositiveInfinity);
+
+        /// <summary>The same [0, +inf] range, as the default that a range view model resets to.</summary>
+        public static readonly Range ZeroToInfInstance = new Range(0, double.PositiveInfinity);
 
         public Range(double left, double right)
         {
@@ -49,6 +50,21 @@ namespace ZenreVex.Common
         public bool Contains(Range other, double eps)
         {
             return Contains(other.Left, eps) && Contains(other.Right, eps);
+        }
+
+        /// <summary>
+        /// Whether the other range starts inside this one, the ranges read as [Left, Right): so
+        /// [0, 1) and [1, 2) do not overlap. eps widens this range.
+        /// </summary>
+        public bool Overlaps(Range other, double eps)
+        {
+            return other.Left >= Left - eps && other.Left < Right + eps;
+        }
+
+        /// <summary>Whether this range starts inside the other one.</summary>
+        public bool IsOverlappedBy(Range other, double eps)
+        {
+            return other.Overlaps(this, eps);
         }
 
         public override string ToString()

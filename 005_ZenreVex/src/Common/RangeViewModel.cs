@@ -1,32 +1,31 @@
 using Common;
-using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Edits a range's bounds; DefaultValue is the range that counts as untouched.
+    /// Edits a Range: its two ends, with +inf allowed on the right unless IsRightInfinityPossible is
+    /// false (then an infinite right end reads as the default's right end).
     /// </summary>
     public class RangeViewModel : ViewModelBase<Range>
     {
         private double left;
         private double right;
+        private bool isRightInfinityPossible = true;
 
-        public RangeViewModel(Range model) : this(model, Range.ZeroToInfInstance)
+        public RangeViewModel(Range model, Range defaultRange) : base(model, false)
         {
+            DefaultRange = defaultRange;
+            SetModel(model);
         }
 
-        public RangeViewModel(Range model, Range defaultValue) : base(model)
+        public RangeViewModel(Range model, object parent = null) : base(model, true, parent)
         {
-            DefaultValue = defaultValue;
-            IsRightInfinityPossible = true;
+            DefaultRange = Range.ZeroToInfInstance;
         }
 
-        public Range DefaultValue { get; private set; }
+        public Range DefaultRange { get; }
 
-        /// <summary>
-        /// Whether the view lets the right bound be opened to infinity.
-        /// </summary>
-        public bool IsRightInfinityPossible { get; set; }
+        public Range DefaultValue => DefaultRange;
 
         public double Left
         {
@@ -34,7 +33,7 @@ namespace ZenreVex.Common
             set
             {
                 left = value;
-                RaisePropertyChanged("Left");
+                RaisePropertyChanged();
             }
         }
 
@@ -44,8 +43,27 @@ namespace ZenreVex.Common
             set
             {
                 right = value;
-                RaisePropertyChanged("Right");
+                RaisePropertyChanged();
             }
+        }
+
+        public bool IsRightInfinityPossible
+        {
+            get { return isRightInfinityPossible; }
+            set
+            {
+                isRightInfinityPossible = value;
+                if (!value && double.IsPositiveInfinity(Right))
+                    Right = DefaultRange.Right;
+                RaisePropertyChanged();
+            }
+        }
+
+        public bool IsDefault => GetModel().Equals(DefaultRange);
+
+        public void Reset()
+        {
+            SetModel(DefaultRange);
         }
 
         public override void SetModel(Range model)

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 using Common;
 using Npgsql;
 using NpgsqlTypes;
-using ZenreVex.ParseAndProcess;
-using ZenreVex.Poker;
 
 namespace ZenreVex.Database
 {
@@ -39,6 +39,21 @@ namespace ZenreVex.Database
         public static int GetBuiltHandsCount()
         {
             return GetIntValue(BuiltHandsCountKey);
+        }
+
+        /// <summary>
+        /// The stored hands whose hh_id is above the id, in id order, each parsed as it is read.
+        /// </summary>
+        public static IEnumerable<Hand> GetHandsWithIdGreaterThan(int id)
+        {
+            using (var connection = ConnectionProvider.GetOpened())
+            using (var command = new NpgsqlCommand("SELECT hh_id, room_id, hh FROM handhistory WHERE hh_id > @id ORDER BY hh_id", connection))
+            {
+                command.Parameters.AddWithValue("id", id);
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read())
+                        yield return ParseManager.ParseHand(reader.GetInt32(0), (Rooms)Convert.ToInt32(reader.GetValue(1)), reader.GetString(2));
+            }
         }
 
         public static int GetIntValue(string key)
@@ -113,15 +128,6 @@ namespace ZenreVex.Database
                 command.Parameters.AddWithValue("gamenumber", gamenumber);
                 return (bool)command.ExecuteScalar();
             }
-        }
-
-        /// <summary>
-        /// The stored hands after the id, parsed, in the order of their ids; each enumeration reads
-        /// them again. Hands that do not parse are skipped.
-        /// </summary>
-        public static IEnumerable<Hand> GetHandsWithIdGreaterThan(int id)
-        {
-            return new HandsFromDatabaseEnumerator(() => "select hh_id, room_id, hh from handhistory WHERE hh_id > " + id + " ORDER BY hh_id").ToRepeatableIEnumerable();
         }
 
         private static long? GetValue(string key)

@@ -20,8 +20,7 @@ namespace ZenreVex.PopupHudEditor
 
 
 		/// <summary>
-		/// Undo stack that SetParentCell and SetFilter push their inverse operations onto; never
-		/// assigned in the code shown here.
+		/// Undo stack that SetParentCell and SetFilter push their inverse operations onto.
 		/// </summary>
 		private readonly UndoRedoManager undoRedoManager;
 
@@ -29,6 +28,19 @@ namespace ZenreVex.PopupHudEditor
 		StatsTableCellViewModel parentCell = null;
 
 		#endregion
+		public PostflopDiagramCellContentViewModel(PostflopDiagramCellContent model, StatsTableCellViewModel parentCell, UndoRedoManager undoRedoManager, bool isNew)
+			: base(model, false, parentCell)
+		{
+			this.undoRedoManager = undoRedoManager;
+			this.parentCell = parentCell;
+			IDragObserver = new PostflopDiagramDragObserver(this);
+			IsNew = isNew;
+			SetModel(model);
+		}
+
+		/// <summary>Dropped just now (not loaded).</summary>
+		public bool IsNew { get; }
+
 		#region Properties
 		
 		public StatsTableCellViewModel ParentCell

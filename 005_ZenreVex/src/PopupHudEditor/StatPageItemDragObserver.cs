@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using Common;
 
 namespace ZenreVex.PopupHudEditor
@@ -22,6 +22,11 @@ namespace ZenreVex.PopupHudEditor
 		private StatPageViewModel startPageParent;
 		private StatPageViewModel endPageParent;
 		private StatPageViewModel currentPageParent;
+
+		public StatPageItemDragObserver(StatPageItemViewModel draggedItem)
+		{
+			this.draggedItem = draggedItem;
+		}
 
 		public void OnDragCompleted()
 		{

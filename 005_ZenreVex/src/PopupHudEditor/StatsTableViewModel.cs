@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Common.UndoRedo.Sujan;
+using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
@@ -101,7 +101,7 @@ namespace ZenreVex.PopupHudEditor
         {
             ActualHeight = 0;
             ActualWidth = 0;
-            Cells.ForEach(cell => cell.SetDefaultActualSize());
+            Cells.ForEach(cell => cell.SetActualSizeToDefault());
         }
 
         public Rect GetColumnBounds(int column)
@@ -256,7 +256,7 @@ namespace ZenreVex.PopupHudEditor
                 }
             }
 
-            return cells.All(cell => cell.Column == minColumn && cell.Row == minRow);
+            return true;
         }
 
         private void CreateAlignmentDialog()

@@ -26,7 +26,7 @@ namespace ZenreVex.Replayer
         private List<ReplayerCardViewModel> _hiddenCards;
         private List<ReplayerCardViewModel> _visibleCards;
         private List<List<ReplayerChip>> _chipHeaps;
-        private Rect _seatBounds;
+        private RectViewModel _seatBounds;
         private Point _chipsLeftBottomCorner;
         private double _chipWidth;
         private double _cardWidth;
@@ -106,7 +106,7 @@ namespace ZenreVex.Replayer
         public List<ReplayerCardViewModel> HiddenCards { get => _hiddenCards; set { _hiddenCards = value; RaisePropertyChanged(); } }
         public List<ReplayerCardViewModel> VisibleCards { get => _visibleCards; set { _visibleCards = value; RaisePropertyChanged(); } }
 
-        public Rect SeatBounds { get => _seatBounds; set { _seatBounds = value; RaisePropertyChanged(); } }
+        public RectViewModel SeatBounds { get => _seatBounds; set { _seatBounds = value; RaisePropertyChanged(); } }
         public Point ChipsLeftBottomCorner { get => _chipsLeftBottomCorner; set { _chipsLeftBottomCorner = value; RaisePropertyChanged(); } }
         public double ChipWidth { get => _chipWidth; set { _chipWidth = value; RaisePropertyChanged(); } }
         public double CardWidth { get => _cardWidth; set { _cardWidth = value; RaisePropertyChanged(); } }
@@ -228,7 +228,7 @@ namespace ZenreVex.Replayer
             var seatCenter = new Point(center.X + profile.TableRadiusX * size.Width * Math.Cos(angle), center.Y + profile.TableRadiusY * size.Height * Math.Sin(angle));
             var width = profile.SeatWidth * size.Width;
             var height = profile.SeatHeight * size.Height;
-            SeatBounds = new Rect(seatCenter.X - width / 2, seatCenter.Y - height / 2, width, height);
+            SeatBounds = new RectViewModel(new Rect(seatCenter.X - width / 2, seatCenter.Y - height / 2, width, height));
             ChipsLeftBottomCorner = new Point(seatCenter.X + (center.X - seatCenter.X) * profile.BetDistance, seatCenter.Y + (center.Y - seatCenter.Y) * profile.BetDistance);
             ChipWidth = profile.ChipWidth * size.Width;
             CardWidth = profile.CardWidth * size.Width;

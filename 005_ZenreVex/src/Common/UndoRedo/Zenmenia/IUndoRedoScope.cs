@@ -1,10 +1,10 @@
 namespace ZenreVex.Common.UndoRedo.Zenmenia
 {
     /// <summary>
-    /// An editor part that records its edits in an undo/redo history.
+    /// A part of the editor with its own undo/redo history.
     /// </summary>
     public interface IUndoRedoScope
     {
-        UndoRedoManager UndoRedoManager { get; set; }
+        UndoRedoManager UndoRedoManager { get; }
     }
 }
