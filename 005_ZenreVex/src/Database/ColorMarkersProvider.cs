@@ -30,6 +30,18 @@ namespace ZenreVex.Database
 
     #endregion
 
+    #region Constructors
+
+    public ColorMarkersProvider(ColorMarkersRepository colorMarkersRepository, IRegHelper regHelper)
+    {
+      this.colorMarkersRepository = colorMarkersRepository;
+      this.regHelper = regHelper;
+      ReloadRegFishMarkers(ConfigColorMarkers.I);
+      global::Common.Workflow.EventAggregator.GetEvent<global::Common.SingletonChanged<ConfigColorMarkers>>().Subscribe(OnHandAdded);
+    }
+
+    #endregion
+
     #region Public methods
 
     /// <summary>

@@ -9,7 +9,7 @@ namespace ZenreVex.Database
     public class PlayerNotesProvider
     {
         private readonly KeyValueCache<NicknameRoom, PlayerNotes> notesCache =
-            new KeyValueCache<NicknameRoom, PlayerNotes>(10, TimeSpan.FromMinutes(2));
+            new KeyValueCache<NicknameRoom, PlayerNotes>(10, TimeSpan.FromMinutes(2), new PlayerNotesSaveLoad());
         private readonly object notesLock = new object();
 
         public PlayerNotes GetNotes(NicknameRoom player)
@@ -32,7 +32,7 @@ namespace ZenreVex.Database
             lock (notesLock)
             {
                 var notes = notesCache.GetItem(player);
-                return notes == null;
+                return notes != null;
             }
         }
 

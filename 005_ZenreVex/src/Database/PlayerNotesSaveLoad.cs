@@ -42,8 +42,8 @@ namespace ZenreVex.Database
 
         public String GetPath(NicknameRoom player)
         {
-            return PathsProvider.GetAbsoluteDir<PlayerNotes>() + "\\" +
-                   GetFileName(player) + PathsProvider.GetExtension<PlayerNotes>();
+            return System.IO.Path.Combine(PathsProvider.GetAbsoluteDir<PlayerNotes>(),
+                   GetFileName(player) + PathsProvider.GetExtension<PlayerNotes>());
         }
 
         /// <summary>

@@ -1,12 +1,17 @@
+using ProtoBuf;
+
 namespace ZenreVex.Poker
 {
     /// <summary>
     /// A player: the nickname together with the room it belongs to. Equal by both values.
     /// </summary>
+    [ProtoContract]
     public struct NicknameRoom
     {
+        [ProtoMember(1)]
         public string Nickname;
 
+        [ProtoMember(2)]
         public Rooms Room;
 
         public NicknameRoom(string nickname, Rooms room)

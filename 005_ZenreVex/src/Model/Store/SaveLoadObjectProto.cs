@@ -7,12 +7,12 @@ namespace ZenreVex.Model
     /// <summary>
     /// Reads and writes one object as a protobuf file.
     /// </summary>
-    public class SaveLoadObjectProto
+    public class SaveLoadObjectProto : SaveLoadObjectBase
     {
         /// <summary>
         /// A missing file gives null.
         /// </summary>
-        public T LoadObject<T>(string path) where T : class
+        public override T LoadObject<T>(string path)
         {
             if (!File.Exists(path))
                 return null;
@@ -24,7 +24,7 @@ namespace ZenreVex.Model
         /// <summary>
         /// Writes to a temporary file first, so a failed write leaves the old file whole.
         /// </summary>
-        public void SaveObject<T>(string path, T obj)
+        public override void SaveObject<T>(string path, T obj)
         {
             DirectoryHelper.CreateIfNotExists(Path.GetDirectoryName(path));
             var temp = path + ".tmp";

@@ -1,0 +1,25 @@
+using System;
+using ProtoBuf;
+
+namespace ZenreVex.Model
+{
+    /// <summary>
+    /// A colour a player can be marked with, as "#AARRGGBB" text; IsReg marks the default colour of
+    /// regulars (the others are defaults for fish).
+    /// </summary>
+    [ProtoContract]
+    public class ColorMarker
+    {
+        [ProtoMember(1)]
+        public Guid Id = Guid.NewGuid();
+
+        [ProtoMember(2)]
+        public string Color;
+
+        [ProtoMember(3)]
+        public string Name;
+
+        [ProtoMember(4)]
+        public bool IsReg;
+    }
+}
