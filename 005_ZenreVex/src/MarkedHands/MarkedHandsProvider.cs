@@ -1,5 +1,5 @@
 using Common;
-using Common.Workflow;
+using static Common.Workflow;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -96,8 +96,8 @@ namespace ZenreVex.MarkedHands
         /// </summary>
         public bool IsHandMarked(Hand hand) => markedGameNumbers.Contains(hand.GameNumber);
 
-        private string GetFilePath(long gameNumber, Rooms room) => $@"{GetRoomMarkedHandDir(room)}\{gameNumber}.txt";
+        private string GetFilePath(long gameNumber, Rooms room) => Path.Combine(GetRoomMarkedHandDir(room), gameNumber + ".txt");
 
-        private string GetRoomMarkedHandDir(Rooms room) => $@"{PathsProvider.MarkedHandsDir}\{room}";
+        private string GetRoomMarkedHandDir(Rooms room) => Path.Combine(PathsProvider.MarkedHandsDir, room.ToString());
     }
 }

@@ -1,0 +1,52 @@
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using Common;
+using ZenreVex.ParseAndProcess;
+
+namespace ZenreVex.MarkedHands
+{
+    /// <summary>
+    /// The marked hands window: the marked hands, newest first, kept in step with marks and unmarks
+    /// made anywhere in the program.
+    /// </summary>
+    public class MarkedHandsWindowViewModel : ObservableObject
+    {
+        private Hand selectedHand;
+
+        public MarkedHandsWindowViewModel()
+        {
+            Hands = new ObservableCollection<Hand>(Workflow.Get<IMarkedHandsProvider>().GetMarkedHands());
+            Workflow.EventAggregator.GetEvent<HandMarked>().Subscribe(OnHandMarked);
+            Workflow.EventAggregator.GetEvent<HandUnmarked>().Subscribe(OnHandUnmarked);
+        }
+
+        public ObservableCollection<Hand> Hands { get; private set; }
+
+        public Hand SelectedHand
+        {
+            get { return selectedHand; }
+            set
+            {
+                selectedHand = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public ICommand UnmarkCommand
+        {
+            get { return new RelayCommand(() => Workflow.Get<IMarkedHandsProvider>().Unmark(SelectedHand), () => SelectedHand != null); }
+        }
+
+        private void OnHandMarked(Hand hand)
+        {
+            Hands.Insert(0, hand);
+        }
+
+        private void OnHandUnmarked(Hand hand)
+        {
+            for (var i = Hands.Count - 1; i >= 0; i--)
+                if (Hands[i].GameNumber == hand.GameNumber && Hands[i].Room == hand.Room)
+                    Hands.RemoveAt(i);
+        }
+    }
+}
