@@ -13,6 +13,11 @@ namespace ZenreVex.Database
     {
         private PlayerNotesProvider playerNotesProvider;
 
+        public QuickNotesService(PlayerNotesProvider playerNotesProvider)
+        {
+            this.playerNotesProvider = playerNotesProvider;
+        }
+
         /// <summary>
         /// Writes a note of text, a hand view, or both, puts it first in the player's notes, saves
         /// it, and announces it.
