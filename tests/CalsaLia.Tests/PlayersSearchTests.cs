@@ -23,13 +23,13 @@ namespace CalsaLia.Tests
         {
             var box = new SearchBoxViewModel(this);
 
-            box.SearchedText = "b";
-            box.SearchedText = "BEX";
+            box.SearchedText = "r";
+            box.SearchedText = "RIV";
             box.SearchedText = "";
             box.SearchedText = null;
 
             // Names starting with the text come first.
-            Assert.Equal(new[] { "started", "Bex47,bexley,zzrunfold", "Bex47,bexley", "completed" }, calls);
+            Assert.Equal(new[] { "started", "rivermoon333,zzrunfold", "rivermoon333", "completed" }, calls);
             Assert.Equal(new[] { "Bex47" }, SearchHelper.SearchByContain("e", players, x => x, 1));
         }
     }
