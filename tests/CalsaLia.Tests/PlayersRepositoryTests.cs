@@ -19,10 +19,15 @@ namespace CalsaLia.Tests
             var repository = new PlayersRepository();
             var reported = -1;
             repository.PlayersCountChanged += (s, count) => reported = count;
+            var reloaded = false;
+            System.Action<object> onReloaded = x => reloaded = true;
+            Common.Workflow.EventAggregator.GetEvent<PlayersrRepositoryReloaded>().Subscribe(onReloaded);
 
             repository.Load();
 
+            Common.Workflow.EventAggregator.GetEvent<PlayersrRepositoryReloaded>().Unsubscribe(onReloaded);
             Assert.Equal(3, reported);
+            Assert.True(reloaded);
             Assert.Equal(3, repository.PlayersCount);
         }
     }

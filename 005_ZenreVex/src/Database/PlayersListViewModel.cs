@@ -3,6 +3,7 @@ using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.Common.Constants;
 using ZenreVex.Common.SearchDialog;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.DataProcessor;
 using ZenreVex.DataView;
@@ -334,6 +335,11 @@ namespace ZenreVex.Database
 			this._updateFilteredPlayersLock = new SemaphoreSlim(1, 1);
 
 			_isProcessingStatiscsCleared = false;
+
+			RefreshCommand = new RelayCommand(OnTryRefreshStats);
+			Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnStatisticsReseted);
+			Workflow.EventAggregator.GetEvent<PlayersrRepositoryReloaded>().Subscribe(Refresh);
+			Workflow.EventAggregator.GetEvent<PlayerBaseStatsLoaded>().Subscribe(OnFilteredPlayersChanged);
 		}
 
 		private void InitializeRepositories()

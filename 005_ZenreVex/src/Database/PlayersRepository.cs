@@ -30,7 +30,7 @@ namespace ZenreVex.Database
         }
 
         /// <summary>
-        /// Reads every player of the players table and reports the new count.
+        /// Reads every player of the players table, reports the new count and announces the reload.
         /// </summary>
         public void Load()
         {
@@ -43,6 +43,7 @@ namespace ZenreVex.Database
             }
 
             PlayersCountChanged?.Invoke(this, PlayersCount);
+            global::Common.Workflow.EventAggregator.GetEvent<PlayersrRepositoryReloaded>().Publish(null);
         }
     }
 }

@@ -244,6 +244,20 @@ namespace ZenreVex.RangeResearch
 
         public ICommand StopCommand { get { return new RelayCommand(StopCommandHandler, StopCommandCanExecute); } }
 
+        public ICommand OpenReportCommand { get { return new RelayCommand(HandleOpeningReport, () => HasReportResult && !IsOpeningReport); } }
+
+        public RangeReportViewModel()
+        {
+            _rangeResearchDbService = Workflow.Get<IRangeResearchDbService>();
+            LoadColorMarkersVm();
+            AvailableGameTypes = ConfigGameTypes.I.GameTypes;
+            AvailableRooms = Enum.GetValues(typeof(Rooms)).Cast<Rooms>().ToList();
+            LoadAvailableProfiles();
+            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigColorMarkers>>().Subscribe(AvailableColorMarkersOnChanged);
+            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigGameTypes>>().Subscribe(AvailableGameOfPokerOnChanged);
+            Workflow.EventAggregator.GetEvent<MultiEntitySaved<PopupProfile>>().Subscribe(PopupProfilesRepositoryOnObjectUpdated);
+        }
+
         public override void SetModel(RangeReport model)
         {
             base.SetModel(model);
@@ -272,6 +286,12 @@ namespace ZenreVex.RangeResearch
             var header = _rangeResearchDbService.GetReportHeader(model.Id);
             if (header != null)
                 BuildProgressResult = $"{header.PlayersLoaded}/{header.PlayersProcessed} {Properties.RangeResearch.PlayersFound}";
+
+            // The auto-save handlers are attached once all fields are set, as GetModel needs them.
+            PropertyChanged -= ChildViewModel_PropertyChanged;
+            PropertyChanged += ChildViewModel_PropertyChanged;
+            BaseStatsRange.CountersChanged += BaseStatsRange_CountersChanged;
+            Expression.PropertyChanged += Expression_PropertyChanged;
         }
 
         public override RangeReport GetModel(RangeReport model)
