@@ -61,6 +61,11 @@ namespace CalsaLia.Tests
             saveLoad.SaveNotes(notes);
             Assert.False(File.Exists(saveLoad.GetPath(player)));
             Assert.False(new PlayerNotesProvider().HasNotes(player));
+
+            // A file that cannot be read gives empty notes.
+            Directory.CreateDirectory(Path.GetDirectoryName(saveLoad.GetPath(player)));
+            File.WriteAllText(saveLoad.GetPath(player), "not protobuf");
+            Assert.Empty(new PlayerNotesProvider().GetNotes(player).Notes);
         }
 
         [Fact]
@@ -89,6 +94,31 @@ namespace CalsaLia.Tests
             Assert.True(provider.GetMarker(player, new GameTypeOption()).IsDefault);
             Assert.NotNull(provider.GetMarkerSetByUser(player));
             Workflow.EventAggregator.GetEvent<ColorMarkerChanged>().Unsubscribe(onChanged);
+        }
+
+        private class EveryoneReg : IRegHelper
+        {
+            public bool IsReg(string nickname, Rooms room, GameTypeOption gameType) => true;
+        }
+
+        [Fact]
+        public void SavedMarkersConfigChangesTheRegDefault()
+        {
+            var provider = new ColorMarkersProvider(new ColorMarkersRepository(), new EveryoneReg());
+            var config = ConfigColorMarkers.I;
+            var oldMarkers = config.ColorMarkers;
+            try
+            {
+                config.ColorMarkers = new List<ColorMarker> { new ColorMarker { Color = "#FF000001", IsReg = true }, new ColorMarker { Color = "#FF000002" } };
+                config.Save();
+
+                Assert.Equal("#FF000001", provider.GetMarker(player, new GameTypeOption()).ColorMarker.Color);
+            }
+            finally
+            {
+                config.ColorMarkers = oldMarkers;
+                config.Save();
+            }
         }
     }
 }
