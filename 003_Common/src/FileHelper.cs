@@ -3,12 +3,28 @@ using System.Linq;
 
 namespace Common
 {
-    /// <summary>
-    /// File operations the program repeats: deleting a file that may be absent, making a file name
-    /// out of free text.
-    /// </summary>
     public static class FileHelper
     {
+        /// <summary>
+        /// True when the file's first character after white space (and a byte-order mark) is '&lt;'.
+        /// The file may still be open for writing by a poker client.
+        /// </summary>
+        public static bool IsInXmlFormat(string filePath)
+        {
+            using (var fs = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var sr = new StreamReader(fs))
+            {
+                int c;
+                while ((c = sr.Read()) != -1)
+                {
+                    if (!char.IsWhiteSpace((char)c) && c != '\uFEFF')
+                        return c == '<';
+                }
+            }
+
+            return false;
+        }
+
         public static void RemoveIfExists(string path)
         {
             if (File.Exists(path))
