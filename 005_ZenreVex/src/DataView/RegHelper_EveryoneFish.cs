@@ -5,8 +5,8 @@ using ZenreVex.Poker;
 namespace ZenreVex.DataView
 {
     /// <summary>
-    /// A reg helper that takes every player for a fish, for hands shown outside the statistics
-    /// (marked hands, notes).
+    /// A reg helper that counts every player as a fish; for hands processed outside the players'
+    /// statistics (samples, previews).
     /// </summary>
     public class RegHelper_EveryoneFish : IRegHelper
     {
