@@ -23,14 +23,6 @@ namespace Common
         }
 
         /// <summary>
-        /// The items that are not null.
-        /// </summary>
-        public static IEnumerable<T> NotNull<T>(this IEnumerable<T> items) where T : class
-        {
-            return items.Where(x => x != null);
-        }
-
-        /// <summary>
         /// Index of the first item that matches, or -1.
         /// </summary>
         public static int IndexOf<T>(this IEnumerable<T> items, Func<T, bool> predicate)
