@@ -1,5 +1,6 @@
 using Common;
 using static Common.Workflow;
+using ZenreVex.Common;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
