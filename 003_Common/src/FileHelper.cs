@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 
 namespace Common
 {
@@ -22,6 +23,21 @@ namespace Common
             }
 
             return false;
+        }
+
+        public static void RemoveIfExists(string path)
+        {
+            if (File.Exists(path))
+                File.Delete(path);
+        }
+
+        /// <summary>
+        /// Each character a file name may not hold becomes '_'.
+        /// </summary>
+        public static string ReplaceRestrictedCharsInFileName(string fileName)
+        {
+            var restricted = Path.GetInvalidFileNameChars().Union(new[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|' }).ToArray();
+            return new string(fileName.Select(c => restricted.Contains(c) ? '_' : c).ToArray());
         }
     }
 }

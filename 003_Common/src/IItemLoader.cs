@@ -1,7 +1,7 @@
-namespace ZenreVex.Database
+namespace Common
 {
     /// <summary>
-    /// Loads the item kept under a key.
+    /// Loads the item of a key that a cache does not hold; null when there is none.
     /// </summary>
     public interface IItemLoader<TKey, TValue>
     {
