@@ -174,6 +174,7 @@ namespace Common
                         }
                     // Only a Window is valid here; the casts give null for any other element.
                     case ContainerTypes.Desktop:
+                    case ContainerTypes.Resizable:
                         {
                             (element as Window).Left += dx;
                             (element as Window).Top += dy;
@@ -353,7 +354,7 @@ namespace Common
             obj.SetValue(MoveByRightMouseProperty, value);
         }
 
-        public enum ContainerTypes { Grid, Canvas, Desktop }
+        public enum ContainerTypes { Grid, Canvas, Desktop, Resizable }
 
         public static ContainerTypes GetContainerType(System.Windows.DependencyObject obj)
         {

@@ -36,7 +36,7 @@ namespace ZenreVex.Common
         /// <summary>
         /// Whether value lies in the range, widened by eps on both ends.
         /// </summary>
-        public bool Contains(double value, double eps)
+        public bool Contains(double value, double eps = 0)
         {
             return value >= Left - eps && value <= Right + eps;
         }

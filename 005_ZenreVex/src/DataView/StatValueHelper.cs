@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using ZenreVex.DataModel;
 using ZenreVex.Config;
 using Common;
+using ZenreVex.Common;
 using System.Globalization;
 
 namespace ZenreVex.DataView

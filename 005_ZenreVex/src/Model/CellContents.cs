@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using ProtoBuf;
 using ZenreVex.Common;
@@ -28,6 +29,12 @@ namespace ZenreVex.Model
         /// </summary>
         [ProtoMember(5)]
         public int ColorRangesDependancyId;
+
+        /// <summary>
+        /// The text's colour by the dependancy filter's value: the first range that holds it.
+        /// </summary>
+        [ProtoMember(6)]
+        public List<ColorRange> ColorRanges = new List<ColorRange>();
 
         public TextCellContent()
         {
@@ -75,6 +82,12 @@ namespace ZenreVex.Model
 
         [ProtoMember(9)]
         private int horizontalAlignment = (int)System.Windows.HorizontalAlignment.Center;
+
+        /// <summary>
+        /// The value's colour: the first range that holds the value (or the dependancy filter's).
+        /// </summary>
+        [ProtoMember(10)]
+        public List<ColorRange> ColorRanges = new List<ColorRange>();
 
         [ProtoIgnore]
         public VerticalAlignment VerticalAlignment

@@ -7,5 +7,6 @@ public enum PopupTabsPlacement
 {
 	TopLeft,
 	LeftTop,
-	BottomLeft
+	BottomLeft,
+	None
 }
