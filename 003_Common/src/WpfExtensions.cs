@@ -5,6 +5,16 @@ namespace Common
 {
     public static class WpfExtensions
     {
+        /// <summary>
+        /// A frozen brush of a colour text ("#AARRGGBB", "#RRGGBB" or a name), at the given opacity.
+        /// </summary>
+        public static SolidColorBrush ToBrush(this string color, double opacity = 1)
+        {
+            var brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color)) { Opacity = opacity };
+            brush.Freeze();
+            return brush;
+        }
+
         public static Thickness Shift(this Thickness thickness, double left, double top, double right, double bottom)
         {
             return new Thickness(thickness.Left + left, thickness.Top + top, thickness.Right + right, thickness.Bottom + bottom);

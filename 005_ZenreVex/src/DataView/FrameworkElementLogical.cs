@@ -33,6 +33,14 @@ namespace ZenreVex.DataView
         public double Height = double.NaN;
         public double Opacity = 1;
 
+        /// <summary>
+        /// The cell of the node in a GridLogical parent.
+        /// </summary>
+        public int Row;
+        public int Column;
+        public int RowSpan = 1;
+        public int ColumnSpan = 1;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public abstract FrameworkElement GetRootView();
 
