@@ -172,6 +172,11 @@ namespace ZenreVex.Model
 
         [ProtoMember(2)]
         public string NoteGroupTitle;
+
+        public NoteGroup NoteGroup
+        {
+            get { return new NoteGroup { Id = Id, Title = NoteGroupTitle }; }
+        }
     }
 
     [ProtoContract]

@@ -54,6 +54,14 @@ namespace ZenreVex.Model
             return GetAllContents().OfType<NotesContainer>().ToList();
         }
 
+        /// <summary>
+        /// The notes containers, each id once (nested popups may show the same container again).
+        /// </summary>
+        public List<NotesContainer> GetAllNotesContainersDistinct()
+        {
+            return GetAllNotesContainers().GroupBy(x => x.Id).Select(x => x.First()).ToList();
+        }
+
         private IEnumerable<ProtoObject> GetAllContents()
         {
             return GetAllStatPageItems().Select(x => x.Content).Concat(GetAllCells().Select(x => x.Content)).Where(x => x != null);
