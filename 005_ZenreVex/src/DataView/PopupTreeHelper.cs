@@ -122,7 +122,7 @@ namespace ZenreVex.DataView
 
                 SetChildPopupWindow(rootElement, childPopupWindow);
 
-                SetMouseLocationWhenOpened(childPopupWindow, MouseHelper.GetMousePositionOnScreen());
+                SetMouseLocationWhenOpened(childPopupWindow, MousePositionProvider.GetMousePositionOnScreen());
 
                 Window parentWindow;
 
