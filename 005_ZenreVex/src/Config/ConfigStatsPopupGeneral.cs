@@ -17,5 +17,14 @@ namespace ZenreVex.Config
 
         [ProtoMember(2)]
         public bool HideDefaultPopupIfAssigned;
+
+        /// <summary>
+        /// How long the mouse rests on a cell before its popup opens, in milliseconds: longer on
+        /// a HUD, so that passing over the table opens nothing.
+        /// </summary>
+        public static int HoverDelay(bool isHud)
+        {
+            return isHud ? 300 : 150;
+        }
     }
 }
