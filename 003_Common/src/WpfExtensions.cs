@@ -1,10 +1,49 @@
+using System;
 using System.Windows;
+using System.Windows.Input;
 using System.Windows.Media;
 
 namespace Common
 {
     public static class WpfExtensions
     {
+        /// <summary>
+        /// A left click (press and release at the same place, so not a drag) closes the window,
+        /// when the condition (if any) allows it.
+        /// </summary>
+        public static T ToCloseOnLeftClick<T>(this T wnd, bool value = true, Func<bool> condition = null) where T : Window
+        {
+            if (value)
+                CloseOnClick(wnd, MouseButton.Left, condition);
+            return wnd;
+        }
+
+        /// <summary>
+        /// A right click (not a drag) closes the window.
+        /// </summary>
+        public static T ToCloseOnRightClick<T>(this T wnd, bool value = true) where T : Window
+        {
+            if (value)
+                CloseOnClick(wnd, MouseButton.Right, null);
+            return wnd;
+        }
+
+        private static void CloseOnClick(Window wnd, MouseButton button, Func<bool> condition)
+        {
+            Point pressed = default(Point);
+            wnd.MouseDown += (s, e) =>
+            {
+                if (e.ChangedButton == button)
+                    pressed = MousePositionProvider.GetMousePositionOnScreen();
+            };
+            wnd.MouseUp += (s, e) =>
+            {
+                if (e.ChangedButton == button && pressed == MousePositionProvider.GetMousePositionOnScreen() &&
+                    (condition == null || condition()))
+                    wnd.Close();
+            };
+        }
+
         /// <summary>
         /// A frozen brush of a colour text ("#AARRGGBB", "#RRGGBB" or a name), at the given opacity.
         /// </summary>

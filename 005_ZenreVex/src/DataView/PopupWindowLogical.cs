@@ -13,6 +13,11 @@ namespace ZenreVex.DataView
   {
     public bool PinOnMoved;
 
+    public PopupWindowLogical(FrameworkElementLogical content)
+    {
+      Children.Add(content);
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override FrameworkElement GetRootView()
     {

@@ -1,0 +1,83 @@
+using System.Linq;
+using System.Windows;
+using Common;
+using ZenreVex.Common;
+using ZenreVex.Database;
+using ZenreVex.DataModel;
+using ZenreVex.Model;
+using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
+
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// Opens the main popup of a player's statistics: the entry point of the players list, the
+    /// popup editor's preview and the HUD's stat popups (a click on them). The window is built as
+    /// the range report builds its popup: MainPopupLogical in a PopupWindowLogical.
+    /// </summary>
+    public static class StatisticsPopupService
+    {
+        public static Window ShowMainPopup(string nickname, Rooms room, GameTypeOption gameTypeOption = null,
+            StatisticsViewContext statisticsViewContext = null, PlayersStatisticsData psd = null, Hand currentHand = null)
+        {
+            var player = nickname.ToNicknameRoom(room);
+            psd = psd ?? Workflow.Get<PsdCache>().GetPsd(player);
+            if (psd == null)
+                return null;
+            gameTypeOption = gameTypeOption ?? psd.GetMajorGameType(true) ?? psd.GetMajorGameType(false);
+            if (gameTypeOption == null)
+                return null;
+
+            var context = (statisticsViewContext ?? new StatisticsViewContext()).Clone();
+            context.IsMainPopup = true;
+            context.IsHud = false;
+            // The editor's preview brings its own profile; otherwise the game type's popup profile.
+            var popupProfile = statisticsViewContext?.PopupProfile ??
+                               MultyEntityExtensions.GetEntity<PopupProfile>(ConfigGameTypes.I.GetPopupProfileId(gameTypeOption.GameType));
+            if (popupProfile == null)
+                return null;
+            context.PopupProfile = popupProfile;
+
+            var playerNotes = Workflow.Get<PlayerNotesProvider>().GetNotes(player);
+            var data = new StatisticsViewData
+            {
+                Nickname = nickname,
+                Player = player,
+                GameTypeOption = gameTypeOption,
+                GameTypeStatData = psd.GetGameTypeData(gameTypeOption.Id),
+                PlayerNotes = playerNotes,
+                CurrentHand = currentHand,
+                FilterIdsWithNotes = playerNotes.Notes.Where(x => x.FilterId != 0).Select(x => x.FilterId).ToHashSet()
+            };
+
+            var logical = new MainPopupLogical(data, context, popupProfile);
+            var popupWindowVm = new PopupWindowLogical(logical) { PinOnMoved = true };
+            var view = ((Window)popupWindowVm.GetRootView()).ToForceGCOnClosed(GCHelper.CollectAndLog);
+            popupWindowVm.RootView = view;
+            ManualTreeHelper.SetLogicalView(view, popupWindowVm);
+            WindowPositionHelper.SetToOpenNearMouseToFitMonitor(view, -50d, -75d);
+            PopupHelper.SetIsMainPopup(view, true);
+            ManualPopupHelper.InitializePopup(view, popupWindowVm, logical, 0);
+            view.Topmost = true;
+            view.Show();
+            return view;
+        }
+
+        /// <summary>
+        /// A click (not a drag) on the window opens the player's main popup.
+        /// </summary>
+        public static T ToOpenMainPopupOnClickWithoutMove<T>(this T window, NicknameRoom player, GameTypeOption gameTypeOption,
+            StatisticsViewContext context, Hand currentHand) where T : Window
+        {
+            Point pressed = default(Point);
+            window.PreviewMouseLeftButtonDown += (s, e) => pressed = MousePositionProvider.GetMousePositionOnScreen();
+            window.PreviewMouseLeftButtonUp += (s, e) =>
+            {
+                var released = MousePositionProvider.GetMousePositionOnScreen();
+                if (pressed == released)
+                    ShowMainPopup(player.Nickname, player.Room, gameTypeOption, context, null, currentHand);
+            };
+            return window;
+        }
+    }
+}
