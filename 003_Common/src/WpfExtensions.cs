@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 
@@ -72,6 +73,35 @@ namespace Common
         public static void ShiftMargin(this FrameworkElement element, double dx, double dy)
         {
             element.Margin = element.Margin.Shift(dx, dy, 0, 0);
+        }
+
+        /// <summary>
+        /// The nearest ancestor of type T, up the visual tree, then up the logical tree.
+        /// </summary>
+        public static T FindParent<T>(this DependencyObject element) where T : DependencyObject
+        {
+            var current = element;
+            while (current != null)
+            {
+                var parent = current is Visual ? VisualTreeHelper.GetParent(current) : null;
+                current = parent ?? LogicalTreeHelper.GetParent(current);
+                if (current is T found)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Adds the child to the grid's cell (row, column, spans) at the given z-order.
+        /// </summary>
+        public static void AddChild(this Grid grid, UIElement child, int row, int column, int rowSpan = 1, int columnSpan = 1, int zIndex = 0)
+        {
+            Grid.SetRow(child, row);
+            Grid.SetColumn(child, column);
+            Grid.SetRowSpan(child, rowSpan);
+            Grid.SetColumnSpan(child, columnSpan);
+            Panel.SetZIndex(child, zIndex);
+            grid.Children.Add(child);
         }
 
         /// <summary>

@@ -43,6 +43,21 @@ namespace ZenreVex.DataView
 		private double lessThenOppsOpacity;
 		private bool isCandidate;
 
+		/// <summary>
+		/// A stat cell at row and column of its stats table, spanning rowSpan and columnSpan (the
+		/// note marker takes the same cell).
+		/// </summary>
+		public FilterCellContentViewLogical(StatCellContent statCellContent, StatisticsViewData data,
+			StatisticsViewContext context, int row, int column, int rowSpan, int columnSpan)
+		{
+			filter = statCellContent.EntityId.GetFilter();
+			starsColor_r_b = row;
+			starsColor_r_g = column;
+			starsColor_r_r = rowSpan;
+			starsColor_r_a = columnSpan;
+			Update(statCellContent, data, context);
+		}
+
 		public void OnColoraDependancyFilterDataChanged()
 		{
 			var clr = ColorRangesHelper.GetColor(statCellContent.ColorRanges,
@@ -222,7 +237,7 @@ namespace ZenreVex.DataView
 						starsColor_r_b,
 						starsColor_r_g,
 						starsColor_r_r,
-						starsColor_r_r));
+						starsColor_r_a));
 			}
 
 			if (SubstituteByVsHero)

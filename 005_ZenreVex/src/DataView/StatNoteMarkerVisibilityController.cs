@@ -58,6 +58,24 @@ namespace ZenreVex.DataView
         private Rectangle noteMarker;
 
         /// <summary>
+        /// Shows a marker on the stat view's grid cell while the player has notes on the filter.
+        /// </summary>
+        public StatNoteMarkerVisibilityController(FrameworkElement view, StatisticsViewData statData, int filterId,
+            int row, int column, int rowSpan, int columnSpan)
+        {
+            this.view = view;
+            this.statData = statData;
+            this.filterId = filterId;
+            this.row = row;
+            this.column = column;
+            this.rowSpan = rowSpan;
+            this.columnSpan = columnSpan;
+            nicknameRoom = statData?.Player;
+            view.Loaded += OnLoaded;
+            Workflow.EventAggregator.GetEvent<NotesOnStatSaved>().Subscribe(OnNotesSaved);
+        }
+
+        /// <summary>
         /// Called when notes saved.
         /// </summary>
         /// <param name="notesSavedEventArgs">The <see cref="NotesSavedEventArgs"/> instance containing the event data.</param>
