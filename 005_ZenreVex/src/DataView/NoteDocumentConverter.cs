@@ -12,6 +12,12 @@ namespace ZenreVex.DataView
     {
         private readonly string heroname;
 
+        /// <param name="heroname">The hero of the hands in the notes (their views mark the hero).</param>
+        public NoteDocumentConverter(string heroname)
+        {
+            this.heroname = heroname;
+        }
+
         public FlowDocument Convert(NoteBoxData data)
         {
             if (data == null)
