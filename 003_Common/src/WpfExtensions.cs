@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 
@@ -73,6 +75,26 @@ namespace Common
         public static void ShiftMargin(this FrameworkElement element, double dx, double dy)
         {
             element.Margin = element.Margin.Shift(dx, dy, 0, 0);
+        }
+
+        /// <summary>
+        /// Whether the document holds no more text than maxLength characters (an empty one still
+        /// has its closing line break) and no embedded elements.
+        /// </summary>
+        public static bool IsEmpty(this FlowDocument doc, int maxLength)
+        {
+            if (new TextRange(doc.ContentStart, doc.ContentEnd).Text.Length > maxLength)
+                return false;
+            return !doc.Blocks.OfType<Paragraph>().SelectMany(x => x.Inlines).OfType<InlineUIContainer>().Any() &&
+                   !doc.Blocks.OfType<BlockUIContainer>().Any();
+        }
+
+        /// <summary>
+        /// The dragged object of type T, or null when the drag carries none.
+        /// </summary>
+        public static T GetDragData<T>(this DragEventArgs e) where T : class
+        {
+            return e.Data.GetData(typeof(T)) as T;
         }
 
         /// <summary>

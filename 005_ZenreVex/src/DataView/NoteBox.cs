@@ -18,6 +18,17 @@ namespace ZenreVex.DataView
         public static readonly DependencyProperty HeronameProperty;
         public bool IsDirty;
 
+        public NoteBox()
+        {
+            AllowDrop = true;
+            // The text box handles drags and keys itself, so the handlers also take handled events.
+            AddHandler(DropEvent, new DragEventHandler(HandViewInNote_Drop), true);
+            AddHandler(DragOverEvent, new DragEventHandler(HandViewInNote_DragOver), true);
+            AddHandler(KeyDownEvent, new KeyEventHandler(NoteBox_KeyDown), true);
+            PreviewKeyDown += NoteBox_PreviewKeyDown;
+            MouseRightButtonDown += NoteBox_MouseRightButtonDown;
+        }
+
         private void NoteBox_PreviewKeyDown(object sender, KeyEventArgs e)
         {
         }
