@@ -9,5 +9,15 @@ namespace Common
         {
             return (T)obj;
         }
+
+        /// <summary>
+        /// Runs the action on the object and returns it, so it can stand in a chain:
+        /// context.Clone().Do(c =&gt; c.IsHud = false).
+        /// </summary>
+        public static T Do<T>(this T obj, System.Action<T> action)
+        {
+            action(obj);
+            return obj;
+        }
     }
 }

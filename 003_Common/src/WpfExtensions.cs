@@ -22,12 +22,21 @@ namespace Common
         }
 
         /// <summary>
-        /// A right click (not a drag) closes the window.
+        /// The action (a garbage collection, for example) runs when the window has closed.
         /// </summary>
-        public static T ToCloseOnRightClick<T>(this T wnd, bool value = true) where T : Window
+        public static T ToForceGCOnClosed<T>(this T wnd, Action onClosed) where T : Window
+        {
+            wnd.Closed += (s, e) => onClosed();
+            return wnd;
+        }
+
+        /// <summary>
+        /// A right click (not a drag) closes the window, when the condition (if any) allows it.
+        /// </summary>
+        public static T ToCloseOnRightClick<T>(this T wnd, bool value = true, Func<bool> condition = null) where T : Window
         {
             if (value)
-                CloseOnClick(wnd, MouseButton.Right, null);
+                CloseOnClick(wnd, MouseButton.Right, condition);
             return wnd;
         }
 

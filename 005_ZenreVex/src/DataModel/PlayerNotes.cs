@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ProtoBuf;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataModel
 {

@@ -63,6 +63,8 @@ namespace ZenreVex.DataView
                 contentControl.Content = child;
             else if (rootView is Decorator decorator)
                 decorator.Child = child;
+            else if (rootView is ItemsControl itemsControl)
+                itemsControl.Items.Add(child);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -74,6 +76,8 @@ namespace ZenreVex.DataView
                 return new[] { content };
             if (rootView is Decorator decorator && decorator.Child is FrameworkElement child)
                 return new[] { child };
+            if (rootView is ItemsControl itemsControl)
+                return itemsControl.Items.OfType<FrameworkElement>().ToList();
             return Enumerable.Empty<FrameworkElement>();
         }
 
@@ -86,6 +90,8 @@ namespace ZenreVex.DataView
                 contentControl.Content = null;
             else if (rootView is Decorator decorator && Equals(decorator.Child, child))
                 decorator.Child = null;
+            else if (rootView is ItemsControl itemsControl)
+                itemsControl.Items.Remove(child);
         }
 
         /// <summary>

@@ -9,8 +9,6 @@ using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.UI;
-using ClientServerCommon.Config;
-using ZenreVex.ParseAndProcess.PokerEngine;
 
 namespace ZenreVex.DataView
 {
@@ -18,6 +16,15 @@ namespace ZenreVex.DataView
   {
     StatisticsViewData _data;
     StatisticsViewContext _context;
+
+    public MainPopupLogical(StatisticsViewData data, StatisticsViewContext context, PopupProfile popupProfile)
+      : base(popupProfile.Popup, data, context)
+    {
+      _data = data;
+      _context = context;
+      // While auto-import runs, a hand of this player renews the popup's stats.
+      Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(UpdateViewIfPlayerStatsOrTotal);
+    }
 
     public StatisticsViewData Data
     {

@@ -54,7 +54,7 @@ namespace ZenreVex.DataView
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void AddChildren(FrameworkElementLogical logical, FrameworkElement view, Func<bool> toCancel)
+        internal static void AddChildren(FrameworkElementLogical logical, FrameworkElement view, Func<bool> toCancel)
         {
             foreach (var child in logical.Children.ToList())
             {
@@ -114,6 +114,13 @@ namespace ZenreVex.DataView
                 var index = panel.Children.IndexOf(oldView);
                 panel.Children.RemoveAt(index);
                 panel.Children.Insert(index, newView);
+                return;
+            }
+            if (parent.RootView is ItemsControl itemsControl && itemsControl.Items.Contains(oldView))
+            {
+                var index = itemsControl.Items.IndexOf(oldView);
+                itemsControl.Items.RemoveAt(index);
+                itemsControl.Items.Insert(index, newView);
                 return;
             }
             parent.RemoveChild(parent.RootView, oldView);

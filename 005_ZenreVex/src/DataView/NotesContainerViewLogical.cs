@@ -17,6 +17,17 @@ namespace ZenreVex.DataView
         private readonly StatisticsViewContext context;
         private readonly double unifiedNameLength;
 
+        /// <param name="unifiedNameLength">The width given to the note names, the same in every
+        /// container of the popup.</param>
+        public NotesContainerViewLogical(NotesContainer notesContainer, StatisticsViewData statData,
+            StatisticsViewContext context, double unifiedNameLength)
+        {
+            this.notesContainer = notesContainer;
+            this.statData = statData;
+            this.context = context;
+            this.unifiedNameLength = unifiedNameLength;
+        }
+
         /// <summary>
         /// Gets the root view.
         /// </summary>

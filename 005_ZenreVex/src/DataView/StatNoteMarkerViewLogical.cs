@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Shapes;
 using Common;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
 

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
 
@@ -70,7 +71,8 @@ namespace ZenreVex.DataView
             this.column = column;
             this.rowSpan = rowSpan;
             this.columnSpan = columnSpan;
-            nicknameRoom = statData?.Player;
+            if (statData != null)
+                nicknameRoom = statData.Player;
             view.Loaded += OnLoaded;
             Workflow.EventAggregator.GetEvent<NotesOnStatSaved>().Subscribe(OnNotesSaved);
         }

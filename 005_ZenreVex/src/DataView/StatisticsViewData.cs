@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Common;
 using ZenreVex.DataModel;
+using ZenreVex.Poker;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 

@@ -18,6 +18,15 @@ namespace ZenreVex.DataView
     private readonly StatisticsViewData _data;
     private readonly StatisticsViewContext _context;
 
+    public TextCellContentViewLogical(TextCellContent cellContent, StatisticsViewData data, StatisticsViewContext context)
+    {
+      _cellContent = cellContent;
+      _data = data;
+      _context = context;
+      Text = cellContent.Text;
+      FontOptions = (cellContent.FontOptions ?? FontOptions.Default).Clone();
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnColoraDependancyFilterDataChanged()
     {

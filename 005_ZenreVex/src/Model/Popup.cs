@@ -15,6 +15,15 @@ namespace ZenreVex.Model
         [ProtoMember(1)]
         public List<StatPage> StatPages = new List<StatPage>();
 
+        public Popup()
+        {
+        }
+
+        public Popup(IEnumerable<StatPage> statPages)
+        {
+            StatPages = statPages.ToList();
+        }
+
         [ProtoMember(2, IsRequired = true)]
         public PopupTabsPlacement TabsPlacement;
 
