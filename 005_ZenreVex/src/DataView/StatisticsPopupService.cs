@@ -44,7 +44,7 @@ namespace ZenreVex.DataView
                 Nickname = nickname,
                 Player = player,
                 GameTypeOption = gameTypeOption,
-                GameTypeStatData = psd.GetGameTypeData(gameTypeOption.Id),
+                GameTypeStatData = psd.GetGameTypeDateOrCreate(gameTypeOption.Id),
                 PlayerNotes = playerNotes,
                 CurrentHand = currentHand,
                 FilterIdsWithNotes = playerNotes.Notes.Where(x => x.FilterId != 0).Select(x => x.FilterId).ToHashSet()
