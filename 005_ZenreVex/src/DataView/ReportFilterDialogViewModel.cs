@@ -11,6 +11,7 @@ using ZenreVex.Properties;
 namespace ZenreVex.DataView
 {
     using Poker = ZenreVex.Properties.Poker;
+    using PopupHudEditor = ZenreVex.Properties.PopupHudEditor;
 
     public class ReportFilterDialogViewModel : ObservableObject
     {
