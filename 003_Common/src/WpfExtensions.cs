@@ -22,6 +22,36 @@ namespace Common
         }
 
         /// <summary>
+        /// The window is at most as high as the screen's working area (its content scrolls).
+        /// </summary>
+        public static T ReduceHeightToFitWorkingArea<T>(this T wnd) where T : Window
+        {
+            wnd.MaxHeight = SystemParameters.WorkArea.Height;
+            return wnd;
+        }
+
+        public static T WithMargin<T>(this T element, double left, double top, double right, double bottom) where T : FrameworkElement
+        {
+            element.Margin = new Thickness(left, top, right, bottom);
+            return element;
+        }
+
+        /// <summary>
+        /// The element in a vertical scroll viewer on a dark background; horizontal scrolling as
+        /// asked.
+        /// </summary>
+        public static ScrollViewer PackedIntoDarkScrollViewer(this FrameworkElement element, bool horizontalScroll)
+        {
+            return new ScrollViewer
+            {
+                Content = element,
+                Background = Brushes.Black,
+                VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
+                HorizontalScrollBarVisibility = horizontalScroll ? ScrollBarVisibility.Auto : ScrollBarVisibility.Disabled
+            };
+        }
+
+        /// <summary>
         /// The action (a garbage collection, for example) runs when the window has closed.
         /// </summary>
         public static T ToForceGCOnClosed<T>(this T wnd, Action onClosed) where T : Window
