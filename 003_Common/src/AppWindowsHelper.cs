@@ -5,17 +5,22 @@ using System.Windows;
 namespace Common
 {
     /// <summary>
-    /// The program's open windows.
+    /// Finds and closes the program's open windows.
     /// </summary>
     public static class AppWindowsHelper
     {
-        /// <summary>
-        /// The first open window that matches, or null.
-        /// </summary>
         public static Window FindWindow(Func<Window, bool> predicate)
         {
+            return Application.Current?.Windows.OfType<Window>().FirstOrDefault(predicate);
+        }
+
+        public static void CloseWindows(Func<Window, bool> predicate)
+        {
             var application = Application.Current;
-            return application == null ? null : application.Windows.OfType<Window>().FirstOrDefault(predicate);
+            if (application == null)
+                return;
+            foreach (var window in application.Windows.OfType<Window>().Where(predicate).ToList())
+                window.Close();
         }
     }
 }

@@ -1,5 +1,9 @@
 using System;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 
@@ -24,6 +28,92 @@ namespace Common
             return new Thickness(thickness.Left * factor, thickness.Top * factor, thickness.Right * factor, thickness.Bottom * factor);
         }
 
+        /// <summary>
+        /// A left click (press and release at the same place, so not a drag) closes the window,
+        /// when the condition (if any) allows it.
+        /// </summary>
+        public static T ToCloseOnLeftClick<T>(this T wnd, bool value = true, Func<bool> condition = null) where T : Window
+        {
+            if (value)
+                CloseOnClick(wnd, MouseButton.Left, condition);
+            return wnd;
+        }
+
+        /// <summary>
+        /// The window is at most as high as the screen's working area (its content scrolls).
+        /// </summary>
+        public static T ReduceHeightToFitWorkingArea<T>(this T wnd) where T : Window
+        {
+            wnd.MaxHeight = SystemParameters.WorkArea.Height;
+            return wnd;
+        }
+
+        public static T WithMargin<T>(this T element, double left, double top, double right, double bottom) where T : FrameworkElement
+        {
+            element.Margin = new Thickness(left, top, right, bottom);
+            return element;
+        }
+
+        /// <summary>
+        /// The element in a vertical scroll viewer on a dark background; horizontal scrolling as
+        /// asked.
+        /// </summary>
+        public static ScrollViewer PackedIntoDarkScrollViewer(this FrameworkElement element, bool horizontalScroll)
+        {
+            return new ScrollViewer
+            {
+                Content = element,
+                Background = Brushes.Black,
+                VerticalScrollBarVisibility = ScrollBarVisibility.Auto,
+                HorizontalScrollBarVisibility = horizontalScroll ? ScrollBarVisibility.Auto : ScrollBarVisibility.Disabled
+            };
+        }
+
+        /// <summary>
+        /// The action (a garbage collection, for example) runs when the window has closed.
+        /// </summary>
+        public static T ToForceGCOnClosed<T>(this T wnd, Action onClosed) where T : Window
+        {
+            wnd.Closed += (s, e) => onClosed();
+            return wnd;
+        }
+
+        /// <summary>
+        /// A right click (not a drag) closes the window, when the condition (if any) allows it.
+        /// </summary>
+        public static T ToCloseOnRightClick<T>(this T wnd, bool value = true, Func<bool> condition = null) where T : Window
+        {
+            if (value)
+                CloseOnClick(wnd, MouseButton.Right, condition);
+            return wnd;
+        }
+
+        private static void CloseOnClick(Window wnd, MouseButton button, Func<bool> condition)
+        {
+            Point pressed = default(Point);
+            wnd.MouseDown += (s, e) =>
+            {
+                if (e.ChangedButton == button)
+                    pressed = MousePositionProvider.GetMousePositionOnScreen();
+            };
+            wnd.MouseUp += (s, e) =>
+            {
+                if (e.ChangedButton == button && pressed == MousePositionProvider.GetMousePositionOnScreen() &&
+                    (condition == null || condition()))
+                    wnd.Close();
+            };
+        }
+
+        /// <summary>
+        /// A frozen brush of a colour text ("#AARRGGBB", "#RRGGBB" or a name), at the given opacity.
+        /// </summary>
+        public static SolidColorBrush ToBrush(this string color, double opacity = 1)
+        {
+            var brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color)) { Opacity = opacity };
+            brush.Freeze();
+            return brush;
+        }
+
         public static Thickness Shift(this Thickness thickness, double left, double top, double right, double bottom)
         {
             return new Thickness(thickness.Left + left, thickness.Top + top, thickness.Right + right, thickness.Bottom + bottom);
@@ -42,6 +132,55 @@ namespace Common
         public static void ShiftMargin(this FrameworkElement element, double dx, double dy)
         {
             element.Margin = element.Margin.Shift(dx, dy, 0, 0);
+        }
+
+        /// <summary>
+        /// Whether the document holds no more text than maxLength characters (an empty one still
+        /// has its closing line break) and no embedded elements.
+        /// </summary>
+        public static bool IsEmpty(this FlowDocument doc, int maxLength)
+        {
+            if (new TextRange(doc.ContentStart, doc.ContentEnd).Text.Length > maxLength)
+                return false;
+            return !doc.Blocks.OfType<Paragraph>().SelectMany(x => x.Inlines).OfType<InlineUIContainer>().Any() &&
+                   !doc.Blocks.OfType<BlockUIContainer>().Any();
+        }
+
+        /// <summary>
+        /// The dragged object of type T, or null when the drag carries none.
+        /// </summary>
+        public static T GetDragData<T>(this DragEventArgs e) where T : class
+        {
+            return e.Data.GetData(typeof(T)) as T;
+        }
+
+        /// <summary>
+        /// The nearest ancestor of type T, up the visual tree, then up the logical tree.
+        /// </summary>
+        public static T FindParent<T>(this DependencyObject element) where T : DependencyObject
+        {
+            var current = element;
+            while (current != null)
+            {
+                var parent = current is Visual ? VisualTreeHelper.GetParent(current) : null;
+                current = parent ?? LogicalTreeHelper.GetParent(current);
+                if (current is T found)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Adds the child to the grid's cell (row, column, spans) at the given z-order.
+        /// </summary>
+        public static void AddChild(this Grid grid, UIElement child, int row, int column, int rowSpan = 1, int columnSpan = 1, int zIndex = 0)
+        {
+            Grid.SetRow(child, row);
+            Grid.SetColumn(child, column);
+            Grid.SetRowSpan(child, rowSpan);
+            Grid.SetColumnSpan(child, columnSpan);
+            Panel.SetZIndex(child, zIndex);
+            grid.Children.Add(child);
         }
 
         /// <summary>

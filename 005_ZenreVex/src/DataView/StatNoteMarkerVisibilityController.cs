@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
 
@@ -56,6 +57,25 @@ namespace ZenreVex.DataView
         private bool isInitialized;
 
         private Rectangle noteMarker;
+
+        /// <summary>
+        /// Shows a marker on the stat view's grid cell while the player has notes on the filter.
+        /// </summary>
+        public StatNoteMarkerVisibilityController(FrameworkElement view, StatisticsViewData statData, int filterId,
+            int row, int column, int rowSpan, int columnSpan)
+        {
+            this.view = view;
+            this.statData = statData;
+            this.filterId = filterId;
+            this.row = row;
+            this.column = column;
+            this.rowSpan = rowSpan;
+            this.columnSpan = columnSpan;
+            if (statData != null)
+                nicknameRoom = statData.Player;
+            view.Loaded += OnLoaded;
+            Workflow.EventAggregator.GetEvent<NotesOnStatSaved>().Subscribe(OnNotesSaved);
+        }
 
         /// <summary>
         /// Called when notes saved.

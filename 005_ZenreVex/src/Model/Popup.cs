@@ -15,6 +15,15 @@ namespace ZenreVex.Model
         [ProtoMember(1)]
         public List<StatPage> StatPages = new List<StatPage>();
 
+        public Popup()
+        {
+        }
+
+        public Popup(IEnumerable<StatPage> statPages)
+        {
+            StatPages = statPages.ToList();
+        }
+
         [ProtoMember(2, IsRequired = true)]
         public PopupTabsPlacement TabsPlacement;
 
@@ -61,6 +70,14 @@ namespace ZenreVex.Model
         public List<NotesContainer> GetAllNotesContainers()
         {
             return GetAllContents().OfType<NotesContainer>().ToList();
+        }
+
+        /// <summary>
+        /// The notes containers, each id once (nested popups may show the same container again).
+        /// </summary>
+        public List<NotesContainer> GetAllNotesContainersDistinct()
+        {
+            return GetAllNotesContainers().GroupBy(x => x.Id).Select(x => x.First()).ToList();
         }
 
         private IEnumerable<ProtoObject> GetAllContents()
