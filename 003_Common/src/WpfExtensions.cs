@@ -135,18 +135,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Whether the document holds no more text than maxLength characters (an empty one still
-        /// has its closing line break) and no embedded elements.
-        /// </summary>
-        public static bool IsEmpty(this FlowDocument doc, int maxLength)
-        {
-            if (new TextRange(doc.ContentStart, doc.ContentEnd).Text.Length > maxLength)
-                return false;
-            return !doc.Blocks.OfType<Paragraph>().SelectMany(x => x.Inlines).OfType<InlineUIContainer>().Any() &&
-                   !doc.Blocks.OfType<BlockUIContainer>().Any();
-        }
-
-        /// <summary>
         /// The dragged object of type T, or null when the drag carries none.
         /// </summary>
         public static T GetDragData<T>(this DragEventArgs e) where T : class

@@ -150,6 +150,7 @@ namespace ZenreVex.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OnLoaded(object sender, System.Windows.RoutedEventArgs e)
         {
+            (sender as TreeViewItem).SizeChanged += Item_SizeChanged;
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
