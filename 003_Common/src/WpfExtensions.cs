@@ -172,6 +172,14 @@ namespace Common
         }
 
         /// <summary>
+        /// Adds the child to the grid at the z-index, cell and spans given.
+        /// </summary>
+        public static void Add(this Grid grid, UIElement child, int zIndex, int row, int column, int rowSpan, int columnSpan)
+        {
+            grid.AddChild(child, row, column, rowSpan, columnSpan, zIndex);
+        }
+
+        /// <summary>
         /// The window that holds the element: up the visual tree, then up the logical tree (popups).
         /// </summary>
         public static Window FindParentWindow(this DependencyObject element)

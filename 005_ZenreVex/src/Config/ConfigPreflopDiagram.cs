@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Common;
+using ZenreVex.Model;
 using ProtoBuf;
 
 namespace ZenreVex.Config
@@ -26,5 +28,16 @@ namespace ZenreVex.Config
 
         [ProtoMember(5)]
         public int LastCreatedDiagramSizeId;
+
+        /// <summary>Colours of raise cells by their frequency (percent of the diagram's average).</summary>
+        [ProtoMember(6)]
+        public List<ColorRange> RaiseColorRanges = new List<ColorRange>();
+
+        /// <summary>Colours of call cells by their frequency (percent of the diagram's average).</summary>
+        [ProtoMember(7)]
+        public List<ColorRange> CallColorRanges = new List<ColorRange>();
+
+        [ProtoMember(8)]
+        public List<ColorRange> ActionProfitRanges = new List<ColorRange>();
     }
 }

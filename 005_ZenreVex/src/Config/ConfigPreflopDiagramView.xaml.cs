@@ -12,5 +12,9 @@ namespace ZenreVex.Config
     /// </summary>
     public partial class ConfigPreflopDiagramView : UserControl
     {
+        public ConfigPreflopDiagramView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -20,6 +20,7 @@ namespace ZenreVex.Config
             HandView = new ConfigHandViewViewModel { AvailableFontSizes = FontSizes, AvailableCardSizes = CardSizes };
             GameTypes = ConfigGameTypes.I.GameTypes.Select(x => new GameTypeViewModel(x.GameType)).ToList();
             Maintainance = new ConfigMaintainanceViewModel { FiltersMaintainance = new FiltersMaintainaceViewModel() };
+            PreflopDiagram = new ConfigPreflopDiagramViewModel();
         }
 
         public ConfigNotesViewModel Notes { get; private set; }
@@ -32,6 +33,8 @@ namespace ZenreVex.Config
 
         public ConfigMaintainanceViewModel Maintainance { get; private set; }
 
+        public ConfigPreflopDiagramViewModel PreflopDiagram { get; private set; }
+
         public ICommand SaveCommand => new RelayCommand(Save);
 
         public void Save()
@@ -39,6 +42,7 @@ namespace ZenreVex.Config
             Notes.Save();
             HudGeneral.Save();
             HandView.Save();
+            PreflopDiagram.Save();
             GameTypes.ForEach(x => x.GetModel());
             ConfigGameTypes.I.Save();
         }

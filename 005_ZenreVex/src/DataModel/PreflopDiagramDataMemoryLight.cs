@@ -62,6 +62,31 @@ namespace ZenreVex.DataModel
             CallOpps++;
         }
 
+        /// <summary>
+        /// The hands by cell, raised and called apart, in the order they were added. A hand is
+        /// recorded once per bet-sizing id (StatData), so with distinctHands each hand counts once
+        /// in its cell; an actionNumber other than 0 keeps the hands of that bet-sizing id only.
+        /// The cell data holds no postflop actions, so isPostflop and postflopActions select
+        /// nothing here.
+        /// </summary>
+        public PreflopDiagramDataProxy GetDataProxy(bool isPostflop, int actionNumber, bool distinctHands, bool[] postflopActions)
+        {
+            var proxy = new PreflopDiagramDataProxy();
+            foreach (var hand in Hands)
+            {
+                if (actionNumber != 0 && hand.BetSizingId != actionNumber)
+                    continue;
+
+                var cells = hand.IsRaise ? proxy.RaiseHands : proxy.CallHands;
+                if (!cells.TryGetValue((byte)hand.CellNmb, out var ids))
+                    cells.Add((byte)hand.CellNmb, ids = new List<int>());
+                if (!distinctHands || !ids.Contains(hand.HandId))
+                    ids.Add(hand.HandId);
+            }
+
+            return proxy;
+        }
+
         public bool IsEmpty()
         {
             return Hands.Count == 0;

@@ -1,4 +1,7 @@
 using System;
+using System.Windows;
+using System.Windows.Controls;
+using ZenreVex.Model;
 
 namespace ZenreVex.DataView
 {
@@ -27,6 +30,43 @@ namespace ZenreVex.DataView
 
             var suited = hand.Length > 2 && char.ToLowerInvariant(hand[2]) == 's';
             return suited || high == low ? high * 13 + low : low * 13 + high;
+        }
+
+        /// <summary>
+        /// How many combinations a cell holds: 6 for a pair, 4 for a suited hand, 12 for an offsuit one.
+        /// </summary>
+        public static int GetCellWeight(byte cellNmb)
+        {
+            int row = cellNmb / 13, column = cellNmb % 13;
+            if (row == column)
+                return 6;
+            return row < column ? 4 : 12;
+        }
+
+        /// <summary>The cell's hand as text: "AA", "AKs", "AKo".</summary>
+        public static string GetCellName(byte cellNmb)
+        {
+            int row = cellNmb / 13, column = cellNmb % 13;
+            if (row == column)
+                return new string(Ranks[row], 2);
+            return row < column
+                ? string.Concat(Ranks[row], Ranks[column], "s")
+                : string.Concat(Ranks[column], Ranks[row], "o");
+        }
+
+        /// <summary>
+        /// Lays the editor's grid out as the 13x13 diagram (one row and column per rank), so that
+        /// what is placed on it lines up with the cells drawn by the foreground brush of the size.
+        /// </summary>
+        public static void SetAdorners(Grid grid, PreflopDiagramSize size)
+        {
+            grid.RowDefinitions.Clear();
+            grid.ColumnDefinitions.Clear();
+            for (int i = 0; i < 13; i++)
+            {
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(size.Edge / 13) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(size.Edge / 13) });
+            }
         }
     }
 }

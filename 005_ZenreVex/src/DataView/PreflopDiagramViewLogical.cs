@@ -30,9 +30,23 @@ namespace ZenreVex.DataView
 		private List<PreflopDiagramCellRenderData> Cells;
 		public static BrushCache PreflopDiagramBrushCache = new BrushCache();
 
+		public PreflopDiagramViewLogical(PreflopDiagramOptions options, StatisticsViewData viewData, StatisticsViewContext context,
+			bool isPostflop = false, int actionNumber = 0, bool[] postflopActions = null)
+		{
+			this.options = options;
+			this.viewData = viewData;
+			this.context = context;
+			this.isPostflop = isPostflop;
+			this.actionNumber = actionNumber;
+			this.postflopActions = postflopActions;
+			size = PreflopDiagramAllowedSizes.GetPreflopDiagramSize(options.SizeId);
+			Cells = new List<PreflopDiagramCellRenderData>();
+			UpdateCells();
+		}
+
 		private void UdpateRootViewInternal()
 		{
-			int? lastHandId = viewData.GameTypeStatData?.GetStatData(options.FilterId)?.PreflopDiagramData?.PreflopCellDatas?.LastOrDefault().HandId;
+			int? lastHandId = viewData.GameTypeStatData?.GetStatData(options.FilterId)?.PreflopDiagramData?.Hands?.LastOrDefault().HandId;
 			// Rebuilds only when the newest hand of the filter's cell data already appears in a
 			// drawn cell; otherwise the current cells stay as they are.
 			if (lastHandId != null && lastHandId != 0 && Cells.Any(x => x.CallHands.Contains((int)lastHandId) || x.RaiseHands.Contains((int)lastHandId)))

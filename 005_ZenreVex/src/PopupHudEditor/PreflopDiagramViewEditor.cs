@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using Common;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 using ZenreVex.Model;

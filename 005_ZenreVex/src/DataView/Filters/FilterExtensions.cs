@@ -1,0 +1,22 @@
+using System.Linq;
+using ZenreVex.Model;
+using ZenreVex.Poker;
+
+namespace ZenreVex.DataView.Filters
+{
+    /// <summary>
+    /// What a filter's views read from its pattern.
+    /// </summary>
+    public static class FilterExtensions
+    {
+        /// <summary>
+        /// Whether the player's last action in the filter (the decision FilterCheckProxy checks:
+        /// the last player's action over the streets in order) is a raise.
+        /// </summary>
+        public static bool IsLastPlayersActionRaise(this Filter filter)
+        {
+            var decision = filter.Streets.OrderBy(x => x.Street).SelectMany(x => x.Actions.Where(a => a.IsPlayersAction)).LastOrDefault();
+            return decision != null && decision.Type == ActionTypes.Raise;
+        }
+    }
+}
