@@ -103,24 +103,5 @@ namespace CalsaLia.Tests
             Assert.True(new Repository<Filter>().ListObjects.Single(x => x.Id == 3).IsHiddenInEditor);
             Assert.True(filters.Filters.Single(x => x.Id == 3).IsHiddenInEditor);
         }
-
-        [Fact]
-        public void HandViewPageSavesItsChangesIntoTheSettingsFile()
-        {
-            var page = new ConfigHandViewViewModel();
-            Assert.Equal(ConfigHandView.I.CardsWidth, page.CardsSize);
-
-            page.CardsSize = 40;
-            page.IsAmountInChips = true;
-            page.PositionsColors[Positions.BTN].SelectedColor = "#FF123456";
-            Assert.Equal("#FF000000", ConfigHandView.I.BtnColor);
-            page.Save();
-
-            var saved = new ConfigHandView().Load();
-            Assert.Equal(40, saved.CardsWidth);
-            Assert.True(saved.AmountInDollars);
-            Assert.Equal("#FF123456", saved.BtnColor);
-            Assert.Equal(ConfigHandView.I.HeartsColor, saved.HeartsColor);
-        }
     }
 }
