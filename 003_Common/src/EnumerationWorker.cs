@@ -8,10 +8,9 @@ namespace Common.Messaging
     /// Handles the items of an enumerator one by one on a background task. Stop ends the work after
     /// the item in hand; OnCompleted runs when the items ran out without a stop.
     /// </summary>
-    public abstract class EnumerationWorker<T>
+    public abstract class EnumerationWorker<T> : Worker
     {
         private readonly IEnumerator<T> enumerator;
-        private volatile bool isStopRequested;
 
         protected EnumerationWorker(IEnumerator<T> enumerator)
         {
@@ -27,16 +26,11 @@ namespace Common.Messaging
 
         public abstract void Handle(T item);
 
-        public virtual void Start()
+        public override void Start()
         {
-            isStopRequested = false;
+            base.Start();
             IsRunning = true;
             Task = Task.Factory.StartNew(Run, TaskCreationOptions.LongRunning);
-        }
-
-        public virtual void Stop()
-        {
-            isStopRequested = true;
         }
 
         protected virtual void OnCompleted()
@@ -53,16 +47,17 @@ namespace Common.Messaging
         {
             try
             {
-                while (!isStopRequested && enumerator.MoveNext())
+                while (!StopRequested && enumerator.MoveNext())
                     Handle(enumerator.Current);
             }
             finally
             {
                 enumerator.Dispose();
                 IsRunning = false;
+                IsStopping = false;
             }
 
-            if (isStopRequested)
+            if (StopRequested)
                 OnStopped();
             else
                 OnCompleted();

@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using ZenreVex.Common;
+using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex
 {
@@ -146,7 +147,7 @@ namespace ZenreVex
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Range GetPossibleAmountRange(ActionInHand actionInHand, BetSizingOption bs, Hand hand)
         {
-            Range tempRange = null;
+            Range tempRange;
 
             if (bs.ActionType == ActionTypes.Bet)
             {

@@ -72,6 +72,8 @@ namespace Gurock.SmartInspect
 
         public void LogString(string name, string value) { Log(Level.Message, name + " = " + value); }
 
+        public void LogString(Level level, string name, string value) { Log(level, name + " = " + value); }
+
         public void LogInt(string name, int value) { Log(Level.Message, name + " = " + value); }
 
         public void LogObject(Level level, string title, object instance) { Log(level, title + ": " + instance); }

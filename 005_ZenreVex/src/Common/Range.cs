@@ -67,6 +67,23 @@ namespace ZenreVex.Common
             return other.Overlaps(this, eps);
         }
 
+        /// <summary>Whether the two ranges share a point, eps widening this range.</summary>
+        public bool Intersect(Range other, double eps)
+        {
+            return other.Left <= Right + eps && other.Right >= Left - eps;
+        }
+
+        public Range Clone()
+        {
+            return new Range(Left, Right);
+        }
+
+        /// <summary>Both ends divided by the divisor: the range on another scale.</summary>
+        public Range Divide(double divisor)
+        {
+            return new Range(Left / divisor, Right / divisor);
+        }
+
         public override string ToString()
         {
             return string.Format("[{0}; {1}]", Left, Right);

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using Common;
 using ProtoBuf;
+using ZenreVex.Database;
 
 namespace ZenreVex.Config
 {
@@ -33,5 +35,28 @@ namespace ZenreVex.Config
 
         [ProtoMember(7, IsRequired = true)]
         public int MonitorNewHandsIntervalMs = 1000;
+
+        private Lazy<ISideTrackerService> _sideTrackerService;
+        private string _sideTrackerServiceDatabase;
+
+        /// <summary>
+        /// The service of the side tracker's database (SideDatabaseName on the program's database
+        /// server), found on first use; its Value is null when that database is no tracker's. One
+        /// service is kept while the name stays, so that it remembers the hands already read.
+        /// </summary>
+        public Lazy<ISideTrackerService> SideTrackerService
+        {
+            get
+            {
+                var databaseName = SideDatabaseName;
+                if (_sideTrackerService == null || _sideTrackerServiceDatabase != databaseName)
+                {
+                    _sideTrackerServiceDatabase = databaseName;
+                    _sideTrackerService = new Lazy<ISideTrackerService>(() => databaseName == null ? null : SideTrackersHelper.GetSideTrackerService(ConfigDbServer.I.ServerConnection, databaseName));
+                }
+
+                return _sideTrackerService;
+            }
+        }
     }
 }

@@ -30,6 +30,14 @@ namespace ZenreVex.Import
             Workflow.EventAggregator.GetEvent<SingletonChanged<ZenreVex.Config.ConfigAutoImport>>().Subscribe(a => IsAtLeastOneHandAutoImported = false);
         }
 
+        /// <summary>Takes the registered services: the start registers them (DatabaseModule).</summary>
+        public AutoImportHelper()
+        {
+            regHelper = Workflow.Get<IRegHelper>();
+            checkDuplicates = Workflow.Get<CheckDuplicates>();
+            playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
+        }
+
         public int ImportFreshHandsFromFolders()
         {
             return ImportNewHands(GetHandsToImport(GetHhFilesFromFilesSystem()));

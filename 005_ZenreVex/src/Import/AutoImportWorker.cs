@@ -33,6 +33,25 @@ namespace ZenreVex.Import
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public AutoImportWorker()
+		{
+			_autoImportHelper = new AutoImportHelper();
+
+			_autoCompleteTimer = new Timer(ConfigAutoImport.I.MonitorNewHandsIntervalMs);
+			_autoCompleteTimer.Elapsed += OnAutoCompleteTimerElapsed;
+			_cacheDump = new Timer(TimeSpan.FromMinutes(1).TotalMilliseconds);
+			_cacheDump.Elapsed += CacheDumpTimerTick;
+			_fileArchiveTimer = new Timer(TimeSpan.FromMinutes(5).TotalMilliseconds);
+			_fileArchiveTimer.Elapsed += OnArchiveTimerTick;
+
+			Workflow.EventAggregator.GetEvent<WatchedFoldersChanged>().Subscribe(OnWatchedFoldersChanged, true);
+			Workflow.EventAggregator.GetEvent<EnableImportFromSideTrackerChanged>().Subscribe(EnableImportFromSideTrackerChanged, true);
+			Workflow.EventAggregator.GetEvent<DegreeOfParallelismChanged>().Subscribe(DegreeOfParallelismChanged, true);
+			Workflow.EventAggregator.GetEvent<SideDatabaseNameChanged>().Subscribe(SideDatabaseNameChanged, true);
+			Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigAutoImport>>().Subscribe(OnImportNewHandsSideTrackerChanged, true);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Start()
 		{
 			lock (_startStopLocker)

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ZenreVex.ViewModels;
 using Application = System.Windows.Application;
 using TextBox = System.Windows.Controls.TextBox;
 

@@ -54,6 +54,15 @@ namespace ZenreVex.Poker
             }
         }
 
+        /// <summary>
+        /// Whether the action was taken at a decision where the other one was open too (the same
+        /// action or one of its analogues).
+        /// </summary>
+        public static bool IsAnalogueTo(this ActionTypes type, ActionTypes other)
+        {
+            return type == other || other.GetAnalogActionTypes().Contains(type);
+        }
+
         public static string ToShortAbr(this ActionTypes type)
         {
             switch (type)
@@ -103,6 +112,11 @@ namespace ZenreVex.Poker
 
     public static class StreetsExtensions
     {
+        public static HandStage ToHandStage(this Streets street)
+        {
+            return street == Streets.Preflop ? HandStage.Preflop : HandStage.Postflop;
+        }
+
         /// <summary>
         /// The street after this one; null after the river.
         /// </summary>
