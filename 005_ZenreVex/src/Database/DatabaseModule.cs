@@ -66,6 +66,8 @@ namespace ZenreVex.Database
       // One PsdCache instance is registered both under its own type and as
       // IPlayerStatisticsDataProvider.
       Workflow.RegisterInstance<IPlayerStatisticsDataProvider>(psdCache);
+      // Auto-import builds statistics with it (AutoImportHelper.ImportNewHands).
+      Workflow.RegisterInstance(new UnbuiltHandsProvider());
 
       Workflow.RegisterInstance(new GamenumbersDatabaseProvider());
 
