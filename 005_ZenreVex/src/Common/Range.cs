@@ -17,6 +17,9 @@ namespace ZenreVex.Common
         /// <summary>The range that puts no limit: [0, +inf].</summary>
         public static Range ZeroToInf => new Range(0, double.PositiveInfinity);
 
+        /// <summary>[0, 100]: every percentage.</summary>
+        public static Range ZeroTo100 => new Range(0, 100);
+
         /// <summary>The same [0, +inf] range, as the default that a range view model resets to.</summary>
         public static readonly Range ZeroToInfInstance = new Range(0, double.PositiveInfinity);
 
@@ -56,7 +59,7 @@ namespace ZenreVex.Common
         /// Whether the other range starts inside this one, the ranges read as [Left, Right): so
         /// [0, 1) and [1, 2) do not overlap. eps widens this range.
         /// </summary>
-        public bool Overlaps(Range other, double eps)
+        public bool Overlaps(Range other, double eps = 0)
         {
             return other.Left >= Left - eps && other.Left < Right + eps;
         }
@@ -65,6 +68,12 @@ namespace ZenreVex.Common
         public bool IsOverlappedBy(Range other, double eps)
         {
             return other.Overlaps(this, eps);
+        }
+
+        /// <summary>The ends rounded to two decimals, e.g. "0.5 - 2", "3 - inf".</summary>
+        public string ToStringRounded()
+        {
+            return string.Format("{0} - {1}", System.Math.Round(Left, 2), double.IsPositiveInfinity(Right) ? "inf" : System.Math.Round(Right, 2).ToString());
         }
 
         public override string ToString()

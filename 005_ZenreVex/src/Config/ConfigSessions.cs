@@ -17,5 +17,12 @@ namespace ZenreVex.Config
 
         [ProtoMember(2)]
         public int LastSelectedAliasId;
+
+        /// <summary>The player chosen last; null when an alias was chosen.</summary>
+        [ProtoMember(3)]
+        public ZenreVex.Poker.NicknameRoom? LastSelectedPlayer;
+
+        [ProtoMember(4)]
+        public ZenreVex.DataView.ReportDateRange DateRange;
     }
 }

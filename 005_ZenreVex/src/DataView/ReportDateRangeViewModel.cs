@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Input;
 using Common;
 
@@ -30,6 +31,18 @@ namespace ZenreVex.DataView
         /// in DateStarts and DateEnds unparseable.
         /// </summary>
         public static string DateFormat = "dd.MM.yyyy";
+
+        /// <summary>
+        /// Shows the applied range; the edits follow the user's choice (OnModelChanged).
+        /// </summary>
+        public ReportDateRangeViewModel(ReportDateRange model)
+        {
+            AvailableHours = Enumerable.Range(1, 24).ToList();
+            AvailableDays = Enumerable.Range(1, 31).ToList();
+            LastAppliedDateRange = model;
+            SetModel(model);
+            PropertyChanged += OnModelChanged;
+        }
 
         #region Properties
 

@@ -22,6 +22,20 @@ namespace ZenreVex.DataView
         private ReportFilter _reportFilterModel;
         private ReportFilterViewModel _reportFilter;
 
+        /// <summary>
+        /// The dialog edits a copy of the applied filter; the observer is told when the edits are
+        /// applied or the filter is reset.
+        /// </summary>
+        public ReportFilterDialogViewModel(ReportFilter reportFilter, IReportFilterChangedObserver eventer)
+        {
+            this.eventer = eventer;
+            _reportFilterModel = reportFilter.CloneByProto();
+            ReportFilter = new ReportFilterViewModel(reportFilter.CloneByProto(), null);
+            FilterCells = new ObservableCollection<ReportFilterCellViewModel>();
+            RemoveFilterCellCommand = new RelayCommand<ReportFilterCellViewModel>(RemoveFilterCell);
+            SetReportFilter(reportFilter);
+        }
+
         public ReportFilterViewModel ReportFilter
         {
             get { return _reportFilter; }
@@ -278,12 +292,12 @@ namespace ZenreVex.DataView
                 );
 
             if (hand.PlayerPositions != defaultHandFilter.PlayerPositions)
-                yield return new ReportFilterCellViewModel($"{Poker.Positions}: {hand.PlayerPositions.GetDescription()}",
+                yield return new ReportFilterCellViewModel($"{Poker.Positions}: {hand.PlayerPositions.ToStringRepresentation()}",
                     x => { x.ReportHandDataFilter.PlayerPositions = defaultHandFilter.PlayerPositions; });
 
             if (hand.PositionsOfFirstRaiser != defaultHandFilter.PositionsOfFirstRaiser)
                 yield return new ReportFilterCellViewModel(
-                    $"{Poker.FirstRaiserPositionLower}: {hand.PositionsOfFirstRaiser.GetDescription()}",
+                    $"{Poker.FirstRaiserPositionLower}: {hand.PositionsOfFirstRaiser.ToStringRepresentation()}",
                     x => { x.ReportHandDataFilter.PositionsOfFirstRaiser = defaultHandFilter.PositionsOfFirstRaiser; });
 
             // Action-filter labels come from the dialog's action-filter view model, fed with the

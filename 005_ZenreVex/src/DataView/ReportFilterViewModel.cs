@@ -14,6 +14,11 @@ namespace ZenreVex.DataView
         private TournamentInfoFilterViewModel tournamentInfoFilter;
         private RangeViewModel rebuysRange;
 
+        public ReportFilterViewModel(ReportFilter model, IReportFilterChangedObserver observer) : base(model)
+        {
+            this.observer = observer;
+        }
+
         public override void SetModel(ReportFilter model)
         {
             // Suppresses the change callbacks while the child view models are created, so building

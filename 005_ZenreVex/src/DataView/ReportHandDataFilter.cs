@@ -1,11 +1,11 @@
 using System;
 using System.Linq;
 using Common;
-using Common.Serialization;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.Poker;
 using ProtoBuf;
+using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex.DataView
 {

@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Common.Serialization;
 
 namespace ZenreVex.DataView
 {

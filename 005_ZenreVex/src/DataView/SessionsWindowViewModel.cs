@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using Common;
+using ZenreVex.Config;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
@@ -22,6 +24,31 @@ namespace ZenreVex.DataView
         private NavigationMenuViewModel navigationMenu;
         private bool isLoading;
         private bool isTourneysMode;
+
+        /// <summary>
+        /// Opens on the choices saved last time (mode, date range, player or alias) and loads that
+        /// player's sessions.
+        /// </summary>
+        public SessionsWindowViewModel()
+        {
+            var config = ConfigSessions.I;
+            this.DateRange = new ReportDateRangeViewModel(config.DateRange ?? new ReportDateRange { AllTime = true });
+            this.DateRange.DateRangeChanged += OnDateRangeChanged;
+            this.CashSessions = new CashSessionsViewModel { ReportDateRange = this.DateRange.LastAppliedDateRange };
+            this.TournamentSessions = new TournamentSessionsViewModel { ReportDateRange = this.DateRange.LastAppliedDateRange };
+            this.PlayerDialog = new PlayerDialogViewModel(this);
+            this.NavigationMenu = new NavigationMenuViewModel();
+            this.isTourneysMode = config.IsTourniesSessionsSelected;
+
+            if (config.LastSelectedPlayer.HasValue)
+                LoadPlayers(config.LastSelectedPlayer.Value);
+            else if (config.LastSelectedAliasId != 0)
+            {
+                var alias = Workflow.Get<Repository<PlayerAlias>>().ListObjects.FirstOrDefault(x => x.Id == config.LastSelectedAliasId);
+                if (alias != null)
+                    LoadPlayers(alias);
+            }
+        }
 
         public ReportDateRangeViewModel DateRange
         {

@@ -3,6 +3,7 @@ using System.Linq;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Poker;
+using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex.DataView
 {

@@ -13,23 +13,23 @@ namespace ZenreVex.DataView {
         private WinGraphPoint? _highlightedPoint;
         public List<WinGraphPoint> Points {
             get { return _points; }
-            set { _points = value; }
+            set { _points = value; RaisePropertyChanged(); }
         }
         public bool IsNetWonVisible {
             get { return _isNetWonVisible; }
-            set { _isNetWonVisible = value; }
+            set { _isNetWonVisible = value; RaisePropertyChanged(); }
         }
         public bool IsAllinEvVisible {
             get { return _isAllinEvVisible; }
-            set { _isAllinEvVisible = value; }
+            set { _isAllinEvVisible = value; RaisePropertyChanged(); }
         }
         public bool IsWonAtSdVisible {
             get { return _isWonAtSdVisible; }
-            set { _isWonAtSdVisible = value; }
+            set { _isWonAtSdVisible = value; RaisePropertyChanged(); }
         }
         public bool IsWonWithoutSdVisible {
             get { return _isWonWithoutSdVisible; }
-            set { _isWonWithoutSdVisible = value; }
+            set { _isWonWithoutSdVisible = value; RaisePropertyChanged(); }
         }
 
         public WinGraphLinesViewModel(List<WinGraphPoint> points, bool isNetWonVisible, bool isAllinEvVisible, bool isWonAtSdVisible, bool isWonWithoutSdVisible) {

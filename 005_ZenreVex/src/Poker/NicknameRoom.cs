@@ -6,7 +6,7 @@ namespace ZenreVex.Poker
     /// A player: the nickname together with the room it belongs to. Equal by both values.
     /// </summary>
     [ProtoContract]
-    public struct NicknameRoom
+    public struct NicknameRoom : DataView.IPlayersProvider
     {
         [ProtoMember(1)]
         public string Nickname;
@@ -18,6 +18,12 @@ namespace ZenreVex.Poker
         {
             Nickname = nickname;
             Room = room;
+        }
+
+        /// <summary>The player alone, as the players of a report or sessions list.</summary>
+        public System.Collections.Generic.IEnumerable<NicknameRoom> GetPlayers()
+        {
+            yield return this;
         }
 
         public override string ToString()

@@ -125,6 +125,16 @@ namespace ZenreVex.Poker
     public static class RoomsExtensions
     {
         private static readonly AttributesCache<Rooms, string, AbbreviationAttribute> Abbreviations = new AttributesCache<Rooms, string, AbbreviationAttribute>();
+        private static readonly AttributesCache<Rooms, string, NameAttribute> Names = new AttributesCache<Rooms, string, NameAttribute>();
+
+        /// <summary>
+        /// The room's full name from its Name attribute ("PokerStars", "PartyPoker", ...).
+        /// </summary>
+        public static string ToLongStr(this Rooms room)
+        {
+            lock (Names)
+                return Names.GetValue(room);
+        }
 
         /// <summary>
         /// The room's short name from its Abbreviation attribute ("PS", "FTP", "888", ...).

@@ -63,5 +63,23 @@ namespace ZenreVex.Poker
 
             return (Positions)((int)position >> 1);
         }
+
+        /// <summary>Whether the two sets of positions share a seat.</summary>
+        public static bool Intersect(this Positions positions, Positions other)
+        {
+            return (positions & other) != 0;
+        }
+
+        /// <summary>
+        /// The seat shift seats after position in acting order (BB, then the first to act, ...,
+        /// BTN, SB) at a table of tableSize players; a negative shift counts backwards.
+        /// </summary>
+        public static Positions GetPositionShifted(this Positions position, int shift, int tableSize)
+        {
+            var result = position;
+            for (int i = 0; i < ((shift % tableSize) + tableSize) % tableSize; i++)
+                result = result.GetNextPosition(tableSize);
+            return result;
+        }
     }
 }

@@ -1,0 +1,10 @@
+namespace ZenreVex.DataView
+{
+    /// <summary>
+    /// Told when the hand part of a report filter is edited.
+    /// </summary>
+    public interface IReportHandDataFilterChangedObserver
+    {
+        void OnReportHandDataFilterChanged(ReportHandDataFilter filter);
+    }
+}
