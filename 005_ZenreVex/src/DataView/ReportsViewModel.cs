@@ -27,7 +27,7 @@ namespace ZenreVex.DataView
         public ReportsViewModel()
         {
             FilterDialog = new ReportFilterDialogViewModel(filter, this);
-            DateRange = new ReportDateRangeViewModel(new ReportDateRange { AllTime = true });
+            DateRange = new ReportDateRangeViewModel(new ReportDateRange { AllTime = true, DateEnds = System.DateTime.Now });
             DateRange.DateRangeChanged += x => Update();
             PlayerDialog = new PlayerDialogViewModel(this);
             PlayersDialog = new ReportsPlayerDialogViewModel(new ReportsPlayersDialogResult());

@@ -32,7 +32,7 @@ namespace ZenreVex.DataView
         public SessionsWindowViewModel()
         {
             var config = ConfigSessions.I;
-            this.DateRange = new ReportDateRangeViewModel(config.DateRange ?? new ReportDateRange { AllTime = true });
+            this.DateRange = new ReportDateRangeViewModel(config.DateRange ?? new ReportDateRange { AllTime = true, DateEnds = System.DateTime.Now });
             this.DateRange.DateRangeChanged += OnDateRangeChanged;
             this.CashSessions = new CashSessionsViewModel { ReportDateRange = this.DateRange.LastAppliedDateRange };
             this.TournamentSessions = new TournamentSessionsViewModel { ReportDateRange = this.DateRange.LastAppliedDateRange };
