@@ -2,6 +2,7 @@ using System.ComponentModel;
 using MaterialGglDesign;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Import;
 
 namespace CalsaLia
 {
@@ -14,11 +15,13 @@ namespace CalsaLia
         }
 
         /// <summary>
-        /// Closing the main window closes the program.
+        /// Closing the main window stops auto-import and closes the program.
         /// </summary>
         protected override void OnClosing(CancelEventArgs e)
         {
             base.OnClosing(e);
+            if (AutoImportWorker.IsStarted)
+                Workflow.Get<AutoImportWorker>().Stop();
             ApplicationHelper.ShutDown();
         }
     }

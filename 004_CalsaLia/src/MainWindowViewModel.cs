@@ -7,6 +7,7 @@ using Common;
 using Microsoft.Win32;
 using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.DataView;
 using ZenreVex.Database;
 using ZenreVex.Import;
 using ZenreVex.MarkedHands;
@@ -27,6 +28,10 @@ namespace CalsaLia
         public MainWindowViewModel()
         {
             ImportFilesCommand = new RelayCommand(ImportFiles);
+            StartAutoImportCommand = new RelayCommand(() => Task.Factory.StartNew(() => Workflow.Get<AutoImportWorker>().Start()), () => !AutoImportWorker.IsStarted);
+            StopAutoImportCommand = new RelayCommand(() => Task.Factory.StartNew(() => Workflow.Get<AutoImportWorker>().Stop()), () => AutoImportWorker.IsStarted);
+            OpenReportsCommand = new RelayCommand(() => new ReportsWindow(new ReportsViewModel()).Show());
+            OpenSessionsCommand = new RelayCommand(() => new SessionsWindow(new SessionsWindowViewModel()).Show());
             OpenHudEditorCommand = new RelayCommand(() => EditorFactory.ShowEditor(new HudEditorViewModel()));
             OpenFilterEditorCommand = new RelayCommand(() => Workflow.Get<IMultiEntityEditorService<Filter>>().Edit(null));
             OpenReplayerCommand = new RelayCommand(OpenReplayer);
@@ -37,6 +42,10 @@ namespace CalsaLia
         }
 
         public ICommand ImportFilesCommand { get; }
+        public ICommand StartAutoImportCommand { get; }
+        public ICommand StopAutoImportCommand { get; }
+        public ICommand OpenReportsCommand { get; }
+        public ICommand OpenSessionsCommand { get; }
         public ICommand OpenHudEditorCommand { get; }
         public ICommand OpenFilterEditorCommand { get; }
         public ICommand OpenReplayerCommand { get; }
