@@ -6,6 +6,9 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Hud;
+using ZenreVex.Import;
+using ZenreVex.MarkedHands;
+using ZenreVex.PopupHudEditor;
 using ZenreVex.Model;
 using ZenreVex.RangeResearch;
 
@@ -30,6 +33,7 @@ namespace ZenreVex
 
                 splashVm.OnStatusChanged("Connecting to the database...");
                 await Task.Run(() => new DatabaseModule().Initialize());
+                RegisterServices();
 
                 new HudModule().Initialize();
             }
@@ -65,6 +69,18 @@ namespace ZenreVex
                 PgBundledServerHelper.StartServer(settings.DataDirectory, settings.ServerConnection.Port, Path.Combine(settings.DataDirectory, "server.log"));
         }
 
+        /// <summary>
+        /// The services that the parts get from Workflow and that no module registers.
+        /// </summary>
+        private static void RegisterServices()
+        {
+            Workflow.RegisterInstance(new FilterCheckProxyProvider());
+            Workflow.RegisterInstance<IMassCloneDialogService>(new MassCloneDialogService());
+            Workflow.RegisterInstance<IMarkedHandsProvider>(new MarkedHandsProvider().Load());
+            Workflow.RegisterInstance<IRangeResearchDbService>(new RangeResearchDbService());
+            Workflow.RegisterInstance(new AutoImportWorker());
+        }
+
         private static void RegisterStore()
         {
             Register<Filter>();
@@ -72,9 +88,9 @@ namespace ZenreVex
             Register<HudProfile>();
             Register<PopupProfile>();
             Register<PlayerTypeProfile>();
-            Register<TemplatedBorder>();
-            Register<TemplatedBackground>();
-            Register<TemplatedFont>();
+            Register<Template<BorderOptions>>();
+            Register<Template<CellBackground>>();
+            Register<Template<FontOptions>>();
             Register<ExpressionStat>();
             Register<Badge>();
             Register<PlayerAlias>();
