@@ -41,6 +41,16 @@ namespace Common
             }
         }
 
+        /// <summary>Reads the stored items now rather than on first use.</summary>
+        public void LoadAll()
+        {
+            lock (this)
+            {
+                items = null;
+                var loaded = Items;
+            }
+        }
+
         private Dictionary<TKey, TValue> Items
         {
             get

@@ -8,6 +8,8 @@ namespace ZenreVex.Database
 
   using Migration;
 
+  using ParseAndProcess;
+
   using Telemetry;
 
   /// <summary>The database module.</summary>
@@ -39,8 +41,9 @@ namespace ZenreVex.Database
       // against the current schema.
       UpdateDbHelper.Update();
       LargeObjectsTableHelper.CreateTableIfNotExists();
-      Workflow.RegisterInstance(new PlayerNotesProvider());
-      Workflow.RegisterInstance(new QuickNotesService());
+      var playerNotesProvider = new PlayerNotesProvider();
+      Workflow.RegisterInstance(playerNotesProvider);
+      Workflow.RegisterInstance(new QuickNotesService(playerNotesProvider));
             
       var colorMarkersRepository = new ColorMarkersRepository();
       // Color markers are loaded synchronously before registration, so GetMarker has data from the
