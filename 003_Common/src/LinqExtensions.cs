@@ -11,6 +11,11 @@ namespace Common
             return new System.Collections.ObjectModel.ObservableCollection<TResult>(items.Select(selector));
         }
 
+        public static System.Collections.ObjectModel.ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> items)
+        {
+            return new System.Collections.ObjectModel.ObservableCollection<T>(items);
+        }
+
         /// <summary>Adds the item unless the list holds it already.</summary>
         public static void AddIfNotContains<T>(this ICollection<T> items, T item)
         {

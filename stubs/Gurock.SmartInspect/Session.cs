@@ -83,6 +83,7 @@ namespace Gurock.SmartInspect
         public void LogException(string title, Exception ex) { Log(Level.Error, title + ": " + ex); }
 
         public void LogStackTrace(string title) { Log(Level.Debug, title + Environment.NewLine + Environment.StackTrace); }
+        public void LogStackTrace(string title, System.Diagnostics.StackTrace stackTrace) { Log(Level.Debug, title + Environment.NewLine + stackTrace); }
 
         public void EnterMethod(string methodName) { Log(Level.Debug, "Enter " + methodName); }
 

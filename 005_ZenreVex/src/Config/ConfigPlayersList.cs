@@ -1,5 +1,6 @@
 using Common;
 using ProtoBuf;
+using ZenreVex.Database;
 
 namespace ZenreVex.Config
 {
@@ -17,5 +18,11 @@ namespace ZenreVex.Config
 
         [ProtoMember(2, IsRequired = true)]
         public bool IsExpanded = true;
+
+        [ProtoMember(3)]
+        public PlayersCashFilter PlayersCashFilter = new PlayersCashFilter();
+
+        [ProtoMember(4)]
+        public PlayersTournametnsFilter PlayersTournamentsFilter = new PlayersTournametnsFilter();
     }
 }

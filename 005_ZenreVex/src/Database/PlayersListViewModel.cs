@@ -337,6 +337,7 @@ namespace ZenreVex.Database
 			_isProcessingStatiscsCleared = false;
 
 			RefreshCommand = new RelayCommand(OnTryRefreshStats);
+			OpenPlayersPopupCommand = OpenMainPopupCommand;
 			Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnStatisticsReseted);
 			Workflow.EventAggregator.GetEvent<PlayersrRepositoryReloaded>().Subscribe(Refresh);
 			Workflow.EventAggregator.GetEvent<PlayerBaseStatsLoaded>().Subscribe(OnFilteredPlayersChanged);
@@ -349,7 +350,7 @@ namespace ZenreVex.Database
 			// than made here, so events raised before that point are not seen.
 			VsyncDispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Loaded, (Action) (() => this._playersRepository.PlayerChanged += OnPlayerChanged));
 
-			this._playerNotesProvider = new PlayerNotesProvider();
+			this._playerNotesProvider = Workflow.Get<PlayerNotesProvider>();
 			this._playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
 		}
 
@@ -368,6 +369,9 @@ namespace ZenreVex.Database
 
 		private void InitializeFilters()
 		{
+			CashFilter = new PlayersCashFilterViewModel(ConfigPlayersList.I.PlayersCashFilter);
+			CashFilter.PropertyChanged += (s, e) => OnCashFilterChanged(CashFilter.GetDataFilter());
+
 			PlayersTournametnsFilter filter2 = ConfigPlayersList.I.PlayersTournamentsFilter;
 
 			TournamentsFiter = new PlayersTournamentsFilterViewModel();

@@ -15,8 +15,14 @@ namespace ZenreVex.Database
 	public class PlayersRepository
 	{
 		private readonly ManualResetEventSlim loaded = new ManualResetEventSlim(false);
-		private List<Player> players = new List<Player>();
+		private List<PlayerHandsData> players = new List<PlayerHandsData>();
 
+		public event Action<PlayerHandsData> PlayerChanged;
+		public event EventHandler DatesRangeChanged;
+		public event EventHandler FieldsRangeChanged;
+		public event EventHandler NetIncomeMinMaxChanged;
+		public event EventHandler FeltStakesChanged;
+		public event EventHandler GameTypesChanged;
 		public event EventHandler<int> PlayersCountChanged;
 
 		public bool IsLoaded => loaded.IsSet;
@@ -26,33 +32,50 @@ namespace ZenreVex.Database
 			get { lock (loaded) return players.Count; }
 		}
 
+		/// <summary>The cash hands of all players.</summary>
+		public int CashHandsCount
+		{
+			get { lock (loaded) return players.Sum(x => x.WinningsSummary.CashWinData.HandsCount); }
+		}
+
+		/// <summary>The tournament hands of all players.</summary>
+		public int TourneyHandsCount
+		{
+			get { lock (loaded) return players.Sum(x => x.WinningsSummary.TournamentsWinData.HandsCount); }
+		}
+
+		public bool CashHandsMoreThanTournaments => CashHandsCount > TourneyHandsCount;
+
 		public int GetPlayersCount()
 		{
 			return PlayersCount;
 		}
 
-		public List<Player> GetAllPlayers()
+		public List<PlayerHandsData> GetAllPlayers()
 		{
 			lock (loaded) return players.ToList();
 		}
 
+		/// <summary>
+		/// Reads the players of the table players, each with the winnings summary of its stored
+		/// statistics (players_statistics).
+		/// </summary>
 		public void Load()
 		{
-			var list = "SELECT room_id, nickname, vpip_cases, pfr_cases, vpip_opps, limp_cases, limp_opps, hands FROM players ORDER BY room_id, nickname".ExecuteQuery(dr => new Player
+			var summaries = new Dictionary<NicknameRoom, PlayerWinningsSummary>();
+			foreach (var item in $"SELECT room_id, nickname, data FROM {PsdCache.TableName}".ExecuteQuery(dr => new { Player = new NicknameRoom(dr.GetString(1), (Rooms)dr.GetInt16(0)), Data = (byte[])dr[2] }))
+				summaries[item.Player] = ProtoHelper.Deserialize<PlayersStatisticsData>(item.Data).WinnningsSummary;
+
+			var list = "SELECT room_id, nickname FROM players ORDER BY room_id, nickname".ExecuteQuery(dr => new PlayerHandsData
 			{
-				Room = (Rooms)dr.GetInt16(0),
-				Nickname = dr.GetString(1),
-				BaseStats = new PlayerBaseStatsData
-				{
-					Nickname = dr.GetString(1),
-					VpipCases = dr.GetInt32(2),
-					PfrCases = dr.GetInt32(3),
-					VpipOpps = dr.GetInt32(4),
-					LimpCases = dr.GetInt32(5),
-					LimpOpps = dr.GetInt32(6),
-					Hands = dr.GetInt32(7)
-				}
+				Player = new NicknameRoom(dr.GetString(1), (Rooms)dr.GetInt16(0))
 			});
+			foreach (var player in list)
+			{
+				PlayerWinningsSummary summary;
+				if (summaries.TryGetValue(player.Player, out summary) && summary != null)
+					player.WinningsSummary = summary;
+			}
 
 			lock (loaded)
 				players = list;
