@@ -11,12 +11,18 @@ namespace ZenreVex.Common
         {
         }
 
+        /// <summary>For a view model whose model is given later by SetModel.</summary>
+        protected MultiEntityViewModel() : base(null, false)
+        {
+        }
+
         public int Id => Model.Id;
 
         public string Name => Model.Name;
 
         public override void SetModel(T model)
         {
+            Model = model;
         }
 
         public override T GetModel(T model)

@@ -10,6 +10,8 @@ namespace ZenreVex.Database
 
   using ParseAndProcess;
 
+  using RangeResearch;
+
   using Telemetry;
 
   /// <summary>The database module.</summary>
@@ -91,6 +93,8 @@ namespace ZenreVex.Database
       {
         Task.Factory.StartNew(tourneyInfoRepo.Load);
       }
+
+      Workflow.RegisterInstance<IRangeResearchDbService>(new RangeResearchDbService());
 
       Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogServiceService());
       // Reports the total hand count at startup; this runs a database query on the initializing

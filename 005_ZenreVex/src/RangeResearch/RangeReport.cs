@@ -1,6 +1,8 @@
 using System;
 using ProtoBuf;
 using ZenreVex.Common;
+using ZenreVex.Model;
+using ZenreVex.Poker;
 
 namespace ZenreVex.RangeResearch
 {
@@ -24,5 +26,15 @@ namespace ZenreVex.RangeResearch
 
         [ProtoMember(5)]
         public int PopupProfileId;
+
+        [ProtoMember(6)]
+        public BaseStatsRange BaseStatsRange = new BaseStatsRange();
+
+        [ProtoMember(7)]
+        public StatisticalExpression Expression = new StatisticalExpression();
+
+        /// <summary>The room of the players; null: all rooms.</summary>
+        [ProtoMember(8)]
+        public Rooms? Room;
     }
 }

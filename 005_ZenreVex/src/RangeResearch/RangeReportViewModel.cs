@@ -1,9 +1,7 @@
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Database;
-using ZenreVex.Database.Postgre;
 using ZenreVex.DataView;
-using ZenreVex.HandHistories.Objects.Players;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using System;
