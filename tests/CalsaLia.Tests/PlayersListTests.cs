@@ -1,5 +1,6 @@
 using Common;
 using Xunit;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
@@ -48,6 +49,11 @@ namespace CalsaLia.Tests
 
             filterVm.NetWonMaxValue = 0;
             Assert.False(tight.HitsFilter(filterVm.GetDataFilter()));
+
+            // The list keeps the filter in its settings.
+            ConfigPlayersList.I.PlayersCashFilter = filterVm.GetDataFilter();
+            ConfigPlayersList.I.Save();
+            Assert.False(tight.HitsFilter(new ConfigPlayersList().Load().PlayersCashFilter));
 
             filterVm.ResetExecute();
             Assert.True(filterVm.GetDataFilter().IsDefault());

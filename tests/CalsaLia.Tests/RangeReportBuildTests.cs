@@ -83,6 +83,7 @@ namespace CalsaLia.Tests
             var players = new PlayersRepository();
             players.Load();
             Workflow.RegisterInstance(players);
+            Assert.Equal(2, players.GetAllPlayers().Find(x => x.Player.Nickname == "Hero").WinningsSummary.CashWinData.HandsCount);
 
             var report = new RangeReport { Id = 21, GameTypeOptionId = hand1.GameTypeOption.Id, Room = Rooms.PokerStars };
             report.Expression.Value = "[Raise] >= 50 and not [call] > 50";
