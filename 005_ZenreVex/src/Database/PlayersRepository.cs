@@ -56,6 +56,12 @@ namespace ZenreVex.Database
 			lock (loaded) return players.ToList();
 		}
 
+		/// <summary>The player with the most hands (cash and tournaments); null without players.</summary>
+		public PlayerHandsData GetMostActivePlayer()
+		{
+			lock (loaded) return players.OrderByDescending(x => x.WinningsSummary.TotalHandsCount).FirstOrDefault();
+		}
+
 		/// <summary>
 		/// Reads the players of the table players, each with the winnings summary of its stored
 		/// statistics (players_statistics).
