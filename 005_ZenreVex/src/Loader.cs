@@ -77,7 +77,7 @@ namespace ZenreVex
             Workflow.RegisterInstance(new FilterCheckProxyProvider());
             Workflow.RegisterInstance<IMassCloneDialogService>(new MassCloneDialogService());
             Workflow.RegisterInstance<IMarkedHandsProvider>(new MarkedHandsProvider().Load());
-            Workflow.RegisterInstance<IRangeResearchDbService>(new RangeResearchDbService());
+            Workflow.RegisterInstance<IMessageDialogService>(new MessageDialogService());
             Workflow.RegisterInstance(new AutoImportWorker());
         }
 

@@ -8,6 +8,10 @@ namespace ZenreVex.Database
 
   using Migration;
 
+  using ParseAndProcess;
+
+  using RangeResearch;
+
   using Telemetry;
 
   /// <summary>The database module.</summary>
@@ -39,8 +43,9 @@ namespace ZenreVex.Database
       // against the current schema.
       UpdateDbHelper.Update();
       LargeObjectsTableHelper.CreateTableIfNotExists();
-      Workflow.RegisterInstance(new PlayerNotesProvider());
-      Workflow.RegisterInstance(new QuickNotesService());
+      var playerNotesProvider = new PlayerNotesProvider();
+      Workflow.RegisterInstance(playerNotesProvider);
+      Workflow.RegisterInstance(new QuickNotesService(playerNotesProvider));
             
       var colorMarkersRepository = new ColorMarkersRepository();
       // Color markers are loaded synchronously before registration, so GetMarker has data from the
@@ -90,6 +95,8 @@ namespace ZenreVex.Database
       {
         Task.Factory.StartNew(tourneyInfoRepo.Load);
       }
+
+      Workflow.RegisterInstance<IRangeResearchDbService>(new RangeResearchDbService());
 
       Workflow.RegisterInstance<IDatabaseDialogService>(new DatabaseDialogServiceService());
       // Reports the total hand count at startup; this runs a database query on the initializing
