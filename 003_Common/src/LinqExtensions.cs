@@ -126,6 +126,27 @@ namespace Common
         /// <summary>
         /// Sorts the list in place by the key (stable) and returns it.
         /// </summary>
+        public static int IndexOf<T>(this IEnumerable<T> items, T item)
+        {
+            var index = 0;
+            foreach (var x in items)
+            {
+                if (EqualityComparer<T>.Default.Equals(x, item))
+                    return index;
+                index++;
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Inserts the item at the index; an equal item already in the list is taken out first.
+        /// </summary>
+        public static void InsertAndRefresh<T>(this IList<T> list, int index, T item)
+        {
+            list.Remove(item);
+            list.Insert(Math.Min(index, list.Count), item);
+        }
+
         public static List<T> SortBy<T, TKey>(this List<T> list, Func<T, TKey> key)
         {
             var sorted = list.OrderBy(key).ToList();

@@ -17,6 +17,32 @@ namespace Gurock.SmartInspect
         Control
     }
 
+    public enum LogEntryType
+    {
+        Text
+    }
+
+    /// <summary>Collects grouped key/value lines for LogCustomContext.</summary>
+    public class InspectorViewerContext
+    {
+        private readonly System.Text.StringBuilder _data = new System.Text.StringBuilder();
+
+        public string ViewerData
+        {
+            get { return _data.ToString(); }
+        }
+
+        public void StartGroup(string group)
+        {
+            _data.AppendLine("[" + group + "]");
+        }
+
+        public void AppendKeyValue(string key, string value)
+        {
+            _data.AppendLine(key + "=" + value);
+        }
+    }
+
     public class Session
     {
         private static readonly object Sync = new object();
@@ -31,7 +57,7 @@ namespace Gurock.SmartInspect
             Level = Level.Debug;
         }
 
-        public string Name { get; private set; }
+        public string Name { get; set; }
 
         public bool Active { get; set; }
 
@@ -40,6 +66,11 @@ namespace Gurock.SmartInspect
         public bool IsOn(Level level)
         {
             return Active && level >= Level;
+        }
+
+        public void LogCustomContext(string title, LogEntryType entryType, InspectorViewerContext context)
+        {
+            Log(Level.Message, title + ":\n" + context.ViewerData);
         }
 
         public void Log(Level level, string text)
@@ -61,6 +92,10 @@ namespace Gurock.SmartInspect
         }
 
         public void LogMessage(string text) { Log(Level.Message, text); }
+
+        public void LogVerbose(string text) { Log(Level.Verbose, text); }
+
+        public void LogObjectValue(string name, object value) { Log(Level.Message, name + " = " + (value ?? "<null>")); }
 
         public void LogMessage(string format, params object[] args) { Log(Level.Message, string.Format(format, args)); }
 

@@ -28,7 +28,7 @@ namespace ZenreVex.Common
         /// On the UI thread the action runs at once and no task is returned; elsewhere it is queued
         /// to the UI thread and its task returned.
         /// </summary>
-        public static Task InvokeIfNotSTA(Action action, DispatcherPriority priority)
+        public static Task InvokeIfNotSTA(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
         {
             if (IsMainThread())
             {

@@ -3,6 +3,7 @@ using System.Linq;
 using Common;
 using ProtoBuf;
 using ZenreVex.Model;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Config
 {
@@ -26,6 +27,16 @@ namespace ZenreVex.Config
         public bool RequiresProfilesDialog;
 
         /// <summary>The game type with this id, or null.</summary>
+        public int GetHudProfileId(GameType gameType)
+        {
+            return GameTypes.FirstOrDefault(x => x.GameType.Equals(gameType))?.HudProfileId ?? 0;
+        }
+
+        public int GetPopupProfileId(GameType gameType)
+        {
+            return GameTypes.FirstOrDefault(x => x.GameType.Equals(gameType))?.PopupProfileId ?? 0;
+        }
+
         public GameTypeOption GetGameType(int id)
         {
             return GameTypes.FirstOrDefault(x => x.Id == id);

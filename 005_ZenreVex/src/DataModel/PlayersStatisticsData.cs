@@ -109,6 +109,22 @@ namespace ZenreVex.DataModel
             return GetOrCreate(GameTypeDatas, gameTypeOptionId);
         }
 
+        /// <summary>
+        /// The player's statistics in one game type, as the stats views read them (by filter id).
+        /// </summary>
+        public GameTypeStatData GetGameTypeStatData(int gameTypeOptionId)
+        {
+            var result = new GameTypeStatData
+            {
+                GameTypeOptionId = gameTypeOptionId,
+                HandsCount = GameTypeDatas.FirstOrDefault(x => x.GameTypeOptionId == gameTypeOptionId)?.HandsCount ?? 0
+            };
+            foreach (var pair in FilterStatDatas)
+                if ((uint)pair.Key == (uint)gameTypeOptionId)
+                    result.FilterStatDatas[(int)(pair.Key >> 32)] = pair.Value;
+            return result;
+        }
+
         public GameTypeData GetHerosGameTypeDateOrCreate(int gameTypeOptionId)
         {
             return GetOrCreate(HerosGameTypeDatas, gameTypeOptionId);

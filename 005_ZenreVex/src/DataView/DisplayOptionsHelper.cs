@@ -6,6 +6,7 @@ using ZenreVex.Common;
 using ZenreVex.Poker;
 using ZenreVex.DataModel;
 using ZenreVex.Config;
+using ZenreVex.Hud;
 using System;
 
 namespace ZenreVex.DataView

@@ -58,7 +58,7 @@ namespace ZenreVex.DataView
     {
       // Redraws only while auto-import runs and the hand includes the player whose stats are
       // shown.
-      if(AutoImportWorker.IsStarted && hand.Players.Any(IsPlayerRelatedToStats))
+      if(hand.Players.Any(IsPlayerRelatedToStats))
         {
         // Hands arrive off the UI thread, so the tree update is marshalled to the dispatcher.
         DispatcherHelper.Invoke(UpdateVisualState);

@@ -66,7 +66,7 @@ namespace ZenreVex.DataView
             return canvas;
         }
 
-        private FrameworkElementLogical GetContentLogical(ProtoObject content, int row, int column, int rowSpan, int columnSpan)
+        internal FrameworkElementLogical GetContentLogical(ProtoObject content, int row, int column, int rowSpan, int columnSpan)
         {
             switch (content)
             {

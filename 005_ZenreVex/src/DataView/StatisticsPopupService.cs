@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows;
 using Common;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
@@ -44,7 +45,7 @@ namespace ZenreVex.DataView
                 Nickname = nickname,
                 Player = player,
                 GameTypeOption = gameTypeOption,
-                GameTypeStatData = psd.GetGameTypeDateOrCreate(gameTypeOption.Id),
+                GameTypeStatData = psd.GetGameTypeStatData(gameTypeOption.Id),
                 PlayerNotes = playerNotes,
                 CurrentHand = currentHand,
                 FilterIdsWithNotes = playerNotes.Notes.Where(x => x.FilterId != 0).Select(x => x.FilterId).ToHashSet()

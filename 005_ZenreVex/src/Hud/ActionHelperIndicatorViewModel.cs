@@ -16,12 +16,11 @@ namespace ZenreVex.Hud {
 	public class ActionHelperIndicatorViewModel : ObservableObject {
 		private bool isActive;
 		private bool isHandsAutoImporting;
-		public HashSet<long> ReceivedGameNumbers;
+		public HashSet<long> ReceivedGameNumbers = new HashSet<long>();
 		private string programAbbreviation;
 		private string programName;
 		private Rooms room;
 
-		private AutoImportWorker flashcardsWalker;
         private object lockAIH = new object();
         
         public bool IsActive {
@@ -64,7 +63,7 @@ namespace ZenreVex.Hud {
             // Shares the lock with the live data handler so checking and removing from the set
             // cannot interleave with adding to it.
             lock (lockAIH) {
-                if (hand.Room == Room && hand.HasHero && AutoImportWorker.IsStarted) {
+                if (hand.Room == Room && hand.HasHero) {
                     IsHandsAutoImporting = true;
                     if (ReceivedGameNumbers.Contains(hand.GameNumber)) {
                         ReceivedGameNumbers.Remove(hand.GameNumber);

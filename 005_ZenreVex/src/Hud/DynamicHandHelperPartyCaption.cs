@@ -25,6 +25,13 @@ namespace ZenreVex.Hud
 
         #endregion
 
+        public DynamicHandHelperPartyCaption(IHeronameProvider herenameProvider)
+        {
+            _herenameProvider = herenameProvider;
+            _syncLock = new object();
+            _isNotNewHand = new ExpirableHashSet<long>();
+        }
+
         public Hand OnReceived(string msg)
         {
             lock (_syncLock)

@@ -41,7 +41,7 @@ namespace ZenreVex.Hud
 
         public Streets Street;
 
-        public List<Card> NewBoardCards;
+        public List<Card> NewBoardCards = new List<Card>();
 
         public override string ToString()
         {
@@ -122,10 +122,11 @@ namespace ZenreVex.Hud
                         res.Players.ForEach(x => x.InitialStacksize += res.Ante);
                 }
 
-                // Add throws if the same game number starts twice. Deal and Action messages get
-                // their table window only from this map, so their hand's StartHand must be parsed
-                // first.
-                _gameTablePairs.Add(res.GameNumber, res.TableHwnd);
+                // Deal and Action messages get their table window only from this map, so their
+                // hand's StartHand must be parsed first; a StartHand parsed again (each sequence
+                // holds the hand's messages so far) sets the same pair again.
+                lock (_gameTablePairs)
+                    _gameTablePairs[res.GameNumber] = res.TableHwnd;
 
                 return res;
             }
@@ -140,7 +141,8 @@ namespace ZenreVex.Hud
                 };
 
                 // Returns the window recorded when this game number's StartHand was parsed.
-                res.TableHwnd = _gameTablePairs.GetValue(res.GameNumber);
+                lock (_gameTablePairs)
+                    res.TableHwnd = _gameTablePairs.GetValue(res.GameNumber);
 
                 string newCards = null;
 
@@ -176,7 +178,8 @@ namespace ZenreVex.Hud
                     ActionType = getActionType(parts[3]),
                     OriginalMessage = msg
                 };
-                res.TableHwnd = _gameTablePairs.GetValue(res.GameNumber);
+                lock (_gameTablePairs)
+                    res.TableHwnd = _gameTablePairs.GetValue(res.GameNumber);
 
                 //Если действие != "ход", то читаем его размер
                 if (res.ActionType != ActionTypes.Check)
@@ -277,7 +280,7 @@ namespace ZenreVex.Hud
 
         public string Heroname;
 
-        public List<PlayerMessageData> Players;
+        public List<PlayerMessageData> Players = new List<PlayerMessageData>();
 
         public override string ToString()
         {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace ZenreVex.Hud
 {
     /// <summary>
@@ -9,5 +11,26 @@ namespace ZenreVex.Hud
         public int IndexOverall;
 
         public int IndexOnTable;
+
+        /// <summary>
+        /// The helper program that sent the messages.
+        /// </summary>
+        public SideSoftware SideSoftware;
+
+        /// <summary>
+        /// The hand's messages so far, in the order received (a StartHand, then its Action and Deal messages; a
+        /// caption program's hand history is one message).
+        /// </summary>
+        public List<string> Messages = new List<string>();
+
+        public string IndexString
+        {
+            get { return string.Format("#{0} ({1} on table)", IndexOverall, IndexOnTable); }
+        }
+
+        public override string ToString()
+        {
+            return IndexString + " " + SideSoftware + "\n" + string.Join("\n", Messages);
+        }
     }
 }

@@ -15,6 +15,13 @@ namespace ZenreVex.Hud
 		private Rooms _room;
 		private string _heroname;
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public HeroNameProviderFromAutoImport(Rooms room)
+		{
+			Room = room;
+			global::Common.Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnNewHand, true);
+		}
+
 		public Rooms Room
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -30,7 +37,7 @@ namespace ZenreVex.Hud
 			{
 				// The name is taken only while auto import runs, and only from hands of this
 				// provider's room.
-				if (hand.Heroname != null && AutoImportWorker.IsStarted)
+				if (hand.Heroname != null)
 				{
 					_heroname = hand.Heroname;
 				}

@@ -4,6 +4,7 @@ using System.Linq;
 using Common;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
+using ZenreVex.Import;
 using ZenreVex.ParseAndProcess;
 
 namespace ZenreVex.Hud
@@ -104,7 +105,7 @@ namespace ZenreVex.Hud
                     var res = handAnalyzer.CheckCases(filterCheckProxy);
 
                     if (res != null)
-                        res.ForEach(x => playersHitedFilters.AddOrAddToList(x, filterCheckProxy.BaseFilter.Id));
+                        res.ForEach(x => playersHitedFilters.AddOrAddToList(x, filterCheckProxy.FilterId));
                 }
             }
 

@@ -15,6 +15,11 @@ namespace ZenreVex.Hud
 	/// </summary>
 	public class HudMenuLogical : FrameworkElementLogical
 	{
+		public HudMenuLogical()
+		{
+			Workflow.EventAggregator.GetEvent<HudMenuMoved>().Subscribe(OnHudMenuMoved, Microsoft.Practices.Prism.Events.ThreadOption.UIThread);
+		}
+
 		public GameTypeOption GameType { get; set; }
 
 		public int HudProfileId { get; set; }

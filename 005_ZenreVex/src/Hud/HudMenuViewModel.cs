@@ -8,6 +8,7 @@ using ZenreVex.DataView;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.Poker;
 
 namespace ZenreVex.Hud
 {
@@ -16,6 +17,14 @@ namespace ZenreVex.Hud
 		private bool _isPopupsDisabled;
 		private bool _locked;
 		private SwitchGametypeProfileDialogViewModel<HudProfile> _switchDialog;
+
+		public HudMenuViewModel(GameTypeOption gameType, int hudProfileId, ISwitchProfileDialogObserver observer, IntPtr tableHwnd)
+		{
+			TableHwnd = tableHwnd;
+			_isPopupsDisabled = HudManager.IsPopupsDisabled;
+			_locked = ConfigHudGeneral.I.IsHudLocked;
+			_switchDialog = new SwitchGametypeProfileDialogViewModel<HudProfile>(gameType, hudProfileId, observer);
+		}
 
 		public IntPtr TableHwnd { get; set; }
 
@@ -102,7 +111,7 @@ namespace ZenreVex.Hud
 					return true;
 				}
 
-				if (action.Type == HandActionType.CALL)
+				if (action.Type == ActionTypes.Call)
 				{
 					continue;
 				}

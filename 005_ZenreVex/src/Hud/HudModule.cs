@@ -2,7 +2,8 @@ using ZenreVex.ParseAndProcess;
 using Common;
 using ZenreVex.Import;
 using ZenreVex.Database;
-using ZenreVex.StatCalculation;
+using ZenreVex.Model;
+using ZenreVex.Replayer;
 using ClientServerCommon;
 using System.Runtime.CompilerServices;
 
@@ -18,7 +19,12 @@ namespace ZenreVex.Hud
             var findTableDynamic = new FindTableDynamic();
             Workflow.RegisterInstance<IFindTable>(findTableDynamic);
             Workflow.RegisterInstance<ZoomTablesProvider>(new ZoomTablesProvider());
-            Workflow.RegisterInstance<HudManager>(new HudManager(findTableDynamic));
+            Workflow.RegisterInstance<HudProfileProxyProvider>(new HudProfileProxyProvider());
+            Workflow.RegisterInstance<IProfileForGametypeProvider>(new ProfileForGametypeProvider());
+            var hudManager = new HudManager(findTableDynamic);
+            Workflow.RegisterInstance<HudManager>(hudManager);
+            Workflow.RegisterInstance<IHandsOnTableProvider>(hudManager);
+            ReplayerService.CreateHudController = (hwnd, vm, hudProfile, isEditorsPreview) => new ReplayerHudController(hwnd, vm, hudProfile) { IsEditorsPreview = isEditorsPreview };
         }
     }
 }

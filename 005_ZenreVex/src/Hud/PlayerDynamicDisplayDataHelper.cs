@@ -5,6 +5,7 @@ using ZenreVex.DataModel;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ZenreVex.Hud {
 	public class PlayerDynamicDisplayDataHelper {

@@ -4,16 +4,35 @@ using System.Windows;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Database;
 using ZenreVex.Model;
+using ZenreVex.Import;
 using ZenreVex.Replayer;
 using ZenreVex.Common;
+using ZenreVex.Poker;
 using Gurock.SmartInspect;
 using Common;
 using System.Runtime.CompilerServices;
 
 namespace ZenreVex.Hud
 {
-    public class ReplayerHudController : IDisposable
+    public class ReplayerHudController : IReplayerHudController
     {
+        /// <summary>
+        /// The HUD over the replayer window hWnd for the hands that the view model shows; hudProfile is the profile
+        /// shown (the game type's when null).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ReplayerHudController(IntPtr hWnd, ReplayerViewModel replayerViewModel, HudProfile hudProfile)
+        {
+            m_hWnd = hWnd;
+            HudProfile = hudProfile;
+            Name = "Replayer";
+            Session = LogSessions.Replayer;
+            m_TableHudManager = new TableHudManager(hWnd, Rooms.PokerStars, null, true) { TableHwnd = hWnd };
+            ReplayerViewModel = replayerViewModel;
+            if (replayerViewModel != null)
+                replayerViewModel.CurrentHandChanged += OnReplayerHandChanged;
+        }
+
         public ReplayerViewModel ReplayerViewModel
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using ZenreVex.Common;
-using ZenreVex.Common.Holdem;
+using Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.Model;
@@ -52,6 +52,21 @@ namespace ZenreVex.Hud
       public bool IsHudCreated;
 
       public global::Common.SessionAdvanced Log;
+
+      /// <summary>
+      /// The HUD of one table window (for the replayer, of its window); regHelper marks regulars when hands are
+      /// processed.
+      /// </summary>
+      public TableHudManager(IntPtr tableHwnd, Rooms room, IRegHelper regHelper, bool isReplayer = false)
+      {
+         m_TableHwnd = tableHwnd;
+         m_Room = room;
+         m_reghelper = regHelper;
+         IsReplayer = isReplayer;
+         m_dynamicFlow = new TableDynamicHandsFlow();
+         m_handFromMsgProviders = new Dictionary<SideSoftware, HandFromMessageManager>();
+         Log = LogSessions.GetSession(isReplayer ? "Replayer HUD " + tableHwnd : "Table " + tableHwnd);
+      }
 
       public IntPtr TableHwnd {
          get { return m_TableHwnd; }
@@ -139,7 +154,7 @@ namespace ZenreVex.Hud
                   return;
 
                //ignores dublicated after herosfold
-               if (m_dynamicFlow.СurrentGamenumber == hand.GameNumber && m_dynamicFlow.IsHerosFoldHappened)
+               if (m_dynamicFlow.CurrentGamenumber == hand.GameNumber && m_dynamicFlow.IsHerosFoldHappened)
                   return;
 
                // The flow must see every accepted hand before the filters below, because
@@ -440,7 +455,7 @@ namespace ZenreVex.Hud
          {
             // The replayer window draws a shadow margin, which is removed, and the top edge is
             // shifted by 30 so the HUD lines up with the drawn table.
-            area = global::Common.RectExtensions.ExtentTop(global::Common.RectExtensions.SubsctractMargin(area.Value, MaterialGglDesign.MaterialWindow.ShadowMarginShift), -30);
+            area = ZenreVex.Common.RectExtensions.ExtentTop(ZenreVex.Common.RectExtensions.SubsctractMargin(area.Value, MaterialGglDesign.MaterialWindow.ShadowMarginShift), -30);
          }
 
          return area;
@@ -456,7 +471,7 @@ namespace ZenreVex.Hud
 
          if (IsReplayer)
          {
-            return global::Common.RectExtensions.ExtentTop(global::Common.RectExtensions.SubsctractMargin(area.Value, MaterialGglDesign.MaterialWindow.ShadowMarginShift), -30);
+            return ZenreVex.Common.RectExtensions.ExtentTop(ZenreVex.Common.RectExtensions.SubsctractMargin(area.Value, MaterialGglDesign.MaterialWindow.ShadowMarginShift), -30);
          }
          else
          {

@@ -13,6 +13,14 @@ namespace ZenreVex.Hud
 		private IFindTable _findZoomTable;
 		private Dictionary<IntPtr, bool> _dictTablesAndTypes;
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ZoomTablesProvider()
+		{
+			_dictTablesAndTypes = new Dictionary<IntPtr, bool>();
+			_findZoomTable = Workflow.Get<IFindTable>();
+			Workflow.EventAggregator.GetEvent<ZenreVex.Import.HandAutoImported>().Subscribe(OnNewHand, true);
+		}
+
 		#region Handle new hands with type properties
 
 		/// <summary>

@@ -42,6 +42,36 @@ namespace ZenreVex.Model
         [ProtoMember(6)]
         public List<int> PostflopGroupsIds = new List<int>();
 
+        /// <summary>
+        /// Whether the filter's decision (its last player action) is on the preflop; without player actions, whether
+        /// it stores the preflop only. FilterCheckProxy sets CheckFilterData.IsPreflopFilter by the same rule.
+        /// </summary>
+        public bool IsPreflopFilter()
+        {
+            var decision = Streets.OrderBy(x => x.Street).LastOrDefault(x => x.Actions.Any(a => a.IsPlayersAction));
+            return decision != null
+                ? decision.Street == ZenreVex.Poker.Streets.Preflop
+                : Streets.All(x => x.Street == ZenreVex.Poker.Streets.Preflop);
+        }
+
+        /// <summary>
+        /// Whether the filter's data depends on the board: it splits the hands into postflop groups (made hands and
+        /// draws on the board).
+        /// </summary>
+        public bool DependsOnBoard()
+        {
+            return GetPostflopGroupsIds().Count > 0;
+        }
+
+        /// <summary>
+        /// Whether the filter's data depends on the player's hole cards (which PokerStars lets a HUD show only from
+        /// the hands they were shown in): its postflop groups or its second preflop diagram are made from them.
+        /// </summary>
+        public bool DependsOnHoleCardsPs()
+        {
+            return GetPostflopGroupsIds().Count > 0 || BuildSecondDiagram;
+        }
+
         public List<int> GetPostflopGroupsIds()
         {
             return PostflopGroupsIds;

@@ -16,6 +16,12 @@ namespace ZenreVex.Model
         [ProtoMember(2)]
         public GameType GameType { get; set; }
 
+        [ProtoMember(3)]
+        public int HudProfileId { get; set; }
+
+        [ProtoMember(4)]
+        public int PopupProfileId { get; set; }
+
         public override string ToString()
         {
             return Id.ToString();

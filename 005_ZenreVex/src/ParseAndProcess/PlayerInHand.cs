@@ -131,9 +131,9 @@ namespace ZenreVex.ParseAndProcess
 
         public double EffStackAmongNextPlayersInM { get; set; }
 
-        public double EffStackOnFirstAction { get; set; }
+        public double? EffStackOnFirstAction { get; set; }
 
-        public double EffStackAmongVpipedOnFirstAction { get; set; }
+        public double? EffStackAmongVpipedOnFirstAction { get; set; }
 
         public double EffInitialStackVsHero { get; set; }
 

@@ -126,6 +126,17 @@ namespace ZenreVex.Poker
     {
         private static readonly AttributesCache<Rooms, string, AbbreviationAttribute> Abbreviations = new AttributesCache<Rooms, string, AbbreviationAttribute>();
 
+        private static readonly AttributesCache<Rooms, string, ClassNameAttribute> ClassNames = new AttributesCache<Rooms, string, ClassNameAttribute>();
+
+        /// <summary>
+        /// The window class of the room's table windows, from its ClassName attribute.
+        /// </summary>
+        public static string GetClassName(this Rooms room)
+        {
+            lock (ClassNames)
+                return ClassNames.GetValue(room);
+        }
+
         /// <summary>
         /// The room's short name from its Abbreviation attribute ("PS", "FTP", "888", ...).
         /// </summary>
