@@ -150,6 +150,17 @@ namespace ZenreVex.Poker
                 return Names.GetValue(room);
         }
 
+        private static readonly AttributesCache<Rooms, string, ClassNameAttribute> ClassNames = new AttributesCache<Rooms, string, ClassNameAttribute>();
+
+        /// <summary>
+        /// The window class of the room's table windows, from its ClassName attribute.
+        /// </summary>
+        public static string GetClassName(this Rooms room)
+        {
+            lock (ClassNames)
+                return ClassNames.GetValue(room);
+        }
+
         /// <summary>
         /// The room's short name from its Abbreviation attribute ("PS", "FTP", "888", ...).
         /// </summary>
