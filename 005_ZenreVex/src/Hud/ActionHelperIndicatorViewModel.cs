@@ -23,6 +23,18 @@ namespace ZenreVex.Hud {
 
         private object lockAIH = new object();
         
+        /// <summary>
+        /// The indicator of one helper program: it follows the program's live hands (DynamicNewHandReceived) and the
+        /// auto-imported hands of its room.
+        /// </summary>
+        public ActionHelperIndicatorViewModel(SideSoftware sideSoftware) {
+            programAbbreviation = sideSoftware.ToAbbr();
+            programName = sideSoftware.ToString();
+            room = sideSoftware.ToRoom();
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnHandAutoImported, true);
+            Workflow.EventAggregator.GetEvent<DynamicNewHandReceived>().Subscribe(OnDynamicMessagesSequenceProcessed, true);
+        }
+
         public bool IsActive {
 			get { return isActive; }
 			set {
