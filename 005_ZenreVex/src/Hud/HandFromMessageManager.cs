@@ -23,6 +23,8 @@ namespace ZenreVex.Hud
         private readonly ITableTitleDataHelper _tableTitleDataHelper;
         private readonly Func<string, bool> _verifyTableTitle;
         private readonly IDynamicHandHelper _dynamicHandHelper;
+        private long _heronameGameNumber;
+        private string _heroname;
 
         /// <summary>
         /// Reads a table window's title.
@@ -85,7 +87,13 @@ namespace ZenreVex.Hud
 
             SetTitleData(hand, title);
 
-            hand.Heroname = start.Heroname ?? _heronameProvider?.GetHeroname();
+            // The provider is asked once a hand (reading the client's windows can take a while), not once a message.
+            if (start.Heroname == null && _heronameGameNumber != start.GameNumber)
+            {
+                _heroname = _heronameProvider?.GetHeroname();
+                _heronameGameNumber = start.GameNumber;
+            }
+            hand.Heroname = start.Heroname ?? _heroname;
 
             hand.Players = new List<PlayerInHand>();
             foreach (var seat in start.Players)
