@@ -21,8 +21,21 @@ namespace ZenreVex.Hud {
 		private string programName;
 		private Rooms room;
 
+		private AutoImportWorker flashcardsWalker;
         private object lockAIH = new object();
         
+        /// <summary>
+        /// The indicator of one helper program: it follows the program's live hands (DynamicNewHandReceived) and the
+        /// auto-imported hands of its room.
+        /// </summary>
+        public ActionHelperIndicatorViewModel(SideSoftware sideSoftware) {
+            programAbbreviation = sideSoftware.ToAbbr();
+            programName = sideSoftware.ToString();
+            room = sideSoftware.ToRoom();
+            Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnHandAutoImported, true);
+            Workflow.EventAggregator.GetEvent<DynamicNewHandReceived>().Subscribe(OnDynamicMessagesSequenceProcessed, true);
+        }
+
         public bool IsActive {
 			get { return isActive; }
 			set {
@@ -63,7 +76,7 @@ namespace ZenreVex.Hud {
             // Shares the lock with the live data handler so checking and removing from the set
             // cannot interleave with adding to it.
             lock (lockAIH) {
-                if (hand.Room == Room && hand.HasHero) {
+                if (hand.Room == Room && hand.HasHero && AutoImportWorker.IsStarted) {
                     IsHandsAutoImporting = true;
                     if (ReceivedGameNumbers.Contains(hand.GameNumber)) {
                         ReceivedGameNumbers.Remove(hand.GameNumber);

@@ -37,7 +37,7 @@ namespace ZenreVex.Hud
 			{
 				// The name is taken only while auto import runs, and only from hands of this
 				// provider's room.
-				if (hand.Heroname != null)
+				if (hand.Heroname != null && AutoImportWorker.IsStarted)
 				{
 					_heroname = hand.Heroname;
 				}

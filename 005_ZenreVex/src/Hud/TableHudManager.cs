@@ -374,7 +374,7 @@ namespace ZenreVex.Hud
 
          // The delegate lets the view manager ask at render time whether this data is still
          // current, because newer hands may have arrived while the call was queued.
-         DispatcherHelper.Invoke(() => m_tableHudViewManager.OnNewHandReceived(m_hudViewLogical, hudData, () => IsNeedToUpdate(hudData)), DispatcherPriority.Normal).Wait();
+         DispatcherHelper.Invoke(() => m_tableHudViewManager.OnNewHandReceived(m_hudViewLogical, hudData, () => !IsNeedToUpdate(hudData)), DispatcherPriority.Normal).Wait();
       }
 
       public void UpdateHudForHand(HudData hudData)
@@ -392,7 +392,7 @@ namespace ZenreVex.Hud
 
          m_currentHudData = hudData;
 
-         DispatcherHelper.Invoke(() => m_tableHudViewManager.OnHandUpdate(() => IsNeedToUpdate(hudData)), DispatcherPriority.Normal).Wait();
+         DispatcherHelper.Invoke(() => m_tableHudViewManager.OnHandUpdate(() => !IsNeedToUpdate(hudData)), DispatcherPriority.Normal).Wait();
       }
 
       private bool IsNeedToUpdate(HudData hudData)
@@ -409,7 +409,7 @@ namespace ZenreVex.Hud
             return false;
          }
 
-         return hudData.HandSource != HandSources.Replayer;
+         return true;
       }
 
       public HandFromMessageManager GetHandFromMessageProvider(SideSoftware sideSoftware)
