@@ -1,5 +1,6 @@
 using System.Windows.Input;
 using Common;
+using ZenreVex.Database;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 
 namespace ZenreVex.PopupHudEditor
@@ -99,6 +100,9 @@ namespace ZenreVex.PopupHudEditor
     {
         private T profile;
         private ObservableCollection<T> profiles;
+
+        /// <summary>The players the preview can be shown for.</summary>
+        protected static PlayersRepository PlayersRepository => Workflow.Get<PlayersRepository>();
 
         protected EditorViewModel() : this(null)
         {

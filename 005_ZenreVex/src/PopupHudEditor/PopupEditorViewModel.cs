@@ -1,18 +1,12 @@
 using System;
 using System.Linq;
-using HandEvaluator;
 using ZenreVex.Common;
-using ZenreVex.Controls.MaterialTheme.PlayerNotesControls.View;
 using ZenreVex.Database;
 using ZenreVex.DataView;
-using ZenreVex.HudMain;
 using ZenreVex.Model;
 using ZenreVex.Poker;
-using ZenreVex.PopupHud;
-using ZenreVex.TableState;
 using ZenreVex.Telemetry;
 using Common;
-using ZenreVex.HUDs.Storage;
 
 namespace ZenreVex.PopupHudEditor
 {

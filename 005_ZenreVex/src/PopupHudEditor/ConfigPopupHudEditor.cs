@@ -1,7 +1,7 @@
 using Common;
 using ProtoBuf;
 
-namespace ZenreVex.Config
+namespace ZenreVex.PopupHudEditor
 {
     /// <summary>
     /// The HUD and popup editors' panel widths, last profiles and preview hand.
