@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -9,11 +10,13 @@ using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.DataView;
 using ZenreVex.Database;
+using ZenreVex.Hud;
 using ZenreVex.Import;
 using ZenreVex.MarkedHands;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.PopupHudEditor;
+using ZenreVex.RangeResearch;
 using ZenreVex.Replayer;
 
 namespace CalsaLia
@@ -32,7 +35,12 @@ namespace CalsaLia
             StopAutoImportCommand = new RelayCommand(() => Task.Factory.StartNew(() => Workflow.Get<AutoImportWorker>().Stop()), () => AutoImportWorker.IsStarted);
             OpenReportsCommand = new RelayCommand(() => new ReportsWindow(new ReportsViewModel()).Show());
             OpenSessionsCommand = new RelayCommand(() => new SessionsWindow(new SessionsWindowViewModel()).Show());
+            OpenPlayersListCommand = new RelayCommand(() => new PlayersListWindow { DataContext = new PlayersListViewModel() }.Show());
             OpenHudEditorCommand = new RelayCommand(() => EditorFactory.ShowEditor(new HudEditorViewModel()));
+            OpenPopupEditorCommand = new RelayCommand(() => EditorFactory.ShowEditor(new PopupEditorViewModel(null)));
+            OpenRangeResearchCommand = new RelayCommand(OpenRangeResearch);
+            ActionHelperIndicators = Enum.GetValues<SideSoftware>().Where(x => x != SideSoftware.None)
+                .Select(x => new ActionHelperIndicatorViewModel(x)).ToList();
             OpenFilterEditorCommand = new RelayCommand(() => Workflow.Get<IMultiEntityEditorService<Filter>>().Edit(null));
             OpenReplayerCommand = new RelayCommand(OpenReplayer);
             OpenMarkedHandsCommand = new RelayCommand(MarkedHandsService.OpenMarkedHandsWindow);
@@ -46,7 +54,13 @@ namespace CalsaLia
         public ICommand StopAutoImportCommand { get; }
         public ICommand OpenReportsCommand { get; }
         public ICommand OpenSessionsCommand { get; }
+        public ICommand OpenPlayersListCommand { get; }
         public ICommand OpenHudEditorCommand { get; }
+        public ICommand OpenPopupEditorCommand { get; }
+        public ICommand OpenRangeResearchCommand { get; }
+
+        /// <summary>One indicator for each helper program whose live data the HUD reads.</summary>
+        public List<ActionHelperIndicatorViewModel> ActionHelperIndicators { get; }
         public ICommand OpenFilterEditorCommand { get; }
         public ICommand OpenReplayerCommand { get; }
         public ICommand OpenMarkedHandsCommand { get; }
@@ -77,6 +91,17 @@ namespace CalsaLia
                     import.ImportFromFiles(dialog.FileNames);
             });
             Status = $"{observer.HandsImportedCount} {ZenreVex.Properties.MainWindow.Hands}, {observer.DuplicatesCount} {ZenreVex.Properties.MainWindow.Duplicates}";
+        }
+
+        /// <summary>
+        /// The first saved range report, or a new one.
+        /// </summary>
+        private void OpenRangeResearch()
+        {
+            var report = Workflow.Get<Repository<RangeReport>>().ListObjects.FirstOrDefault() ?? new RangeReport { Name = "Range report" };
+            var viewModel = new RangeReportViewModel();
+            viewModel.SetModel(report);
+            new RangeResearchWindow { DataContext = viewModel }.Show();
         }
 
         /// <summary>
