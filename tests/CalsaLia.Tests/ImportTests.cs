@@ -67,8 +67,13 @@ namespace CalsaLia.Tests
 
         private static int PlayerHands(Rooms room, string nickname)
         {
-            var query = "SELECT hands FROM players WHERE room_id = " + (int)room + " AND nickname = '" + nickname + "'";
-            return query.ExecuteQuery(dr => dr.GetInt32(0)).Single();
+            using (var connection = ConnectionProvider.GetOpened())
+            using (var command = new Npgsql.NpgsqlCommand("SELECT hands FROM players WHERE room_id = @room AND nickname = @nickname", connection))
+            {
+                command.Parameters.AddWithValue("room", (short)room);
+                command.Parameters.AddWithValue("nickname", nickname);
+                return Convert.ToInt32(command.ExecuteScalar());
+            }
         }
 
         [Fact]
