@@ -5,7 +5,8 @@ using Microsoft.Practices.Prism.Events;
 namespace Common
 {
     /// <summary>
-    /// The program's registry of shared services, one instance per type, and its event aggregator.
+    /// The program's registry of shared services, one instance per type, and its event aggregator. A type that is
+    /// not registered gives null (callers such as ApplicationHelper.ShutDown check for it).
     /// </summary>
     public static class Workflow
     {
@@ -24,9 +25,7 @@ namespace Common
             lock (Instances)
             {
                 object instance;
-                if (!Instances.TryGetValue(typeof(T), out instance))
-                    throw new InvalidOperationException(typeof(T).FullName + " is not registered.");
-                return (T)instance;
+                return Instances.TryGetValue(typeof(T), out instance) ? (T)instance : default(T);
             }
         }
     }

@@ -55,14 +55,8 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(cache);
             Workflow.RegisterInstance(new UnbuiltHandsProvider());
             Workflow.RegisterInstance(new TournamentInfoRepository());
-            try
-            {
-                Workflow.Get<IEncryptedMessageSender>();
-            }
-            catch (InvalidOperationException)
-            {
+            if (Workflow.Get<IEncryptedMessageSender>() == null)
                 Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
-            }
 
             var config = ConfigAutoImport.I;
             config.AutoImportFolders = new System.Collections.Generic.List<string> { Path.Combine(root, "hands") };

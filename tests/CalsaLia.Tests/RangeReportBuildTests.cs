@@ -41,14 +41,8 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(new FilterCheckProxyProvider());
             Workflow.RegisterInstance(new PlayersBaseStatsRepository());
             Workflow.RegisterInstance(new TournamentInfoRepository());
-            try
-            {
-                Workflow.Get<IEncryptedMessageSender>();
-            }
-            catch (InvalidOperationException)
-            {
+            if (Workflow.Get<IEncryptedMessageSender>() == null)
                 Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
-            }
         }
 
         private static Filter Preflop(int id, string name, ActionTypes type)

@@ -44,14 +44,8 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(new TournamentInfoRepository());
             Workflow.RegisterInstance(new CheckDuplicates());
             Workflow.RegisterInstance<IRegHelper>(null);
-            try
-            {
-                Workflow.Get<IEncryptedMessageSender>();
-            }
-            catch (InvalidOperationException)
-            {
+            if (Workflow.Get<IEncryptedMessageSender>() == null)
                 Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
-            }
 
             // Import the file, then build the stored hands' statistics as auto-import does.
             // A file of its own: the import skips files it has seen.

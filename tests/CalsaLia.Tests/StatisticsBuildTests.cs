@@ -42,14 +42,8 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(new PlayersBaseStatsRepository());
             Workflow.RegisterInstance(new TournamentInfoRepository());
             // The program's start registers the licence sender; the licence tests register their own, which stays.
-            try
-            {
-                Workflow.Get<IEncryptedMessageSender>();
-            }
-            catch (InvalidOperationException)
-            {
+            if (Workflow.Get<IEncryptedMessageSender>() == null)
                 Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
-            }
         }
 
         private static ActionInFilter Players(ActionTypes type)
