@@ -82,7 +82,7 @@ namespace Common
         {
             // -w waits until the server accepts connections. The memory settings are fixed here:
             // 512MB shared buffers, plus 32MB temp_buffers and 32MB work_mem per session.
-            ExecutePgCtl($@"start -w  -D ""{SanitizeArgument(dataDirectory)}"" -m fast -o ""-B 512MB -p {port} -c temp_buffers=32MB -c work_mem=32MB""");
+            ExecutePgCtl($@"start -w  -D ""{SanitizeArgument(dataDirectory)}"" -l ""{SanitizeArgument(logFileName)}"" -m fast -o ""-B 512MB -p {port} -c temp_buffers=32MB -c work_mem=32MB""");
         }
 
         public static Task StopServerAsync(string dataDirectory)
