@@ -12,22 +12,22 @@ namespace ZenreVex.DataModel
     public class PlayerTournamentSummary
     {
         [ProtoMember(1)]
-        public int TournamentId;
+        public int TournamentId { get; set; }
 
         [ProtoMember(2)]
         public short RebuysCount;
 
         [ProtoMember(3)]
-        public int Place;
+        public int Place { get; set; }
 
         [ProtoMember(4)]
-        public float Prize;
+        public float Prize { get; set; }
 
         [ProtoMember(5)]
-        public int HandsCount;
+        public int HandsCount { get; set; }
 
         [ProtoMember(6)]
-        public DateTime DateStart;
+        public DateTime DateStart { get; set; }
 
         [ProtoMember(7)]
         public DateTime DateEnd;

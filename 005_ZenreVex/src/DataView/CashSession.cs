@@ -12,7 +12,7 @@ namespace ZenreVex.DataView
     {
         public readonly List<ReportHandData> Hands = new List<ReportHandData>();
 
-        public readonly WinningsReportRow Winnings;
+        public WinningsReportRow Winnings { get; }
 
         public CashSession(DateTime start)
         {

@@ -12,7 +12,7 @@ namespace ZenreVex.DataView
         public double AllinEv;
         public double AmountWonAtSd;
         public double AmountWonWithoutSd;
-        public int HandNumber;
-        public double NetWon;
+        public int HandNumber { get; set; }
+        public double NetWon { get; set; }
     }
 }

@@ -12,6 +12,11 @@ namespace ZenreVex.Hud
 	{
 		private bool _contentLoaded;
 
+		public HudMenuView()
+		{
+			InitializeComponent();
+		}
+
 		[DebuggerNonUserCode]
 		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
 		public void InitializeComponent()

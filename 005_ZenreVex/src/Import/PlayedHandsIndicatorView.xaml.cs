@@ -7,5 +7,9 @@ namespace ZenreVex.Import
 {
     public partial class PlayedHandsIndicatorView : UserControl
     {
+        public PlayedHandsIndicatorView()
+        {
+            InitializeComponent();
+        }
     }
 }

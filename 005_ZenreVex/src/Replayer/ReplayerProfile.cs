@@ -19,7 +19,7 @@ namespace ZenreVex.Replayer
         /// The folder of the profile's images (table.png and the chips' files), relative to the
         /// program's folder.
         /// </summary>
-        public string RootDir;
+        public string RootDir { get; set; }
 
         public List<ReplayerChip> Chips;
         public int MaxChipHeapsInPot = 6;
