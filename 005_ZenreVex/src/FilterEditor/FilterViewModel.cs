@@ -1,4 +1,5 @@
 using Common;
+using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
 
@@ -8,10 +9,8 @@ namespace ZenreVex.FilterEditor
     /// The filter editor's root: the filter's name and description and its actions tab, sharing one
     /// undo/redo history. The hand options are kept as loaded.
     /// </summary>
-    public class FilterViewModel : ViewModelBase<Filter>
+    public class FilterViewModel : NamedEntityViewModel<Filter>
     {
-        private string name;
-        private string description;
         private FilterActionTabViewModel actionsTab;
 
         public FilterViewModel(Filter model) : base(model, false)
@@ -21,26 +20,6 @@ namespace ZenreVex.FilterEditor
         }
 
         public UndoRedoManager UndoRedoManager { get; private set; }
-
-        public string Name
-        {
-            get { return name; }
-            set
-            {
-                name = value;
-                RaisePropertyChanged("Name");
-            }
-        }
-
-        public string Description
-        {
-            get { return description; }
-            set
-            {
-                description = value;
-                RaisePropertyChanged("Description");
-            }
-        }
 
         public FilterActionTabViewModel ActionsTab
         {
@@ -54,16 +33,13 @@ namespace ZenreVex.FilterEditor
 
         public override void SetModel(Filter model)
         {
-            Name = model.Name;
-            Description = model.Description;
+            base.SetModel(model);
             ActionsTab = new FilterActionTabViewModel(model, UndoRedoManager);
         }
 
         public override Filter GetModel(Filter model)
         {
-            model.Name = Name;
-            model.Description = Description;
-            return ActionsTab.GetModel(model);
+            return ActionsTab.GetModel(base.GetModel(model));
         }
     }
 }
