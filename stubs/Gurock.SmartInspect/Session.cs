@@ -103,8 +103,6 @@ namespace Gurock.SmartInspect
 
         public void LogError(string text) { Log(Level.Error, text); }
 
-        public void LogDebug(string text) { Log(Level.Debug, text); }
-
         public void LogString(string name, string value) { Log(Level.Message, name + " = " + value); }
 
         public void LogString(Level level, string name, string value) { Log(level, name + " = " + value); }

@@ -73,12 +73,6 @@ namespace ZenreVex.DataModel
             return FilterStatDatas.TryGetValue(GetKey(filterId, gameTypeOptionId), out statData) ? statData : null;
         }
 
-        public StatData GetHerosFilterStatData(int filterId, int gameTypeOptionId)
-        {
-            StatData statData;
-            return HerosFilterStatDatas.TryGetValue(GetKey(filterId, gameTypeOptionId), out statData) ? statData : null;
-        }
-
         public StatData GetFilterStatDataOrCreate(int filterId, int gameTypeOptionId)
         {
             return GetOrCreate(FilterStatDatas, filterId, gameTypeOptionId);

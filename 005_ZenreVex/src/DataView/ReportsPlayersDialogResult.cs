@@ -10,9 +10,6 @@ namespace ZenreVex.DataView
     {
         public List<NicknameRoom> Players = new List<NicknameRoom>();
 
-        /// <summary>The chosen alias' id; 0 when players were chosen directly.</summary>
-        public int AliasId;
-
         public IEnumerable<NicknameRoom> GetPlayers()
         {
             return Players;

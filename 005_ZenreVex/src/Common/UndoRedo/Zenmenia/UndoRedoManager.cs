@@ -23,8 +23,6 @@ namespace ZenreVex.Common.UndoRedo.Zenmenia
 
         public bool HasRedoOperations => redoStack.Count > 0;
 
-        public bool IsUndoingOrRedoing => isUndoing || isRedoing;
-
         public void Push(IUndoRedoOperation operation)
         {
             if (openTransactions.Count > 0)
