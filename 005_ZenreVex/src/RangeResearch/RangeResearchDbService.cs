@@ -1,7 +1,6 @@
 using System;
-using System.IO;
 using Npgsql;
-using ProtoBuf;
+using Common;
 using ZenreVex.Database;
 
 namespace ZenreVex.RangeResearch
@@ -22,8 +21,8 @@ namespace ZenreVex.RangeResearch
             using (var command = new NpgsqlCommand("INSERT INTO reports (report_id, header, data) VALUES (@id, @header, CASE WHEN @data IS NULL THEN NULL ELSE lo_from_bytea(0, @data) END)", connection))
             {
                 command.Parameters.AddWithValue("id", result.Header.ReportId);
-                command.Parameters.AddWithValue("header", Convert.ToBase64String(ToBytes(result.Header)));
-                command.Parameters.Add(new NpgsqlParameter("data", NpgsqlTypes.NpgsqlDbType.Bytea) { Value = result.Data != null ? ToBytes(result.Data) : (object)DBNull.Value });
+                command.Parameters.AddWithValue("header", Convert.ToBase64String(ProtoHelper.SerializeToBytes(result.Header)));
+                command.Parameters.Add(new NpgsqlParameter("data", NpgsqlTypes.NpgsqlDbType.Bytea) { Value = result.Data != null ? ProtoHelper.SerializeToBytes(result.Data) : (object)DBNull.Value });
                 command.ExecuteNonQuery();
             }
         }
@@ -48,9 +47,7 @@ namespace ZenreVex.RangeResearch
             if (bytes == null)
                 return null;
 
-            RangeReportResultData data;
-            using (var stream = new MemoryStream(bytes))
-                data = Serializer.Deserialize<RangeReportResultData>(stream);
+            var data = ProtoHelper.Deserialize<RangeReportResultData>(bytes);
             for (var i = 0; i < header.PlayersLoaded; i++)
                 observer?.OnPlayerDataLoaded();
             return data;
@@ -89,17 +86,7 @@ namespace ZenreVex.RangeResearch
             if (text == null)
                 return null;
 
-            using (var stream = new MemoryStream(Convert.FromBase64String(text)))
-                return Serializer.Deserialize<RangeReportResultHeader>(stream);
-        }
-
-        private static byte[] ToBytes<T>(T obj)
-        {
-            using (var stream = new MemoryStream())
-            {
-                Serializer.Serialize(stream, obj);
-                return stream.ToArray();
-            }
+            return ProtoHelper.Deserialize<RangeReportResultHeader>(Convert.FromBase64String(text));
         }
     }
 }
