@@ -55,14 +55,7 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(cache);
             Workflow.RegisterInstance(new UnbuiltHandsProvider());
             Workflow.RegisterInstance(new TournamentInfoRepository());
-            try
-            {
-                Workflow.Get<IEncryptedMessageSender>();
-            }
-            catch (InvalidOperationException)
-            {
-                Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
-            }
+            OwnDatabaseFixture.RegisterLicenseSender();
 
             var config = ConfigAutoImport.I;
             config.AutoImportFolders = new System.Collections.Generic.List<string> { Path.Combine(root, "hands") };

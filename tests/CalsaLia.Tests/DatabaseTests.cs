@@ -2,11 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using ClientServerCommon;
 using Common;
 using Common.Services;
 using Npgsql;
 using NpgsqlTypes;
 using Xunit;
+using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.Migration;
 
@@ -28,6 +30,21 @@ namespace CalsaLia.Tests
         {
             ConfigDbServer.I.ServerConnection = TestDatabase.Server;
             ConfigDbServer.I.DatabaseName = "calsalia_" + Guid.NewGuid().ToString("N");
+        }
+
+        /// <summary>
+        /// The licence sender the program's start registers; one a licence test registered stays.
+        /// </summary>
+        public static void RegisterLicenseSender()
+        {
+            try
+            {
+                Workflow.Get<IEncryptedMessageSender>();
+            }
+            catch (InvalidOperationException)
+            {
+                Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
+            }
         }
     }
 

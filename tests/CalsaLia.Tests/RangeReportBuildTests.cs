@@ -41,14 +41,7 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(new FilterCheckProxyProvider());
             Workflow.RegisterInstance(new PlayersBaseStatsRepository());
             Workflow.RegisterInstance(new TournamentInfoRepository());
-            try
-            {
-                Workflow.Get<IEncryptedMessageSender>();
-            }
-            catch (InvalidOperationException)
-            {
-                Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
-            }
+            OwnDatabaseFixture.RegisterLicenseSender();
         }
 
         private static Filter Preflop(int id, string name, ActionTypes type)

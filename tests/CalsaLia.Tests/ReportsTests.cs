@@ -44,14 +44,7 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(new TournamentInfoRepository());
             Workflow.RegisterInstance(new CheckDuplicates());
             Workflow.RegisterInstance<IRegHelper>(null);
-            try
-            {
-                Workflow.Get<IEncryptedMessageSender>();
-            }
-            catch (InvalidOperationException)
-            {
-                Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
-            }
+            OwnDatabaseFixture.RegisterLicenseSender();
 
             // Import the file, then build the stored hands' statistics as auto-import does.
             // A file of its own: the import skips files it has seen.

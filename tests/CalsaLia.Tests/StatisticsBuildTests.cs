@@ -41,15 +41,7 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(new FilterCheckProxyProvider());
             Workflow.RegisterInstance(new PlayersBaseStatsRepository());
             Workflow.RegisterInstance(new TournamentInfoRepository());
-            // The program's start registers the licence sender; the licence tests register their own, which stays.
-            try
-            {
-                Workflow.Get<IEncryptedMessageSender>();
-            }
-            catch (InvalidOperationException)
-            {
-                Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
-            }
+            OwnDatabaseFixture.RegisterLicenseSender();
         }
 
         private static ActionInFilter Players(ActionTypes type)
