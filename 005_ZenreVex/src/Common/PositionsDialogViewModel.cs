@@ -7,7 +7,7 @@ using ZenreVex.Poker;
 namespace ZenreVex.Common
 {
     /// <summary>
-    /// Picks a set of table positions (the [Flags] Positions): one checkable item per position.
+    /// Picks a set of table positions (the [Flags] Positions) out of AllPositions.
     /// </summary>
     public class PositionsDialogViewModel : ViewModelBase<Positions>
     {
@@ -32,13 +32,6 @@ namespace ZenreVex.Common
             Enum.GetValues(typeof(Positions)).Cast<Positions>().Where(x => x != Positions.None);
 
         public string Description => Positions.ToString();
-
-        public bool IsChecked(Positions position) => (Positions & position) == position;
-
-        public void SetChecked(Positions position, bool isChecked)
-        {
-            Positions = isChecked ? Positions | position : Positions & ~position;
-        }
 
         public override void SetModel(Positions model)
         {
