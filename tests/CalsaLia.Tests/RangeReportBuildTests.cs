@@ -41,8 +41,7 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(new FilterCheckProxyProvider());
             Workflow.RegisterInstance(new PlayersBaseStatsRepository());
             Workflow.RegisterInstance(new TournamentInfoRepository());
-            if (Workflow.Get<IEncryptedMessageSender>() == null)
-                Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
+            OwnDatabaseFixture.RegisterLicenseSender();
         }
 
         private static Filter Preflop(int id, string name, ActionTypes type)

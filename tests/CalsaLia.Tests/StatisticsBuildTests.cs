@@ -41,9 +41,7 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance(new FilterCheckProxyProvider());
             Workflow.RegisterInstance(new PlayersBaseStatsRepository());
             Workflow.RegisterInstance(new TournamentInfoRepository());
-            // The program's start registers the licence sender; the licence tests register their own, which stays.
-            if (Workflow.Get<IEncryptedMessageSender>() == null)
-                Workflow.RegisterInstance<IEncryptedMessageSender>(new EncryptedMessageSender(ConfigLicenseServer.I.ServerInfo));
+            OwnDatabaseFixture.RegisterLicenseSender();
         }
 
         private static ActionInFilter Players(ActionTypes type)
