@@ -21,24 +21,13 @@ namespace CalsaLia.Tests
     /// Thickness - in their fields, so they do not load here.)
     /// </summary>
     [Collection("ModelStore")]
-    public class EditorTests : IDisposable
+    public class EditorTests : TempStoreTest
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "calsalia-editor-" + Guid.NewGuid().ToString("N"));
-
         public EditorTests()
         {
-            PathsProvider.DataDirectory = Path.Combine(root, "data");
-            SingleFileObject.Directory = Path.Combine(root, "config");
-            Directory.CreateDirectory(root);
-            ModelModule.LoadProtoMetadata();
             Workflow.RegisterInstance(new Repository<Filter>());
             Workflow.RegisterInstance(new Repository<PopupProfile>());
             Workflow.RegisterInstance(new Repository<Template<BorderOptions>>());
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(root, true);
         }
 
         private static void AssertSame(object expected, object actual)

@@ -21,19 +21,13 @@ namespace CalsaLia.Tests
     /// hero's name, display options by the filters a player hit, and the pack check of locked filters.
     /// </summary>
     [Collection("ModelStore")]
-    public class HudTests : IDisposable
+    public class HudTests : TempStoreTest
     {
         private const int RaiseId = 7;
         private const char U = '\x1F', R = '\x1E', G = '\x1D';
 
-        private readonly string root = Path.Combine(Path.GetTempPath(), "calsalia-hud-" + Guid.NewGuid().ToString("N"));
-
         public HudTests()
         {
-            PathsProvider.DataDirectory = Path.Combine(root, "data");
-            SingleFileObject.Directory = Path.Combine(root, "config");
-            ModelModule.LoadProtoMetadata();
-
             var filters = new Repository<Filter>();
             var raise = new Filter { Id = RaiseId };
             raise.Streets.Add(new StreetFilterOptions { Street = Streets.Preflop, Actions = { new ActionInFilter { Type = ActionTypes.Raise, IsPlayersAction = true } } });
@@ -54,12 +48,11 @@ namespace CalsaLia.Tests
             HudDataHelper.ProfileForGametypeProvider = Workflow.Get<IProfileForGametypeProvider>();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             ConfigRooms.I.Heronames.Remove(Rooms.IPoker);
             ConfigRooms.I.Heronames.Remove(Rooms.Pacific);
-            if (Directory.Exists(root))
-                Directory.Delete(root, true);
+            base.Dispose();
         }
 
         private static string Seat(int index, string nickname, string stack, int position)

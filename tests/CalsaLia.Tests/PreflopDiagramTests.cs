@@ -18,23 +18,8 @@ namespace CalsaLia.Tests
     /// settings page. The settings folder is global, so these run in the "ModelStore" collection.
     /// </summary>
     [Collection("ModelStore")]
-    public class PreflopDiagramTests : IDisposable
+    public class PreflopDiagramTests : TempStoreTest
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "calsalia-preflop-" + Guid.NewGuid().ToString("N"));
-
-        public PreflopDiagramTests()
-        {
-            SingleFileObject.Directory = root;
-            PathsProvider.DataDirectory = Path.Combine(root, "data");
-            ModelModule.LoadProtoMetadata();
-        }
-
-        public void Dispose()
-        {
-            if (Directory.Exists(root))
-                Directory.Delete(root, true);
-        }
-
         [Fact]
         public void HandsGoToTheirCellsAndTakeTheColourOfTheirFrequency()
         {

@@ -17,23 +17,8 @@ namespace CalsaLia.Tests
     /// settings file. The settings folder is global, so these run in the "ModelStore" collection.
     /// </summary>
     [Collection("ModelStore")]
-    public class SettingsPagesTests : IDisposable
+    public class SettingsPagesTests : TempStoreTest
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "calsalia-settings-" + Guid.NewGuid().ToString("N"));
-
-        public SettingsPagesTests()
-        {
-            SingleFileObject.Directory = root;
-            PathsProvider.DataDirectory = Path.Combine(root, "data");
-            ModelModule.LoadProtoMetadata();
-        }
-
-        public void Dispose()
-        {
-            if (Directory.Exists(root))
-                Directory.Delete(root, true);
-        }
-
         [Fact]
         public void NotesPageSavesItsChangesIntoTheSettingsFile()
         {
