@@ -65,12 +65,26 @@ namespace CalsaLia.Tests
         public void FilterBuiltInTheEditorIsSavedLoadedAndHitsTheHandsThatFit()
         {
             // A preflop raise by the player facing one raiser, at an effective stack of 50 to 150 BB.
+            // Rows and actions are added, selected and removed through the window's commands.
             var editor = new FilterViewModel(new Filter());
             editor.Name = "3bet";
-            var preflop = editor.ActionsTab.PreflopOptions;
-            var villainsRaise = preflop.AddActionRow().AddAction(new ActionInFilter());
+            var tab = editor.ActionsTab;
+            var preflop = tab.PreflopOptions;
+            for (int i = 0; i < 3; i++)
+                tab.AddActionRowCommand.Execute(preflop);
+            foreach (var row in preflop.ActionRows)
+                tab.AddActionCommand.Execute(row);
+            tab.AddActionCommand.Execute(preflop.ActionRows[1]);
+            Assert.False(tab.IsDefault);
+            var villainsRaise = preflop.ActionRows[0].Actions.Single();
             villainsRaise.FilterActionType = FilterActionTypes.Raise;
-            var playersRaise = preflop.AddActionRow().AddAction(new ActionInFilter());
+            tab.SelectCommand.Execute(preflop.ActionRows[1].Actions[0]);
+            var playersRaise = tab.SelectedAction;
+            Assert.Same(preflop.ActionRows[1], tab.SelectedActionRow);
+            tab.RemoveActionCommand.Execute(preflop.ActionRows[1].Actions[1]);
+            tab.SelectCommand.Execute(preflop.ActionRows[2].Actions[0]);
+            tab.RemoveActionRowCommand.Execute(preflop.ActionRows[2]);
+            Assert.Null(tab.SelectedAction);
             playersRaise.FilterActionType = FilterActionTypes.Raise;
             playersRaise.IsHerosAction = true;
             // A street's line is kept in the filter even while its actions have no parameters.

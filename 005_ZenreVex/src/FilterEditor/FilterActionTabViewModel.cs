@@ -6,6 +6,7 @@ using ZenreVex.Poker;
 using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Windows.Input;
 
 namespace ZenreVex.FilterEditor
 {
@@ -57,8 +58,30 @@ namespace ZenreVex.FilterEditor
         {
             this.UndoRedoManager = undoRedoManager;
             global::Common.Workflow.EventAggregator.GetEvent<ActionInFilterSelected>().Subscribe(this.OnSelectAction);
+            this.AddActionRowCommand = new RelayCommand<StreetFilterOptionsViewModel>(x => this.OnActionRowAdded(x.AddActionRow()));
+            this.AddActionCommand = new RelayCommand<ActionRowViewModel>(x => this.OnActionInRowAdded(x.AddAction(new ActionInFilter())));
+            this.RemoveActionRowCommand = new RelayCommand<ActionRowViewModel>(this.RemoveActionRow);
+            this.RemoveActionCommand = new RelayCommand<ActionInFilterViewModel>(this.RemoveAction);
+            this.SelectCommand = new RelayCommand<object>(x => this.OnSelectionInitiated(new SelectionInitiatedArgs(x)));
             this.SetModel(model);
         }
+        #endregion
+
+        #region Commands
+        /// <summary>Adds an empty row at the end of the street given as the parameter.</summary>
+        public ICommand AddActionRowCommand { get; private set; }
+
+        /// <summary>Adds an action (any type, anyone's) to the row given as the parameter.</summary>
+        public ICommand AddActionCommand { get; private set; }
+
+        /// <summary>Removes the row given as the parameter from its street.</summary>
+        public ICommand RemoveActionRowCommand { get; private set; }
+
+        /// <summary>Removes the action given as the parameter from its row.</summary>
+        public ICommand RemoveActionCommand { get; private set; }
+
+        /// <summary>Selects the action or row given as the parameter (OnSelectionInitiated).</summary>
+        public ICommand SelectCommand { get; private set; }
         #endregion
 
         #region Methods
@@ -491,6 +514,32 @@ namespace ZenreVex.FilterEditor
 			{
 				this.SelectAction(action);
 			}
+        }
+
+        /// <summary>
+        /// Removes the row from its street; its actions and the row stop being the selected ones.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemoveActionRow(ActionRowViewModel actionRow)
+		{
+			actionRow.Parent.Cast<StreetFilterOptionsViewModel>().ActionRows.Remove(actionRow);
+			foreach (ActionInFilterViewModel action in actionRow.Actions)
+			{
+				this.OnActionRemove(action);
+			}
+			this.OnActionRowRemove(actionRow);
+			this.OnActionRowStateChanged();
+        }
+
+        /// <summary>
+        /// Removes the action from its row; it stops being the selected one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemoveAction(ActionInFilterViewModel action)
+		{
+			this.GetParentActionRow(action).Actions.Remove(action);
+			this.OnActionRemove(action);
+			this.OnActionInRowRemoved(action);
         }
 
         /// <summary>
