@@ -112,6 +112,12 @@ namespace CalsaLia.Tests
             reports.FilterDialog.RemoveFilterCellCommand.Execute(cell);
             Assert.Equal(4, reports.Rows[0].HandsCount);
 
+            // Won hands only: BTN +0.03 and BB +0.07.
+            reports.FilterDialog.ReportFilter.ReportHandDataFilter.WonHand = true;
+            reports.FilterDialog.ApplyFilterCommand.Execute(null);
+            Assert.Equal(new object[] { ("NL2, 6max", 2, 0.1) }, Rows(reports));
+            reports.FilterDialog.RemoveFilterCellCommand.Execute(Assert.Single(reports.FilterDialog.FilterCells));
+
             // Specific dates: the 15th only.
             var range = reports.DateRange;
             range.AllTime = false;

@@ -115,6 +115,8 @@ namespace ZenreVex.DataView
                 if (data.WentToSd != WentToShowdown) return false;
             }
 
+            if (WonHand && !data.WonHand) return false;
+
             if (!ActionFilter.Hits(data)) return false;
             if (PlayerPositions != Positions.None)
             {
@@ -196,6 +198,7 @@ namespace ZenreVex.DataView
             if (IsNoLimit) return false;
             if (IsHoldem) return false;
             if (IsOmaha) return false;
+            if (WonHand) return false;
             if (!CurrentSessionLengthMinutes.Overlaps(defaultFilter.CurrentSessionLengthMinutes)) return false;
             if (!ActionFilter.HitsAllHands()) return false;
             if (PositionsOfFirstRaiser != Positions.None) return false;
@@ -250,6 +253,7 @@ namespace ZenreVex.DataView
             if (IsNoLimit != other.IsNoLimit) return false;
             if (IsHoldem != other.IsHoldem) return false;
             if (IsOmaha != other.IsOmaha) return false;
+            if (WonHand != other.WonHand) return false;
             if (!CurrentSessionLengthMinutes.Equals(other.CurrentSessionLengthMinutes)) return false;
             if (!ActionFilter.Equals(other.ActionFilter))
             {
