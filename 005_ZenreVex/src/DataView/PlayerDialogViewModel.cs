@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Model;
@@ -32,6 +33,10 @@ namespace ZenreVex.DataView
             get { return room; }
             set { room = value; RaisePropertyChanged(); }
         }
+
+        public List<Rooms> AvailableRooms => RoomsHelper.AllSupportedRooms;
+
+        public List<PlayerAlias> Aliases => Workflow.Get<Repository<PlayerAlias>>().ListObjects;
 
         public PlayerAlias SelectedAlias
         {

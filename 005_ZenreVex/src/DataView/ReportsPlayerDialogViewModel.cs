@@ -1,11 +1,16 @@
 using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
 using Common;
+using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
     /// <summary>
-    /// Holds subscribers for selected-player changes. The initial result passed to the constructor
-    /// is not used.
+    /// The players dialog: several players gathered from the player dialog's nickname and room;
+    /// Apply tells the subscribers which players were chosen. It starts with the initial result's
+    /// players.
     /// </summary>
     public class ReportsPlayerDialogViewModel : ObservableObject
     {
@@ -22,6 +27,15 @@ namespace ZenreVex.DataView
 
         public ReportsPlayerDialogViewModel(ReportsPlayersDialogResult initialDialogResult)
         {
+            Players = new ObservableCollection<NicknameRoom>(initialDialogResult.Players);
         }
+
+        public ObservableCollection<NicknameRoom> Players { get; }
+
+        public ICommand AddPlayerCommand => new RelayCommand<PlayerDialogViewModel>(x => Players.Add(x.Nickname.ToNicknameRoom(x.Room)), x => !string.IsNullOrEmpty(x?.Nickname));
+
+        public ICommand RemovePlayerCommand => new RelayCommand<NicknameRoom>(x => Players.Remove(x));
+
+        public ICommand ApplyCommand => new RelayCommand(() => m_onSelectedPlayersChanged?.Invoke(new ReportsPlayersDialogResult { Players = Players.Distinct().ToList() }), () => Players.Count > 0);
     }
 }

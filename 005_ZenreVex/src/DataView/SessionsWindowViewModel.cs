@@ -37,6 +37,8 @@ namespace ZenreVex.DataView
             this.CashSessions = new CashSessionsViewModel { ReportDateRange = this.DateRange.LastAppliedDateRange };
             this.TournamentSessions = new TournamentSessionsViewModel { ReportDateRange = this.DateRange.LastAppliedDateRange };
             this.PlayerDialog = new PlayerDialogViewModel(this);
+            this.PlayersDialog = new ReportsPlayerDialogViewModel(new ReportsPlayersDialogResult());
+            this.PlayersDialog.OnSelectedPlayersChanged += LoadPlayers;
             this.NavigationMenu = new NavigationMenuViewModel();
             this.isTourneysMode = config.IsTourniesSessionsSelected;
 
@@ -89,6 +91,8 @@ namespace ZenreVex.DataView
                 this.RaisePropertyChanged("PlayerDialog");
             }
         }
+
+        public ReportsPlayerDialogViewModel PlayersDialog { get; }
 
         public NavigationMenuViewModel NavigationMenu
         {
