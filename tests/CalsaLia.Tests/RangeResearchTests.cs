@@ -1,7 +1,9 @@
+using Common;
 using Npgsql;
 using Xunit;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.Model;
 using ZenreVex.RangeResearch;
 
 namespace CalsaLia.Tests
@@ -63,6 +65,19 @@ namespace CalsaLia.Tests
             Assert.False(service.HasData(12));
             Assert.Null(service.GetReportHeader(12));
             Assert.Equal(0, LargeObjectsCount());
+        }
+
+        [Fact]
+        public void SavedReportCanBeOpenedWhenItsWindowOpensAgain()
+        {
+            Workflow.RegisterInstance<IRangeResearchDbService>(new RangeResearchDbService());
+            Workflow.RegisterInstance(new Repository<PopupProfile>());
+            new RangeResearchDbService().SaveReport(MakeResult(12, true));
+
+            var viewModel = new RangeReportViewModel();
+            viewModel.SetModel(new RangeReport { Id = 12, GameTypeOptionId = 4 });
+
+            Assert.True(viewModel.OpenReportCommand.CanExecute(null));
         }
 
         [Fact]

@@ -284,6 +284,8 @@ namespace ZenreVex.RangeResearch
             var header = _rangeResearchDbService.GetReportHeader(model.Id);
             if (header != null)
                 BuildProgressResult = $"{header.PlayersLoaded}/{header.PlayersProcessed} {Properties.RangeResearch.PlayersFound}";
+            // A report saved with data can be opened (and rebuilt) again.
+            HasReportResult = _rangeResearchDbService.HasData(model.Id);
 
             // The auto-save handlers are attached once all fields are set, as GetModel needs them.
             PropertyChanged -= ChildViewModel_PropertyChanged;
