@@ -1,6 +1,7 @@
 using Common;
 using Npgsql;
 using Xunit;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
@@ -78,6 +79,9 @@ namespace CalsaLia.Tests
             viewModel.SetModel(new RangeReport { Id = 12, GameTypeOptionId = 4 });
 
             Assert.True(viewModel.OpenReportCommand.CanExecute(null));
+            // Without game types its auto-save throws, which would stop later colour-marker saves' subscribers.
+            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigColorMarkers>>().Unsubscribe(
+                (System.Action<ConfigColorMarkers>)System.Delegate.CreateDelegate(typeof(System.Action<ConfigColorMarkers>), viewModel, "AvailableColorMarkersOnChanged"));
         }
 
         [Fact]
