@@ -341,6 +341,8 @@ namespace ZenreVex.Database
 			Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnStatisticsReseted);
 			Workflow.EventAggregator.GetEvent<PlayersrRepositoryReloaded>().Subscribe(Refresh);
 			Workflow.EventAggregator.GetEvent<PlayerBaseStatsLoaded>().Subscribe(OnFilteredPlayersChanged);
+			// The repositories are usually loaded before the window opens, so their events have passed.
+			UpdateIsInCashMode();
 		}
 
 		private void InitializeRepositories()
