@@ -7,8 +7,9 @@ namespace ZenreVex.PopupHudEditor
 {
     /// <summary>
     /// Makes the editor's view model for a model (a cell or item content, a popup, a table), and
-    /// the editor window itself: the main window opens the HUD editor with ShowHudEditor() and a
-    /// popup editor with ShowEditor(new PopupEditorViewModel(profile)).
+    /// the editor window itself: the main window opens the HUD editor with
+    /// ShowEditor(new HudEditorViewModel()) and the popup editor with
+    /// ShowEditor(new PopupEditorViewModel(null)).
     /// </summary>
     public static class EditorFactory
     {

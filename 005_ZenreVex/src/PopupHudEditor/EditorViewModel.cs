@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using Common;
 using ZenreVex.Database;
 using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.Model;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -58,6 +61,9 @@ namespace ZenreVex.PopupHudEditor
 
         /// <summary>The history that undo and redo act on: the selected page's.</summary>
         public UndoRedoManager CurrentUndoRedoManager => SelectedPopup?.SelectedStatPage?.UndoRedoManager;
+
+        /// <summary>The saved filters that the filter tree offers to drag into cells (hidden ones left out).</summary>
+        public List<Filter> Filters => Workflow.Get<Repository<Filter>>().ListObjects.Where(x => !x.IsHiddenInEditor).ToList();
 
         public ICommand UndoCommand { get; }
 

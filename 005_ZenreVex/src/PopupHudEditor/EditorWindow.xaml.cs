@@ -1,5 +1,6 @@
 using ZenreVex.Common;
 using ZenreVex.Config;
+using ZenreVex.Model;
 using Common;
 using System;
 using System.Data.SqlClient;
@@ -24,6 +25,8 @@ namespace ZenreVex.PopupHudEditor
         public EditorWindow()
         {
             InitializeComponent();
+            FiltersTreeView.Width = ConfigPopupHudEditor.I.FiltersTreeWidth;
+            PropertiesView.Width = ConfigPopupHudEditor.I.PropertiesPanelWidth;
         }
 
         private void PreviewButton_Click(object sender, RoutedEventArgs e)
@@ -94,6 +97,73 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
+
+        #region Working area: selecting, moving and resizing items, dragging filters and cells
+
+        /// <summary>
+        /// A plain press selects the item alone in its page; with Ctrl it joins the page's selection.
+        /// </summary>
+        private static void SelectItem(StatPageItemViewModel item)
+        {
+            if (Keyboard.Modifiers != ModifierKeys.Control && item.Parent is StatPageViewModel page)
+                page.StatPageItems.Where(x => x != item).ToList().ForEach(x => x.IsSelected = false);
+            item.IsSelected = true;
+        }
+
+        private void ItemThumb_DragStarted(object sender, DragStartedEventArgs e)
+        {
+            var thumb = (Thumb)sender;
+            var item = (StatPageItemViewModel)thumb.DataContext;
+            SelectItem(item);
+            var itemView = (FrameworkElement)thumb.Parent;
+            item.OnDragStarted(itemView.ActualWidth, itemView.ActualHeight);
+        }
+
+        private void ItemThumb_DragDelta(object sender, DragDeltaEventArgs e)
+        {
+            // The thumb's alignment tells the edge it drags: the corner thumb resizes, the strip
+            // stretched along the top matches no edge and moves the item.
+            var thumb = (Thumb)sender;
+            ((StatPageItemViewModel)thumb.DataContext).OnDragDelta(e.HorizontalChange, e.VerticalChange, thumb.HorizontalAlignment, thumb.VerticalAlignment);
+        }
+
+        private void ItemThumb_DragCompleted(object sender, DragCompletedEventArgs e)
+        {
+            ((StatPageItemViewModel)((Thumb)sender).DataContext).OnDragCompleted();
+        }
+
+        /// <summary>
+        /// A press in a table makes it the page's focused table (the one that copy, cut, paste,
+        /// clear and merge act on) and unselects the page's items, so that Delete clears the
+        /// selected cells and leaves the items.
+        /// </summary>
+        private void Table_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if (((FrameworkElement)sender).DataContext is StatsTableViewModel table && table.Parent is StatPageItemViewModel item && item.Parent is StatPageViewModel page)
+            {
+                page.StatPageItems.ToList().ForEach(x => x.IsSelected = false);
+                page.FocusedStatsTable = table;
+            }
+        }
+
+        private void FiltersTree_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.LeftButton == MouseButtonState.Pressed && (e.OriginalSource as FrameworkElement)?.DataContext is Filter filter)
+                DragDrop.DoDragDrop((DependencyObject)sender, filter, DragDropEffects.Copy);
+        }
+
+        /// <summary>
+        /// Only a cell already selected is dragged, so a drag across unselected cells still
+        /// selects them, and none while a text is typed (the mouse selects in the text).
+        /// </summary>
+        private void Cell_MouseMove(object sender, MouseEventArgs e)
+        {
+            var cell = (StatsTableCellViewModel)((FrameworkElement)sender).DataContext;
+            if (e.LeftButton == MouseButtonState.Pressed && cell.IsSelected && !(Keyboard.FocusedElement is TextBox) && cell.GetDragData() is object data)
+                DragDrop.DoDragDrop((DependencyObject)sender, data, DragDropEffects.Copy);
+        }
+
+        #endregion
 
         #region Nasty propeties panel/filter tree panel resize bugfixes fixes
         private void gThumb_DragDelta(object sender, DragDeltaEventArgs e)

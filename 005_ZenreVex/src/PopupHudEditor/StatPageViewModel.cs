@@ -7,6 +7,7 @@ using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
 using ZenreVex.Model;
+using Buffer = ZenreVex.Common.Buffer;
 
 namespace ZenreVex.PopupHudEditor
 {
@@ -27,6 +28,8 @@ namespace ZenreVex.PopupHudEditor
             UndoRedoManager = undoRedoManager;
             SetModel(model);
             DeleleSelectedItemsCommand = new RelayCommand(DeleteSelectedItems, () => SelectedItems.Any());
+            AddTableCommand = new RelayCommand<CreateTableCommandParameter>(x => AddTable(x.Columns, x.Rows));
+            CopyCommand = new RelayCommand(() => Buffer.SetData(this));
         }
 
         public UndoRedoManager UndoRedoManager { get; }
@@ -95,6 +98,12 @@ namespace ZenreVex.PopupHudEditor
         }
 
         public ICommand DeleleSelectedItemsCommand { get; }
+
+        /// <summary>Adds a table of the given size (the editor's new-table popup).</summary>
+        public ICommand AddTableCommand { get; }
+
+        /// <summary>Copies the page for the popup's PasteCommand.</summary>
+        public ICommand CopyCommand { get; }
 
         public void Select()
         {

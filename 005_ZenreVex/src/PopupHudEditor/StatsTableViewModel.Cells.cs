@@ -20,19 +20,22 @@ namespace ZenreVex.PopupHudEditor
         private TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel> borderDialog;
         private TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel> backgroundDialog;
 
-        /// <summary>The border picker (custom or template) for the selected cells.</summary>
+        /// <summary>
+        /// The border picker (custom or template) for the selected cells. Each picker starts with a
+        /// default custom value for the properties panel to edit.
+        /// </summary>
         public TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel> BorderDialog =>
-            borderDialog ?? (borderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this, x => new BorderOptionsViewModel(x)));
+            borderDialog ?? (borderDialog = new TemplatableEntityDialogViewModel<BorderOptions, BorderOptionsViewModel>(this, x => new BorderOptionsViewModel(x)).SetSelectedObject(new BorderOptions()));
 
         /// <summary>The background picker (custom or template) for the selected cells.</summary>
         public TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel> BackgroundDialog =>
-            backgroundDialog ?? (backgroundDialog = new TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel>(this, x => new CellBackgroundViewModel(x)));
+            backgroundDialog ?? (backgroundDialog = new TemplatableEntityDialogViewModel<CellBackground, CellBackgroundViewModel>(this, x => new CellBackgroundViewModel(x)).SetSelectedObject(CellBackground.Default.CloneByProto()));
 
         private TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel> fontDialog;
 
         /// <summary>The font picker (custom or template) for the selected cells' texts and stats.</summary>
         public TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel> FontDialog =>
-            fontDialog ?? (fontDialog = new TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel>(this, x => new FontOptionsViewModel(x)));
+            fontDialog ?? (fontDialog = new TemplatableEntityDialogViewModel<FontOptions, FontOptionsViewModel>(this, x => new FontOptionsViewModel(x)).SetSelectedObject(FontOptions.Default.CloneByProto()));
 
         public void OnApplyCustomEntityExecute(FontOptions customValue)
         {
