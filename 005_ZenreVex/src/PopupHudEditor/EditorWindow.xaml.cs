@@ -152,6 +152,14 @@ namespace ZenreVex.PopupHudEditor
             }
         }
 
+        private void CellText_LostFocus(object sender, RoutedEventArgs e)
+        {
+            var textBox = (TextBox)sender;
+            var content = (TextCellContentViewModel)textBox.DataContext;
+            if (textBox.Text != (content.Text ?? ""))
+                content.SetText(textBox.Text);
+        }
+
         private void FiltersTree_MouseMove(object sender, MouseEventArgs e)
         {
             if (e.LeftButton == MouseButtonState.Pressed && (e.OriginalSource as FrameworkElement)?.DataContext is Filter filter)
