@@ -171,8 +171,7 @@ namespace CalsaLia
             // process ends.
             Telemetric.Main.Flush();
 
-            // Wait blocks until the dialog is closed. The helper can return no task, hence the
-            // null check.
+            // Wait blocks until the dialog is closed.
             DispatcherHelper.InvokeIfNotSTA(() =>
                 {
                     new CriticalErrorDialogWindow()
