@@ -40,6 +40,8 @@ namespace ZenreVex
             catch (Exception ex)
             {
                 LogSessions.Main.LogException("Loading failed", ex, Gurock.SmartInspect.Level.Fatal);
+                // The program closes next; the user is told why (the database dialog is out of reach).
+                System.Windows.MessageBox.Show("Loading failed: " + ex.Message);
                 return false;
             }
 

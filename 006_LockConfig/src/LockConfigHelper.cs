@@ -36,6 +36,7 @@ namespace LockConfig
             var filtersLocked = 0;
             var lockedFilters = new HashSet<int>();
             {
+                DirectoryHelper.CreateIfNotExists(PathsProvider.GetAbsoluteDir<Filter>());
                 var filterPaths = Directory.GetFiles(PathsProvider.GetAbsoluteDir<Filter>(), $"*{PathsProvider.GetExtension<Filter>()}", SearchOption.AllDirectories);
                 for (var i = 0; i < filterPaths.Length; i++)
                 {
@@ -78,6 +79,7 @@ namespace LockConfig
             var hudsLocked = 0;
             var lockedHuds = new HashSet<int>();
             {
+                DirectoryHelper.CreateIfNotExists(PathsProvider.GetAbsoluteDir<HudProfile>());
                 var hudPaths = Directory.GetFiles(PathsProvider.GetAbsoluteDir<HudProfile>(), $"*{PathsProvider.GetExtension<HudProfile>()}", SearchOption.AllDirectories);
                 for (var i = 0; i < hudPaths.Length; i++)
                 {
@@ -112,6 +114,7 @@ namespace LockConfig
             var popupsLocked = 0;
             var lockedPopups = new HashSet<int>();
             {
+                DirectoryHelper.CreateIfNotExists(PathsProvider.GetAbsoluteDir<PopupProfile>());
                 var popupPaths = Directory.GetFiles(PathsProvider.GetAbsoluteDir<PopupProfile>(), $"*{PathsProvider.GetExtension<PopupProfile>()}", SearchOption.AllDirectories);
                 for (var i = 0; i < popupPaths.Length; i++)
                 {

@@ -37,6 +37,11 @@ namespace LockConfig
                         default: throw new ArgumentException("unknown option " + args[i]);
                     }
                 }
+                // The filters are encrypted with a 32-byte key and a 16-byte IV: given together, or saved before.
+                if ((key == null) != (iv == null))
+                    throw new ArgumentException("--key and --iv go together");
+                if ((key ?? ConfigPacks.I.Key)?.Length != 32 || (iv ?? ConfigPacks.I.IV)?.Length != 16)
+                    throw new ArgumentException("a 32-byte key and a 16-byte IV are needed (--key, --iv)");
             }
             catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex is IndexOutOfRangeException)
             {
@@ -46,10 +51,10 @@ namespace LockConfig
             }
 
             // A key given here becomes the pack maker's setting; otherwise the saved one is used.
-            if (key != null || iv != null)
+            if (key != null)
             {
-                ConfigPacks.I.Key = key ?? ConfigPacks.I.Key;
-                ConfigPacks.I.IV = iv ?? ConfigPacks.I.IV;
+                ConfigPacks.I.Key = key;
+                ConfigPacks.I.IV = iv;
                 ConfigPacks.I.Save();
             }
 

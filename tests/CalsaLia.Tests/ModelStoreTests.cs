@@ -197,11 +197,30 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
-        public void LockConfigMainRefusesAMissingPackName()
+        public void LockConfigMainRefusesAMissingPackNameOrKeyBeforeMakingAnything()
         {
+            // A first run: no key saved.
+            ConfigPacks.I.Key = null;
+            ConfigPacks.I.IV = null;
+            var iv = Convert.ToBase64String(new byte[16]);
             Assert.NotEqual(0, LockConfig.Program.Main(new[] { "pk1" }));
             Assert.NotEqual(0, LockConfig.Program.Main(new[] { "pk1", "Pack", "--max-bb" }));
-            Assert.False(Directory.Exists(Path.Combine(root, "work", "pk1[]")));
+            Assert.Equal(2, LockConfig.Program.Main(new[] { "pk1", "Pack" }));
+            Assert.Equal(2, LockConfig.Program.Main(new[] { "pk1", "Pack", "--iv", iv }));
+            Assert.Equal(2, LockConfig.Program.Main(new[] { "pk1", "Pack", "--key", Convert.ToBase64String(new byte[5]), "--iv", iv }));
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(root, "work")));
+            Assert.False(File.Exists(ConfigPacks.FilePath));
+        }
+
+        [Fact]
+        public void LockConfigMainPacksADataFolderWithFiltersOnly()
+        {
+            new SaveLoadObjectProto().SaveObject(Path.Combine(PathsProvider.GetAbsoluteDir<Filter>(), "1" + PathsProvider.GetExtension<Filter>()), MakeFilter(1));
+            var key = Enumerable.Range(1, 32).Select(x => (byte)x).ToArray();
+
+            Assert.Equal(0, LockConfig.Program.Main(new[] { "pk1", "Pack", "--key", Convert.ToBase64String(key), "--iv", Convert.ToBase64String(new byte[16]) }));
+            Assert.Single(Directory.GetFiles(Path.Combine(root, "work", "Pack[pk1]") + PathsProvider.GetRelativeDir<Filter>()));
+            Assert.Equal(key, new ConfigPacks().Load().Key);
         }
     }
 }
