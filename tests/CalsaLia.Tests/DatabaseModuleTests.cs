@@ -1,5 +1,6 @@
 using System;
 using Common;
+using Npgsql;
 using Xunit;
 using ZenreVex.Database;
 using ZenreVex.RangeResearch;
@@ -35,6 +36,20 @@ namespace CalsaLia.Tests
             var players = Workflow.Get<PlayersRepository>();
             players.WaitUntilLoaded();
             Assert.Equal(0, players.PlayersCount);
+        }
+
+        [Fact]
+        public void DatabaseDialogOkSwitchesToANewDatabaseOrStaysOnAnError()
+        {
+            var old = ConfigDbServer.I.DatabaseName;
+            var name = "calsalia_" + Guid.NewGuid().ToString("N");
+            Assert.ThrowsAny<NpgsqlException>(() => DatabaseModule.SwitchDatabase(new ServerConnection { Host = "127.0.0.1", Port = 1, User = "postgres" }, name));
+            Assert.Equal(old, ConfigDbServer.I.DatabaseName);
+
+            DatabaseModule.SwitchDatabase(TestDatabase.Server, name);
+
+            Assert.Equal(0, DatabaseService.GetHandsCount());
+            Assert.Equal(name, new ConfigDbServer().Load().DatabaseName);
         }
     }
 }

@@ -61,15 +61,22 @@ namespace ZenreVex.Database
 			DatabasesComboBox.Text = text;
 		}
 
-		/// <summary>Saves the connection and the chosen database into ConfigDbServer.</summary>
+		/// <summary>Makes the chosen database where missing and saves it with the connection into ConfigDbServer.</summary>
 		private void OnOkClick(object sender, RoutedEventArgs e)
 		{
 			if (string.IsNullOrWhiteSpace(DatabasesComboBox.Text))
 				return;
 
-			ConfigDbServer.I.ServerConnection = serverConnection.GetModel();
-			ConfigDbServer.I.DatabaseName = DatabasesComboBox.Text.Trim();
-			ConfigDbServer.I.Save();
+			try
+			{
+				DatabaseModule.SwitchDatabase(serverConnection.GetModel(), DatabasesComboBox.Text.Trim());
+			}
+			catch (NpgsqlException ex)
+			{
+				LogSessions.Database.LogException("in DatabaseDialogWindow.OnOkClick", ex);
+				serverConnection.ErrorMsg = ex.Message;
+				return;
+			}
 			DialogResult = true;
 		}
 	}

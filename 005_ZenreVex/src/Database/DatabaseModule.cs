@@ -103,5 +103,28 @@ namespace ZenreVex.Database
       // thread.
       Telemetric.Main.TrackMetric(TeleMetrics.HandsInDatabaseTotal, DatabaseService.GetHandsCount());
     }
+
+    /// <summary>
+    /// The database dialog's OK: makes the database and its tables as the start does, then keeps the
+    /// server and database in ConfigDbServer; on an error the setting stays as it was.
+    /// </summary>
+    public static void SwitchDatabase(ServerConnection serverConnection, string databaseName)
+    {
+      var config = ConfigDbServer.I;
+      var old = (config.ServerConnection, config.DatabaseName);
+      (config.ServerConnection, config.DatabaseName) = (serverConnection, databaseName);
+      try
+      {
+        UpdateDbHelper.Update();
+        LargeObjectsTableHelper.CreateTableIfNotExists();
+      }
+      catch
+      {
+        (config.ServerConnection, config.DatabaseName) = old;
+        throw;
+      }
+
+      config.Save();
+    }
   }
 }
