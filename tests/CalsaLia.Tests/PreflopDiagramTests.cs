@@ -62,8 +62,12 @@ namespace CalsaLia.Tests
             Assert.Empty(page.RaiseColorRanges.Items);
 
             page.DoNotDisplayDoubleDiagramInHUD = true;
-            page.RaiseColorRanges.Add(new ColorRange { Range = new Range(0, 50), Color = "#FF112233" });
-            page.CallColorRanges.Add(new ColorRange { Range = new Range(50, double.PositiveInfinity), Color = "#FF445566" });
+            // The page's add and remove: a raise range added twice, the second removed; a call range.
+            page.AddRaiseColorRangeCommand.Execute(null);
+            page.AddRaiseColorRangeCommand.Execute(null);
+            page.RemoveColorRangeCommand.Execute(page.RaiseColorRanges.Items[1]);
+            page.RaiseColorRanges.Items[0].Range.Right = 50;
+            page.AddCallColorRangeCommand.Execute(null);
             page.CallColorRanges.Items[0].ColorPicker.SelectedColor = "#FF778899";
             page.ActionProfitRanges.Add(new ColorRange { Range = new Range(1, 2), Color = "#FFAABBCC" });
             Assert.Empty(ConfigPreflopDiagram.I.RaiseColorRanges);
@@ -73,6 +77,7 @@ namespace CalsaLia.Tests
             Assert.True(saved.DoNotDisplayDoubleDiagramInHUD);
             Assert.False(saved.DoNotDisplaySecondDiagramAtAll);
             Assert.Equal(new Range(0, 50), Assert.Single(saved.RaiseColorRanges).Range);
+            Assert.Equal(PreflopDiagramCellRenderData.DefaultRaiseColor, saved.RaiseColorRanges[0].Color);
             Assert.Equal("#FF778899", Assert.Single(saved.CallColorRanges).Color);
             Assert.Equal(double.PositiveInfinity, saved.CallColorRanges[0].Range.Right);
             Assert.Equal("#FFAABBCC", Assert.Single(saved.ActionProfitRanges).Color);

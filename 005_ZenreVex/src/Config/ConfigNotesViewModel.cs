@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Shapes;
 using ZenreVex.Common;
 using ZenreVex.DataView;
 
@@ -152,12 +155,13 @@ namespace ZenreVex.Config
 
         /// <summary>
         /// Not touched by SetModel or GetModel; it is display-only and never saved into
-        /// ConfigNotes.
+        /// ConfigNotes. Made on the first read: a sample note bound to this page, so it follows
+        /// each change.
         /// </summary>
         public FrameworkElement Preview
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
-            get { return preview; }
+            get { return preview ?? (preview = CreatePreview()); }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
@@ -167,5 +171,28 @@ namespace ZenreVex.Config
         }
 
         #endregion Properties
+
+        /// <summary>
+        /// A note as the settings draw it: the stat note marker, the date, the text and the
+        /// separator on the notes' background.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private FrameworkElement CreatePreview()
+        {
+            var marker = new Rectangle { Width = 5, Height = 5, HorizontalAlignment = HorizontalAlignment.Left };
+            var date = new TextBlock { Text = DateTime.Today.ToShortDateString() };
+            var text = new TextBlock { Text = "Calls 3-bets light, folds to c-bets.", TextWrapping = TextWrapping.Wrap };
+            var separator = new Border { Height = 1, Margin = new Thickness(0, 3, 0, 0) };
+            marker.SetBinding(Shape.FillProperty, "StatNoteMarkerBrush.SelectedColor");
+            date.SetBinding(TextBlock.FontSizeProperty, "DateFontSize");
+            date.SetBinding(TextBlock.ForegroundProperty, "DateForeground.SelectedColor");
+            text.SetBinding(TextBlock.FontSizeProperty, "NotesFontSize");
+            text.SetBinding(TextBlock.ForegroundProperty, "NotesForeground.SelectedColor");
+            separator.SetBinding(Border.BackgroundProperty, "SeparatorBrush.SelectedColor");
+
+            var root = new Border { DataContext = this, Padding = new Thickness(5), Margin = new Thickness(0, 10, 0, 0), Child = new StackPanel { Children = { marker, date, text, separator } } };
+            root.SetBinding(Border.BackgroundProperty, "Background.SelectedColor");
+            return root;
+        }
     }
 }

@@ -1,7 +1,11 @@
+using System.Windows.Input;
+using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.DataView;
 using ZenreVex.Model;
 using ZenreVex.Poker;
+using Range = ZenreVex.Common.Range;
 
 namespace ZenreVex.Config
 {
@@ -145,5 +149,16 @@ namespace ZenreVex.Config
                 RaisePropertyChanged("ActionProfitRanges");
             }
         }
+
+        /// <summary>
+        /// A new raise or call range covers every value in the action's plain colour, until the
+        /// user edits it; the preview follows the lists.
+        /// </summary>
+        public ICommand AddRaiseColorRangeCommand => new RelayCommand(() => RaiseColorRanges.Add(new ColorRange { Range = new Range(0, double.PositiveInfinity), Color = PreflopDiagramCellRenderData.DefaultRaiseColor }));
+
+        public ICommand AddCallColorRangeCommand => new RelayCommand(() => CallColorRanges.Add(new ColorRange { Range = new Range(0, double.PositiveInfinity), Color = PreflopDiagramCellRenderData.DefaultCallColor }));
+
+        /// <summary>Removes a range from the list it is in.</summary>
+        public ICommand RemoveColorRangeCommand => new RelayCommand<ColorRangeViewModel>(x => ((ListViewModel<ColorRange, ColorRangeViewModel>)x.Parent).RemoveItem(x));
     }
 }
