@@ -45,7 +45,8 @@ namespace ZenreVex.DataView
       return new MainPopupView
       {
         DataContext = new MainPopupViewModel(_data, _context),
-        Background = Popup.Background.ToBrush(),
+        // A popup profile made without a background colour has none.
+        Background = Popup.Background?.ToBrush(),
         TabsPlacement = Popup.TabsPlacement,
         TabStripPlacement = Popup.TabsPlacement == PopupTabsPlacement.None ? Dock.Top :
                             Popup.TabsPlacement == PopupTabsPlacement.LeftTop ? Dock.Left : Dock.Bottom,

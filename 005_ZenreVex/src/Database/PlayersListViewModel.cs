@@ -328,11 +328,11 @@ namespace ZenreVex.Database
 
 		public PlayersListViewModel()
 		{
+			this._updateFilteredPlayersLock = new SemaphoreSlim(1, 1);
+
 			InitializeRepositories();
 			InitializeSearchBox();
 			InitializeFilters();
-
-			this._updateFilteredPlayersLock = new SemaphoreSlim(1, 1);
 
 			_isProcessingStatiscsCleared = false;
 
