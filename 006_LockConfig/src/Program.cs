@@ -51,10 +51,10 @@ namespace LockConfig
             }
 
             // A key given here becomes the pack maker's setting; otherwise the saved one is used.
-            if (key != null)
+            if (key != null || iv != null)
             {
-                ConfigPacks.I.Key = key;
-                ConfigPacks.I.IV = iv;
+                ConfigPacks.I.Key = key ?? ConfigPacks.I.Key;
+                ConfigPacks.I.IV = iv ?? ConfigPacks.I.IV;
                 ConfigPacks.I.Save();
             }
 

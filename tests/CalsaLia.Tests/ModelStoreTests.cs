@@ -206,7 +206,7 @@ namespace CalsaLia.Tests
             Assert.NotEqual(0, LockConfig.Program.Main(new[] { "pk1" }));
             Assert.NotEqual(0, LockConfig.Program.Main(new[] { "pk1", "Pack", "--max-bb" }));
             Assert.Equal(2, LockConfig.Program.Main(new[] { "pk1", "Pack" }));
-            Assert.Equal(2, LockConfig.Program.Main(new[] { "pk1", "Pack", "--iv", iv }));
+            Assert.Equal(2, LockConfig.Program.Main(new[] { "pk1", "Pack", "--key", Convert.ToBase64String(new byte[32]) }));
             Assert.Equal(2, LockConfig.Program.Main(new[] { "pk1", "Pack", "--key", Convert.ToBase64String(new byte[5]), "--iv", iv }));
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(root, "work")));
             Assert.False(File.Exists(ConfigPacks.FilePath));
