@@ -6,6 +6,7 @@ using KellermanSoftware.CompareNetObjects;
 using Xunit;
 using ZenreVex;
 using ZenreVex.Common;
+using ZenreVex.DataModel;
 using ZenreVex.FilterEditor;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -110,18 +111,25 @@ namespace CalsaLia.Tests
             var dialog = new UserDialog();
             Workflow.RegisterInstance<IMultiEntityDialogService>(dialog);
 
-            dialog.Edit = x => ((BadgeViewModel)x).Name = "Fish";
+            dialog.Edit = x => { ((BadgeViewModel)x).Name = "Fish"; ((BadgeViewModel)x).Expression.Value = "[VPIP] > 40"; };
             var badge = Workflow.Get<IMultiEntityEditorService<Badge>>().Edit(null);
             Assert.Equal(1, badge.Id);
             Assert.Equal("Fish", new Repository<Badge>().ListObjects.Single().Name);
 
-            dialog.Edit = x => ((ExpressionStatViewModel)x).Name = "WTSD-WSD";
+            dialog.Edit = x => { ((ExpressionStatViewModel)x).Name = "WTSD-WSD"; ((ExpressionStatViewModel)x).Expression.Value = "[VPIP] - 10"; };
             var stat = Workflow.Get<IMultiEntityEditorService<ExpressionStat>>().Edit(null);
             dialog.Edit = x => ((ExpressionStatViewModel)x).Description = "edited";
             var edited = Workflow.Get<IMultiEntityEditorService<ExpressionStat>>().Edit(stat);
             Assert.Equal(stat.Id, edited.Id);
             Assert.Null(stat.Description);
             Assert.Equal("edited", new Repository<ExpressionStat>().ListObjects.Single().Description);
+
+            // What the editors set is kept: the cells show the stat's own value and the badge by its condition
+            // (stats are filters by name, in percent).
+            Workflow.Get<Repository<Filter>>().ListObjects.Add(new Filter { Id = stat.Id, Name = "VPIP" });
+            var data = new GameTypeStatData { FilterStatDatas = { [stat.Id] = new StatData { Cases = 1, Opportunities = 2 } } };
+            Assert.Equal(40, new Repository<ExpressionStat>().ListObjects.Single().Expression.GetValue(data));
+            Assert.True(new Repository<Badge>().ListObjects.Single().Hits(data));
 
             // Cancelled: nothing is saved.
             dialog.Confirm = false;

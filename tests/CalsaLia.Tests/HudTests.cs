@@ -127,6 +127,22 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void HudProfileChosenInTheMenuIsKeptForTheNextHand()
+        {
+            // A new installation lists the hands' game types (the HUD menu's and the settings' lists).
+            Assert.Equal(GameTypeHelper.GameTypeOptions.Select(x => x.Id), new ConfigGameTypes().Load().GameTypes.Select(x => x.Id));
+            Workflow.Get<Repository<HudProfile>>().ListObjects.Add(new HudProfile { Id = 2, Popup = new Popup(new StatPage[0]) });
+            var hand = new Hand { GameTypeOption = GameTypeHelper.GameTypeOptions[0] };
+
+            // The menu's switch saves the choice, then redraws the table's HUD, which needs a window (WPF) here.
+            Record.Exception(() => new TableHudManager(IntPtr.Zero, Rooms.PokerStars, null).OnProfileSwitched(hand.GameTypeOption, 2));
+
+            Assert.Equal(2, HudDataHelper.GetHudDataOnHandStart(hand, HandSources.Dynamic, null, LogSessions.Hud).HudProfile.Id);
+            Assert.Equal(2, new ConfigGameTypes().Load().GetHudProfileId(hand.GameType));
+            Assert.Equal(0, GameTypeHelper.GameTypeOptions[0].HudProfileId);
+        }
+
+        [Fact]
         public void HeroNameComesFromSettingsElseFromImportedHands()
         {
             var provider = HeronameProviderFactory.GetHeronameProvider(Rooms.Pacific);

@@ -8,13 +8,15 @@ using Common;
 using LicenseServer;
 using Xunit;
 using ZenreVex.Common;
+using ZenreVex.Hud;
+using ZenreVex.Poker;
 
 namespace CalsaLia.Tests
 {
     public class LicenseClientTests
     {
         [Fact]
-        public async Task StartRequestsGetRefusalsFromTheStandInServer()
+        public async Task StartAndTableTitleRequestsGetRefusalsFromTheStandInServer()
         {
             using (var server = new RefusingLicenseServer(0))
             {
@@ -28,6 +30,16 @@ namespace CalsaLia.Tests
                 Assert.Null(LicenseProvider.LicenseInfoAnswer.SubscriptionInfo(LicenseProvider.Decryptor));
                 Assert.Null(LicenseProvider.LicenseInfoAnswer.PurchasedPacksInfo(LicenseProvider.Decryptor));
                 Assert.Same(LicenseProvider.Decryptor, Workflow.Get<IEncryptedMessageSender>().Decryptor);
+
+                // A live tournament whose title no parser reads: the server tells its buy-in and limits, and the
+                // stand-in refuses, so its hand (and HUD) is dropped; a cash table isn't asked about.
+                var seats = string.Join("\u001E", "0\u001DHero\u001D1500\u001D2\u001D1", "1\u001DBob\u001D1500\u001D0\u001D1");
+                var sequence = new DynamicMessagesReceiver(null).OnMessage(string.Join("\u001F", "StartHand", "77", "4242", "10", "20", "0", "9", seats), SideSoftware.StarsHelper);
+                var manager = new HandFromMessageManager(Rooms.PokerStars, SideSoftware.StarsHelper, null, null, null);
+                manager.GetWindowTitle = hwnd => "Tournament 3070010301 Table 1 - Blinds 10/20 - No Limit Hold'em";
+                Assert.Null(manager.GetHand(sequence));
+                manager.GetWindowTitle = hwnd => "Sirius - $0.01/$0.02 USD - No Limit Hold'em";
+                Assert.Equal("Sirius", manager.GetHand(sequence).TableName);
             }
         }
 

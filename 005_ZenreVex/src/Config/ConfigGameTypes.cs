@@ -17,8 +17,11 @@ namespace ZenreVex.Config
         public static ConfigGameTypes I { get { return _i ?? (_i = new ConfigGameTypes().Load()); } }
         private static ConfigGameTypes _i;
 
-        [ProtoMember(1)]
-        public List<GameTypeOption> GameTypes = new List<GameTypeOption>();
+        /// <summary>
+        /// A new installation starts with the hands' game types (GameTypeHelper); a saved list replaces them.
+        /// </summary>
+        [ProtoMember(1, OverwriteList = true)]
+        public List<GameTypeOption> GameTypes = GameTypeHelper.GameTypeOptions.Select(x => x.CloneByProto()).ToList();
 
         [ProtoMember(2)]
         public List<GameTypeOption> PreviousGameTypesInHud = new List<GameTypeOption>();

@@ -106,12 +106,12 @@ namespace ZenreVex.DataView
 			// is not attached.
 			isCandidate = statContext.IsRestrictionsApllied && filter != null &&
 			              (filter.DependsOnBoard() || filter.DependsOnHoleCardsPs());
-			var newStatData = isCandidate
+			// A locked filter without its pack is shown, and coloured, as a cell with no data.
+			var newStatData = isCandidate || filter != null && filter.IsLocked && !context.IsPackPurchased(filter.PackId)
 				? null
 				: data.GameTypeStatData?.GetStatData(statCellContent.EntityId);
 
-			if (newStatData != null && filter != null &&
-			    (!filter.IsLocked || context.IsPackPurchased(filter.PackId)))
+			if (newStatData != null && filter != null)
 			{
 				// The value is dimmed only below MaxOppsToEnableStatOpacity. For example, with a
 				// threshold of 10, a stat seen 4 times is drawn at StatOpacityInCaseOfSmallSample.

@@ -11,8 +11,8 @@ namespace ZenreVex.DataView
     /// <summary>
     /// A popup of the model as a logical tree: a tab per stat page; on a page each item at its
     /// bounds, framed by its border; stats tables as grids of cells. Cells and items show stats
-    /// (FilterCellContentViewLogical), texts, notes containers and nested popups; other contents
-    /// are drawn by the HUD's own logicals.
+    /// (FilterCellContentViewLogical), expression stats, badges, preflop and postflop diagrams,
+    /// texts, notes containers and nested popups; other contents are drawn by the HUD's own logicals.
     /// </summary>
     public class PopupViewLogical : FrameworkElementLogical
     {
@@ -46,7 +46,7 @@ namespace ZenreVex.DataView
         private FrameworkElementLogical GetPageLogical(StatPage page)
         {
             var canvas = new GridLogical();
-            foreach (var item in page.Items.Where(x => !x.IsDisplayOptionsHidden))
+            foreach (var item in page.Items)
             {
                 var content = GetContentLogical(item.Content, 0, 0, 1, 1);
                 if (content == null)
@@ -72,6 +72,8 @@ namespace ZenreVex.DataView
             {
                 case StatsTable table:
                     return GetTableLogical(table);
+                case StatCellContent<ExpressionStat> expressionStat:
+                    return new ExpressionStatCellContentViewLogical(expressionStat, data);
                 case StatCellContent statCellContent:
                     return new FilterCellContentViewLogical(statCellContent, data, context, row, column, rowSpan, columnSpan);
                 case TextCellContent textCellContent:
@@ -80,6 +82,12 @@ namespace ZenreVex.DataView
                     return new NotesContainerViewLogical(notesContainer, data, context, double.NaN);
                 case Popup popup:
                     return new PopupViewLogical(popup, data, context);
+                case PreflopDiagramOptions preflopDiagram:
+                    return new PreflopDiagramViewLogical(preflopDiagram, data, context);
+                case PostflopDiagramCellContent postflopDiagram:
+                    return new PostflopDiagramViewLogical(postflopDiagram, data);
+                case BadgeCellContent badge:
+                    return new BadgeCellContentViewLogical(badge, data);
                 default:
                     return null;
             }
@@ -97,7 +105,7 @@ namespace ZenreVex.DataView
             for (var i = 0; i < columns; i++)
                 grid.ColumnDefinitions.Add(new ColumnDefinitionLogical { Width = 1, GridUnitType = GridUnitType.Auto });
 
-            foreach (var cell in table.Cells.Where(x => !x.IsDisplayOptionsHidden))
+            foreach (var cell in table.Cells)
             {
                 var content = GetContentLogical(cell.Content, cell.Row, cell.Column, cell.RowSpan, cell.ColumnSpan);
                 if (content == null)

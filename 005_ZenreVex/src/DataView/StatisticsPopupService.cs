@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows;
 using Common;
 using ZenreVex.Common;
-using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
@@ -32,9 +31,9 @@ namespace ZenreVex.DataView
             var context = (statisticsViewContext ?? new StatisticsViewContext()).Clone();
             context.IsMainPopup = true;
             context.IsHud = false;
-            // The editor's preview brings its own profile; otherwise the game type's popup profile.
+            // The editor's preview brings its own profile; otherwise the game type's popup profile, as the HUD takes it.
             var popupProfile = statisticsViewContext?.PopupProfile ??
-                               MultyEntityExtensions.GetEntity<PopupProfile>(ConfigGameTypes.I.GetPopupProfileId(gameTypeOption.GameType));
+                               Workflow.Get<IProfileForGametypeProvider>().GetPopupProfile(gameTypeOption.GameType);
             if (popupProfile == null)
                 return null;
             context.PopupProfile = popupProfile;

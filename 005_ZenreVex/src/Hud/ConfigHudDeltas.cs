@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Common;
+using ProtoBuf;
+using ProtoBuf.Meta;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Model;
@@ -14,9 +16,19 @@ namespace ZenreVex.Hud {
 	/// kept for the process.
 	/// </summary>
 	[Serializable]
+	[ProtoContract]
 	public class ConfigHudDeltas:SingleFileObject<ConfigHudDeltas> {
 		private static ConfigHudDeltas configHudDeltas = null;
-		public List<HudUserDelta> HudUserDeltas;
+		[ProtoMember(1)]
+		public List<HudUserDelta> HudUserDeltas = new List<HudUserDelta>();
+
+		/// <summary>
+		/// HudUserDelta.Delta is a WPF Point: its X and Y are registered as ModelModule.LoadProtoMetadata registers
+		/// IntRect's, here because the model store also runs without WPF.
+		/// </summary>
+		static ConfigHudDeltas() {
+			RuntimeTypeModel.Default.Add(typeof(Point), false).Add("X", "Y");
+		}
 		public static ConfigHudDeltas I {
 			get {
 				return configHudDeltas ?? (configHudDeltas = new ConfigHudDeltas().Load());

@@ -25,6 +25,8 @@ namespace ZenreVex.Hud
         private readonly IDynamicHandHelper _dynamicHandHelper;
         private long _heronameGameNumber;
         private string _heroname;
+        private string _serverTitle;
+        private TableTitleData _serverTitleData;
 
         /// <summary>
         /// Reads a table window's title.
@@ -85,7 +87,11 @@ namespace ZenreVex.Hud
                 DynamicMessage = sequence
             };
 
-            SetTitleData(hand, title);
+            if (!SetTitleData(hand, title))
+            {
+                LogSessions.Hud.LogWarning("Out of the licence limits: " + title);
+                return null;
+            }
 
             // The provider is asked once a hand (reading the client's windows can take a while), not once a message.
             if (start.Heroname == null && _heronameGameNumber != start.GameNumber)
@@ -159,10 +165,14 @@ namespace ZenreVex.Hud
             return hand;
         }
 
-        private void SetTitleData(Hand hand, string title)
+        /// <summary>
+        /// False for a tournament whose title no parser reads when the licence server does not answer that it is
+        /// within the licence limits: such a table gets no HUD.
+        /// </summary>
+        private bool SetTitleData(Hand hand, string title)
         {
             if (string.IsNullOrEmpty(title))
-                return;
+                return true;
 
             TableTitleData data = _tableTitleDataHelper?.GetData(title);
             if (data != null)
@@ -176,7 +186,7 @@ namespace ZenreVex.Hud
                 hand.IsPotLimit = data.IsPotLimit;
                 if (data.IsTourney)
                     hand.TournamentInfo = new HandTournamentInfo { BuyIn = data.BuyIn ?? 0 };
-                return;
+                return true;
             }
 
             // Rooms without a title parser: "Name - stakes - game", as PokerStars and Pacific title their tables.
@@ -188,8 +198,36 @@ namespace ZenreVex.Hud
             hand.IsPotLimit = title.Contains("Pot Limit");
             hand.IsLimit = title.Contains("Limit") && !title.Contains("No Limit") && !hand.IsPotLimit;
             hand.IsCap = title.Contains("Cap");
-            if (hand.IsTourney)
-                hand.TournamentInfo = new HandTournamentInfo();
+            if (!hand.IsTourney)
+                return true;
+
+            // The buy-in is not in the title: the licence server tells it, and whether it is within the limits.
+            var answer = GetServerTitleData(title);
+            if (answer == null || answer.IsOutOfLicenseLimits)
+                return false;
+            hand.TournamentInfo = new HandTournamentInfo { BuyIn = answer.BuyIn ?? 0 };
+            return true;
+        }
+
+        /// <summary>
+        /// The licence server's answer for the title (asked once per title), null when there is none.
+        /// </summary>
+        private TableTitleData GetServerTitleData(string title)
+        {
+            if (title == _serverTitle)
+                return _serverTitleData;
+            _serverTitle = title;
+            try
+            {
+                _serverTitleData = Workflow.Get<IEncryptedMessageSender>()
+                    .RequestAsync(new TableTitleDataRequest { TableTitle = title, RoomId = (int)_room }).GetAwaiter().GetResult();
+            }
+            catch (Exception e)
+            {
+                LogSessions.Hud.LogException("TableTitleDataRequest", e);
+                _serverTitleData = null;
+            }
+            return _serverTitleData;
         }
     }
 }

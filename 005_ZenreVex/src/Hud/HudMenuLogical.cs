@@ -10,8 +10,8 @@ using ZenreVex.Model;
 namespace ZenreVex.Hud
 {
 	/// <summary>
-	/// Floating HUD menu that builds its own view and shares drag offsets with other menus whose
-	/// HudDeltaParams are equal.
+	/// Floating HUD menu that builds its own view, keeps its drag offset in ConfigHudDeltas and shares it with other
+	/// menus whose HudDeltaParams are equal.
 	/// </summary>
 	public class HudMenuLogical : FrameworkElementLogical
 	{
@@ -47,7 +47,7 @@ namespace ZenreVex.Hud
 			MovingHelper.SetPublishBoolEventContinuosly(hudMenuView, true);
 			MovingHelper.AddMovedHandler(hudMenuView, OnMenuMoved);
 
-			return hudMenuView;
+			return SetProperties(hudMenuView);
 		}
 
 		private void OnMenuMoved(object sender, MovingHelper.MovedEventArgs args)
@@ -56,6 +56,10 @@ namespace ZenreVex.Hud
 			// Delta is stored as a fraction of the table area so other tables of different sizes
 			// can apply it; e.g. a 40 px drag on an 800 px wide grid publishes 0.05.
 			Point delta = new Point(args.Delta.X / tableArea.ActualWidth, args.Delta.Y / tableArea.ActualHeight);
+			// Kept, as the HUD's items keep theirs, so that the next hand places the menu where it was dropped.
+			ConfigHudDeltas.I.ShiftDelta(HudDeltaParams, delta);
+			ConfigHudDeltas.I.Save();
+			Margin = ((FrameworkElement)sender).Margin;
 
 			Workflow.EventAggregator
 				.GetEvent<HudMenuMoved>()

@@ -3,17 +3,29 @@ using ZenreVex.Poker;
 using System;
 using System.Runtime.CompilerServices;
 using System.Windows;
+using ProtoBuf;
 
 namespace ZenreVex.Hud
 {
+    /// <summary>
+    /// Delta is a WPF Point, whose X and Y ConfigHudDeltas registers.
+    /// </summary>
+    [ProtoContract]
     public class HudUserDelta
     {
+        [ProtoMember(1)]
         public Rooms Room;
+        [ProtoMember(2)]
         public GameType GameType;
+        [ProtoMember(3)]
         public int TableSize;
+        [ProtoMember(4)]
         public int SeatNmb;
+        [ProtoMember(5)]
         public Point Delta;
+        [ProtoMember(6)]
         public Guid ElementGuid;
+        [ProtoMember(7)]
         public bool IsReplayer;
 
         [MethodImpl(MethodImplOptions.NoInlining)]

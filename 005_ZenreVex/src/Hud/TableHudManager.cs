@@ -481,7 +481,11 @@ namespace ZenreVex.Hud
 
       public void OnProfileSwitched(GameTypeOption gameType, int profileId)
       {
-         gameType.HudProfileId = profileId;
+         // Kept in the saved game type that the next hands read (the hand's own entry is GameTypeHelper's).
+         var saved = ConfigGameTypes.I.GameTypes.FirstOrDefault(x => x.GameType.Equals(gameType.GameType));
+         if (saved == null)
+            ConfigGameTypes.I.GameTypes.Add(saved = new GameTypeOption { Id = gameType.Id, GameType = gameType.GameType });
+         saved.HudProfileId = profileId;
          ConfigGameTypes.I.RequiresProfilesDialog = true;
          ConfigGameTypes.I.Save();
 

@@ -3,14 +3,30 @@ using ZenreVex.Common;
 
 namespace ZenreVex.Model
 {
+    /// <summary>
+    /// A badge cell shows the badge's name for a player whose stats meet its condition.
+    /// </summary>
     [ProtoContract]
     public class Badge : MultiEntity
     {
+        [ProtoMember(1)]
+        public StatisticalExpression Condition = new StatisticalExpression();
+
+        public bool Hits(DataModel.GameTypeStatData data)
+        {
+            var value = Condition?.GetValue(data) ?? double.NaN;
+            return !double.IsNaN(value) && value != 0;
+        }
     }
 
+    /// <summary>
+    /// A stat of its own: the value of its expression over the player's stats.
+    /// </summary>
     [ProtoContract]
     public class ExpressionStat : MultiEntity
     {
+        [ProtoMember(1)]
+        public StatisticalExpression Expression = new StatisticalExpression();
     }
 
     [ProtoContract]

@@ -43,6 +43,18 @@ namespace ZenreVex.Model
             }
         }
 
+        /// <summary>
+        /// The value for a player's statistics of a game type: each stat is the percent of the filter of that name
+        /// (NaN without opportunities or such a filter); NaN when Value does not parse.
+        /// </summary>
+        public double GetValue(DataModel.GameTypeStatData data)
+        {
+            string error;
+            var compiled = Compile(null, false, out error);
+            return compiled == null ? double.NaN
+                : compiled(name => data?.GetStatData(RangeResearch.RangeReportBuilder.FindFilter(name)?.Id ?? 0)?.StatValueDouble() ?? double.NaN);
+        }
+
         private class Parser
         {
             private readonly string text;
