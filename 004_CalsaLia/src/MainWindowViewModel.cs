@@ -89,6 +89,7 @@ namespace CalsaLia
             {
                 using (var import = new LightManualImportHelper(observer))
                     import.ImportFromFiles(dialog.FileNames);
+                new BuildStatsHelper(Workflow.Get<PsdCache>(), Workflow.Get<UnbuiltHandsProvider>()).BuildUnbuiltHands();
             });
             Status = $"{observer.HandsImportedCount} {ZenreVex.Properties.MainWindow.Hands}, {observer.DuplicatesCount} {ZenreVex.Properties.MainWindow.Duplicates}";
         }

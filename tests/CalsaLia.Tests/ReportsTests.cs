@@ -46,7 +46,7 @@ namespace CalsaLia.Tests
             Workflow.RegisterInstance<IRegHelper>(null);
             OwnDatabaseFixture.RegisterLicenseSender();
 
-            // Import the file, then build the stored hands' statistics as auto-import does.
+            // Import the file, then build the hands not built yet, as the main window's import does.
             // A file of its own: the import skips files it has seen.
             var file = Path.Combine(Path.GetTempPath(), "calsalia-reports-" + Guid.NewGuid().ToString("N") + ".txt");
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", "stars_reports.txt"), file);
@@ -54,12 +54,7 @@ namespace CalsaLia.Tests
                 Assert.Equal(4, helper.ImportFromFiles(new[] { file }));
             var cache = new PsdCache();
             Workflow.RegisterInstance(cache);
-            var build = new BuildStatsHelper(cache, new UnbuiltHandsProvider());
-            foreach (var hand in new UnbuiltHandsProvider().GetUnbuiltHands(0).ToList())
-            {
-                hand.Process(null);
-                build.HandleHand(hand);
-            }
+            new BuildStatsHelper(cache, new UnbuiltHandsProvider()).BuildUnbuiltHands();
         }
 
         private static async Task<ReportsViewModel> HerosReports()

@@ -15,12 +15,13 @@ namespace CalsaLia.Tests
 {
     /// <summary>
     /// The statistics build: processed hands through BuildStatsHelper.HandleHand into PsdCache, with
-    /// filters for a preflop call, a preflop raise and a call facing a raise, unlicensed (free limits).
+    /// filters for a preflop call, a raise first in, VPIP (call or raise in one row), any action facing
+    /// a raise and a villain's raise, unlicensed (free limits).
     /// </summary>
     [Collection("Database")]
-    public class StatisticsBuildTests
+    public class StatisticsBuildTests : TempStoreTest
     {
-        private const int CallId = 1, RaiseId = 2, CallVsRaiseId = 3, VillainRaisesId = 4;
+        private const int CallId = 1, RfiId = 2, AnyVsRaiseId = 3, VillainRaisesId = 4, VpipId = 5;
 
         public StatisticsBuildTests(OwnDatabaseFixture fixture)
         {
@@ -31,9 +32,12 @@ namespace CalsaLia.Tests
             var filters = new Repository<Filter>();
             filters.ListObjects.Clear();
             filters.ListObjects.Add(Preflop(CallId, Players(ActionTypes.Call)));
-            filters.ListObjects.Add(Preflop(RaiseId, Players(ActionTypes.Raise)));
-            filters.ListObjects.Add(Preflop(CallVsRaiseId, new ActionInFilter { Type = ActionTypes.Raise }, Players(ActionTypes.Call)));
+            filters.ListObjects.Add(Preflop(RfiId, Players(ActionTypes.Raise)));
+            var any = Players(ActionTypes.None);
+            any.Row = 1;
+            filters.ListObjects.Add(Preflop(AnyVsRaiseId, new ActionInFilter { Type = ActionTypes.Raise }, any));
             filters.ListObjects.Add(Preflop(VillainRaisesId, new ActionInFilter { Type = ActionTypes.Raise }));
+            filters.ListObjects.Add(Preflop(VpipId, Players(ActionTypes.Call), Players(ActionTypes.Raise)));
             Workflow.RegisterInstance(filters);
             var groups = new Repository<FilterGroup>();
             groups.ListObjects.Clear();
@@ -78,18 +82,21 @@ namespace CalsaLia.Tests
             helper.HandleHand(hand1);
             helper.HandleHand(Processed("stars_hu_2.txt", 2));
 
-            // Hand 1: Alice raises, Hero calls the raise; hand 2: Hero limps, Alice checks.
+            // Hand 1: Alice raises, Hero calls the raise; hand 2: Hero limps, Alice checks. A filter's
+            // opportunity is reaching its last row with the rows before matched, by the player (by another
+            // for a villain's row); its case is where Filter.Hits holds.
             var alice = cache.GetItem("Alice".ToNicknameRoom(Rooms.PokerStars));
             var hero = cache.GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
-            Assert.Equal((0, 2), CasesOpps(alice, CallId, hand1));
-            Assert.Equal((1, 2), CasesOpps(alice, RaiseId, hand1));
-            Assert.Equal((0, 0), CasesOpps(alice, CallVsRaiseId, hand1));
-            Assert.Equal((2, 2), CasesOpps(hero, CallId, hand1));
-            Assert.Equal((0, 2), CasesOpps(hero, RaiseId, hand1));
-            Assert.Equal((1, 1), CasesOpps(hero, CallVsRaiseId, hand1));
-            // Without a player's action every hand is an opportunity.
-            Assert.Equal((1, 2), CasesOpps(hero, VillainRaisesId, hand1));
-            Assert.Equal((0, 2), CasesOpps(alice, VillainRaisesId, hand1));
+            Assert.Equal((0, 1), CasesOpps(alice, CallId, hand1));
+            Assert.Equal((1, 1), CasesOpps(alice, RfiId, hand1));
+            Assert.Equal((1, 1), CasesOpps(alice, VpipId, hand1));
+            Assert.Equal((0, 0), CasesOpps(alice, AnyVsRaiseId, hand1));
+            Assert.Equal((1, 1), CasesOpps(hero, CallId, hand1));
+            Assert.Equal((0, 1), CasesOpps(hero, RfiId, hand1));
+            Assert.Equal((1, 1), CasesOpps(hero, VpipId, hand1));
+            Assert.Equal((1, 1), CasesOpps(hero, AnyVsRaiseId, hand1));
+            Assert.Equal((1, 1), CasesOpps(hero, VillainRaisesId, hand1));
+            Assert.Equal((0, 1), CasesOpps(alice, VillainRaisesId, hand1));
             Assert.Equal(2, hero.TotalHandsCount);
             Assert.Equal(2, hero.GetGameTypeDateOrCreate(hand1.GameTypeOption.Id).HandsCount);
             Assert.Equal(2, hero.HandsData.Count);
@@ -99,8 +106,49 @@ namespace CalsaLia.Tests
             // The flush stores the statistics; a new cache reads them back.
             cache.FlushAllItems();
             var stored = new PsdCache().GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
-            Assert.Equal((2, 2), CasesOpps(stored, CallId, hand1));
+            Assert.Equal((1, 1), CasesOpps(stored, CallId, hand1));
             Assert.Equal(2, stored.TotalHandsCount);
+        }
+
+        [Fact]
+        public void FilterEditedAfterHandsWereCountedCountsTheNextHandsByItsNewForm()
+        {
+            var cache = new PsdCache();
+            var helper = new BuildStatsHelper(cache, new UnbuiltHandsProvider());
+            var hand = Processed("stars_hu_2.txt", 2);
+            helper.HandleHand(hand);
+
+            // Saved as the editor saves: Hero's limp no longer hits the filter.
+            MultyEntityExtensions.SaveEntity(Preflop(CallId, Players(ActionTypes.Raise)));
+            helper.HandleHand(Processed("stars_hu_2.txt", 3));
+
+            Assert.Equal((1, 2), CasesOpps(cache.GetItem("Hero".ToNicknameRoom(Rooms.PokerStars)), CallId, hand));
+        }
+
+        [Fact]
+        public void ManualImportBuildsTheStatisticsOfItsPlayersOnce()
+        {
+            Workflow.RegisterInstance(new CheckDuplicates());
+            Workflow.RegisterInstance<IRegHelper>(null);
+            var players = new PlayersRepository();
+            players.Load();
+            Workflow.RegisterInstance(players);
+            Directory.CreateDirectory(Root);
+            var file = Path.Combine(Root, "hands.txt");
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", "stars_reports.txt"), file);
+
+            // As the main window's "Import files...": the import, then the build of the hands not built.
+            using (var import = new LightManualImportHelper(new LightImportObserver()))
+                import.ImportFromFiles(new[] { file });
+            new BuildStatsHelper(new PsdCache(), new UnbuiltHandsProvider()).BuildUnbuiltHands();
+            new BuildStatsHelper(new PsdCache(), new UnbuiltHandsProvider()).BuildUnbuiltHands();
+
+            // Stored once; Hero raised first in the second hand (6-max: game type 2).
+            var hero = new PsdCache().GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
+            Assert.Equal(4, hero.TotalHandsCount);
+            Assert.Equal(1, hero.GetFilterStatData(RfiId, 2).Cases);
+            Assert.Equal(4, DatabaseService.GetBuiltHandsCount());
+            Assert.Equal(3, players.PlayersCount);
         }
 
         [Fact]

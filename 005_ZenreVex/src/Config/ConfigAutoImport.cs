@@ -41,7 +41,7 @@ namespace ZenreVex.Config
 
         /// <summary>
         /// The service of the side tracker's database (SideDatabaseName on the program's database
-        /// server), found on first use; its Value is null when that database is no tracker's. One
+        /// server), found on first read; null when there is no name or that database is no tracker's. One
         /// service is kept while the name stays, so that it remembers the hands already read.
         /// </summary>
         public Lazy<ISideTrackerService> SideTrackerService
@@ -55,7 +55,7 @@ namespace ZenreVex.Config
                     _sideTrackerService = new Lazy<ISideTrackerService>(() => databaseName == null ? null : SideTrackersHelper.GetSideTrackerService(ConfigDbServer.I.ServerConnection, databaseName));
                 }
 
-                return _sideTrackerService;
+                return _sideTrackerService.Value == null ? null : _sideTrackerService;
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Common;
 using ZenreVex.Common;
@@ -129,9 +130,10 @@ namespace ZenreVex.Database
 			}
 		}
 
-		/// <summary>Writes the players added and changed since the last flush.</summary>
+		/// <summary>Writes the players added and changed since the last flush; the added ones go to PlayersRepository.</summary>
 		public void FlushChanges()
 		{
+			List<NicknameRoom> added;
 			lock (players)
 			{
 				var insert = new InsertPlayersCash();
@@ -143,9 +145,11 @@ namespace ZenreVex.Database
 
 				insert.Execute();
 				update.Execute();
+				added = newPlayers.Select(x => new NicknameRoom(x.Nickname, x.Room)).ToList();
 				newPlayers.Clear();
 				changedPlayers.Clear();
 			}
+			Workflow.Get<PlayersRepository>()?.Add(added);
 		}
 
 		private static void Add(PlayerBaseStatsData from, PlayerBaseStatsData to)

@@ -91,6 +91,28 @@ namespace ZenreVex.Database
 			Workflow.EventAggregator.GetEvent<PlayersrRepositoryReloaded>().Publish(null);
 		}
 
+		/// <summary>
+		/// Adds the players that an import wrote to the table players (PlayersBaseStatsRepository.FlushChanges)
+		/// and are not known yet, without statistics stored.
+		/// </summary>
+		public void Add(List<NicknameRoom> added)
+		{
+			List<PlayerHandsData> list;
+			int count;
+			lock (loaded)
+			{
+				var known = new HashSet<NicknameRoom>(players.Select(x => x.Player));
+				list = added.Where(known.Add).Select(x => new PlayerHandsData { Player = x }).ToList();
+				players.AddRange(list);
+				count = players.Count;
+			}
+			if (list.Count == 0)
+				return;
+
+			list.ForEach(x => PlayerChanged?.Invoke(x));
+			PlayersCountChanged?.Invoke(this, count);
+		}
+
 		/// <summary>Returns when the first load has ended.</summary>
 		public void WaitUntilLoaded()
 		{

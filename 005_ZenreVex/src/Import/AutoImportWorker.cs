@@ -245,7 +245,7 @@ namespace ZenreVex.Import
 					RestartWorker();
 			}
 
-			if (ConfigAutoImport.I.EnableImportFromSideTracker && ConfigAutoImport.I.SideTrackerService.Value != null)
+			if (ConfigAutoImport.I.EnableImportFromSideTracker && ConfigAutoImport.I.SideTrackerService != null)
 				Telemetric.SetContextProperty(TeleProperties.SideTrackerDatabase, ConfigAutoImport.I.SideTrackerService.Value.GetSideTracker());
 		}
 

@@ -301,15 +301,45 @@ namespace ZenreVex.Import
         public void SaveProgress()
         {
             // Nothing is written until a hand passing the license check has been imported; the
-            // built count is then added to the stored total and reset so it is never counted
-            // twice.
+            // stored progress then goes up to the highest built hand id (the hands are numbered in
+            // the order stored, so it counts the hands built or passed over), whatever hands the
+            // license or a failure skipped before it.
             if (MaxImportedHandId <= 0)
             {
                 return;
             }
 
-            DatabaseService.IncrementValue(DatabaseService.BuiltHandsCountKey, this.HandsBuiltCount);
+            if (MaxImportedHandId > DatabaseService.GetBuiltHandsCount())
+            {
+                DatabaseService.SetValue(DatabaseService.BuiltHandsCountKey, MaxImportedHandId);
+            }
+
             HandsBuiltCount = 0;
+        }
+
+        /// <summary>
+        /// Builds the stored hands after the last built one (SaveProgress), as auto-import builds its
+        /// own, then stores the statistics they changed and saves the progress: the manual import's
+        /// hands get their statistics so.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void BuildUnbuiltHands()
+        {
+            var regHelper = Workflow.Get<IRegHelper>();
+            foreach (var hand in this.handsProvider.GetUnbuiltHands(DatabaseService.GetBuiltHandsCount()))
+            {
+                try
+                {
+                    hand.Process(regHelper);
+                    this.HandleHand(hand, false, true);
+                }
+                catch (HandProcessingException) { }
+                catch (HandHandlingException) { }
+            }
+
+            this.PsdCache.FlushChangedByAutoImport();
+            this.SaveProgress();
+            this.tournamentInfoRepository.Save();
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

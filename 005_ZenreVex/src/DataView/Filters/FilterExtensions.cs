@@ -10,12 +10,20 @@ namespace ZenreVex.DataView.Filters
     public static class FilterExtensions
     {
         /// <summary>
-        /// Whether the player's last action in the filter (the decision FilterCheckProxy checks:
-        /// the last player's action over the streets in order) is a raise.
+        /// The player's last action in the filter: the last player's action over the streets in order
+        /// (FilterCheckProxy's LastHerosActionTypeInFilter).
+        /// </summary>
+        public static ActionInFilter GetLastPlayersAction(this Filter filter)
+        {
+            return filter.Streets.OrderBy(x => x.Street).SelectMany(x => x.Actions.Where(a => a.IsPlayersAction)).LastOrDefault();
+        }
+
+        /// <summary>
+        /// Whether the player's last action in the filter is a raise.
         /// </summary>
         public static bool IsLastPlayersActionRaise(this Filter filter)
         {
-            var decision = filter.Streets.OrderBy(x => x.Street).SelectMany(x => x.Actions.Where(a => a.IsPlayersAction)).LastOrDefault();
+            var decision = filter.GetLastPlayersAction();
             return decision != null && decision.Type == ActionTypes.Raise;
         }
     }

@@ -60,6 +60,8 @@ namespace ZenreVex.Model
             var path = GetPath(obj);
             if (File.Exists(path))
                 File.Delete(path);
+
+            Workflow.EventAggregator.GetEvent<MultiEntityDeleted<T>>().Publish(obj);
         }
 
         private static string GetPath(T obj)
@@ -69,6 +71,10 @@ namespace ZenreVex.Model
     }
 
     public class MultiEntitySaved<T> : Microsoft.Practices.Prism.Events.CompositePresentationEvent<T>
+    {
+    }
+
+    public class MultiEntityDeleted<T> : Microsoft.Practices.Prism.Events.CompositePresentationEvent<T>
     {
     }
 }
