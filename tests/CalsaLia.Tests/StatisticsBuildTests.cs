@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using ClientServerCommon;
 using Common;
 using Xunit;
@@ -134,20 +135,22 @@ namespace CalsaLia.Tests
             players.Load();
             Workflow.RegisterInstance(players);
             Directory.CreateDirectory(Root);
-            var file = Path.Combine(Root, "hands.txt");
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", "stars_reports.txt"), file);
+            var files = new[] { "stars_reports.txt", "stars_cash_3bet.txt" }.Select(x => Path.Combine(Root, x)).ToArray();
+            foreach (var file in files)
+                File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", Path.GetFileName(file)), file);
 
             // As the main window's "Import files...": the import, then the build of the hands not built.
             using (var import = new LightManualImportHelper(new LightImportObserver()))
-                import.ImportFromFiles(new[] { file });
+                import.ImportFromFiles(files);
             new BuildStatsHelper(new PsdCache(), new UnbuiltHandsProvider()).BuildUnbuiltHands();
             new BuildStatsHelper(new PsdCache(), new UnbuiltHandsProvider()).BuildUnbuiltHands();
 
-            // Stored once; Hero raised first in the second hand (6-max: game type 2).
+            // Stored once; Hero raised first in one hand and 3-bet in another (3 players: game type 2).
             var hero = new PsdCache().GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
-            Assert.Equal(4, hero.TotalHandsCount);
-            Assert.Equal(1, hero.GetFilterStatData(RfiId, 2).Cases);
-            Assert.Equal(4, DatabaseService.GetBuiltHandsCount());
+            var rfi = hero.GetFilterStatData(RfiId, 2);
+            Assert.Equal(5, hero.TotalHandsCount);
+            Assert.Equal((1, 1), (rfi.Cases, rfi.Opportunities));
+            Assert.Equal(5, DatabaseService.GetBuiltHandsCount());
             Assert.Equal(3, players.PlayersCount);
         }
 
