@@ -124,6 +124,39 @@ namespace CalsaLia.Tests
             Assert.Equal(new long[] { 2001, 3001 }, StoredGamenumbers());
             Assert.Equal(2, DatabaseService.GetHandsCount());
             Assert.Equal(1, PlayerHands(Rooms.PokerStars, "Alice"));
+
+            // The row is the COPY import's: "\n" line ends, the date and the import number; read
+            // back, the hand has every action.
+            var row = "SELECT hh_id, hh, date_played, last_import_nmb FROM handhistory ORDER BY gamenumber".ExecuteQuery(dr => (Id: dr.GetInt32(0), Hh: dr.GetString(1), Date: dr.GetDateTime(2), Import: dr.GetInt32(3)))[0];
+            Assert.Equal(Hh("stars_cash.txt").Replace("\r\n", "\n"), row.Hh);
+            Assert.Equal(new DateTime(2020, 1, 15, 12, 34, 56), row.Date);
+            Assert.True(row.Import > 0);
+            Assert.Equal(10, HandsFromDatabaseProvider.GetHand(row.Id).StreetDatas.Sum(x => x.Actions.Count));
+        }
+
+        /// <summary>
+        /// Files as the rooms write them: each hand is stored with its own date and reads back
+        /// processed; the hand cut off on the flop is not stored.
+        /// </summary>
+        [Fact]
+        public void HandsAsTheRoomsWriteThemAreStoredAndReadBack()
+        {
+            var files = new[] { "party_tourney_2011.txt", "party_cash_2010.txt", "ongame_tourney.txt", "stars_tourney.txt", "ipoker_session.xml", "stars_truncated_flop.txt" }
+                .Select(x => WriteFile(x, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", x)))).ToArray();
+
+            Assert.Equal(6, ImportFiles(new LightImportObserver(), files));
+            Assert.Equal(new long[] { 189496003, 5391817204, 5391819911, 9864152001, 10315799001, 213456790123 }, StoredGamenumbers());
+            var rows = "SELECT hh_id, date_played FROM handhistory ORDER BY gamenumber".ExecuteQuery(dr => (Id: dr.GetInt32(0), Date: dr.GetDateTime(1)));
+            // Each iPoker game keeps its own start, not the session's (20:11:03).
+            Assert.Equal(new[] { new DateTime(2013, 2, 5, 20, 12, 47), new DateTime(2013, 2, 5, 20, 13, 30) }, rows.Skip(1).Take(2).Select(x => x.Date));
+
+            var hands = rows.Select(x => HandsFromDatabaseProvider.GetHand(x.Id)).ToList();
+            Assert.All(hands, Assert.NotNull);
+            // The Party cash header names the table's buy-in: the blinds are the posts'. PtyAce's
+            // queens are in a "doesn't show" line.
+            Assert.Equal(0.1, hands[3].BBAmount, 6);
+            Assert.Equal("QdQs", hands[3].GetPlayer("PtyAce").PocketCards.AbbreviationAhJs);
+            Assert.Equal(5.55, hands[3].GetPlayer("Hero").AmountWonInHand, 6);
         }
 
         [Fact]

@@ -47,7 +47,6 @@ namespace CalsaLia.Tests
         [InlineData("ipoker_cash.xml", Rooms.IPoker)]
         [InlineData("pacific_cash.txt", Rooms.Pacific)]
         [InlineData("ongame_cash.txt", Rooms.Ongame)]
-        [InlineData("party_cash.txt", Rooms.PartyPoker)]
         public void CashHandOfEachRoomIsParsedAndProcessed(string file, Rooms room)
         {
             Assert.Equal(room, AllParsers(ReadHh(file).GetStrokes()).Single(x => x.VerifyRoom()).Room);
@@ -117,6 +116,27 @@ namespace CalsaLia.Tests
             Assert.Equal(hero.AllInEvInHand - 1400, hero.AllInEvDiff, 6);
         }
 
+        /// <summary>
+        /// Tournament hands as the rooms write them: Party's tournament file begins the hand at
+        /// "***** Hand History for Game" and names "Trny: 59658935"; Ongame names the tournament on
+        /// the first line; PokerStars' number is above int's range.
+        /// </summary>
+        [Theory]
+        [InlineData("party_tourney_2011.txt", Rooms.PartyPoker, 59658935, 11, 1050)]
+        [InlineData("ongame_tourney.txt", Rooms.Ongame, 12345678, 10, 1850)]
+        [InlineData("stars_tourney.txt", Rooms.PokerStars, 2901234567, 1.4, 3370)]
+        public void TournamentHandsAsTheRoomsWriteThem(string file, Rooms room, long tournamentId, double buyIn, double heroWon)
+        {
+            var hand = ParseAndProcess(file);
+
+            Assert.Equal(room, hand.Room);
+            Assert.True(hand.IsTourney);
+            Assert.Equal(tournamentId, hand.TournamentInfo.TournamentId);
+            Assert.Equal(buyIn, hand.TournamentInfo.BuyIn, 6);
+            Assert.Equal(Currencies.Dollar, hand.TournamentInfo.Currency);
+            Assert.Equal(heroWon, hand.GetPlayer("Hero").AmountWonInHand, 6);
+        }
+
         [Fact]
         public void ParseHandLightReadsTheBaseStats()
         {
@@ -131,6 +151,9 @@ namespace CalsaLia.Tests
             Assert.True(alice.DidPfr && alice.DidVpip && alice.LimpOpp && !alice.DidLimp);
             Assert.True(bob.VpipOpp && !bob.DidVpip && !bob.LimpOpp);
             Assert.True(hero.DidVpip && !hero.DidPfr);
+
+            // A hand cut off on the flop, without its summary, is not complete.
+            Assert.Null(ParseManager.ParseHandLightOrCatch(ReadHh("stars_truncated_flop.txt")));
         }
 
         [Fact]

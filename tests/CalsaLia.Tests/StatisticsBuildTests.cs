@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using ClientServerCommon;
 using Common;
 using Xunit;
 using ZenreVex.Common;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.DataView;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -56,9 +58,10 @@ namespace CalsaLia.Tests
             return filter;
         }
 
-        private static Hand Processed(string file, int id)
+        private static Hand Processed(string file, int id, Rooms room = Rooms.PokerStars, Func<string, string> edit = null)
         {
-            var hand = ParseManager.ParseHand(id, Rooms.PokerStars, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", file)));
+            var text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", file));
+            var hand = ParseManager.ParseHand(id, room, edit == null ? text : edit(text));
             hand.Process(null);
             return hand;
         }
@@ -110,10 +113,15 @@ namespace CalsaLia.Tests
             var hand = Processed("stars_sng.txt", 5);
 
             helper.HandleHand(hand);
+            helper.HandleHand(Processed("stars_tourney.txt", 6));
 
             var bob = helper.PsdCache.GetItem("Bob".ToNicknameRoom(Rooms.PokerStars));
             Assert.Equal(1, bob.WinnningsSummary.TournamentsWinData.HandsCount);
             Assert.Equal(1, bob.TournamentSummaries.GetSummary(456).HandsCount);
+            // A tournament number above int's range is kept by the summary and the report row.
+            var hero = helper.PsdCache.GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
+            Assert.Equal(1, hero.TournamentSummaries.GetSummary(2901234567).HandsCount);
+            Assert.Equal(2901234567, hero.HandsData[1].TournamentId);
 
             // The tournament's info is kept in the large-objects table and read back.
             Workflow.Get<TournamentInfoRepository>().Save();
@@ -124,6 +132,25 @@ namespace CalsaLia.Tests
             Assert.Equal(0.10, info.Rake.Value, 3);
             Assert.Equal(Rooms.PokerStars, info.Room);
             Assert.Equal(700, info.InitialStacksize);
+        }
+
+        /// <summary>
+        /// Each report row field has its own bits: a euro hold'em hand stays hold'em in euros, a
+        /// Full Tilt hand stays Full Tilt, after the statistics are stored and read back.
+        /// </summary>
+        [Fact]
+        public void ReportRowsKeepTheirRoomGameAndCurrency()
+        {
+            var cache = new PsdCache();
+            var helper = new BuildStatsHelper(cache, new UnbuiltHandsProvider());
+            helper.HandleHand(Processed("stars_cash.txt", 1, edit: x => x.Replace("$", "€").Replace("USD", "EUR")));
+            helper.HandleHand(Processed("fulltilt_cash.txt", 2, Rooms.FullTiltPoker));
+            cache.FlushAllItems();
+
+            var euro = new PsdCache().GetItem("Hero".ToNicknameRoom(Rooms.PokerStars)).HandsData.Single();
+            Assert.Equal(Currencies.Euro, euro.Currency);
+            Assert.True(new ReportHandDataFilter { IsHoldem = true }.Hits(euro));
+            Assert.Equal(Rooms.FullTiltPoker, new PsdCache().GetItem("Hero".ToNicknameRoom(Rooms.FullTiltPoker)).HandsData.Single().Room);
         }
 
         [Fact]

@@ -17,7 +17,7 @@ namespace ZenreVex.DataModel
     public class PlayerTournamentSummaries
     {
         [ProtoMember(1)]
-        public Dictionary<int, PlayerTournamentSummary> Summaries = new Dictionary<int, PlayerTournamentSummary>();
+        public Dictionary<long, PlayerTournamentSummary> Summaries = new Dictionary<long, PlayerTournamentSummary>();
 
         /// <summary>
         /// Not serialized, so a deserialized instance gets a fresh lock object from the field
@@ -28,7 +28,7 @@ namespace ZenreVex.DataModel
         #region Public methods
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public PlayerTournamentSummary GetSummary(int tournamentId)
+        public PlayerTournamentSummary GetSummary(long tournamentId)
         {
             lock (_syncRoot)
             {
@@ -57,7 +57,7 @@ namespace ZenreVex.DataModel
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void IncrementRebuys(int tournamentId, int rebuysCount)
+        public void IncrementRebuys(long tournamentId, int rebuysCount)
         {
             lock (_syncRoot)
             {
@@ -80,7 +80,7 @@ namespace ZenreVex.DataModel
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void UpdateSummary(int tournamentId, double prize, int place, double bounty)
+        public void UpdateSummary(long tournamentId, double prize, int place, double bounty)
         {
             lock (_syncRoot)
             {

@@ -12,7 +12,7 @@ namespace ZenreVex.DataModel
     public class PlayerTournamentSummary
     {
         [ProtoMember(1)]
-        public int TournamentId { get; set; }
+        public long TournamentId { get; set; }
 
         [ProtoMember(2)]
         public short RebuysCount;

@@ -16,6 +16,9 @@ namespace ZenreVex.DataModel
     /// BitData and FilterData pack many small fields. Each accessor reads or writes a fixed bit
     /// range, given as count then offset, so ranges must not be moved without migrating stored
     /// data. The protobuf member numbers must also stay fixed for existing serialized records.
+    /// BitData: 0 zoom, 1 cap, 2 limit, 3-12 fish positions, 13-16 position, 17-21 room, 22-25 table
+    /// size, 26-29 players count, 30 went to showdown, 31 tournament, 32 pot limit, 33 Omaha, 34-36
+    /// currency.
     /// </summary>
     [ProtoContract]
     public struct ReportHandData: IComparable<ReportHandData>
@@ -28,8 +31,8 @@ namespace ZenreVex.DataModel
         [ProtoMember(6)] public int BBAmount;
         [ProtoMember(7)] public int InitialStackSize;
         [ProtoMember(8)] public byte MaxFishVpip;
-        [ProtoMember(9)] public int BitData;
-        [ProtoMember(10)] public int TournamentId;
+        [ProtoMember(9)] public long BitData;
+        [ProtoMember(10)] public long TournamentId;
         [ProtoMember(11)] public long FilterData;
 
         #region Bit static parts
@@ -62,8 +65,7 @@ namespace ZenreVex.DataModel
         }
         public Positions FishPositions
         {
-            // Fish seats are kept as a 3-bit Positions mask at bits 10-12. Position bits above
-            // that range are dropped when set.
+            // Fish seats are kept as the 10-bit Positions mask at bits 3-12.
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (Positions)BitHelper.GetBits(BitData, 10, 3); }
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,7 +74,7 @@ namespace ZenreVex.DataModel
         public Positions Position
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (Positions)(1 << BitHelper.GetBits(BitData, 4,13)); } 
+            get { return (Positions)(1 << (int)BitHelper.GetBits(BitData, 4,13)); } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { BitData = BitHelper.SetBits(BitData, (int)Math.Log((int)value, 2), 4, 13); }
         }
@@ -80,52 +82,52 @@ namespace ZenreVex.DataModel
         public Rooms Room
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (Rooms)BitHelper.GetBits(BitData, 4, 17); }
+            get { return (Rooms)BitHelper.GetBits(BitData, 5, 17); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, (int)value, 4, 17); }
+            set { BitData = BitHelper.SetBits(BitData, (int)value, 5, 17); }
         }
         public int TableSize
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBits(BitData, 3, 21) + 2; }
+            get { return (int)BitHelper.GetBits(BitData, 4, 22) + 2; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, value - 2, 3, 21); }
+            set { BitData = BitHelper.SetBits(BitData, value - 2, 4, 22); }
         }
         public int InitialPlayersCount
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBits(BitData, 3, 24) + 2; }
-            // Uses the same size - 2 packing as TableSize, limiting the player count to 2 to 9.
+            get { return (int)BitHelper.GetBits(BitData, 4, 26) + 2; }
+            // Uses the same size - 2 packing as TableSize.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, value - 2, 3, 24); }
+            set { BitData = BitHelper.SetBits(BitData, value - 2, 4, 26); }
         }
         public bool WentToSd
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 27); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 27, value); }
-        }
-        public bool IsTourney
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 28); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 28, value); }
-        }
-        public bool IsPotLimit
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 29); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 29, value); }
-        }
-        public bool IsOmaha
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return BitHelper.GetBoolFromBits(BitData, 30); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { BitData = BitHelper.SetBool(BitData, 30, value); }
+        }
+        public bool IsTourney
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 31); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 31, value); }
+        }
+        public bool IsPotLimit
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 32); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 32, value); }
+        }
+        public bool IsOmaha
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 33); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 33, value); }
         }
 
         /// <summary>в центах или очках? определяется IsTourney</summary>
@@ -145,17 +147,17 @@ namespace ZenreVex.DataModel
         /// </summary>
         public Currencies Currency
         {
-            // Two bits with an offset of 1 cover enum values 1 to 4 only.
+            // Three bits with an offset of 1 cover enum values 1 to 8.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (Currencies)(BitHelper.GetBits(BitData, 2, 30) + 1); }
+            get { return (Currencies)(BitHelper.GetBits(BitData, 3, 34) + 1); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Dollar is never written. It stays as the zero bit pattern, which the getter
                 // reads back as (Currencies)1. Any other currency is stored as value - 1 in bits
-                // 30-31.
+                // 34-36.
                 if (value != Currencies.Dollar)
-                    BitData = BitHelper.SetBits(BitData, (int)value - 1, 2, 30);
+                    BitData = BitHelper.SetBits(BitData, (int)value - 1, 3, 34);
             }
         }
         #endregion

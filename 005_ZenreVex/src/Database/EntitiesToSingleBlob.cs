@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
@@ -9,16 +10,23 @@ namespace ZenreVex.Database
     /// Entities by id, kept in memory and saved together as one protobuf blob: a large object named
     /// after the repository in the table of large objects (LargeObjectsTableHelper).
     /// </summary>
-    public class EntitiesToSingleBlob<T> where T : IHasId
+    public class EntitiesToSingleBlob<T>
     {
-        private Dictionary<int, T> entities = new Dictionary<int, T>();
+        private readonly Func<T, long> getId;
+        private Dictionary<long, T> entities = new Dictionary<long, T>();
+
+        /// <param name="getId">the entity's id</param>
+        public EntitiesToSingleBlob(Func<T, long> getId)
+        {
+            this.getId = getId;
+        }
 
         public string BlobName
         {
             get { return GetType().Name; }
         }
 
-        public T Get(int id)
+        public T Get(long id)
         {
             T entity;
             lock (entities)
@@ -34,7 +42,7 @@ namespace ZenreVex.Database
         public void AddOrUpdate(T entity)
         {
             lock (entities)
-                entities[entity.Id] = entity;
+                entities[getId(entity)] = entity;
         }
 
         /// <summary>
@@ -49,7 +57,7 @@ namespace ZenreVex.Database
                 var data = command.ExecuteScalar() as byte[];
                 var loaded = data == null ? new List<T>() : ProtoHelper.Deserialize<List<T>>(data) ?? new List<T>();
                 lock (entities)
-                    entities = loaded.ToDictionary(x => x.Id);
+                    entities = loaded.ToDictionary(getId);
             }
         }
 

@@ -14,7 +14,7 @@ namespace ZenreVex.Database
     {
         private readonly object lockObject = new object();
 
-        public TournamentInfoRepository()
+        public TournamentInfoRepository() : base(x => x.Id)
         {
             Workflow.EventAggregator.GetEvent<StatisticsCleared>().Subscribe(OnClearRequested);
         }

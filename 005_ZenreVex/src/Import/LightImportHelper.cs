@@ -17,6 +17,16 @@ namespace ZenreVex.Import
         private readonly SaveHandLightService saveHandService = new SaveHandLightService();
         private readonly PlayersBaseStatsRepository _playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
 
+        /// <summary>
+        /// Each helper is one import: its hands are stored with the next import number, as
+        /// LightManualImportHelper's are.
+        /// </summary>
+        public LightImportHelper()
+        {
+            DatabaseService.IncrementValue(DatabaseService.ImportNumberKey, 1);
+            saveHandService.ImportNmbStr = DatabaseService.GetIntValue(DatabaseService.ImportNumberKey).ToString();
+        }
+
         public void ImportFile(string filePath, ILightImportObserver observer)
         {
 	    var content = new EnumeratorThreadSafe<StringBuilder>(new HhFromFileEnumerator(filePath)).ToIEnumerable();

@@ -7,7 +7,7 @@ namespace ZenreVex.ParseAndProcess
     /// </summary>
     public class HandTournamentInfo
     {
-        public int TournamentId;
+        public long TournamentId;
 
         public double BuyIn;
 

@@ -116,14 +116,29 @@ namespace ZenreVex.ParseAndProcess
         /// <summary>
         /// Cheap pass that reads only the game number, preflop stats and date. GetBaseStatsDatas
         /// fills NicknameHashSet and HoleCardsIndex, which later steps would otherwise see as empty
-        /// or zero.
+        /// or zero. A hand cut off before its end (a file the client is still writing, or a
+        /// damaged one) is not complete and fails here, so it is not stored.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ParseLight()
         {
+            if (!IsComplete())
+            {
+                throw new InvalidOperationException("The hand is not complete: it has no summary");
+            }
+
             GameNumber = GetGameNumber();
             BaseStatsDatas = GetBaseStatsDatas();
             DatePlayed = GetDatePlayed();
+        }
+
+        /// <summary>
+        /// A hand is complete with its summary section.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual bool IsComplete()
+        {
+            return GetSummaryIndex() > 0;
         }
 
         /// <summary>

@@ -184,7 +184,8 @@ namespace ZenreVex.ParseAndProcess
 			}
 
 			var bases = new Dictionary<string, PlayerBaseStatsData>();
-			DatePlayed = ParseDate(Hh.BetweenFirstAndNext("<startdate>", "</", 0));
+			// The game's own start, not the session's <startdate> before it.
+			DatePlayed = ParseDate(Hh.BetweenFirstAndNext("<startdate>", "</", Hh.IndexOf("gamecode=\"", StringComparison.Ordinal)));
 
 			// Light mode reads only preflop (round 1) through a streaming reader, wrapped in a
 			// root node so that several action elements form one document.
@@ -296,7 +297,7 @@ namespace ZenreVex.ParseAndProcess
 				if (IsTourney)
 				{
 					// Tourney names end in the tournament id after the last comma, which is parsed
-					// as an int below and throws if it is not numeric. Cash names keep the part
+					// as a number below and throws if it is not numeric. Cash names keep the part
 					// before the first comma, or the first word.
 					TableName = TableName.FromLastToEnd(",").Trim();
 				}
@@ -313,7 +314,7 @@ namespace ZenreVex.ParseAndProcess
 			if (IsTourney)
 			{
 				// Depends on the name trimming above having left only digits.
-				TournamentInfo.TournamentId = Int32.Parse(TableName);
+				TournamentInfo.TournamentId = Int64.Parse(TableName);
 			}
 
 			IsZoom = TableName.StartsWith("Speed");

@@ -30,8 +30,9 @@ namespace ZenreVex.ParseAndProcess
     /// ***** End of hand R5-75443872-57 *****
     /// </code>
     /// The summary's seat lines give each player's stack at the end of the hand, which Process
-    /// takes as it is for this room. A tournament's table line reads
-    /// "Table: Tournament 123456 Table 5 [76543] (NO_LIMIT TEXAS_HOLDEM 10/20, Tournament $1+$0.10)".
+    /// takes as it is for this room. A tournament hand's first line names the tournament:
+    /// "***** History for hand T5-18949600-3 (TOURNAMENT: "Sunday Warm-up", S-1234-5678, buy-in: $10) *****",
+    /// and its table line ends in "TC": "Table: Table #12 [18949600] (NO_LIMIT TEXAS_HOLDEM 25/50, TC)".
     /// </summary>
     public class ParserOngame : ParserHh
     {
@@ -53,8 +54,8 @@ namespace ZenreVex.ParseAndProcess
                 FlopTag = "--- Dealing flop",
                 TurnTag = "--- Dealing turn",
                 RiverTag = "--- Dealing river",
-                TourneyTag = ", Tournament ",
-                TourneyStrokeIndex = 2,
+                TourneyTag = "(TOURNAMENT: ",
+                TourneyStrokeIndex = 0,
                 SeatsStartIndex = 6,
                 FinalPotTag = "Main pot: ",
                 ToRemoveComaInCards = true,
@@ -106,7 +107,7 @@ namespace ZenreVex.ParseAndProcess
 
         public override string GetTableNameTourney()
         {
-            return Strokes[2].BetweenFirstAndNext("Tournament ", " Table ") + ", Table " + Strokes[2].BetweenFirstAndNext(" Table ", " [");
+            return GetTournamentInfo().TournamentId + ", " + GetTableNameCash();
         }
 
         /// <summary>
@@ -152,24 +153,21 @@ namespace ZenreVex.ParseAndProcess
             return line.ReadDouble(line.LastIndexOf(" ", slash, StringComparison.Ordinal));
         }
 
+        /// <summary>
+        /// From "(TOURNAMENT: "Sunday Warm-up", S-1234-5678, buy-in: $10)": the number 12345678 and the
+        /// buy-in, with the rake when it is added ("$10+$1").
+        /// </summary>
         public override HandTournamentInfo GetTournamentInfo()
         {
-            var line = Strokes[Tags.TourneyStrokeIndex];
-            var prices = line.FromLastToEnd(Tags.TourneyTag);
-            var info = new HandTournamentInfo
+            var parts = Strokes[Tags.TourneyStrokeIndex].BetweenFirstAndNext(Tags.TourneyTag, ") *****").Split(new[] { ", " }, StringSplitOptions.None);
+            var prices = parts[parts.Length - 1].FromFirstToEnd(":").Trim();
+            return new HandTournamentInfo
             {
-                TournamentId = Convert.ToInt32(line.BetweenFirstAndNext("Tournament ", " ")),
-                Currency = Currencies.Chip
+                TournamentId = Convert.ToInt64(parts[parts.Length - 2].FromFirstToEnd("-").Remove("-")),
+                BuyIn = prices.ReadDouble(),
+                Rake = prices.Contains("+") ? prices.ReadDouble("+") : 0,
+                Currency = prices.Substring(0, 1).ReadCurrency()
             };
-
-            if (prices.Contains("+"))
-            {
-                info.BuyIn = prices.ReadDouble();
-                info.Rake = prices.ReadDouble("+");
-                info.Currency = prices.Trim().Substring(0, 1).ReadCurrency();
-            }
-
-            return info;
         }
 
         /// <summary>

@@ -151,7 +151,7 @@ namespace ZenreVex.ParseAndProcess
             var line = Strokes[Tags.TourneyStrokeIndex];
             var info = new HandTournamentInfo
             {
-                TournamentId = Convert.ToInt32(line.BetweenFirstAndNext("#", " ")),
+                TournamentId = Convert.ToInt64(line.BetweenFirstAndNext("#", " ")),
                 Currency = Currencies.Chip
             };
 

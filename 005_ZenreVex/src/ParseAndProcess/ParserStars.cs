@@ -253,7 +253,7 @@ namespace ZenreVex.ParseAndProcess
             var descriptionStr = Strokes[Tags.TourneyStrokeIndex];
             var info = new HandTournamentInfo();
 
-            info.TournamentId = int.Parse(descriptionStr.BetweenFirstAndNext("Tournament #", ",", 0));
+            info.TournamentId = long.Parse(descriptionStr.BetweenFirstAndNext("Tournament #", ",", 0));
             // Special tournaments take buy-in and rake from their own record, and currency from
             // the parser's Currency.
             var special = this.ReadSpecialTournament(descriptionStr);

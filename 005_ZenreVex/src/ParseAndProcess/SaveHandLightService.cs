@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data.Common;
+using System.Globalization;
 using NpgsqlTypes;
 
 namespace ZenreVex.ParseAndProcess
@@ -40,10 +41,13 @@ namespace ZenreVex.ParseAndProcess
                 _cache.Append((short)hand.Room);
                 _cache.Append(",");
                 _cache.Append(hand.GameNumber);
-                _cache.Append(",'");
-                _cache.Append(hand.HH.ToString().Replace("'", "''").Replace("\\", string.Empty));
-                _cache.Append("',");
-                _cache.Append("default");
+                // The same text and date as SaveHandLightServiceCopyIn writes: "\n" line ends, no tabs
+                // or NULs; an E'' string keeps the backslashes.
+                _cache.Append(",E'");
+                _cache.Append(SaveHandLightServiceCopyIn.StoredText(hand).Replace("\\", "\\\\").Replace("'", "''"));
+                _cache.Append("','");
+                _cache.Append(hand.DatePlayed.ToString("yyyy-MM-dd HH:mm:ss.ffffff", CultureInfo.InvariantCulture));
+                _cache.Append("'");
 
                 if (ImportNmbStr != null)
                 {
@@ -120,8 +124,13 @@ namespace ZenreVex.ParseAndProcess
             writer.Write(hand.DatePlayed, NpgsqlDbType.Timestamp);
             writer.Write((short)hand.Room, NpgsqlDbType.Smallint);
             writer.Write(hand.GameNumber, NpgsqlDbType.Bigint);
-            writer.Write(hand.HH.ToString().Replace("\r\n", "\n").Remove(_strDelim).Remove("\0"), NpgsqlDbType.Text);
+            writer.Write(StoredText(hand), NpgsqlDbType.Text);
             writer.Write(_importNmb, NpgsqlDbType.Integer);
+        }
+
+        public static string StoredText(HandLight hand)
+        {
+            return hand.HH.ToString().Replace("\r\n", "\n").Remove(_strDelim).Remove("\0");
         }
 
         static SaveHandLightServiceCopyIn()

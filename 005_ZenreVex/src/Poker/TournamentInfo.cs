@@ -17,10 +17,10 @@ namespace ZenreVex.Poker
     /// serialized; every bit-packed property lives inside BitData.
     /// </summary>
     [ProtoContract]
-    public class TournamentInfo : IHasId
+    public class TournamentInfo
     {
         [ProtoMember(1)]
-        public int Id { get; set; }
+        public long Id { get; set; }
 
         [ProtoMember(2)]
         public float? BuyIn;
@@ -53,15 +53,14 @@ namespace ZenreVex.Poker
         public int TotalPlayers;
 
         /// <summary>
-        /// Bits 3-4 store size minus 2, so only sizes 2 to 5 round-trip; e.g. 6 stores 4 and reads
-        /// back as 2.
+        /// Bits 2-5 store size minus 2: sizes 2 to 17.
         /// </summary>
         public int TableSize
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBits(BitData, 3, 2) + 2; }
+            get { return BitHelper.GetBits(BitData, 4, 2) + 2; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, value - 2, 3, 2); }
+            set { BitData = BitHelper.SetBits(BitData, value - 2, 4, 2); }
         }
 
         /// <summary>
@@ -76,67 +75,59 @@ namespace ZenreVex.Poker
         }
 
         /// <summary>
-        /// Bits 5-8: room values above 15 spill into the HasBounty bit.
+        /// Bits 6-10: every room value (up to 31).
         /// </summary>
         public Rooms Room
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (Rooms)BitHelper.GetBits(BitData, 4, 5); }
+            get { return (Rooms)BitHelper.GetBits(BitData, 5, 6); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, (int)value, 4, 5); }
+            set { BitData = BitHelper.SetBits(BitData, (int)value, 5, 6); }
         }
 
         public bool HasBounty
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 9); }
+            get { return BitHelper.GetBoolFromBits(BitData, 11); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 9, value); }
+            set { BitData = BitHelper.SetBool(BitData, 11, value); }
         }
 
         /// <summary>
-        /// Bits 10-18, so big blinds of 0 to 511 round-trip; the cast to short does not widen that
+        /// Bits 12-20, so big blinds of 0 to 511 round-trip; the cast to short does not widen that
         /// range.
         /// </summary>
         public int InitialBbAmount
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBits(BitData, 9, 10); }
+            get { return BitHelper.GetBits(BitData, 9, 12); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, (short)value, 9, 10); }
+            set { BitData = BitHelper.SetBits(BitData, (short)value, 9, 12); }
         }
 
         /// <summary>
-        /// Bits 20-22: at most eight currencies.
+        /// Bits 21-23: at most eight currencies.
         /// </summary>
         public Currencies Currency
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (Currencies)BitHelper.GetBits(BitData, 3, 20); }
+            get { return (Currencies)BitHelper.GetBits(BitData, 3, 21); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, (int)value, 3, 20); }
+            set { BitData = BitHelper.SetBits(BitData, (int)value, 3, 21); }
         }
 
         /// <summary>
-        /// Bits 23-24 hold a nullable bool; null means not yet decided.
+        /// Bits 24-25 hold a nullable bool; null means not yet decided.
         /// </summary>
         public bool? IsMtt
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetNullableBoolFromBits(BitData, 23); }
+            get { return BitHelper.GetNullableBoolFromBits(BitData, 24); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetNullableBool(BitData, value, 23); }
+            set { BitData = BitHelper.SetNullableBool(BitData, value, 24); }
         }
 
         public bool IsDoubleOrNothing
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 25); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 25, value); }
-        }
-
-        public bool IsOmaha
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return BitHelper.GetBoolFromBits(BitData, 26); }
@@ -144,7 +135,7 @@ namespace ZenreVex.Poker
             set { BitData = BitHelper.SetBool(BitData, 26, value); }
         }
 
-        public bool IsLimit
+        public bool IsOmaha
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return BitHelper.GetBoolFromBits(BitData, 27); }
@@ -152,9 +143,17 @@ namespace ZenreVex.Poker
             set { BitData = BitHelper.SetBool(BitData, 27, value); }
         }
 
+        public bool IsLimit
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 28); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 28, value); }
+        }
+
         /// <summary>
-        /// Layout: 0-1 speed, 3-4 table size, 5-8 room, 9 bounty, 10-18 big blind, 20-22 currency,
-        /// 23-24 MTT, 25 double or nothing, 26 Omaha, 27 limit. Changing it breaks stored data.
+        /// Layout: 0-1 speed, 2-5 table size, 6-10 room, 11 bounty, 12-20 big blind, 21-23 currency,
+        /// 24-25 MTT, 26 double or nothing, 27 Omaha, 28 limit. Changing it breaks stored data.
         /// </summary>
         [ProtoMember(6)]
         public int BitData;
