@@ -141,22 +141,25 @@ namespace CalsaLia.Tests
         [Fact]
         public void HandsAsTheRoomsWriteThemAreStoredAndReadBack()
         {
-            var files = new[] { "party_tourney_2011.txt", "party_cash_2010.txt", "ongame_tourney.txt", "stars_tourney.txt", "ipoker_session.xml", "stars_truncated_flop.txt" }
+            var files = new[] { "party_tourney_2011.txt", "party_cash_2010.txt", "party_ff_2016.txt", "ongame_tourney.txt", "stars_tourney.txt", "ipoker_session.xml", "stars_truncated_flop.txt" }
                 .Select(x => WriteFile(x, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", x)))).ToArray();
 
-            Assert.Equal(6, ImportFiles(new LightImportObserver(), files));
-            Assert.Equal(new long[] { 189496003, 5391817204, 5391819911, 9864152001, 10315799001, 213456790123 }, StoredGamenumbers());
+            Assert.Equal(7, ImportFiles(new LightImportObserver(), files));
+            Assert.Equal(new long[] { 189496003, 4950573552, 5391817204, 5391819911, 9864152001, 10315799001, 213456790123 }, StoredGamenumbers());
             var rows = "SELECT hh_id, date_played FROM handhistory ORDER BY gamenumber".ExecuteQuery(dr => (Id: dr.GetInt32(0), Date: dr.GetDateTime(1)));
-            // Each iPoker game keeps its own start, not the session's (20:11:03).
-            Assert.Equal(new[] { new DateTime(2013, 2, 5, 20, 12, 47), new DateTime(2013, 2, 5, 20, 13, 30) }, rows.Skip(1).Take(2).Select(x => x.Date));
+            // Each iPoker game keeps its own start, not the session's (20:11:03). The 2016 Party
+            // client writes "Wednesday,August 31" and lower-case "seat" lines.
+            Assert.Equal(new[] { new DateTime(2013, 2, 5, 20, 12, 47), new DateTime(2013, 2, 5, 20, 13, 30) }, rows.Skip(2).Take(2).Select(x => x.Date));
+            Assert.Equal(new DateTime(2016, 8, 31, 1, 41, 34), rows[1].Date);
+            Assert.Equal(1, PlayerHands(Rooms.PartyPoker, "Player4"));
 
             var hands = rows.Select(x => HandsFromDatabaseProvider.GetHand(x.Id)).ToList();
             Assert.All(hands, Assert.NotNull);
             // The Party cash header names the table's buy-in: the blinds are the posts'. PtyAce's
             // queens are in a "doesn't show" line.
-            Assert.Equal(0.1, hands[3].BBAmount, 6);
-            Assert.Equal("QdQs", hands[3].GetPlayer("PtyAce").PocketCards.AbbreviationAhJs);
-            Assert.Equal(5.55, hands[3].GetPlayer("Hero").AmountWonInHand, 6);
+            Assert.Equal(0.1, hands[4].BBAmount, 6);
+            Assert.Equal("QdQs", hands[4].GetPlayer("PtyAce").PocketCards.AbbreviationAhJs);
+            Assert.Equal(5.55, hands[4].GetPlayer("Hero").AmountWonInHand, 6);
         }
 
         [Fact]
