@@ -55,7 +55,10 @@ namespace CalsaLia.Tests
             var note = Assert.Single(notes.Notes);
             Assert.Equal(groupId, note.NoteGroupId);
             Assert.Equal(3, note.NoteBoxData.NotedHands[0].OffsetIndex);
-            Assert.False(provider.HasNotes(new NicknameRoom("Bex47", Rooms.Pacific)));
+            // Empty notes only looked at are no notes.
+            var other = new NicknameRoom("Bex47", Rooms.Pacific);
+            provider.GetNotes(other);
+            Assert.False(provider.HasNotes(other));
 
             notes.Notes.Clear();
             saveLoad.SaveNotes(notes);

@@ -86,6 +86,18 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void StoredHandIsProcessedAndReplaysToTheEnd()
+        {
+            // As the main window's replayer reads stored hands: parsed, not processed.
+            var hh = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", "stars_cash.txt"));
+            var states = ReplayerHandStatesBuilder.Build(ParseManager.ParseHand(1, Rooms.PokerStars, hh), null, true, false);
+
+            Assert.Equal(15, states.Count);
+            Assert.Equal(Streets.River, states[^2].Street);
+            Assert.Equal(new[] { 2.14, 1.99, 1.86 }, new[] { "Alice", "Bob", "Hero" }.Select(n => states.Last().GetSeatState(n).Stacksize));
+        }
+
+        [Fact]
         public void ChipsForAnAmountAddUpToIt()
         {
             var denominations = new[] { 0.01, 0.05, 0.25, 1, 5, 25 }.Select(x => new ReplayerChip { Value = x, FileName = x + ".png" }).ToList();

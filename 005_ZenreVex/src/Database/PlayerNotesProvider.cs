@@ -32,7 +32,7 @@ namespace ZenreVex.Database
             lock (notesLock)
             {
                 var notes = notesCache.GetItem(player);
-                return notes != null;
+                return notes != null && !notes.IsEmpty();
             }
         }
 

@@ -30,7 +30,12 @@ namespace ZenreVex.Hud
             m_TableHudManager = new TableHudManager(hWnd, Rooms.PokerStars, null, true) { TableHwnd = hWnd };
             ReplayerViewModel = replayerViewModel;
             if (replayerViewModel != null)
+            {
                 replayerViewModel.CurrentHandChanged += OnReplayerHandChanged;
+                // The view model set its first hand before this controller existed: its steps come here too.
+                _currentReplayerHandViewModel = replayerViewModel.CurrentHand;
+                _currentReplayerHandViewModel.HandStateChanged += OnHandStateChanged;
+            }
         }
 
         public ReplayerViewModel ReplayerViewModel
@@ -112,8 +117,8 @@ namespace ZenreVex.Hud
                 try
                 {
                     Hand processedHand;
-                    // Requires OnReplayerHandChanged to have run for this same hand object first;
-                    // otherwise the throw is caught and logged below.
+                    // Requires this hand to be the current one (the view model's first hand or one
+                    // that OnReplayerHandChanged took); otherwise the throw is caught and logged below.
                     if (_currentReplayerHandViewModel == null)
                         throw new InvalidOperationException("OnHandStateChanged called but _currentReplayerHandViewModel is null");
                     else

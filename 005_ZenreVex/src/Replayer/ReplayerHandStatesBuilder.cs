@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using Common;
+using ZenreVex.Database;
 using ZenreVex.Common;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -7,14 +9,20 @@ using ZenreVex.Poker;
 namespace ZenreVex.Replayer
 {
     /// <summary>
-    /// Turns a processed hand into the replay steps: the table after the blinds, then one state per
-    /// dealt street and per action, and a final state where the pot goes to the winners. Chips
-    /// follow Hand.Process: a raise amount is the raise-to total, a call or bet adds its amount.
+    /// Turns a hand into the replay steps: the table after the blinds, then one state per dealt
+    /// street and per action, and a final state where the pot goes to the winners. A hand read from
+    /// the database is only parsed, so it is processed first. Chips follow Hand.Process: a raise
+    /// amount is the raise-to total, a call or bet adds its amount.
     /// </summary>
     public static class ReplayerHandStatesBuilder
     {
         public static List<ReplayerHandState> Build(Hand hand, string heroNickname, bool showHerosCards, bool showOpponentsCards)
         {
+            if (!hand.IsProcessed)
+            {
+                hand.Process(Workflow.Get<IRegHelper>());
+            }
+
             heroNickname = heroNickname ?? hand.HeroPlayer?.Nickname;
             var states = new List<ReplayerHandState>();
 
