@@ -33,14 +33,13 @@ namespace CalsaLia.Tests
         {
             var hh = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", "stars_cash.txt"));
             var hand = ParseManager.ParseHand(hh.GetStrokes(), hh);
-            Hand published = null;
-            Action<Hand> onMarked = x => published = x;
-            Workflow.EventAggregator.GetEvent<HandMarked>().Subscribe(onMarked);
+            Workflow.RegisterInstance<IMarkedHandsProvider>(new MarkedHandsProvider().Load());
+            var window = new MarkedHandsWindowViewModel();
 
-            new MarkedHandsProvider().Mark(hand);
-            Workflow.EventAggregator.GetEvent<HandMarked>().Unsubscribe(onMarked);
+            // As the replayer's Mark command does.
+            Workflow.Get<IMarkedHandsProvider>().Mark(hand);
 
-            Assert.Same(hand, published);
+            Assert.Same(hand, Assert.Single(window.Hands));
             var again = new MarkedHandsProvider().Load();
             Assert.True(again.IsHandMarked(hand));
             Assert.Equal(hand.GameNumber, Assert.Single(again.GetMarkedHands()).GameNumber);

@@ -5,8 +5,10 @@ using ClientServerCommon;
 using Common;
 using Xunit;
 using ZenreVex.Common;
+using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
+using ZenreVex.DataView;
 using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
@@ -96,6 +98,14 @@ namespace CalsaLia.Tests
             // Another room finds nobody.
             report.Room = Rooms.PartyPoker;
             Assert.Equal(0, new RangeReportBuilder(new RangeReportBuildObserver(2)).BuildReport(report, CancellationToken.None).PlayersFound);
+
+            // A colour marker set on Hero from his row of the players list: the marker filter finds him alone.
+            Workflow.RegisterInstance<IColorMarkersProvider>(new ColorMarkersProvider(new ColorMarkersRepository(), new RegHelper_EveryoneFish()));
+            var red = ConfigColorMarkers.I.ColorMarkers[2];
+            new PlayerInListViewModel(players.GetAllPlayers().Find(x => x.Player.Nickname == "Hero"), null, false).MarkerAndNote.ColorMarker = red;
+            report.Room = Rooms.PokerStars;
+            report.ColorMarkerId = red.Id;
+            Assert.Equal(1, new RangeReportBuilder(new RangeReportBuildObserver(2)).BuildReport(report, CancellationToken.None).PlayersFound);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Config;
@@ -59,6 +60,12 @@ namespace ZenreVex.DataView
             WindowPositionHelper.SetToOpenNearMouseToFitMonitor(view, -50d, -75d);
             PopupHelper.SetIsMainPopup(view, true);
             ManualPopupHelper.InitializePopup(view, popupWindowVm, logical, 0);
+            // Over the pages: the player's colour marker and a quick note (of the popup's note groups, with the hand).
+            var pages = (UIElement)view.Content;
+            view.Content = null;
+            var markerAndNote = new PlayerMarkerNoteView { DataContext = new PlayerMarkerNoteViewModel(player, context.NoteGroups, currentHand), Margin = new Thickness(20, 20, 20, 0) };
+            DockPanel.SetDock(markerAndNote, Dock.Top);
+            view.Content = new DockPanel { Children = { markerAndNote, pages } };
             view.Topmost = true;
             view.Show();
             return view;

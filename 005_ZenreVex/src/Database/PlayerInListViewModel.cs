@@ -11,6 +11,7 @@ namespace ZenreVex.Database
     public class PlayerInListViewModel : ObservableObject
     {
         private bool isSelected;
+        private PlayerMarkerNoteViewModel markerAndNote;
 
         public PlayerInListViewModel(PlayerHandsData handsData, PlayerBaseStatsData baseStats, bool isSelected)
         {
@@ -36,6 +37,9 @@ namespace ZenreVex.Database
                 RaisePropertyChanged();
             }
         }
+
+        /// <summary>The player's colour marker and a quick note (the row's context menu).</summary>
+        public PlayerMarkerNoteViewModel MarkerAndNote => markerAndNote ?? (markerAndNote = new PlayerMarkerNoteViewModel(HandsData.Player, null, null));
 
         public int HandsCash => HandsData.WinningsSummary.CashWinData.HandsCount;
 

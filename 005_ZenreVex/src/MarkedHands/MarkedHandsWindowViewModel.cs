@@ -1,7 +1,9 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using Common;
 using ZenreVex.ParseAndProcess;
+using ZenreVex.Replayer;
 
 namespace ZenreVex.MarkedHands
 {
@@ -35,6 +37,14 @@ namespace ZenreVex.MarkedHands
         public ICommand UnmarkCommand
         {
             get { return new RelayCommand(() => Workflow.Get<IMarkedHandsProvider>().Unmark(SelectedHand), () => SelectedHand != null); }
+        }
+
+        /// <summary>
+        /// Shows the selected hand in the replayer (a double click); next and previous step through the marked hands.
+        /// </summary>
+        public ICommand OpenHandCommand
+        {
+            get { return new RelayCommand(() => ReplayerService.ShowReplayer(SelectedHand, false, Hands.ToList(), null, null, true, null, false), () => SelectedHand != null); }
         }
 
         private void OnHandMarked(Hand hand)

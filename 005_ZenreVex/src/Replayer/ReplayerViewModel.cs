@@ -6,6 +6,7 @@ using Gurock.SmartInspect;
 using ZenreVex.Common;
 using ZenreVex.Config;
 using ZenreVex.Database;
+using ZenreVex.MarkedHands;
 using ZenreVex.PopupHudEditor;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -179,6 +180,13 @@ namespace ZenreVex.Replayer
         public ICommand ShowNextHandCommand { get;  set; }
         public ICommand ShowPreviousHandCommand { get; set; }
         public ICommand SetHandCommand => new RelayCommand(new Action(this.SetCustomHand));
+
+        /// <summary>Marks the hand shown (the marked hands window lists it); unmark takes it off.</summary>
+        public ICommand MarkHandCommand => new RelayCommand(() => Workflow.Get<IMarkedHandsProvider>().Mark(this.CurrentHand.Hand),
+            () => !Workflow.Get<IMarkedHandsProvider>().IsHandMarked(this.CurrentHand.Hand));
+
+        public ICommand UnmarkHandCommand => new RelayCommand(() => Workflow.Get<IMarkedHandsProvider>().Unmark(this.CurrentHand.Hand),
+            () => Workflow.Get<IMarkedHandsProvider>().IsHandMarked(this.CurrentHand.Hand));
 
         private void SetCustomHand()
         {
