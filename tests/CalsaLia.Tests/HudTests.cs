@@ -127,6 +127,22 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void EachHelperProgramsHandsLightItsOwnIndicator()
+        {
+            var party = new ActionHelperIndicatorViewModel(SideSoftware.PartyCaption);
+            var sessionLord = new ActionHelperIndicatorViewModel(SideSoftware.SessionLord);
+            // A caption program's message: the table handle, then the hand history so far.
+            var hh = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", "party_cash.txt")).Replace("\r\n", "\n").Replace("\n", "\r\n");
+            new HudManager(null).OnDynamicMessagesSequence(new DynamicMessagesSequence { SideSoftware = SideSoftware.PartyCaption, Messages = { "HANDLE=1A2B\r\n" + hh } });
+
+            Assert.True(party.IsActive);
+            Assert.Contains(6001L, party.ReceivedGameNumbers);
+            // A StarsHelper hand is not SessionLord's, though both programs are PokerStars helpers.
+            Workflow.EventAggregator.GetEvent<DynamicNewHandReceived>().Publish(new DynamicHandData { SideSoftware = SideSoftware.StarsHelper, Room = Rooms.PokerStars });
+            Assert.False(sessionLord.IsActive);
+        }
+
+        [Fact]
         public void HeroNameComesFromSettingsElseFromImportedHands()
         {
             var provider = HeronameProviderFactory.GetHeronameProvider(Rooms.Pacific);

@@ -10,8 +10,8 @@ using ZenreVex.Config;
 
 namespace ZenreVex.Hud {
 	/// <summary>
-	/// Tracks whether live table data and auto-imported hands are arriving for one room, matching
-	/// them by game number.
+	/// Tracks whether one helper program's live table data and the auto-imported hands of its room are
+	/// arriving, matching them by game number.
 	/// </summary>
 	public class ActionHelperIndicatorViewModel : ObservableObject {
 		private bool isActive;
@@ -20,6 +20,7 @@ namespace ZenreVex.Hud {
 		private string programAbbreviation;
 		private string programName;
 		private Rooms room;
+		private readonly SideSoftware sideSoftware;
 
 		private AutoImportWorker flashcardsWalker;
         private object lockAIH = new object();
@@ -32,6 +33,7 @@ namespace ZenreVex.Hud {
             programAbbreviation = sideSoftware.ToAbbr();
             programName = sideSoftware.ToString();
             room = sideSoftware.ToRoom();
+            this.sideSoftware = sideSoftware;
             Workflow.EventAggregator.GetEvent<HandAutoImported>().Subscribe(OnHandAutoImported, true);
             Workflow.EventAggregator.GetEvent<DynamicNewHandReceived>().Subscribe(OnDynamicMessagesSequenceProcessed, true);
         }
@@ -90,12 +92,12 @@ namespace ZenreVex.Hud {
 		}
 		
 		/// <summary>
-		/// Live data for this room turns the indicator on and records the game number for the later
+		/// Live data of this helper program turns the indicator on and records the game number for the later
 		/// auto-imported hand to match.
 		/// </summary>
 		public virtual void OnDynamicMessagesSequenceProcessed(DynamicHandData msg) {
             lock (lockAIH) {
-                if (msg != null && msg.Room == Room) {
+                if (msg != null && msg.SideSoftware == sideSoftware) {
                     IsActive = true;
                     if (!ReceivedGameNumbers.Contains(msg.GameNumber))
                         ReceivedGameNumbers.Add(msg.GameNumber);

@@ -52,6 +52,18 @@ namespace ZenreVex.Hud
             return DynamicMessageParser.Parse(message, sideSoftware).TableHwnd;
         }
 
+        /// <summary>
+        /// The game number of a sequence's first message: the StartHand's, or the "#Game No : " line of a caption
+        /// program's hand history.
+        /// </summary>
+        public static long GetGameNumber(string message, SideSoftware sideSoftware)
+        {
+            if (sideSoftware == SideSoftware.PartyCaption)
+                return long.Parse(message.BetweenFirstAndNext(ParserPartyPoker.ParseTags.StartingStr, "\r\n"));
+
+            return DynamicMessageParser.Parse(message, sideSoftware).GameNumber;
+        }
+
         public void OnDynamicMessagesSequence(DynamicMessagesSequence sequence)
         {
             var first = sequence.Messages.FirstOrDefault();
@@ -62,16 +74,13 @@ namespace ZenreVex.Hud
             var room = sequence.SideSoftware.ToRoom();
             GetTableHudManager(tableHwnd, room).HandleDynamicMsg(sequence);
 
-            if (sequence.SideSoftware != SideSoftware.PartyCaption)
+            Workflow.EventAggregator.GetEvent<DynamicNewHandReceived>().Publish(new DynamicHandData
             {
-                Workflow.EventAggregator.GetEvent<DynamicNewHandReceived>().Publish(new DynamicHandData
-                {
-                    GameNumber = DynamicMessageParser.Parse(first, sequence.SideSoftware).GameNumber,
-                    SideSoftware = sequence.SideSoftware,
-                    Room = room,
-                    TableHwnd = tableHwnd
-                });
-            }
+                GameNumber = GetGameNumber(first, sequence.SideSoftware),
+                SideSoftware = sequence.SideSoftware,
+                Room = room,
+                TableHwnd = tableHwnd
+            });
         }
 
         public void OnHandAutoImported(Hand hand)
