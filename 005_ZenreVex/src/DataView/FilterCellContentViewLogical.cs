@@ -337,7 +337,8 @@ namespace ZenreVex.DataView
 						                        return StatsTableCellPopupHelper.GetAssignedPopupWindow(
 							                        statCellContent.AssignedPopupId,
 							                        originalData,
-							                        statContext.Clone().Do(x => x.IsHud = false));
+							                        statContext.Clone().Do(x => x.IsHud = false),
+							                        statCellContent.EntityId);
 					                        }, ConfigStatsPopupGeneral.HoverDelay(statContext.IsHud));
 			}
 			else if (!isCandidate &&
@@ -359,7 +360,7 @@ namespace ZenreVex.DataView
 			    ConfigStatsPopupGeneral.I.OpenAssignedPopupOnMouseClick)
 			{
 				StatsTableCellPopupHelper.AssignPopupOnClick(label, statCellContent.AssignedPopupId, originalData,
-				                                             statContext.Clone().Do(x => x.IsHud = false));
+				                                             statContext.Clone().Do(x => x.IsHud = false), statCellContent.EntityId);
 			}
 
 			// Content is filled before line height is fixed, because UpdateRootView applies the

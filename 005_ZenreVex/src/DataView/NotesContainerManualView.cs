@@ -9,7 +9,8 @@ namespace ZenreVex.DataView
 {
     /// <summary>
     /// A notes container on a popup: the note group's title and the player's notes of the group,
-    /// newest first, each as a read-only note box (text and hands).
+    /// newest first, each in a note box (text and hands) that the user can edit, then an empty box
+    /// for a new note of the group. Each box's Tag is its note (SaveNotesInWindowHelper saves it).
     /// </summary>
     public class NotesContainerManualView : ContentControl
     {
@@ -36,10 +37,11 @@ namespace ZenreVex.DataView
             var converter = new NoteDocumentConverter(player.Nickname);
             foreach (var note in notes)
             {
-                var box = new NoteBox { IsReadOnly = true, Heroname = player.Nickname, BorderThickness = new Thickness(0) };
+                var box = new NoteBox { Heroname = player.Nickname, BorderThickness = new Thickness(0), Tag = note };
                 box.SetDocument(converter.Convert(note.NoteBoxData));
                 list.Children.Add(box);
             }
+            list.Children.Add(new NoteBox { Heroname = player.Nickname, Tag = new Note { NoteGroupId = noteGroupId, NoteGroupName = noteGroupTitle } });
             panel.Children.Add(new ScrollViewer { Content = list, VerticalScrollBarVisibility = ScrollBarVisibility.Auto });
             Content = panel;
         }

@@ -70,9 +70,9 @@ namespace ZenreVex.DataView
             // enumerated, not when the method is called.
             foreach (Note note in notes)
             {
-                // Notes tied to a statistics filter belong to stat cells, not to note groups, and
-                // are never shown here.
-                if (note.FilterId != 0)
+                // Notes tied to a statistics filter belong to stat cells, not to note groups: they
+                // show only in the popup of their stat's cell.
+                if (note.FilterId != 0 && note.FilterId != context.NotesFilterId)
                     continue;
 
                 if (note.NoteGroupId == noteGroupId)

@@ -1,16 +1,19 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Common;
 using ZenreVex.Database;
+using ZenreVex.DataModel;
 using ZenreVex.Poker;
 
 namespace ZenreVex.DataView
 {
     /// <summary>
-    /// Saves the player's notes when a popup window with note boxes closes: enabled on the window with its player, an
-    /// instance watches the window; a note box changed in it (IsDirty) makes the player's notes saved and announced
-    /// (NotesOnStatSaved).
+    /// Saves the player's notes when a popup window with note boxes closes: enabled on the window with its player (and
+    /// the stat whose popup it is, FilterId), an instance watches the window; the note boxes changed in it (IsDirty)
+    /// are written into their notes (NotesContainerManualView), a new one on the stat, an emptied one removed, and the
+    /// player's notes saved and announced with the stat (NotesOnStatSaved).
     /// </summary>
     public class SaveNotesInWindowHelper
     {
@@ -22,6 +25,9 @@ namespace ZenreVex.DataView
 
         public static readonly DependencyProperty PlayerProperty = DependencyProperty.RegisterAttached(
             "Player", typeof(NicknameRoom), typeof(SaveNotesInWindowHelper), new PropertyMetadata(default(NicknameRoom)));
+
+        public static readonly DependencyProperty FilterIdProperty = DependencyProperty.RegisterAttached(
+            "FilterId", typeof(int), typeof(SaveNotesInWindowHelper), new PropertyMetadata(0));
 
         private readonly Window _window;
 
@@ -61,6 +67,16 @@ namespace ZenreVex.DataView
             return (NicknameRoom)element.GetValue(PlayerProperty);
         }
 
+        public static void SetFilterId(DependencyObject element, int value)
+        {
+            element.SetValue(FilterIdProperty, value);
+        }
+
+        public static int GetFilterId(DependencyObject element)
+        {
+            return (int)element.GetValue(FilterIdProperty);
+        }
+
         private static IEnumerable<NoteBox> GetNoteBoxes(DependencyObject element)
         {
             foreach (var child in LogicalTreeHelper.GetChildren(element).OfType<DependencyObject>())
@@ -82,12 +98,31 @@ namespace ZenreVex.DataView
                 return;
 
             var player = GetPlayer(_window);
+            var filterId = GetFilterId(_window);
             var provider = Workflow.Get<PlayerNotesProvider>();
             var notes = provider.GetNotes(player);
+            var converter = new NoteDocumentConverter(player.Nickname);
+            foreach (var box in dirty)
+            {
+                // Found by id: the notes may have been read again since the popup showed them.
+                var note = (Note)box.Tag;
+                var index = notes.Notes.FindIndex(x => x.Id == note.Id);
+                if (index >= 0)
+                    notes.Notes.RemoveAt(index);
+                if (box.GetIsEmpty())
+                    continue;
+                note.NoteBoxData = converter.Convert(box.Document);
+                if (index < 0)
+                {
+                    note.DateWritten = DateTime.Now;
+                    note.FilterId = filterId;
+                }
+                notes.Notes.Insert(Math.Max(index, 0), note);
+            }
             provider.SaveNotes(notes);
             dirty.ForEach(x => x.IsDirty = false);
 
-            Workflow.EventAggregator.GetEvent<NotesOnStatSaved>().Publish(new NotesSavedEventArgs { Player = player, PlayerNotes = notes });
+            Workflow.EventAggregator.GetEvent<NotesOnStatSaved>().Publish(new NotesSavedEventArgs { Player = player, FilterId = filterId, PlayerNotes = notes });
         }
     }
 }

@@ -59,6 +59,9 @@ namespace ZenreVex.DataView
             ManualTreeHelper.SetLogicalView(view, popupWindowVm);
             WindowPositionHelper.SetToOpenNearMouseToFitMonitor(view, -50d, -75d);
             PopupHelper.SetIsMainPopup(view, true);
+            SaveNotesInWindowHelper.SetEnabled(view, true);
+            SaveNotesInWindowHelper.SetInstance(view, new SaveNotesInWindowHelper(view));
+            SaveNotesInWindowHelper.SetPlayer(view, player);
             ManualPopupHelper.InitializePopup(view, popupWindowVm, logical, 0);
             // Over the pages: the player's colour marker and a quick note (of the popup's note groups, with the hand).
             var pages = (UIElement)view.Content;

@@ -38,6 +38,8 @@ namespace ZenreVex.DataView
     public PlayerBadgeDeactivatedEventAggregator BadgeDeactivatedEventAggregator;    
     public ExpressionStatChangedEventAggregator ExpressionEventAggregator;
     public PlayerInHand PlayerOnPrefferedSeat;
+    /// <summary>The stat whose cell opened this popup (0 for none): its notes show in the notes containers.</summary>
+    public int NotesFilterId;
 
     private HashSet<string> _havePacks;
     private List<NoteGroup> _noteGroups;

@@ -66,10 +66,12 @@ namespace ZenreVex.DataView
 
         /// <summary>
         /// Looks the id up first as a popup profile, then as a stat page inside any profile's
-        /// popup, and returns null if neither matches.
+        /// popup, and returns null if neither matches. filterId is the stat whose cell opens the
+        /// popup (0 for none): its notes show in the popup, and notes written there are on it.
         /// </summary>
-        public static Window GetAssignedPopupWindow(int popupOnHoverId, StatisticsViewData data, StatisticsViewContext context)
+        public static Window GetAssignedPopupWindow(int popupOnHoverId, StatisticsViewData data, StatisticsViewContext context, int filterId = 0)
         {
+            context.NotesFilterId = filterId;
             var popupProfile = popupOnHoverId.GetEntity<PopupProfile>();
             PopupViewLogical popupModel = null;
 
@@ -115,13 +117,14 @@ namespace ZenreVex.DataView
             SaveNotesInWindowHelper.SetEnabled(popup, true);
             SaveNotesInWindowHelper.SetInstance(popup, new SaveNotesInWindowHelper(popup));
             SaveNotesInWindowHelper.SetPlayer(popup, data.Player);
+            SaveNotesInWindowHelper.SetFilterId(popup, filterId);
 
             return popup.ToOpenMainPopupOnClickWithoutMove(data.Player, data.GameTypeOption, context, data.CurrentHand)
                     .ToCloseOnRightClick(true, null)
                     .ToCloseOnLeftClick(true, null);
         }
 
-        public static void AssignPopupOnClick(FrameworkElement el, int assignedPopupId, StatisticsViewData data, StatisticsViewContext context)
+        public static void AssignPopupOnClick(FrameworkElement el, int assignedPopupId, StatisticsViewData data, StatisticsViewContext context, int filterId = 0)
         {
             el.MouseLeftButtonDown += (s, e) =>
             {
@@ -130,7 +133,7 @@ namespace ZenreVex.DataView
                 if (context.IsHud && HudManager.IsPopupsDisabled)
                     return;
 
-                var popupWindow = GetAssignedPopupWindow(assignedPopupId, data, context);
+                var popupWindow = GetAssignedPopupWindow(assignedPopupId, data, context, filterId);
                 if (popupWindow != null)
                 {
                     // Clicked popups are not pinned on click or move, and can be moved with either
