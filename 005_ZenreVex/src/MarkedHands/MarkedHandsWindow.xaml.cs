@@ -18,6 +18,17 @@ namespace ZenreVex.MarkedHands
             InitializeComponent();
         }
 
+        /// <summary>
+        /// A double click on a hand opens it in the replayer. The list's own double click event, since a
+        /// list item takes the mouse down before a mouse binding on the list sees it.
+        /// </summary>
+        private void OnHandDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var command = ((MarkedHandsWindowViewModel)DataContext).OpenHandCommand;
+            if (command.CanExecute(null))
+                command.Execute(null);
+        }
+
         #endregion
     }
 }
