@@ -541,14 +541,9 @@ namespace ZenreVex.Hud
             // returns without touching the disposed view.
             m_isDisposed = true;
 
-            // The view manager is disposed on the UI thread; a null task ends Dispose without
-            // waiting.
+            // The view manager is disposed on the UI thread, and Dispose waits for it (on the UI
+            // thread it has run already).
             var task = DispatcherHelper.InvokeIfNotSTA(DisposeTask, System.Windows.Threading.DispatcherPriority.Normal);
-
-            if (task == null)
-            {
-               return;
-            }
 
             task.Wait();
          }
