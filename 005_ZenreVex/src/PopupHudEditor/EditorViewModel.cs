@@ -23,6 +23,11 @@ namespace ZenreVex.PopupHudEditor
             UndoCommand = new RelayCommand(() => CurrentUndoRedoManager.Undo(), () => CurrentUndoRedoManager?.HasUndoOperations == true);
             RedoCommand = new RelayCommand(() => CurrentUndoRedoManager.Redo(), () => CurrentUndoRedoManager?.HasRedoOperations == true);
             PreviewCommand = new RelayCommand(PreviewExecute, PreviewCanExecute);
+            EditFilterCommand = new RelayCommand<Filter>(x =>
+            {
+                if (Workflow.Get<ZenreVex.Common.IMultiEntityEditorService<Filter>>().Edit(x) != null)
+                    RaisePropertyChanged(nameof(Filters));
+            });
         }
 
         /// <summary>The popup of the profile being edited.</summary>
@@ -64,6 +69,9 @@ namespace ZenreVex.PopupHudEditor
 
         /// <summary>The saved filters that the filter tree offers to drag into cells (hidden ones left out).</summary>
         public List<Filter> Filters => Workflow.Get<Repository<Filter>>().ListObjects.Where(x => !x.IsHiddenInEditor).ToList();
+
+        /// <summary>Opens the filter editor on the filter given (a new filter for null); a saved one shows in the tree.</summary>
+        public ICommand EditFilterCommand { get; }
 
         public ICommand UndoCommand { get; }
 
@@ -158,10 +166,13 @@ namespace ZenreVex.PopupHudEditor
             return Profiles.FirstOrDefault(x => x.Id == lastId) ?? Profiles.FirstOrDefault();
         }
 
-        /// <summary>Shows the profile's popup for editing (a copy: the profile changes only on save).</summary>
+        /// <summary>
+        /// Shows the profile's popup for editing (a copy: the profile changes only on save). The
+        /// editor is the popup's parent, so a selected item or cell reaches OnItemInWorkingAreaSelected.
+        /// </summary>
         protected virtual void OnSelectedProfileChanged(T obj)
         {
-            RootPopup = obj == null ? null : new PopupViewModel((obj.Popup ?? new Popup()).CloneByProto()) { IsRootPopup = true };
+            RootPopup = obj == null ? null : new PopupViewModel((obj.Popup ?? new Popup()).CloneByProto(), this) { IsRootPopup = true };
         }
 
         /// <summary>Writes the edited popup into the profile and stores it; returns the profile.</summary>

@@ -33,6 +33,12 @@ namespace ZenreVex.PopupHudEditor
         {
         }
 
+        /// <summary>The window has no title bar (MaterialWindow): this closes it without saving.</summary>
+        private void CloseButton_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
         private void NewTableButton_Click(object sender, RoutedEventArgs e)
         {
             this.newTablePopup.IsOpen = true;
@@ -164,6 +170,12 @@ namespace ZenreVex.PopupHudEditor
         {
             if (e.LeftButton == MouseButtonState.Pressed && (e.OriginalSource as FrameworkElement)?.DataContext is Filter filter)
                 DragDrop.DoDragDrop((DependencyObject)sender, filter, DragDropEffects.Copy);
+        }
+
+        private void FiltersTree_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if ((e.OriginalSource as FrameworkElement)?.DataContext is Filter filter)
+                ((EditorViewModel)DataContext).EditFilterCommand.Execute(filter);
         }
 
         /// <summary>
