@@ -30,7 +30,7 @@ namespace ZenreVex.PopupHudEditor
             });
         }
 
-        /// <summary>The popup of the profile being edited.</summary>
+        /// <summary>The popup of the profile being edited (another profile's leaves nothing selected).</summary>
         public PopupViewModel RootPopup
         {
             get { return rootPopup; }
@@ -39,6 +39,7 @@ namespace ZenreVex.PopupHudEditor
                 rootPopup = value;
                 RaisePropertyChanged();
                 SelectedPopup = value;
+                SelectedItem = null;
             }
         }
 
