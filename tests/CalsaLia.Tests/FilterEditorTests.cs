@@ -140,10 +140,16 @@ namespace CalsaLia.Tests
 
             // What the editors set is kept: the cells show the stat's own value and the badge by its condition
             // (stats are filters by name, in percent).
-            Workflow.Get<Repository<Filter>>().ListObjects.Add(new Filter { Id = stat.Id, Name = "VPIP" });
+            var vpip = new Filter { Id = stat.Id, Name = "VPIP" };
+            Workflow.Get<Repository<Filter>>().ListObjects.Add(vpip);
             var data = new GameTypeStatData { FilterStatDatas = { [stat.Id] = new StatData { Cases = 1, Opportunities = 2 } } };
-            Assert.Equal(40, new Repository<ExpressionStat>().ListObjects.Single().Expression.GetValue(data));
-            Assert.True(new Repository<Badge>().ListObjects.Single().Hits(data));
+            var expression = new Repository<ExpressionStat>().ListObjects.Single().Expression;
+            Assert.Equal(40, expression.GetValue(data, _ => false));
+            Assert.True(new Repository<Badge>().ListObjects.Single().Hits(data, _ => false));
+            // A locked filter's value passes only with its pack, as its own cell's does.
+            vpip.PackId = "pk1";
+            Assert.True(double.IsNaN(expression.GetValue(data, _ => false)));
+            Assert.Equal(40, expression.GetValue(data, x => x == "pk1"));
 
             // Cancelled: nothing is saved.
             dialog.Confirm = false;

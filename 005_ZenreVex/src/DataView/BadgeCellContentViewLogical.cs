@@ -8,10 +8,10 @@ namespace ZenreVex.DataView
     /// </summary>
     public class BadgeCellContentViewLogical : TextBlockLogical
     {
-        public BadgeCellContentViewLogical(BadgeCellContent content, StatisticsViewData data)
+        public BadgeCellContentViewLogical(BadgeCellContent content, StatisticsViewData data, StatisticsViewContext context)
         {
             var badge = content.BadgeId.GetEntity<Badge>();
-            if (badge != null && badge.Hits(data.GameTypeStatData))
+            if (badge != null && badge.Hits(data.GameTypeStatData, context.IsPackPurchased))
                 Text = badge.Name;
         }
     }

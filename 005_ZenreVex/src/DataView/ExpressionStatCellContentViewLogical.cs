@@ -11,9 +11,9 @@ namespace ZenreVex.DataView
     /// </summary>
     public class ExpressionStatCellContentViewLogical : TextBlockLogical
     {
-        public ExpressionStatCellContentViewLogical(StatCellContent<ExpressionStat> content, StatisticsViewData data)
+        public ExpressionStatCellContentViewLogical(StatCellContent<ExpressionStat> content, StatisticsViewData data, StatisticsViewContext context)
         {
-            var value = content.EntityId.GetEntity<ExpressionStat>()?.Expression?.GetValue(data.GameTypeStatData) ?? double.NaN;
+            var value = content.EntityId.GetEntity<ExpressionStat>()?.Expression?.GetValue(data.GameTypeStatData, context.IsPackPurchased) ?? double.NaN;
             Text = double.IsNaN(value) ? "--" : Math.Round(value, 1).ToString(CultureInfo.InvariantCulture);
             FontOptions = (content.FontOptions ?? FontOptions.Default).Clone();
             FontOptions.Foreground = ColorRangesHelper.GetColor(content.ColorRanges, double.IsNaN(value) ? (double?)null : value) ?? FontOptions.Foreground;

@@ -73,7 +73,7 @@ namespace ZenreVex.DataView
                 case StatsTable table:
                     return GetTableLogical(table);
                 case StatCellContent<ExpressionStat> expressionStat:
-                    return new ExpressionStatCellContentViewLogical(expressionStat, data);
+                    return new ExpressionStatCellContentViewLogical(expressionStat, data, context);
                 case StatCellContent statCellContent:
                     return new FilterCellContentViewLogical(statCellContent, data, context, row, column, rowSpan, columnSpan);
                 case TextCellContent textCellContent:
@@ -87,7 +87,7 @@ namespace ZenreVex.DataView
                 case PostflopDiagramCellContent postflopDiagram:
                     return new PostflopDiagramViewLogical(postflopDiagram, data);
                 case BadgeCellContent badge:
-                    return new BadgeCellContentViewLogical(badge, data);
+                    return new BadgeCellContentViewLogical(badge, data, context);
                 default:
                     return null;
             }

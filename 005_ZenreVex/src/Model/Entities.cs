@@ -12,9 +12,9 @@ namespace ZenreVex.Model
         [ProtoMember(1)]
         public StatisticalExpression Condition = new StatisticalExpression();
 
-        public bool Hits(DataModel.GameTypeStatData data)
+        public bool Hits(DataModel.GameTypeStatData data, System.Func<string, bool> isPackPurchased)
         {
-            var value = Condition?.GetValue(data) ?? double.NaN;
+            var value = Condition?.GetValue(data, isPackPurchased) ?? double.NaN;
             return !double.IsNaN(value) && value != 0;
         }
     }

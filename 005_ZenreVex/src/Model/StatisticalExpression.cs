@@ -45,14 +45,19 @@ namespace ZenreVex.Model
 
         /// <summary>
         /// The value for a player's statistics of a game type: each stat is the percent of the filter of that name
-        /// (NaN without opportunities or such a filter); NaN when Value does not parse.
+        /// (NaN without opportunities or such a filter, or for a locked filter whose pack is not purchased); NaN when
+        /// Value does not parse.
         /// </summary>
-        public double GetValue(DataModel.GameTypeStatData data)
+        public double GetValue(DataModel.GameTypeStatData data, Func<string, bool> isPackPurchased)
         {
             string error;
             var compiled = Compile(null, false, out error);
-            return compiled == null ? double.NaN
-                : compiled(name => data?.GetStatData(RangeResearch.RangeReportBuilder.FindFilter(name)?.Id ?? 0)?.StatValueDouble() ?? double.NaN);
+            return compiled == null ? double.NaN : compiled(name =>
+            {
+                var filter = RangeResearch.RangeReportBuilder.FindFilter(name);
+                return filter == null || filter.IsLocked && !isPackPurchased(filter.PackId)
+                    ? double.NaN : data?.GetStatData(filter.Id)?.StatValueDouble() ?? double.NaN;
+            });
         }
 
         private class Parser
