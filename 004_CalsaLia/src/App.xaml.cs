@@ -179,7 +179,7 @@ namespace CalsaLia
                         DataContext = new CriticalErrorDialogViewModel(ex),
                         Topmost = true
                     }.ShowDialog();
-                }, DispatcherPriority.Normal)?.Wait();
+                }, DispatcherPriority.Normal).Wait();
 
             ApplicationHelper.ShutDown();
         }

@@ -521,8 +521,9 @@ namespace ZenreVex.Hud
          }
 
          hudData.GameTypeOption = gameType;
-         hudData.HudProfile = Common.MultyEntityExtensions.GetEntity<HudProfile>(profileId);
-         hudData.HudPopupProxy = global::Common.Workflow.Get<HudProfileProxyProvider>().GetProxy(profileId);
+         // A game type without a profile of its own (0) takes the one the HUD takes for it.
+         hudData.HudProfile = Common.MultyEntityExtensions.GetEntity<HudProfile>(profileId) ?? HudDataHelper.ProfileForGametypeProvider.GetHudProfile(gameType.GameType);
+         hudData.HudPopupProxy = global::Common.Workflow.Get<HudProfileProxyProvider>().GetProxy(hudData.HudProfile.Id);
 
          hudData.TableHudManager = this;
          UpdateHudForNewHand(hudData);
@@ -541,16 +542,8 @@ namespace ZenreVex.Hud
             // returns without touching the disposed view.
             m_isDisposed = true;
 
-            // The view manager is disposed on the UI thread; a null task ends Dispose without
-            // waiting.
-            var task = DispatcherHelper.InvokeIfNotSTA(DisposeTask, System.Windows.Threading.DispatcherPriority.Normal);
-
-            if (task == null)
-            {
-               return;
-            }
-
-            task.Wait();
+            // The view manager is disposed on the UI thread (at once when Dispose runs there).
+            DispatcherHelper.InvokeIfNotSTA(DisposeTask, System.Windows.Threading.DispatcherPriority.Normal).Wait();
          }
       }
 
