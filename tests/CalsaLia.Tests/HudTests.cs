@@ -134,7 +134,7 @@ namespace CalsaLia.Tests
             Workflow.Get<Repository<HudProfile>>().ListObjects.Add(new HudProfile { Id = 2, Popup = new Popup(new StatPage[0]) });
             var hand = new Hand { GameTypeOption = GameTypeHelper.GameTypeOptions[0] };
 
-            // The menu's switch saves the choice, then redraws the table's HUD, which needs a window (WPF) here.
+            // The menu's switch saves the choice, then redraws the table's HUD, which this manager never made (no table window here).
             Record.Exception(() => new TableHudManager(IntPtr.Zero, Rooms.PokerStars, null).OnProfileSwitched(hand.GameTypeOption, 2));
 
             Assert.Equal(2, HudDataHelper.GetHudDataOnHandStart(hand, HandSources.Dynamic, null, LogSessions.Hud).HudProfile.Id);
