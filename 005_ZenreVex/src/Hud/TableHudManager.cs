@@ -400,9 +400,10 @@ namespace ZenreVex.Hud
          Hand lastHand = m_dynamicFlow.GetLastHand();
          long? lastGameNumber = lastHand?.GameNumber;
 
-         // An update is dropped when a newer dynamic hand has been received, when updates are
-         // limited to hero's actions, or when the last action was hero's fold.
-         if (lastGameNumber != hudData.Hand.GameNumber && hudData.Hand.IsDynamic ||
+         // An update is dropped when a newer dynamic hand has been received (the replayer's hands,
+         // dynamic too, come through no live flow), when updates are limited to hero's actions, or
+         // when the last action was hero's fold.
+         if (lastGameNumber != hudData.Hand.GameNumber && hudData.Hand.IsDynamic && hudData.HandSource != HandSources.Replayer ||
              ConfigHudGeneral.I.UpdateHudOnlyOnHerosAction ||
              hudData.Hand.IsLastActionHerosFold())
          {
