@@ -84,7 +84,8 @@ namespace ZenreVex.DataView
             window.PreviewMouseLeftButtonUp += (s, e) =>
             {
                 var released = MousePositionProvider.GetMousePositionOnScreen();
-                if (pressed == released)
+                // A click into a note box places the caret there, to write the note.
+                if (pressed == released && !(e.OriginalSource is NoteBox) && (e.OriginalSource as DependencyObject)?.FindParent<NoteBox>() == null)
                     ShowMainPopup(player.Nickname, player.Room, gameTypeOption, context, null, currentHand);
             };
             return window;
