@@ -112,17 +112,19 @@ namespace CalsaLia.Tests
         public async System.Threading.Tasks.Task WorkerInsertsTheGoodHandsAndReportsTheBrokenOne()
         {
             var file = WriteFile("c.txt", Hh("stars_cash.txt"), Broken, Hh("fulltilt_cash.txt"));
+            var xml = WriteFile("s.xml", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", "ipoker_session.xml")));
             var observer = new LightImportObserver();
 
-            var worker = new LightImportWorker(new List<string> { file }.GetEnumerator(), observer);
+            var worker = new LightImportWorker(new List<string> { file, xml }.GetEnumerator(), observer);
             worker.Start();
             await worker.Task;
 
+            // The iPoker session's games are stored one by one, as the manual import stores them.
             Assert.True(observer.IsCompleted);
-            Assert.Equal(2, observer.HandsImportedCount);
+            Assert.Equal(4, observer.HandsImportedCount);
             Assert.Equal(1, observer.ErrorsCount);
-            Assert.Equal(new long[] { 2001, 3001 }, StoredGamenumbers());
-            Assert.Equal(2, DatabaseService.GetHandsCount());
+            Assert.Equal(new long[] { 2001, 3001, 5391817204, 5391819911 }, StoredGamenumbers());
+            Assert.Equal(4, DatabaseService.GetHandsCount());
             Assert.Equal(1, PlayerHands(Rooms.PokerStars, "Alice"));
 
             // The row is the COPY import's: "\n" line ends, the date and the import number; read

@@ -29,12 +29,12 @@ namespace ZenreVex.Import
 
         public void ImportFile(string filePath, ILightImportObserver observer)
         {
-	    var content = new EnumeratorThreadSafe<StringBuilder>(new HhFromFileEnumerator(filePath)).ToIEnumerable();
-	    // A hand that did not parse comes as null and ImportHand reports it as an error.
+	    // The file's hands as the manual import reads them: an iPoker file's games each with the
+	    // session's header. A hand that did not parse comes as null and ImportHand reports it as an error.
 	    // Hands are parsed and imported in parallel, so ImportHand and everything it calls must
 	    // tolerate concurrent calls; completion order is not the file order.
-	    content.AsParallel()
-		    .Select(hh => ParseManager.ParseHandLightOrCatch(hh.ToString().GetStrokes(), hh))
+	    HandsFromFilesProvider.GetHhFromFile(filePath).AsParallel()
+		    .Select(hh => ParseManager.ParseHandLightOrCatch(hh.Strokes, hh.Hh))
                     .Where(x => x?.Room != Rooms.Unrecognized)
 		    .ForEach(x => ImportHand(x, observer));
             // Runs only after every hand in the file has been processed, because ForEach blocks
