@@ -140,6 +140,10 @@ namespace CalsaLia.Tests
             var files = new[] { "stars_reports.txt", "stars_cash_3bet.txt" }.Select(x => Path.Combine(Root, x)).ToArray();
             foreach (var file in files)
                 File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", Path.GetFileName(file)), file);
+            // A stored hand that the full parse fails on (a PokerStars Omaha hand) is passed over.
+            files = files.Append(Path.Combine(Root, "omaha.txt")).ToArray();
+            File.WriteAllText(files[2], File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", "stars_cash.txt"))
+                .Replace("Hold'em No Limit", "Omaha Pot Limit").Replace("[Ah Kd]", "[Ah Kd Qs Js]").Replace("[Qd Qc]", "[Qd Qc 4h 5h]"));
 
             // As the main window's "Import files...": the import, then the build of the hands not built.
             using (var import = new LightManualImportHelper(new LightImportObserver()))
@@ -152,7 +156,7 @@ namespace CalsaLia.Tests
             var rfi = hero.GetFilterStatData(RfiId, 2);
             Assert.Equal(5, hero.TotalHandsCount);
             Assert.Equal((1, 1), (rfi.Cases, rfi.Opportunities));
-            Assert.Equal(5, DatabaseService.GetBuiltHandsCount());
+            Assert.Equal((6, 5), (DatabaseService.GetHandsCount(), DatabaseService.GetBuiltHandsCount()));
             Assert.Equal(3, players.PlayersCount);
         }
 
