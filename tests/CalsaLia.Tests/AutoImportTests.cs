@@ -112,10 +112,10 @@ namespace CalsaLia.Tests
                 Assert.True(AutoImportWorker.IsStarted);
                 Assert.Equal(2, initial);
                 Assert.Equal(2, published);
-                Assert.Equal((1, 1), CasesOpps("Hero", CallId));
-                Assert.Equal((0, 1), CasesOpps("Hero", RaiseId));
-                Assert.Equal((0, 1), CasesOpps("Alice", CallId));
-                Assert.Equal((1, 1), CasesOpps("Alice", RaiseId));
+                Assert.Equal((2, 2), CasesOpps("Hero", CallId));
+                Assert.Equal((0, 2), CasesOpps("Hero", RaiseId));
+                Assert.Equal((0, 2), CasesOpps("Alice", CallId));
+                Assert.Equal((1, 2), CasesOpps("Alice", RaiseId));
                 // The processed file went to the archive.
                 Assert.Empty(Directory.GetFiles(folder));
                 Assert.True(File.Exists(Path.Combine(ConfigAutoImport.I.ArchiveDirectory, "table1.txt")));
@@ -137,8 +137,8 @@ namespace CalsaLia.Tests
             Assert.False(AutoImportWorker.IsStarted);
             Assert.Equal(3, published);
             Assert.Equal(3, DatabaseService.GetHandsCount());
-            Assert.Equal((2, 2), CasesOpps("Hero", CallId));
-            Assert.Equal((0, 2), CasesOpps("Hero", RaiseId));
+            Assert.Equal((3, 3), CasesOpps("Hero", CallId));
+            Assert.Equal((0, 3), CasesOpps("Hero", RaiseId));
             // Stop stored the statistics changed by auto-import.
             var stored = new PsdCache().GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
             Assert.Equal(3, stored.TotalHandsCount);
@@ -175,8 +175,8 @@ namespace CalsaLia.Tests
             Assert.Equal(2, helper.ImportNewHandsFromSideTracker());
             Assert.Equal(0, helper.ImportNewHandsFromSideTracker());
             Assert.Equal(2, DatabaseService.GetHandsCount());
-            Assert.Equal((1, 1), CasesOpps("Hero", CallId));
-            Assert.Equal((1, 1), CasesOpps("Alice", RaiseId));
+            Assert.Equal((2, 2), CasesOpps("Hero", CallId));
+            Assert.Equal((1, 2), CasesOpps("Alice", RaiseId));
         }
     }
 }

@@ -8,6 +8,7 @@ using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.FilterEditor;
+using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -41,8 +42,7 @@ namespace CalsaLia.Tests
 
         private static Hand ParseAndProcess(string file)
         {
-            var hh = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", file));
-            var hand = ParseManager.ParseHand(hh.GetStrokes(), hh);
+            var hand = HandsFromFilesProvider.GetHandsFromFile(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", file)).Single();
             hand.Process(null);
             return hand;
         }
@@ -114,6 +114,9 @@ namespace CalsaLia.Tests
             Assert.True(loaded.Hits(threeBet, "Hero"));
             Assert.False(loaded.Hits(threeBet, "Alice"));
             Assert.False(loaded.Hits(ParseAndProcess("stars_cash.txt"), "Hero"));
+            // A limp before the raise is passed over; a 3-bet at an effective stack out of the range is no opportunity.
+            Assert.True(loaded.Hits(ParseAndProcess("party_cash_2010.txt"), "Hero"));
+            Assert.False(loaded.Reaches(ParseAndProcess("ongame_tourney.txt"), "Hero", out _));
 
             streets.Actions[1].Pars[ActionParameters.EffStacksizeInBBLeft] = 120;
             Assert.False(loaded.Hits(threeBet, "Hero"));

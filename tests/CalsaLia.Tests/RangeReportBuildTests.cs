@@ -89,11 +89,11 @@ namespace CalsaLia.Tests
             Assert.Equal(1, observer.LoadedPlayers);
             Assert.Equal(2, data.Data.HandsCount);
             Assert.Equal(1, data.Data.GetStatData(RaiseId).Cases);
-            Assert.Equal(1, data.Data.GetStatData(RaiseId).Opportunities);
+            Assert.Equal(2, data.Data.GetStatData(RaiseId).Opportunities);
 
             var service = new RangeResearchDbService();
             service.SaveReport(new RangeReportResult { Data = data, Header = new RangeReportResultHeader(report, data.PlayersFound, observer.PlayersProcessedWhileFinding, observer.LoadedPlayers) });
-            Assert.Equal(1, service.GetReportData(21, report.GameTypeOptionId, null).Data.GetOpportunities(RaiseId));
+            Assert.Equal(2, service.GetReportData(21, report.GameTypeOptionId, null).Data.GetOpportunities(RaiseId));
 
             // Another room finds nobody.
             report.Room = Rooms.PartyPoker;

@@ -34,7 +34,9 @@ namespace CalsaLia.Tests
             var filters = new Repository<Filter>();
             filters.ListObjects.Clear();
             filters.ListObjects.Add(Preflop(CallId, Players(ActionTypes.Call)));
-            filters.ListObjects.Add(Preflop(RfiId, Players(ActionTypes.Raise)));
+            var rfi = Players(ActionTypes.Raise);
+            rfi.Pars[ActionParameters.IsFirstNonFoldActionOnStreet] = 1;
+            filters.ListObjects.Add(Preflop(RfiId, rfi));
             var any = Players(ActionTypes.None);
             any.Row = 1;
             filters.ListObjects.Add(Preflop(AnyVsRaiseId, new ActionInFilter { Type = ActionTypes.Raise }, any));
@@ -86,17 +88,17 @@ namespace CalsaLia.Tests
             helper.HandleHand(Processed("stars_hu_2.txt", 2));
 
             // Hand 1: Alice raises, Hero calls the raise; hand 2: Hero limps, Alice checks. A filter's
-            // opportunity is reaching its last row with the rows before matched, by the player (by another
-            // for a villain's row); its case is where Filter.Hits holds.
+            // opportunity is reaching its last row's decision, the rows before matched in order, in that row's
+            // situation (Alice's check after the limp is no raise first in); its case is where Filter.Hits holds.
             var alice = cache.GetItem("Alice".ToNicknameRoom(Rooms.PokerStars));
             var hero = cache.GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
-            Assert.Equal((0, 1), CasesOpps(alice, CallId, hand1));
+            Assert.Equal((0, 2), CasesOpps(alice, CallId, hand1));
             Assert.Equal((1, 1), CasesOpps(alice, RfiId, hand1));
-            Assert.Equal((1, 1), CasesOpps(alice, VpipId, hand1));
+            Assert.Equal((1, 2), CasesOpps(alice, VpipId, hand1));
             Assert.Equal((0, 0), CasesOpps(alice, AnyVsRaiseId, hand1));
-            Assert.Equal((1, 1), CasesOpps(hero, CallId, hand1));
+            Assert.Equal((2, 2), CasesOpps(hero, CallId, hand1));
             Assert.Equal((0, 1), CasesOpps(hero, RfiId, hand1));
-            Assert.Equal((1, 1), CasesOpps(hero, VpipId, hand1));
+            Assert.Equal((2, 2), CasesOpps(hero, VpipId, hand1));
             Assert.Equal((1, 1), CasesOpps(hero, AnyVsRaiseId, hand1));
             Assert.Equal((1, 1), CasesOpps(hero, VillainRaisesId, hand1));
             Assert.Equal((0, 1), CasesOpps(alice, VillainRaisesId, hand1));
@@ -109,7 +111,7 @@ namespace CalsaLia.Tests
             // The flush stores the statistics; a new cache reads them back.
             cache.FlushAllItems();
             var stored = new PsdCache().GetItem("Hero".ToNicknameRoom(Rooms.PokerStars));
-            Assert.Equal((1, 1), CasesOpps(stored, CallId, hand1));
+            Assert.Equal((2, 2), CasesOpps(stored, CallId, hand1));
             Assert.Equal(2, stored.TotalHandsCount);
         }
 

@@ -58,7 +58,7 @@ namespace ZenreVex.Model
 
         private static readonly Dictionary<ActionParameters, Func<ActionInHand, bool>> Flags = new Dictionary<ActionParameters, Func<ActionInHand, bool>>
         {
-            { ActionParameters.IsFirstNonFoldActionOnStreet, x => x.Type != ActionTypes.Fold && !x.NotFoldHappedBefore },
+            { ActionParameters.IsFirstNonFoldActionOnStreet, x => !x.NotFoldHappedBefore },
             { ActionParameters.IsLastNonFoldActionOnStreet, x => x.IsLastNotFoldActionOnStreet },
             { ActionParameters.IsInPositionToEveryone, x => x.IsInPositionToPlayersLeft },
             { ActionParameters.IsOutOfPositionToEveryone, x => x.IsOutOfPositionToPlayersLeft },
@@ -104,6 +104,14 @@ namespace ZenreVex.Model
         private static readonly HashSet<ActionParameters> RightKeys = new HashSet<ActionParameters>(
             Enum.GetValues(typeof(ActionParameters)).Cast<ActionParameters>().Where(x => x.ToString().EndsWith("Right")));
 
+        /// <summary>
+        /// The parameters that tell what the action does rather than the situation it is made in: the
+        /// all-in flags, being the street's last action and the bet-size measures.
+        /// </summary>
+        private static readonly HashSet<ActionParameters> Decided = new HashSet<ActionParameters>(
+            Enum.GetValues(typeof(ActionParameters)).Cast<ActionParameters>().Where(x => x.ToString().StartsWith("Amount") || x.ToString().StartsWith("BetSize"))
+                .Concat(new[] { ActionParameters.OnlyAllin, ActionParameters.ExcludeAllin, ActionParameters.IsLastNonFoldActionOnStreet, ActionParameters.IsLastPlayersActionOnStreet }));
+
         private static Dictionary<ActionParameters, Func<ActionInHand, double>> Pairs(params (ActionParameters left, ActionParameters right, Func<ActionInHand, double> measure)[] pairs)
         {
             var result = new Dictionary<ActionParameters, Func<ActionInHand, double>>();
@@ -120,18 +128,20 @@ namespace ZenreVex.Model
         /// theirs and any other must be someone else's; type None takes any type, Positions None any
         /// position; each stored flag must hold and each stored bound must hold within 1e-06.
         /// Parameters the hand's action carries no measure for (the possible bet-sizing ranges) are
-        /// left to the statistics.
+        /// left to the statistics. With situation, only whether the action is made in this one's situation
+        /// (a filter's opportunity): the type and the Decided parameters are left out, and
+        /// IsFirstNonFoldActionOnStreet asks only that no non-fold action came before (not that this one is none).
         /// </summary>
-        public bool Hits(ActionInHand action, string nickname)
+        public bool Hits(ActionInHand action, string nickname, bool situation = false)
         {
             if (IsPlayersAction != (action.Nickname == nickname))
                 return false;
-            if (Type != ActionTypes.None && action.Type != Type)
+            if (!situation && (Type != ActionTypes.None && action.Type != Type || action.Type == ActionTypes.Fold && Pars.ContainsKey(ActionParameters.IsFirstNonFoldActionOnStreet)))
                 return false;
             if (Positions != Positions.None && (Positions & action.Position) == 0)
                 return false;
 
-            foreach (var par in Pars)
+            foreach (var par in Pars.Where(x => !situation || !Decided.Contains(x.Key)))
             {
                 Func<ActionInHand, bool> flag;
                 Func<ActionInHand, double> measure;

@@ -102,8 +102,8 @@ namespace ZenreVex.Model
         /// <summary>
         /// Whether the hand reaches the filter's decision for the player named with all else matched (the
         /// opportunity of its stat): the hand options pass and the last street's decision
-        /// (StreetFilterOptions.GetDecision) is reached while every other street hits; with IsStreetsOR,
-        /// any street's decision. A filter that stores no street reaches every hand whose options it
+        /// (StreetFilterOptions.GetDecision, in its row's situation) is reached while every other street
+        /// hits; with IsStreetsOR, any street's decision. A filter that stores no street reaches every hand whose options it
         /// passes. decision is the hand's action at the decision (the last street's reached, with IsStreetsOR).
         /// </summary>
         public bool Reaches(Hand hand, string nickname, out ActionInHand decision)

@@ -27,9 +27,8 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
-        /// Whether the street's line fits, for the player named: the street's actions, without the
-        /// other players' folds, are taken from the street's start, one for each row (ActionInFilter.Row,
-        /// in order), and each must fit one action of its row. A street the hand never reached misses.
+        /// Whether the street's line fits, for the player named: its decision (GetDecision) is reached and
+        /// fits one action of the last row. A street the hand never reached misses.
         /// </summary>
         public bool Hits(Hand hand, string nickname)
         {
@@ -40,9 +39,14 @@ namespace ZenreVex.Model
         }
 
         /// <summary>
-        /// The hand's action at the street's last row (the decision) when the rows before it fit as in Hits
-        /// and that action is the actor's of the row: the player named's for a player's action, another's
-        /// otherwise. Null when the hand does not reach it or the street has no rows.
+        /// The hand's action at the street's last row (the decision), for the player named. The rows
+        /// (ActionInFilter.Row, in order) follow the street's actions without the other players' folds: each row
+        /// before the last is matched by the next action that fits one of its actions, after the previous row's
+        /// match; another player's action that fits none is passed over, the player's own never (the street
+        /// misses). The decision is, for a player's last row, the player's next action; for another's, the next
+        /// other's action before the player's own that fits the row, else the first of them. Null when the hand
+        /// does not reach it or it is not made in the situation of one of the last row's actions
+        /// (ActionInFilter.Hits with situation).
         /// </summary>
         public ActionInHand GetDecision(Hand hand, string nickname)
         {
@@ -52,16 +56,23 @@ namespace ZenreVex.Model
 
             var actions = data.Actions.Where(x => x.Type != ActionTypes.Fold || x.Nickname == nickname).ToList();
             var rows = Actions.GroupBy(x => x.Row).OrderBy(x => x.Key).ToList();
-            if (rows.Count == 0 || rows.Count > actions.Count)
+            if (rows.Count == 0)
                 return null;
 
+            var next = 0;
             for (int i = 0; i < rows.Count - 1; i++)
             {
-                if (!rows[i].Any(x => x.Hits(actions[i], nickname)))
+                var match = actions.Skip(next).FirstOrDefault(x => x.Nickname == nickname || rows[i].Any(a => a.Hits(x, nickname)));
+                if (match == null || !rows[i].Any(a => a.Hits(match, nickname)))
                     return null;
+                next = actions.IndexOf(match) + 1;
             }
-            var decision = actions[rows.Count - 1];
-            return rows.Last().Any(x => x.IsPlayersAction == (decision.Nickname == nickname)) ? decision : null;
+            var last = rows.Last();
+            var others = actions.Skip(next).TakeWhile(x => x.Nickname != nickname).ToList();
+            var decision = last.Any(x => x.IsPlayersAction)
+                ? actions.Skip(next).FirstOrDefault(x => x.Nickname == nickname)
+                : others.FirstOrDefault(x => last.Any(a => a.Hits(x, nickname))) ?? others.FirstOrDefault();
+            return decision != null && last.Any(x => x.Hits(decision, nickname, true)) ? decision : null;
         }
     }
 }
