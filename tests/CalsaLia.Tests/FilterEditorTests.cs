@@ -112,14 +112,18 @@ namespace CalsaLia.Tests
 
             var threeBet = ParseAndProcess("stars_cash_3bet.txt");
             Assert.True(loaded.Hits(threeBet, "Hero"));
-            Assert.False(loaded.Hits(threeBet, "Alice"));
+            Assert.False(loaded.Reaches(threeBet, "Alice", out _));
             Assert.False(loaded.Hits(ParseAndProcess("stars_cash.txt"), "Hero"));
-            // A limp before the raise is passed over; a 3-bet at an effective stack out of the range is no opportunity.
+            // A limp before the raise is passed over.
             Assert.True(loaded.Hits(ParseAndProcess("party_cash_2010.txt"), "Hero"));
-            Assert.False(loaded.Reaches(ParseAndProcess("ongame_tourney.txt"), "Hero", out _));
 
+            // Out of the effective stack range the 3-bet is no opportunity; out of a size range (the player's choice) it is.
             streets.Actions[1].Pars[ActionParameters.EffStacksizeInBBLeft] = 120;
+            Assert.False(loaded.Reaches(threeBet, "Hero", out _));
+            streets.Actions[1].Pars[ActionParameters.EffStacksizeInBBLeft] = 50;
+            streets.Actions[1].Pars[ActionParameters.AmountInBBLeft] = 20;
             Assert.False(loaded.Hits(threeBet, "Hero"));
+            Assert.True(loaded.Reaches(threeBet, "Hero", out _));
         }
 
         [Fact]
