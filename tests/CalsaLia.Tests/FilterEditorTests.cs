@@ -8,6 +8,7 @@ using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.DataModel;
 using ZenreVex.FilterEditor;
+using ZenreVex.Import;
 using ZenreVex.Model;
 using ZenreVex.ParseAndProcess;
 using ZenreVex.Poker;
@@ -41,8 +42,7 @@ namespace CalsaLia.Tests
 
         private static Hand ParseAndProcess(string file)
         {
-            var hh = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", file));
-            var hand = ParseManager.ParseHand(hh.GetStrokes(), hh);
+            var hand = HandsFromFilesProvider.GetHandsFromFile(Path.Combine(AppContext.BaseDirectory, "Data", "Hands", file)).Single();
             hand.Process(null);
             return hand;
         }
@@ -112,11 +112,18 @@ namespace CalsaLia.Tests
 
             var threeBet = ParseAndProcess("stars_cash_3bet.txt");
             Assert.True(loaded.Hits(threeBet, "Hero"));
-            Assert.False(loaded.Hits(threeBet, "Alice"));
+            Assert.False(loaded.Reaches(threeBet, "Alice", out _));
             Assert.False(loaded.Hits(ParseAndProcess("stars_cash.txt"), "Hero"));
+            // A limp before the raise is passed over.
+            Assert.True(loaded.Hits(ParseAndProcess("party_cash_2010.txt"), "Hero"));
 
+            // Out of the effective stack range the 3-bet is no opportunity; out of a size range (the player's choice) it is.
             streets.Actions[1].Pars[ActionParameters.EffStacksizeInBBLeft] = 120;
+            Assert.False(loaded.Reaches(threeBet, "Hero", out _));
+            streets.Actions[1].Pars[ActionParameters.EffStacksizeInBBLeft] = 50;
+            streets.Actions[1].Pars[ActionParameters.AmountInBBLeft] = 20;
             Assert.False(loaded.Hits(threeBet, "Hero"));
+            Assert.True(loaded.Reaches(threeBet, "Hero", out _));
         }
 
         [Fact]
