@@ -1,7 +1,6 @@
 using Common;
 using Npgsql;
 using Xunit;
-using ZenreVex.Config;
 using ZenreVex.Database;
 using ZenreVex.DataModel;
 using ZenreVex.Model;
@@ -13,7 +12,7 @@ namespace CalsaLia.Tests
     /// Range reports kept in the database that the program's start makes.
     /// </summary>
     [Collection("Database")]
-    public class RangeResearchTests : IReportLoadingObserver
+    public class RangeResearchTests : TempStoreTest, IReportLoadingObserver
     {
         private int playersLoaded;
 
@@ -73,15 +72,14 @@ namespace CalsaLia.Tests
         {
             Workflow.RegisterInstance<IRangeResearchDbService>(new RangeResearchDbService());
             Workflow.RegisterInstance(new Repository<PopupProfile>());
+            // What its auto-save needs, as a later colour-marker save makes it save.
+            Workflow.RegisterInstance(new Repository<RangeReport>());
             new RangeResearchDbService().SaveReport(MakeResult(12, true));
 
             var viewModel = new RangeReportViewModel();
             viewModel.SetModel(new RangeReport { Id = 12, GameTypeOptionId = 4 });
 
             Assert.True(viewModel.OpenReportCommand.CanExecute(null));
-            // Without game types its auto-save throws, which would stop later colour-marker saves' subscribers.
-            Workflow.EventAggregator.GetEvent<SingletonChanged<ConfigColorMarkers>>().Unsubscribe(
-                (System.Action<ConfigColorMarkers>)System.Delegate.CreateDelegate(typeof(System.Action<ConfigColorMarkers>), viewModel, "AvailableColorMarkersOnChanged"));
         }
 
         [Fact]
