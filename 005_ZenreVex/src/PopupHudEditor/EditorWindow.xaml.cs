@@ -33,12 +33,6 @@ namespace ZenreVex.PopupHudEditor
         {
         }
 
-        /// <summary>The window has no title bar (MaterialWindow): this closes it without saving.</summary>
-        private void CloseButton_Click(object sender, RoutedEventArgs e)
-        {
-            Close();
-        }
-
         private void NewTableButton_Click(object sender, RoutedEventArgs e)
         {
             this.newTablePopup.IsOpen = true;
