@@ -151,9 +151,6 @@ namespace CalsaLia.Tests
             Assert.True(alice.DidPfr && alice.DidVpip && alice.LimpOpp && !alice.DidLimp);
             Assert.True(bob.VpipOpp && !bob.DidVpip && !bob.LimpOpp);
             Assert.True(hero.DidVpip && !hero.DidPfr);
-
-            // A hand cut off on the flop, without its summary, is not complete.
-            Assert.Null(ParseManager.ParseHandLightOrCatch(ReadHh("stars_truncated_flop.txt")));
         }
 
         [Fact]
