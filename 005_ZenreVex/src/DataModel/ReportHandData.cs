@@ -17,7 +17,7 @@ namespace ZenreVex.DataModel
     /// range, given as count then offset, so ranges must not be moved without migrating stored
     /// data. The protobuf member numbers must also stay fixed for existing serialized records.
     /// BitData: 0 zoom, 1 cap, 2 limit, 3-12 fish positions, 13-16 position, 17-21 room, 22-25 table
-    /// size, 26-29 players count, 30 went to showdown, 31 tournament, 32 pot limit, 33 Omaha, 34-36
+    /// size, 27 went to showdown, 28 tournament, 29 pot limit, 30 Omaha, 31-34 players count, 35-37
     /// currency.
     /// </summary>
     [ProtoContract]
@@ -96,38 +96,38 @@ namespace ZenreVex.DataModel
         public int InitialPlayersCount
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (int)BitHelper.GetBits(BitData, 4, 26) + 2; }
+            get { return (int)BitHelper.GetBits(BitData, 4, 31) + 2; }
             // Uses the same size - 2 packing as TableSize.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, value - 2, 4, 26); }
+            set { BitData = BitHelper.SetBits(BitData, value - 2, 4, 31); }
         }
         public bool WentToSd
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 27); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 27, value); }
+        }
+        public bool IsTourney
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 28); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 28, value); }
+        }
+        public bool IsPotLimit
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 29); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 29, value); }
+        }
+        public bool IsOmaha
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return BitHelper.GetBoolFromBits(BitData, 30); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { BitData = BitHelper.SetBool(BitData, 30, value); }
-        }
-        public bool IsTourney
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 31); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 31, value); }
-        }
-        public bool IsPotLimit
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 32); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 32, value); }
-        }
-        public bool IsOmaha
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 33); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 33, value); }
         }
 
         /// <summary>в центах или очках? определяется IsTourney</summary>
@@ -149,15 +149,15 @@ namespace ZenreVex.DataModel
         {
             // Three bits with an offset of 1 cover enum values 1 to 8.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (Currencies)(BitHelper.GetBits(BitData, 3, 34) + 1); }
+            get { return (Currencies)(BitHelper.GetBits(BitData, 3, 35) + 1); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Dollar is never written. It stays as the zero bit pattern, which the getter
                 // reads back as (Currencies)1. Any other currency is stored as value - 1 in bits
-                // 34-36.
+                // 35-37.
                 if (value != Currencies.Dollar)
-                    BitData = BitHelper.SetBits(BitData, (int)value - 1, 3, 34);
+                    BitData = BitHelper.SetBits(BitData, (int)value - 1, 3, 35);
             }
         }
         #endregion

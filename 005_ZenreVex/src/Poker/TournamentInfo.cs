@@ -53,14 +53,14 @@ namespace ZenreVex.Poker
         public int TotalPlayers;
 
         /// <summary>
-        /// Bits 2-5 store size minus 2: sizes 2 to 17.
+        /// Bits 28-31 store size minus 2: sizes 2 to 17.
         /// </summary>
         public int TableSize
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBits(BitData, 4, 2) + 2; }
+            get { return BitHelper.GetBits(BitData, 4, 28) + 2; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, value - 2, 4, 2); }
+            set { BitData = BitHelper.SetBits(BitData, value - 2, 4, 28); }
         }
 
         /// <summary>
@@ -75,59 +75,67 @@ namespace ZenreVex.Poker
         }
 
         /// <summary>
-        /// Bits 6-10: every room value (up to 31).
+        /// Bits 5-9: every room value (up to 31).
         /// </summary>
         public Rooms Room
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (Rooms)BitHelper.GetBits(BitData, 5, 6); }
+            get { return (Rooms)BitHelper.GetBits(BitData, 5, 5); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, (int)value, 5, 6); }
+            set { BitData = BitHelper.SetBits(BitData, (int)value, 5, 5); }
         }
 
         public bool HasBounty
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 11); }
+            get { return BitHelper.GetBoolFromBits(BitData, 19); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 11, value); }
+            set { BitData = BitHelper.SetBool(BitData, 19, value); }
         }
 
         /// <summary>
-        /// Bits 12-20, so big blinds of 0 to 511 round-trip; the cast to short does not widen that
+        /// Bits 10-18, so big blinds of 0 to 511 round-trip; the cast to short does not widen that
         /// range.
         /// </summary>
         public int InitialBbAmount
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBits(BitData, 9, 12); }
+            get { return BitHelper.GetBits(BitData, 9, 10); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, (short)value, 9, 12); }
+            set { BitData = BitHelper.SetBits(BitData, (short)value, 9, 10); }
         }
 
         /// <summary>
-        /// Bits 21-23: at most eight currencies.
+        /// Bits 20-22: at most eight currencies.
         /// </summary>
         public Currencies Currency
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (Currencies)BitHelper.GetBits(BitData, 3, 21); }
+            get { return (Currencies)BitHelper.GetBits(BitData, 3, 20); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBits(BitData, (int)value, 3, 21); }
+            set { BitData = BitHelper.SetBits(BitData, (int)value, 3, 20); }
         }
 
         /// <summary>
-        /// Bits 24-25 hold a nullable bool; null means not yet decided.
+        /// Bits 23-24 hold a nullable bool; null means not yet decided.
         /// </summary>
         public bool? IsMtt
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetNullableBoolFromBits(BitData, 24); }
+            get { return BitHelper.GetNullableBoolFromBits(BitData, 23); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetNullableBool(BitData, value, 24); }
+            set { BitData = BitHelper.SetNullableBool(BitData, value, 23); }
         }
 
         public bool IsDoubleOrNothing
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return BitHelper.GetBoolFromBits(BitData, 25); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { BitData = BitHelper.SetBool(BitData, 25, value); }
+        }
+
+        public bool IsOmaha
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return BitHelper.GetBoolFromBits(BitData, 26); }
@@ -135,7 +143,7 @@ namespace ZenreVex.Poker
             set { BitData = BitHelper.SetBool(BitData, 26, value); }
         }
 
-        public bool IsOmaha
+        public bool IsLimit
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return BitHelper.GetBoolFromBits(BitData, 27); }
@@ -143,17 +151,9 @@ namespace ZenreVex.Poker
             set { BitData = BitHelper.SetBool(BitData, 27, value); }
         }
 
-        public bool IsLimit
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BitHelper.GetBoolFromBits(BitData, 28); }
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            set { BitData = BitHelper.SetBool(BitData, 28, value); }
-        }
-
         /// <summary>
-        /// Layout: 0-1 speed, 2-5 table size, 6-10 room, 11 bounty, 12-20 big blind, 21-23 currency,
-        /// 24-25 MTT, 26 double or nothing, 27 Omaha, 28 limit. Changing it breaks stored data.
+        /// Layout: 0-1 speed, 5-9 room, 10-18 big blind, 19 bounty, 20-22 currency, 23-24 MTT,
+        /// 25 double or nothing, 26 Omaha, 27 limit, 28-31 table size. Changing it breaks stored data.
         /// </summary>
         [ProtoMember(6)]
         public int BitData;
