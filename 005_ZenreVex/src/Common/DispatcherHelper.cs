@@ -19,16 +19,11 @@ namespace ZenreVex.Common
             return Dispatcher.CheckAccess();
         }
 
-        public static Task Invoke(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
-        {
-            return Dispatcher.InvokeAsync(action, priority).Task;
-        }
-
         /// <summary>
         /// On the UI thread the action runs at once and a finished task is returned, so a caller
         /// there may wait on it; elsewhere it is queued to the UI thread and its task returned.
         /// </summary>
-        public static Task InvokeIfNotSTA(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
+        public static Task Invoke(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
         {
             if (IsMainThread())
             {
@@ -36,6 +31,11 @@ namespace ZenreVex.Common
                 return Task.CompletedTask;
             }
 
+            return Dispatcher.InvokeAsync(action, priority).Task;
+        }
+
+        public static Task InvokeIfNotSTA(Action action, DispatcherPriority priority = DispatcherPriority.Normal)
+        {
             return Invoke(action, priority);
         }
     }

@@ -17,7 +17,7 @@ namespace ZenreVex.Database
     {
         private readonly NicknameRoom player;
         private readonly Hand hand;
-        private List<NoteGroup> noteGroups;
+        private List<KeyValuePair<string, NoteGroup>> noteGroups;
         private NoteGroup noteGroup;
         private string quickNoteText;
 
@@ -28,10 +28,11 @@ namespace ZenreVex.Database
         {
             this.player = player;
             this.hand = hand;
-            this.noteGroups = noteGroups?.ToList();
+            this.noteGroups = noteGroups?.Select(x => new KeyValuePair<string, NoteGroup>(x.Title, x)).ToList();
         }
 
-        public List<ColorMarker> ColorMarkers => ConfigColorMarkers.I.ColorMarkers;
+        public List<KeyValuePair<string, ColorMarker>> ColorMarkers =>
+            ConfigColorMarkers.I.ColorMarkers.Select(x => new KeyValuePair<string, ColorMarker>(x.Name, x)).ToList();
 
         /// <summary>The marker the user set on the player, null for none; a marker set here is kept.</summary>
         public ColorMarker ColorMarker
@@ -51,13 +52,13 @@ namespace ZenreVex.Database
             }
         }
 
-        public List<NoteGroup> NoteGroups => noteGroups ?? (noteGroups = Workflow.Get<Repository<PopupProfile>>().ListObjects
-            .SelectMany(x => x.Popup.GetAllNotesContainersDistinct()).GroupBy(x => x.Id).Select(x => x.First().NoteGroup).ToList());
+        public List<KeyValuePair<string, NoteGroup>> NoteGroups => noteGroups ?? (noteGroups = Workflow.Get<Repository<PopupProfile>>().ListObjects
+            .SelectMany(x => x.Popup.GetAllNotesContainersDistinct()).GroupBy(x => x.Id).Select(x => new KeyValuePair<string, NoteGroup>(x.First().NoteGroupTitle, x.First().NoteGroup)).ToList());
 
         /// <summary>The group a quick note goes to; the first one until the user picks another.</summary>
         public NoteGroup NoteGroup
         {
-            get { return noteGroup ?? (noteGroup = NoteGroups.FirstOrDefault()); }
+            get { return noteGroup ?? (noteGroup = NoteGroups.Select(x => x.Value).FirstOrDefault()); }
             set
             {
                 noteGroup = value;

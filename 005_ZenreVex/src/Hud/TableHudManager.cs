@@ -345,7 +345,7 @@ namespace ZenreVex.Hud
 
          // Views must be built on the UI thread; waiting keeps the creation ordered under the
          // caller's lock and ensures IsHudCreated becomes true only after the view exists.
-         DispatcherHelper.InvokeIfNotSTA(() => m_tableHudViewManager.Create(m_hudViewLogical, hudData, Log), DispatcherPriority.Normal).Wait();
+         DispatcherHelper.Invoke(() => m_tableHudViewManager.Create(m_hudViewLogical, hudData, Log), DispatcherPriority.Normal).Wait();
          IsHudCreated = true;
 
          Log.LeaveMethod(string.Format("TableHudManager.CreateHud {0}", hudData.Hand.DynamicMessage?.IndexString));
@@ -374,7 +374,7 @@ namespace ZenreVex.Hud
 
          // The delegate lets the view manager ask at render time whether this data is still
          // current, because newer hands may have arrived while the call was queued.
-         DispatcherHelper.InvokeIfNotSTA(() => m_tableHudViewManager.OnNewHandReceived(m_hudViewLogical, hudData, () => !IsNeedToUpdate(hudData)), DispatcherPriority.Normal).Wait();
+         DispatcherHelper.Invoke(() => m_tableHudViewManager.OnNewHandReceived(m_hudViewLogical, hudData, () => !IsNeedToUpdate(hudData)), DispatcherPriority.Normal).Wait();
       }
 
       public void UpdateHudForHand(HudData hudData)
@@ -392,7 +392,7 @@ namespace ZenreVex.Hud
 
          m_currentHudData = hudData;
 
-         DispatcherHelper.InvokeIfNotSTA(() => m_tableHudViewManager.OnHandUpdate(() => !IsNeedToUpdate(hudData)), DispatcherPriority.Normal).Wait();
+         DispatcherHelper.Invoke(() => m_tableHudViewManager.OnHandUpdate(() => !IsNeedToUpdate(hudData)), DispatcherPriority.Normal).Wait();
       }
 
       private bool IsNeedToUpdate(HudData hudData)

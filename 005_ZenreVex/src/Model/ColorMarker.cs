@@ -21,5 +21,11 @@ namespace ZenreVex.Model
 
         [ProtoMember(4)]
         public bool IsReg;
+
+        /// <summary>The name, as a list of markers shows it (empty for range research's "no marker").</summary>
+        public override string ToString()
+        {
+            return Name ?? string.Empty;
+        }
     }
 }
