@@ -40,6 +40,14 @@ namespace CalsaLia.Tests
                 Assert.Null(manager.GetHand(sequence));
                 manager.GetWindowTitle = hwnd => "Sirius - $0.01/$0.02 USD - No Limit Hold'em";
                 Assert.Equal("Sirius", manager.GetHand(sequence).TableName);
+
+                // iPoker's titles are parsed, but give no buy-in: a tournament is asked of the server as well.
+                manager = new HandFromMessageManager(Rooms.IPoker, SideSoftware.IPokerTools, null,
+                    TableTitleDataHelperFactory.GeTableTitleDataHelper(Rooms.IPoker), VerifyTableTitleFactory.GetVerifyTableTitle(Rooms.IPoker));
+                manager.GetWindowTitle = hwnd => "Vienna | NL Hold'em | Level 3";
+                Assert.Null(manager.GetHand(sequence));
+                manager.GetWindowTitle = hwnd => "Vienna | NL Hold'em | 0.01/0.02";
+                Assert.Equal("Vienna", manager.GetHand(sequence).TableName);
             }
         }
 

@@ -166,7 +166,7 @@ namespace ZenreVex.Hud
         }
 
         /// <summary>
-        /// False for a tournament whose title no parser reads when the licence server does not answer that it is
+        /// False for a tournament whose title gives no buy-in when the licence server does not answer that it is
         /// within the licence limits: such a table gets no HUD.
         /// </summary>
         private bool SetTitleData(Hand hand, string title)
@@ -184,24 +184,29 @@ namespace ZenreVex.Hud
                 hand.IsOmaha = data.IsOmaha;
                 hand.IsCap = data.IsCap;
                 hand.IsPotLimit = data.IsPotLimit;
-                if (data.IsTourney)
-                    hand.TournamentInfo = new HandTournamentInfo { BuyIn = data.BuyIn ?? 0 };
-                return true;
+                if (data.IsTourney && data.BuyIn != null)
+                {
+                    hand.TournamentInfo = new HandTournamentInfo { BuyIn = data.BuyIn.Value };
+                    return true;
+                }
             }
-
-            // Rooms without a title parser: "Name - stakes - game", as PokerStars and Pacific title their tables.
-            var index = title.IndexOf(" - ", StringComparison.Ordinal);
-            hand.TableName = index > 0 ? title.Substring(0, index) : title;
-            hand.IsTourney = title.Contains("Tournament");
-            hand.IsZoom = title.Contains("Zoom") || title.Contains("Snap");
-            hand.IsOmaha = title.Contains("Omaha");
-            hand.IsPotLimit = title.Contains("Pot Limit");
-            hand.IsLimit = title.Contains("Limit") && !title.Contains("No Limit") && !hand.IsPotLimit;
-            hand.IsCap = title.Contains("Cap");
+            else
+            {
+                // Rooms without a title parser: "Name - stakes - game", as PokerStars and Pacific title their tables.
+                var index = title.IndexOf(" - ", StringComparison.Ordinal);
+                hand.TableName = index > 0 ? title.Substring(0, index) : title;
+                hand.IsTourney = title.Contains("Tournament");
+                hand.IsZoom = title.Contains("Zoom") || title.Contains("Snap");
+                hand.IsOmaha = title.Contains("Omaha");
+                hand.IsPotLimit = title.Contains("Pot Limit");
+                hand.IsLimit = title.Contains("Limit") && !title.Contains("No Limit") && !hand.IsPotLimit;
+                hand.IsCap = title.Contains("Cap");
+            }
             if (!hand.IsTourney)
                 return true;
 
-            // The buy-in is not in the title: the licence server tells it, and whether it is within the limits.
+            // The buy-in is not in the title (no parser, or one that reads no buy-in): the licence server tells it,
+            // and whether it is within the limits.
             var answer = GetServerTitleData(title);
             if (answer == null || answer.IsOutOfLicenseLimits)
                 return false;
