@@ -209,8 +209,6 @@ namespace ZenreVex.Replayer
             // comes from config, not from the viewer's nickname.
             Hand hand = ParseManager.ParseHand(StringExtensions.GetStrokes(text), text, null, false);
             hand.Process(Workflow.Get<IRegHelper>());
-            // HasPreviousHand does not check Hands, so with CurrentHandIndex above zero the
-            // previous command stays enabled.
             Hands = null;
             CurrentHand = new ReplayerHandViewModel(hand, hand.HeroPlayerByConfig?.Nickname);
         }
@@ -267,8 +265,9 @@ namespace ZenreVex.Replayer
             // Assumes the rebuilt hand yields at least as many states as before, since it is the
             // same hand.
             this.CurrentHand.SetHandState(this.CurrentHand.HandStates[stateIndex], false);
-            // The new view model has not seen a size change yet, so layout is pushed to it
-            // explicitly.
+            this.CurrentHand.CurrentHandStateIndex = stateIndex;
+            // The view gave the new view model the grid's size when it took it; the layout is
+            // pushed again for the state shown.
             this.CurrentHand.OnReplayerSizeChanged();
         }
 
@@ -280,7 +279,7 @@ namespace ZenreVex.Replayer
 
         private bool HasPreviousHand()
         {
-            return this.CurrentHandIndex > 0;
+            return this.Hands != null && this.CurrentHandIndex > 0;
         }
 
         private bool CanSwitchProfile(ReplayerProfile profile)

@@ -33,6 +33,7 @@ namespace ZenreVex.Replayer
             {
                 ViewModel.StreetCardsAnimated += OnStreetCardsAnimated;
                 ViewModel.StreetCardsBackAnimated += OnStreetCardsBackAnimated;
+                ViewModel.ReplayerSize = ReplayerHandViewRootGrid.RenderSize;
             }
         }
 
