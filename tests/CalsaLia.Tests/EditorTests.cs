@@ -7,6 +7,7 @@ using KellermanSoftware.CompareNetObjects;
 using ZenreVex;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.Database;
 using ZenreVex.Model;
 using ZenreVex.Poker;
 using ZenreVex.PopupHudEditor;
@@ -70,6 +71,30 @@ namespace CalsaLia.Tests
             var loaded = new Repository<PopupProfile>().ListObjects.Single();
             AssertSame(profile, loaded);
             AssertSame(options, new DisplayOptionsViewModel(loaded.Popup.StatPages[0].Items[0].DisplayOptions).GetModel(new DisplayOptions()));
+        }
+
+        [Fact]
+        public void NotesContainerSavedFromTheEditorReopensAndOffersItsNoteGroupForQuickNotes()
+        {
+            // The page's AddNotesContainer puts a new NotesContainer into a page item, whose content
+            // view model EditorFactory makes as here (EditorFactory and the page and item view models
+            // load WPF types, so they do not run here); the properties panel sets the title.
+            var content = new NotesContainerViewModel(new NotesContainer { NoteGroupTitle = "Notes" }, new UndoRedoManager(), null);
+            content.NoteGroupTitle = "Preflop reads";
+            var popup = new Popup();
+            popup.StatPages.Add(new StatPage { Title = "Main", Items = { new StatPageItem { Bounds = new IntRect(2, 2, 200, 100), Content = (ProtoObject)content.GetModelBase() } } });
+            MultyEntityExtensions.SaveEntity(new PopupProfile { Name = "P", Popup = popup });
+
+            // Reopened in the editor, the stored container has its title, and its id (the note group's)
+            // stays.
+            var stored = (NotesContainer)new Repository<PopupProfile>().ListObjects.Single().Popup.StatPages[0].Items[0].Content;
+            var reopened = new NotesContainerViewModel(stored, new UndoRedoManager(), null);
+            Assert.Equal("Preflop reads", reopened.NoteGroupTitle);
+            Assert.Equal(content.Model.Id, reopened.GetModel().Id);
+
+            var markerAndNote = new PlayerMarkerNoteViewModel(new NicknameRoom("Bex47", Rooms.PokerStars), null, null) { QuickNoteText = "limps a lot" };
+            Assert.Equal("Preflop reads", Assert.Single(markerAndNote.NoteGroups).Key);
+            Assert.True(markerAndNote.AddQuickNoteCommand.CanExecute(null));
         }
 
         private class BorderObserver : ITemplatedEntityDialogObserver<BorderOptions>

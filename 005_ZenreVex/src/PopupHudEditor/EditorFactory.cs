@@ -29,6 +29,8 @@ namespace ZenreVex.PopupHudEditor
                     return new PostflopDiagramCellContentViewModel(postflopDiagram, parent as StatsTableCellViewModel, undoRedoManager, false);
                 case PreflopDiagramOptions preflopDiagram:
                     return new PreflopDiagramViewModel(preflopDiagram, parent, undoRedoManager);
+                case NotesContainer notesContainer:
+                    return new NotesContainerViewModel(notesContainer, undoRedoManager, parent);
                 case StatsTable table:
                     return new StatsTableViewModel(table, undoRedoManager, parent);
                 case Popup popup:

@@ -33,17 +33,6 @@ namespace ZenreVex.PopupHudEditor
         {
         }
 
-        private void NewTableButton_Click(object sender, RoutedEventArgs e)
-        {
-            this.newTablePopup.IsOpen = true;
-        }
-
-        /// <summary>A table chosen in the popup is added (by its button's command) and the popup closes.</summary>
-        private void NewTablePopup_Click(object sender, RoutedEventArgs e)
-        {
-            this.newTablePopup.IsOpen = false;
-        }
-
         private void EditorViewRoot_KeyDown(object sender, RoutedEventArgs e)
         {
             // Shortcuts are handled only when focus is not in a TextBox, or is in one bound to a

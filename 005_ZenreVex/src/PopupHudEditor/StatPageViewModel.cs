@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Common;
 using ZenreVex.Common;
 using ZenreVex.Common.UndoRedo.Zenmenia;
+using ZenreVex.Config;
 using ZenreVex.Model;
 using Buffer = ZenreVex.Common.Buffer;
 
@@ -29,6 +30,8 @@ namespace ZenreVex.PopupHudEditor
             SetModel(model);
             DeleleSelectedItemsCommand = new RelayCommand(DeleteSelectedItems, () => SelectedItems.Any());
             AddTableCommand = new RelayCommand<CreateTableCommandParameter>(x => AddTable(x.Columns, x.Rows));
+            AddPreflopDiagramCommand = new RelayCommand(AddPreflopDiagram);
+            AddNotesContainerCommand = new RelayCommand(AddNotesContainer);
             CopyCommand = new RelayCommand(() => Buffer.SetData(this));
         }
 
@@ -99,8 +102,12 @@ namespace ZenreVex.PopupHudEditor
 
         public ICommand DeleleSelectedItemsCommand { get; }
 
-        /// <summary>Adds a table of the given size (the editor's new-table popup).</summary>
+        /// <summary>Adds a table of the given size (the page's add dialog, StatPageStartingDialogView).</summary>
         public ICommand AddTableCommand { get; }
+
+        public ICommand AddPreflopDiagramCommand { get; }
+
+        public ICommand AddNotesContainerCommand { get; }
 
         /// <summary>Copies the page for the popup's PasteCommand.</summary>
         public ICommand CopyCommand { get; }
@@ -164,7 +171,26 @@ namespace ZenreVex.PopupHudEditor
                 for (int column = 0; column < columns; column++)
                     table.Cells.Add(new StatsTableCell { Column = column, Row = row, Padding = StatsTableCell.Default.Padding.CloneByProto() });
             var size = StatsTableViewModel.GetEstimatedTableSize(columns, rows);
-            var item = new StatPageItem { Bounds = new IntRect(2, 2, (int)Math.Ceiling(size.Width), (int)Math.Ceiling(size.Height)), Content = table };
+            AddContent(table, size.Width, size.Height);
+        }
+
+        /// <summary>Adds a preflop diagram without a filter (one is dragged onto it), of the size last chosen for one.</summary>
+        public void AddPreflopDiagram()
+        {
+            var size = PreflopDiagramAllowedSizes.GetPreflopDiagramSize(ConfigPreflopDiagram.I.LastCreatedDiagramSizeId);
+            AddContent(new PreflopDiagramOptions { SizeId = size.Id }, size.Edge, size.Edge);
+        }
+
+        /// <summary>Adds a notes container: a note group of its own, whose title the properties panel sets.</summary>
+        public void AddNotesContainer()
+        {
+            AddContent(new NotesContainer { NoteGroupTitle = "Notes" }, 200, 100);
+        }
+
+        /// <summary>Adds an item of the content at the page's top left, selected.</summary>
+        private void AddContent(ProtoObject content, double width, double height)
+        {
+            var item = new StatPageItem { Bounds = new IntRect(2, 2, (int)Math.Ceiling(width), (int)Math.Ceiling(height)), Content = content };
             AddItem(item.GetViewModel(UndoRedoManager, this), true);
         }
 
