@@ -33,6 +33,19 @@ namespace ZenreVex.PopupHudEditor
         {
         }
 
+        /// <summary>The add dialog's Table button opens the table sizes.</summary>
+        private void NewTableButton_Click(object sender, RoutedEventArgs e)
+        {
+            if ((e.OriginalSource as FrameworkElement)?.Name == "ButtonAddTable")
+                this.newTablePopup.IsOpen = true;
+        }
+
+        /// <summary>A table chosen in the popup is added (by its button's command) and the popup closes.</summary>
+        private void NewTablePopup_Click(object sender, RoutedEventArgs e)
+        {
+            this.newTablePopup.IsOpen = false;
+        }
+
         private void EditorViewRoot_KeyDown(object sender, RoutedEventArgs e)
         {
             // Shortcuts are handled only when focus is not in a TextBox, or is in one bound to a

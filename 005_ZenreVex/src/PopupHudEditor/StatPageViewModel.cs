@@ -102,7 +102,7 @@ namespace ZenreVex.PopupHudEditor
 
         public ICommand DeleleSelectedItemsCommand { get; }
 
-        /// <summary>Adds a table of the given size (the page's add dialog, StatPageStartingDialogView).</summary>
+        /// <summary>Adds a table of the given size (the editor's new-table popup, which the add dialog's Table button opens).</summary>
         public ICommand AddTableCommand { get; }
 
         public ICommand AddPreflopDiagramCommand { get; }
