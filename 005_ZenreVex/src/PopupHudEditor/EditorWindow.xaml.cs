@@ -33,9 +33,11 @@ namespace ZenreVex.PopupHudEditor
         {
         }
 
+        /// <summary>The add dialog's Table button opens the table sizes.</summary>
         private void NewTableButton_Click(object sender, RoutedEventArgs e)
         {
-            this.newTablePopup.IsOpen = true;
+            if ((e.OriginalSource as FrameworkElement)?.Name == "ButtonAddTable")
+                this.newTablePopup.IsOpen = true;
         }
 
         /// <summary>A table chosen in the popup is added (by its button's command) and the popup closes.</summary>
