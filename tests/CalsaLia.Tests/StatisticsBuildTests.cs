@@ -150,6 +150,8 @@ namespace CalsaLia.Tests
             // As the main window's "Import files...": the import, then the build of the hands not built.
             using (var import = new LightManualImportHelper(new LightImportObserver()))
                 import.ImportFromFiles(files);
+            var changed = new System.Collections.Generic.List<string>();
+            players.PlayerChanged += x => changed.Add(x.Player.Nickname);
             new BuildStatsHelper(new PsdCache(), new UnbuiltHandsProvider()).BuildUnbuiltHands();
             new BuildStatsHelper(new PsdCache(), new UnbuiltHandsProvider()).BuildUnbuiltHands();
 
@@ -160,6 +162,15 @@ namespace CalsaLia.Tests
             Assert.Equal((1, 1), (rfi.Cases, rfi.Opportunities));
             Assert.Equal((6, 5), (DatabaseService.GetHandsCount(), DatabaseService.GetBuiltHandsCount()));
             Assert.Equal(3, players.PlayersCount);
+
+            // Without a restart the players have their hands and winnings, as a new load reads them.
+            var restarted = new PlayersRepository();
+            restarted.Load();
+            Func<PlayersRepository, object[]> summaries = x => x.GetAllPlayers().OrderBy(y => y.Player.Nickname)
+                .Select(y => (object)(y.Player.Nickname, y.WinningsSummary.CashWinData.HandsCount, y.WinningsSummary.CashWinData.NetWon)).ToArray();
+            Assert.Equal(summaries(restarted), summaries(players));
+            Assert.Equal(5, players.GetAllPlayers().Single(x => x.Player.Nickname == "Hero").WinningsSummary.CashWinData.HandsCount);
+            Assert.Equal(3, changed.Distinct().Count());
         }
 
         [Fact]

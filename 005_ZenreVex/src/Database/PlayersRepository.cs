@@ -76,12 +76,7 @@ namespace ZenreVex.Database
 			{
 				Player = new NicknameRoom(dr.GetString(1), (Rooms)dr.GetInt16(0))
 			});
-			foreach (var player in list)
-			{
-				PlayerWinningsSummary summary;
-				if (summaries.TryGetValue(player.Player, out summary) && summary != null)
-					player.WinningsSummary = summary;
-			}
+			SetSummaries(list, summaries);
 
 			lock (loaded)
 				players = list;
@@ -93,7 +88,7 @@ namespace ZenreVex.Database
 
 		/// <summary>
 		/// Adds the players that an import wrote to the table players (PlayersBaseStatsRepository.FlushChanges)
-		/// and are not known yet, without statistics stored.
+		/// and are not known yet, without statistics stored (Renew gives them theirs when they are stored).
 		/// </summary>
 		public void Add(List<NicknameRoom> added)
 		{
@@ -111,6 +106,39 @@ namespace ZenreVex.Database
 
 			list.ForEach(x => PlayerChanged?.Invoke(x));
 			PlayersCountChanged?.Invoke(this, count);
+		}
+
+		/// <summary>
+		/// Renews the winnings summaries of the players whose statistics were stored (PsdCache's flushes),
+		/// as Load reads them, and raises PlayerChanged for them.
+		/// </summary>
+		public void Renew(IEnumerable<PlayersStatisticsData> stored)
+		{
+			var summaries = new Dictionary<NicknameRoom, PlayerWinningsSummary>();
+			foreach (var psd in stored)
+				lock (psd)
+					summaries[psd.Player] = psd.WinnningsSummary.CloneByProto();
+
+			List<PlayerHandsData> renewed;
+			lock (loaded)
+				renewed = SetSummaries(players, summaries);
+			renewed.ForEach(x => PlayerChanged?.Invoke(x));
+		}
+
+		/// <summary>Gives the players of the list their stored summaries; returns those that got one.</summary>
+		private static List<PlayerHandsData> SetSummaries(List<PlayerHandsData> list, Dictionary<NicknameRoom, PlayerWinningsSummary> summaries)
+		{
+			var renewed = new List<PlayerHandsData>();
+			foreach (var player in list)
+			{
+				PlayerWinningsSummary summary;
+				if (summaries.TryGetValue(player.Player, out summary) && summary != null)
+				{
+					player.WinningsSummary = summary;
+					renewed.Add(player);
+				}
+			}
+			return renewed;
 		}
 
 		/// <summary>Returns when the first load has ended.</summary>

@@ -9,7 +9,8 @@ namespace ZenreVex.Database
 {
     /// <summary>
     /// The players' statistics in memory: a player's statistics are read from the table
-    /// players_statistics on first use and written back by the flushes.
+    /// players_statistics on first use and written back by the flushes, which renew the stored players'
+    /// winnings summaries in PlayersRepository.
     /// </summary>
     public class PsdCache : IPlayerStatisticsDataProvider
     {
@@ -91,6 +92,7 @@ namespace ZenreVex.Database
                 SavePsd(psd);
                 psd.IsChangedByAutoImport = false;
             }
+            Workflow.Get<PlayersRepository>()?.Renew(items);
         }
 
         public bool HasChangedAfterAutoImport()
@@ -113,6 +115,7 @@ namespace ZenreVex.Database
                 psd.IsChangedByAutoImport = false;
                 SavePsd(psd);
             }
+            Workflow.Get<PlayersRepository>()?.Renew(items);
         }
     }
 }
