@@ -113,14 +113,20 @@ namespace CalsaLia.Tests
             Assert.Equal(new object[] { ("NL2, 6max", 2, 0.1) }, Rows(reports));
             reports.FilterDialog.RemoveFilterCellCommand.Execute(Assert.Single(reports.FilterDialog.FilterCells));
 
-            // Specific dates: the 15th only.
+            // The date range button tells the applied range: all time spans the stored hands.
             var range = reports.DateRange;
+            Assert.Equal("15.01.2020 - 16.01.2020", range.Caption);
+            var captions = new System.Collections.Generic.List<string>();
+            range.PropertyChanged += (s, e) => { if (e.PropertyName == "Caption") captions.Add(range.Caption); };
+
+            // Specific dates: the 16th only (its end is the next midnight).
             range.AllTime = false;
-            range.DateStarts = "15.01.2020";
-            range.DateEnds = "15.01.2020";
+            range.DateStarts = "16.01.2020";
+            range.DateEnds = "16.01.2020";
             Assert.True(range.IsSpecificDatesSelected);
             range.ApplyRangeCommand.Execute(null);
-            Assert.Equal(new object[] { ("NL2, 6max", 2, -0.11) }, Rows(reports));
+            Assert.Equal(new object[] { ("NL2, 6max", 2, 0.06) }, Rows(reports));
+            Assert.Equal(new[] { "16.01.2020 - 17.01.2020" }, captions);
 
             // An invalid date cannot be applied.
             range.DateEnds = "32.01.2020";

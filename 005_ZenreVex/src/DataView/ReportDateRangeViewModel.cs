@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Input;
 using Common;
+using ZenreVex.Database;
 
 namespace ZenreVex.DataView
 {
@@ -278,6 +279,9 @@ namespace ZenreVex.DataView
                     ApplyRangeCommand.Execute(null);
             }
         }
+
+        /// <summary>The date range button's caption: the applied range (ToString), renewed by Apply.</summary>
+        public string Caption => ToString();
         #endregion
 
         #region Commands
@@ -416,12 +420,10 @@ namespace ZenreVex.DataView
         /// <param name="model"></param>
         private void SetSelectedDates(ReportDateRange model)
         {
-            var dates = model.GetDateRange();
-            // GetDateRange may return null; the previous highlight is then kept.
-            if (dates != null) {
-                SelectedDateStart = dates.StartDate;
-                SelectedDateEnd = dates.EndDate;
-            }
+            // All time (no range) spans the dates of the stored hands.
+            var dates = model.GetDateRange() ?? new DateTimeRange(DatabaseService.MinDatePlayed, DatabaseService.MaxDatePlayed);
+            SelectedDateStart = dates.StartDate;
+            SelectedDateEnd = dates.EndDate;
         }
 
         /// <summary>
@@ -457,6 +459,8 @@ namespace ZenreVex.DataView
                     DateRangeChanged(model);
             }
 
+            // The date range button reads the applied range again.
+            RaisePropertyChanged("Caption");
             IsDialogOpened = false;
             isClosing = false;
         }
