@@ -85,22 +85,22 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// Reacts only to names containing "Is" (the nine cell flags), and only while some cell is
-        /// set, so an all-clear state never turns into Stretch.
+        /// Reacts only to names containing "Is" (the nine cell flags), and only while one cell is
+        /// set, so an all-clear state never turns into Stretch, nor a newly set cell mixes with
+        /// the old one still set (a radio button group unchecks the old one after it).
         /// </summary>
         private void AlignmentDialogViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName.Contains("Is") && AnyIsTrue())
+            if (e.PropertyName.Contains("Is") && OneIsTrue())
             {
                 _PreviewAlignmentChanged?.Invoke(null, EventArgs.Empty);
 
-                // Assigns only on a mismatch, because each setter raises preview and changed
-                // events of its own.
-                if (SelectedVerticalAlignment != GetVerticalAlignment())
-                    SelectedVerticalAlignment = GetVerticalAlignment();
-
-                if (SelectedHorizontalAlignment != GetHorizontalAlignment())
-                    SelectedHorizontalAlignment = GetHorizontalAlignment();
+                // Assigns the fields, as each setter raises preview and changed events of its own
+                // and combines its axis with the other's old value in the flags.
+                _SelectedVerticalAlignment = GetVerticalAlignment();
+                _SelectedHorizontalAlignment = GetHorizontalAlignment();
+                RaisePropertyChanged("SelectedVerticalAlignment");
+                RaisePropertyChanged("SelectedHorizontalAlignment");
 
                 _AlignmentChanged?.Invoke(null, EventArgs.Empty);
             }
@@ -289,11 +289,11 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// False when the grid is cleared, for example after a Stretch alignment.
+        /// False when the grid is cleared, for example after a Stretch alignment, and when two cells are set.
         /// </summary>
-        private bool AnyIsTrue()
+        private bool OneIsTrue()
         {
-            return IsTopLeft || IsTopCenter || IsTopRight || IsCenterLeft || IsCenterCenter || IsCenterRight || IsBottomLeft || IsBottomCenter || IsBottomRight;
+            return new[] { IsTopLeft, IsTopCenter, IsTopRight, IsCenterLeft, IsCenterCenter, IsCenterRight, IsBottomLeft, IsBottomCenter, IsBottomRight }.Count(x => x) == 1;
         }
     }
 }

@@ -120,8 +120,10 @@ namespace ZenreVex.DataView
                     ColumnSpan = cell.ColumnSpan,
                     Margin = cell.Padding.ToThickness()
                 };
-                content.HorizontalAlignment = cell.HorizontalAlignment;
-                content.VerticalAlignment = cell.VerticalAlignment;
+                // A stat keeps its own alignment (the editor's alignment of the selected cells), as its logical's updates do.
+                var stat = cell.Content as StatCellContent;
+                content.HorizontalAlignment = stat?.HorizontalAlignment ?? cell.HorizontalAlignment;
+                content.VerticalAlignment = stat?.VerticalAlignment ?? cell.VerticalAlignment;
                 grid.Children.Add(border);
             }
             return grid;
