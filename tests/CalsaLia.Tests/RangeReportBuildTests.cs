@@ -22,7 +22,7 @@ namespace CalsaLia.Tests
     /// statistical expression over the filters, and saved in the database.
     /// </summary>
     [Collection("Database")]
-    public class RangeReportBuildTests
+    public class RangeReportBuildTests : TempStoreTest
     {
         private const int CallId = 1, RaiseId = 2;
 
@@ -106,6 +106,17 @@ namespace CalsaLia.Tests
             report.Room = Rooms.PokerStars;
             report.ColorMarkerId = red.Id;
             Assert.Equal(1, new RangeReportBuilder(new RangeReportBuildObserver(2)).BuildReport(report, CancellationToken.None).PlayersFound);
+
+            // A VPIP range typed into the window's boxes (Hero 50% after one more hand, Alice 100%) finds Hero alone.
+            baseStats.UpdateBaseStats("Hero", Rooms.PokerStars, false, false, true, false, false);
+            Workflow.RegisterInstance<IRangeResearchDbService>(service);
+            Workflow.RegisterInstance(new Repository<PopupProfile>());
+            Workflow.RegisterInstance(new Repository<RangeReport>());
+            var viewModel = new RangeReportViewModel();
+            viewModel.SetModel(new RangeReport { Id = 22, GameTypeOptionId = report.GameTypeOptionId });
+            viewModel.BaseStatsRange.VpipMax = 60;
+            var found = new RangeReportBuilder(new RangeReportBuildObserver(2)).BuildReport(MultyEntityExtensions.GetEntity<RangeReport>(22), CancellationToken.None);
+            Assert.Equal(1, found.PlayersFound);
         }
 
         [Fact]
