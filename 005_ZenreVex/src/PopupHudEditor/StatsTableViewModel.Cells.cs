@@ -39,7 +39,15 @@ namespace ZenreVex.PopupHudEditor
 
         public void OnApplyCustomEntityExecute(FontOptions customValue)
         {
-            SelectedCells.Select(x => x.Content).OfType<IHasTemplatableFontOptionsViewModel>().ForEach(x => x.FontOptions.SetModel(customValue.CloneByProto()));
+            using (new UndoTransaction(UndoRedoManager, "SetFontToSelectedCells"))
+                SelectedCells.Select(x => x.Content).OfType<IHasTemplatableFontOptionsViewModel>().ForEach(x => SetFontUndoable(x.FontOptions, customValue.CloneByProto()));
+        }
+
+        private void SetFontUndoable(FontOptionsViewModel font, FontOptions value)
+        {
+            var buf = font.GetModel(new FontOptions());
+            UndoRedoManager.Push<StatsTableViewModel>(x => x.SetFontUndoable(font, buf), this, "SetFont");
+            font.SetModel(value);
         }
 
         public void OnApplyTemplateExecute(Template<FontOptions> template)
