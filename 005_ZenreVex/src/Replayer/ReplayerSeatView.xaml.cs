@@ -93,12 +93,13 @@ namespace ZenreVex.Replayer
 
 		public void OnChipsBackAnimated()
 		{
+			var vm = ViewModel;
 			var dx = ViewModel.SeatBounds.Center.X - ViewModel.ChipsLeftBottomCorner.X;
 			Point cp = ViewModel.SeatBounds.Center;
 			double dy = cp.Y - ViewModel.ChipsLeftBottomCorner.Y;
 			// Reverse of OnChipsAnimated: chips go back into the seat and fade to 0, then the bet
 			// and chip amounts are cleared.
-			AnimateTranslate(ChipsView, 0, 0, dx, dy, EasingMode.EaseIn, EasingMode.EaseIn, 0, SetBetAmountToZero);
+			AnimateTranslate(ChipsView, 0, 0, dx, dy, EasingMode.EaseIn, EasingMode.EaseIn, 0, () => SetBetAmountToZero(vm));
 
 		}
 
@@ -147,7 +148,7 @@ namespace ZenreVex.Replayer
 				// FillBehavior.Stop snaps the chips back to their place when the move ends;
 				// SetBetAmountToZero empties them in that same step, so they do not reappear at
 				// the seat.
-				AnimateTranslate(ChipsView, 0, 0, potCenter.X - vm.ChipsLeftBottomCorner.X, potCenter.Y - vm.ChipsLeftBottomCorner.Y, EasingMode.EaseInOut, EasingMode.EaseInOut, 0, SetBetAmountToZero, false, 0, FillBehavior.Stop);
+				AnimateTranslate(ChipsView, 0, 0, potCenter.X - vm.ChipsLeftBottomCorner.X, potCenter.Y - vm.ChipsLeftBottomCorner.Y, EasingMode.EaseInOut, EasingMode.EaseInOut, 0, () => SetBetAmountToZero(vm), false, 0, FillBehavior.Stop);
 			}
 		}
 
@@ -205,7 +206,8 @@ namespace ZenreVex.Replayer
 
 		public void OnFoldAnimated()
 		{
-			if (ViewModel != null)
+			var vm = ViewModel;
+			if (vm != null)
 			{
 				if (ViewModel.HiddenCards != null && ViewModel.HiddenCards.Count > 0)
 				{
@@ -213,12 +215,12 @@ namespace ZenreVex.Replayer
 					// back to 1 at the end, and clearing the flag then is what keeps the cards
 					// hidden.
 					ViewModel.IsCardsHidden = true;
-					HiddenCards.AnimateOpacity(0, FoldAnimationDurationMs, null, FillBehavior.Stop, () => ViewModel.IsCardsHidden = false);
+					HiddenCards.AnimateOpacity(0, FoldAnimationDurationMs, null, FillBehavior.Stop, () => vm.IsCardsHidden = false);
 				}
 				if (ViewModel.VisibleCards != null && ViewModel.VisibleCards.Count > 0)
 				{
 					ViewModel.IsCardsVisible = true;
-					VisibleCards.AnimateOpacity(0, FoldAnimationDurationMs, null, FillBehavior.Stop, () => ViewModel.IsCardsVisible = false);
+					VisibleCards.AnimateOpacity(0, FoldAnimationDurationMs, null, FillBehavior.Stop, () => vm.IsCardsVisible = false);
 				}
 			}
 		}
@@ -347,11 +349,11 @@ namespace ZenreVex.Replayer
 			};
 		}
 
-		public void SetBetAmountToZero()
+		public void SetBetAmountToZero(ReplayerSeatViewModel vm)
 		{
-			// Both totals are cleared because the chips have left this seat's bet.
-			ViewModel.BetAmount = 0;
-			ViewModel.ChipsAmount = 0;
+			// Both totals are cleared on the seat whose chips moved, because they have left its bet.
+			vm.BetAmount = 0;
+			vm.ChipsAmount = 0;
 		}
 
 
