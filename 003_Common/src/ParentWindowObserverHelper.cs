@@ -47,8 +47,9 @@ namespace Common
             var element = (FrameworkElement)sender;
             if (e.NewValue != null)
             {
-                // Setting either property, or setting one again before the element loads, adds
-                // this handler again; clearing a property never removes it.
+                // Setting either property, or setting one again before the element loads, leaves
+                // this handler subscribed once; clearing a property never removes it.
+                element.Loaded -= ObserverHelper_ObserverLoaded;
                 element.Loaded += ObserverHelper_ObserverLoaded;
             }
         }
