@@ -159,7 +159,10 @@ namespace CalsaLia
         {
             // During shutdown the exception is only logged, with no telemetry and no dialog.
             if (ApplicationHelper.IsShuttingDown)
+            {
                 ((Session)LogSessions.Main).LogException("Unhanlded exception while shutting down in a background thread", ex);
+                return;
+            }
             else
                 LogSessions.Main.LogException("Unhandled exception in background thread", ex, Level.Fatal);
             Telemetric.Main.TrackException(ex, new Dictionary<string, string>()
