@@ -75,7 +75,7 @@ namespace ZenreVex.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static DateTime ToDateTime(this ushort date)
 		{
-			return new DateTime(2010 + (date >> 3)) + new TimeSpan(BitHelper.GetBits(date, 3, 0), 0, 0, 0);
+			return new DateTime(2010 + (date >> 3), 1, 1) + new TimeSpan(BitHelper.GetBits(date, 3, 0), 0, 0, 0);
 		}
 
 		/// <summary>
