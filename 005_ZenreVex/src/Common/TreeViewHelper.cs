@@ -10,7 +10,7 @@ namespace ZenreVex.Common
         private partial class SelectedItemTracker
         {
             /// <summary>
-            /// One tracker per TreeView, held in the static dictionary for the life of the process.
+            /// One tracker per TreeView, held in the static table for as long as the view is alive.
             /// </summary>
             private readonly TreeView view;
             /// <summary>
@@ -67,10 +67,10 @@ namespace ZenreVex.Common
         }
 
         /// <summary>
-        /// Keyed by the TreeView; entries are never removed, so each view and its tracker stay
-        /// referenced after the view is discarded.
+        /// Keyed weakly by the TreeView; an entry goes away once its view is no longer
+        /// referenced elsewhere.
         /// </summary>
-        private static readonly Dictionary<DependencyObject, SelectedItemTracker> trackers = new Dictionary<DependencyObject, SelectedItemTracker>();
+        private static readonly ConditionalWeakTable<DependencyObject, SelectedItemTracker> trackers = new ConditionalWeakTable<DependencyObject, SelectedItemTracker>();
 
         public static readonly DependencyProperty SelectedItemProperty =
             DependencyProperty.RegisterAttached("SelectedItem", typeof(object), typeof(TreeViewHelper),
@@ -95,12 +95,8 @@ namespace ZenreVex.Common
             if (d is TreeView)
             {
                 // The tracker is created lazily on the first selection change for that view.
-                if (!trackers.ContainsKey(d))
-                {
-                    trackers.Add(d, new SelectedItemTracker(d as TreeView));
-                }
-                
-                trackers[d].TrySetSelectedItemForView(e.NewValue);
+                trackers.GetValue(d, key => new SelectedItemTracker(key as TreeView))
+                    .TrySetSelectedItemForView(e.NewValue);
             }
         }
 
