@@ -173,7 +173,7 @@ namespace ZenreVex.DataView
             }
 
             if (displayOptions.IsIgnored || displayOptions.FiltersToHit.Count != 0 ||
-                !displayOptions.InitialPlayersRange.Contains(hand.ActivePlayersCount) ||
+                !displayOptions.InitialPlayersRange.Contains(hand.EstimatedActivePlayersCountInNextHand) ||
                 !displayOptions.BBRange.Contains(hand.BBAmount) ||
                 ((int)displayOptions.Position & (int)player.EstimatedPositionInNextHand) <= 0)
             {
