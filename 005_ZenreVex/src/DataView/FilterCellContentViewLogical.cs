@@ -119,6 +119,10 @@ namespace ZenreVex.DataView
 				{
 					Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
 				}
+				else
+				{
+					Opacity = 1.0;
+				}
 
 				var statValue = StatValueHelper.GetStatValue(newStatData.Cases, newStatData.Opportunities);
 				{
@@ -154,6 +158,10 @@ namespace ZenreVex.DataView
 				{
 					lessThenOppsOpacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
 				}
+				else
+				{
+					lessThenOppsOpacity = 1.0;
+				}
 
 				// Substitution never happens in hero's own statistics mode. Its Opps threshold is
 				// separate from the one that only appends the vs-hero value.
@@ -178,6 +186,10 @@ namespace ZenreVex.DataView
 				// purchased. Each shows "--" at reduced opacity.
 				StatValueString = "--";
 				Opacity = ConfigDataViewGeneral.I.StatOpacityInCaseOfSmallSample;
+				ShowOpportunities = false;
+				ShowVsHeroStatValue = false;
+				SubstituteByVsHero = false;
+				ShowVsHeroOpportunities = false;
 			}
 
 			if (statCellContent.ColorRanges != null && statCellContent.ColorRanges.Count > 0)
