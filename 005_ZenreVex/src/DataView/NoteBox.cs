@@ -132,7 +132,8 @@ namespace ZenreVex.DataView
         public void SetCaretAfterFirstBlock()
         {
             DispatcherHelper.Invoke(() => { Focus(); }, DispatcherPriority.Input);
-            CaretPosition = Document.Blocks.FirstBlock.Cast<Paragraph>().Inlines.FirstInline.ContentEnd;
+            var firstPar = Document.Blocks.FirstBlock.Cast<Paragraph>();
+            CaretPosition = firstPar.Inlines.FirstInline != null ? firstPar.Inlines.FirstInline.ContentEnd : firstPar.ContentEnd;
         }
 
         public void SetCaretBeforeFirstBlock()
