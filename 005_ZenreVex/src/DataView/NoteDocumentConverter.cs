@@ -38,9 +38,11 @@ namespace ZenreVex.DataView
                 }
                 catch (HandProcessingException)
                 {
+                    AddUnparsedHandToNoteDocument(doc, notedHand);
                 }
                 catch (HandParsingException)
                 {
+                    AddUnparsedHandToNoteDocument(doc, notedHand);
                 }
             }
 
@@ -61,6 +63,16 @@ namespace ZenreVex.DataView
                         data.NotedHands.Add(new NotedHand
                         {
                             Hh = (inline.Child as HandView).Hand.HH,
+                            OffsetIndex = doc.ContentStart.GetOffsetToPosition(inline.ContentStart)
+                        });
+
+                        inlines.Add(new System.Tuple<Paragraph, Inline>(par, inline));
+                    }
+                    else if (inline.Child is System.Windows.Controls.TextBlock block && block.Tag is NotedHand unparsed)
+                    {
+                        data.NotedHands.Add(new NotedHand
+                        {
+                            Hh = unparsed.Hh,
                             OffsetIndex = doc.ContentStart.GetOffsetToPosition(inline.ContentStart)
                         });
 
@@ -95,6 +107,29 @@ namespace ZenreVex.DataView
             {
                 var run = new InlineUIContainer(handView);
                 GetRootPar(doc).Inlines.Add(run);
+            }
+        }
+
+        private void AddUnparsedHandToNoteDocument(FlowDocument doc, NotedHand notedHand)
+        {
+            var placeholder = new InlineUIContainer(new System.Windows.Controls.TextBlock
+            {
+                Text = notedHand.Hh,
+                Tag = notedHand
+            });
+
+            var pointer = doc.ContentStart.GetPositionAtOffset(notedHand.OffsetIndex);
+            if (pointer != null && pointer.Paragraph != null && pointer.Parent is Inline par)
+            {
+                pointer.Paragraph.Inlines.InsertAfter(par, placeholder);
+            }
+            else if (pointer != null && pointer.Paragraph != null)
+            {
+                pointer.Paragraph.Inlines.Add(placeholder);
+            }
+            else
+            {
+                GetRootPar(doc).Inlines.Add(placeholder);
             }
         }
 
