@@ -82,12 +82,12 @@ namespace ZenreVex.DataView
                 else if (note.NoteGroupName == noteGroupName && !context.IsEditorsPreview)
                 {
                     // A note matched only by group name is shown when no container in the popup or
-                    // HUD profile has the note's id. A missing HUD profile counts as an empty
+                    // HUD profile has the note's group id. A missing HUD profile counts as an empty
                     // list.
                     if (noteContainers == null)
                         noteContainers = context.PopupProfile.Popup.GetAllNotesContainers().Union(context.HudProfile?.Popup.GetAllNotesContainers() ?? new List<NotesContainer>()).ToList();
 
-                    if (noteContainers.All(x => x.Id != note.Id))
+                    if (noteContainers.All(x => x.Id != note.NoteGroupId))
                         yield return note;
                 }
             }
