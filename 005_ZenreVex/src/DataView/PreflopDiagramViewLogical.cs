@@ -47,9 +47,9 @@ namespace ZenreVex.DataView
 		private void UdpateRootViewInternal()
 		{
 			int? lastHandId = viewData.GameTypeStatData?.GetStatData(options.FilterId)?.PreflopDiagramData?.Hands?.LastOrDefault().HandId;
-			// Rebuilds only when the newest hand of the filter's cell data already appears in a
+			// Rebuilds only when the newest hand of the filter's cell data does not yet appear in any
 			// drawn cell; otherwise the current cells stay as they are.
-			if (lastHandId != null && lastHandId != 0 && Cells.Any(x => x.CallHands.Contains((int)lastHandId) || x.RaiseHands.Contains((int)lastHandId)))
+			if (lastHandId != null && lastHandId != 0 && !Cells.Any(x => x.CallHands.Contains((int)lastHandId) || x.RaiseHands.Contains((int)lastHandId)))
 			{
 				RequiresUpdate = true;
 				Cells.Clear();
