@@ -183,26 +183,26 @@ namespace ZenreVex.DataView
                     x.ReportHandDataFilter.Room = defaultHandFilter.Room;
                 });
 
-            // Range criteria use Overlaps instead of equality, so a label appears only when the
-            // chosen range no longer overlaps the default range.
-            if (!hand.FishCount.Overlaps(defaultHandFilter.FishCount))
+            // Range criteria are compared by equality, so a label appears whenever the chosen
+            // range differs from the default range.
+            if (!hand.FishCount.Equals(defaultHandFilter.FishCount))
                 yield return new ReportFilterCellViewModel($"{Poker.FishCount}: {hand.FishCount.ToStringRounded()}",
                     x => { x.ReportHandDataFilter.FishCount = defaultHandFilter.FishCount; });
 
-            if (!hand.BbAmount.Overlaps(defaultHandFilter.BbAmount))
+            if (!hand.BbAmount.Equals(defaultHandFilter.BbAmount))
                 yield return new ReportFilterCellViewModel($"{Poker.BigBlindSize}: {hand.BbAmount.ToStringRounded()}",
                     x => { x.ReportHandDataFilter.BbAmount = defaultHandFilter.BbAmount; });
 
-            if (!hand.PlayersInHand.Overlaps(defaultHandFilter.PlayersInHand))
+            if (!hand.PlayersInHand.Equals(defaultHandFilter.PlayersInHand))
                 yield return new ReportFilterCellViewModel(
                     $"{Poker.PlayersInHand}: {hand.PlayersInHand.ToStringRounded()}",
                     x => { x.ReportHandDataFilter.PlayersInHand = defaultHandFilter.PlayersInHand; });
 
-            if (!hand.TableSize.Overlaps(defaultHandFilter.TableSize))
+            if (!hand.TableSize.Equals(defaultHandFilter.TableSize))
                 yield return new ReportFilterCellViewModel($"{Poker.TableSize}: {hand.TableSize.ToStringRounded()}",
                     x => { x.ReportHandDataFilter.TableSize = defaultHandFilter.TableSize; });
 
-            if (!hand.InitialStacksize.Overlaps(defaultHandFilter.InitialStacksize))
+            if (!hand.InitialStacksize.Equals(defaultHandFilter.InitialStacksize))
                 yield return new ReportFilterCellViewModel(
                     $"{PopupHudEditor.InitialStacksize}: {hand.InitialStacksize.ToStringRounded()}",
                     x => { x.ReportHandDataFilter.InitialStacksize = defaultHandFilter.InitialStacksize; });
@@ -213,11 +213,11 @@ namespace ZenreVex.DataView
                 yield return new ReportFilterCellViewModel($"{Poker.DistanceToFish}: {hand.DistanceToFish}",
                     x => { x.ReportHandDataFilter.DistanceToFish = null; });
 
-            if (!hand.MaxFishVpip.Overlaps(defaultHandFilter.MaxFishVpip))
+            if (!hand.MaxFishVpip.Equals(defaultHandFilter.MaxFishVpip))
                 yield return new ReportFilterCellViewModel($"{Poker.FishVpip}: {hand.MaxFishVpip.ToStringRounded()}",
                     x => { x.ReportHandDataFilter.MaxFishVpip = defaultHandFilter.MaxFishVpip; });
 
-            if (!hand.CurrentSessionLengthMinutes.Overlaps(defaultHandFilter.CurrentSessionLengthMinutes))
+            if (!hand.CurrentSessionLengthMinutes.Equals(defaultHandFilter.CurrentSessionLengthMinutes))
                 yield return new ReportFilterCellViewModel(
                     $"{Poker.CurrentSessionLengthMinutes}: {hand.CurrentSessionLengthMinutes.ToStringRounded()}",
                     x =>
@@ -307,7 +307,7 @@ namespace ZenreVex.DataView
                 yield return filterCell;
             }
 
-            if (!trny.BuyIn.Overlaps(defaultTrnyFilter.BuyIn))
+            if (!trny.BuyIn.Equals(defaultTrnyFilter.BuyIn))
                 yield return new ReportFilterCellViewModel($"{Poker.BuyIn}: {trny.BuyIn.ToStringRounded()}",
                     x => { x.TournamentInfoFilter.BuyIn = defaultTrnyFilter.BuyIn; });
 
@@ -319,17 +319,17 @@ namespace ZenreVex.DataView
                     x.TournamentInfoFilter.Room = defaultTrnyFilter.Room;
                 });
 
-            if (!trny.InitialStacksizeInBb.Overlaps(defaultTrnyFilter.InitialStacksizeInBb))
+            if (!trny.InitialStacksizeInBb.Equals(defaultTrnyFilter.InitialStacksizeInBb))
                 yield return new ReportFilterCellViewModel(
                     $"{Poker.InitialTrnyStacksizeInBb}: {trny.InitialStacksizeInBb.ToStringRounded()}",
                     x => { x.TournamentInfoFilter.InitialStacksizeInBb = defaultTrnyFilter.InitialStacksizeInBb; });
 
-            if (!trny.TotalPlayers.Overlaps(defaultTrnyFilter.TotalPlayers))
+            if (!trny.TotalPlayers.Equals(defaultTrnyFilter.TotalPlayers))
                 yield return new ReportFilterCellViewModel(
                     $"{Poker.TotalPlayerInTrny}: {trny.TotalPlayers.ToStringRounded()}",
                     x => { x.TournamentInfoFilter.TotalPlayers = defaultTrnyFilter.TotalPlayers; });
 
-            if (!trny.TableSize.Overlaps(defaultTrnyFilter.TableSize))
+            if (!trny.TableSize.Equals(defaultTrnyFilter.TableSize))
                 yield return new ReportFilterCellViewModel($"{Poker.TableSize}: {trny.TableSize.ToStringRounded()}",
                     x => { x.TournamentInfoFilter.TableSize = defaultTrnyFilter.TableSize; });
 
