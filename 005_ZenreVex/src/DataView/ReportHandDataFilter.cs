@@ -101,7 +101,7 @@ namespace ZenreVex.DataView
                 if (!data.IsPotLimit) return false;
 
             // DataDescriptionDialog filter: if max fish range contains 0..100 (everything), so don't check max vpip
-            if (!MaxFishVpip.Overlaps(Range.ZeroTo100) && (data.FishCount <= 0 || !MaxFishVpip.Contains(data.MaxFishVpip)))
+            if (!(MaxFishVpip.Contains(0) && MaxFishVpip.Contains(100)) && (data.FishCount <= 0 || !MaxFishVpip.Contains(data.MaxFishVpip)))
                 return false;
 
             if (DistanceToFish.HasValue && !IsDistanceFit(data.Position, data.FishPositions, data.InitialPlayersCount)) return false;
@@ -181,15 +181,15 @@ namespace ZenreVex.DataView
 
             if (Room.HasValue) return false;
 
-            // Ranges pass if they merely overlap the defaults, so a narrowed range still counts as
-            // unrestricted.
-            if (!FishCount.Overlaps(defaultFilter.FishCount)) return false;
-            if (!BbAmount.Overlaps(defaultFilter.BbAmount)) return false;
-            if (!PlayersInHand.Overlaps(defaultFilter.PlayersInHand)) return false;
-            if (!TableSize.Overlaps(defaultFilter.TableSize)) return false;
-            if (!InitialStacksize.Overlaps(defaultFilter.InitialStacksize)) return false;
+            // A range is unrestricted only when it equals the default, so a narrowed range
+            // restricts.
+            if (!FishCount.Equals(defaultFilter.FishCount)) return false;
+            if (!BbAmount.Equals(defaultFilter.BbAmount)) return false;
+            if (!PlayersInHand.Equals(defaultFilter.PlayersInHand)) return false;
+            if (!TableSize.Equals(defaultFilter.TableSize)) return false;
+            if (!InitialStacksize.Equals(defaultFilter.InitialStacksize)) return false;
             if (DistanceToFish.HasValue) return false;
-            if (!MaxFishVpip.Overlaps(defaultFilter.MaxFishVpip)) return false;
+            if (!MaxFishVpip.Equals(defaultFilter.MaxFishVpip)) return false;
             if (WentToShowdown.HasValue) return false;
             if (IsCap) return false;
             if (IsLimit) return false;
@@ -199,7 +199,7 @@ namespace ZenreVex.DataView
             if (IsHoldem) return false;
             if (IsOmaha) return false;
             if (WonHand) return false;
-            if (!CurrentSessionLengthMinutes.Overlaps(defaultFilter.CurrentSessionLengthMinutes)) return false;
+            if (!CurrentSessionLengthMinutes.Equals(defaultFilter.CurrentSessionLengthMinutes)) return false;
             if (!ActionFilter.HitsAllHands()) return false;
             if (PositionsOfFirstRaiser != Positions.None) return false;
             if (PlayerPositions != Positions.None) return false;
