@@ -198,7 +198,7 @@ namespace ZenreVex.Hud
                 // The final state is skipped, so the HUD keeps showing the state before the last
                 // step.
                 if (!replayerHandState.IsFinalState)
-                    OnHandStateChanged(replayerHandViewModel.Hand, replayerHandState.LastActionInHand, replayerHandState.Street);
+                    OnHandStateChanged(replayerHandViewModel.Hand, replayerHandState.LastActionInHand, replayerHandState.Street, replayerHandViewModel.NicknameOnPrefferedSeat);
             }
         }
 
