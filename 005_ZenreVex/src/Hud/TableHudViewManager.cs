@@ -72,14 +72,14 @@ namespace ZenreVex.Hud
 				// Every later update returns early unless this flag is set, so a failed host
 				// window turns the manager into a no-op.
 				IsHudCreated = true;
-			}
 
-			// The size is set before subscribing, so the first layout never waits for a move or
-			// resize event.
-			SetHudViewSize();
-			HudBaseController.WindowSizeChanged += OnTableWindowResized;
-			HudBaseController.WindowMoved += OnTableWindowMoved;
-			HudBaseController.WindowClosed += OnTableWindowClosed;
+				// The size is set before subscribing, so the first layout never waits for a move or
+				// resize event.
+				SetHudViewSize();
+				HudBaseController.WindowSizeChanged += OnTableWindowResized;
+				HudBaseController.WindowMoved += OnTableWindowMoved;
+				HudBaseController.WindowClosed += OnTableWindowClosed;
+			}
 
 			stopwatch.Stop();
 			log.LeaveMethod($"TableHudView.ctstr, {stopwatch.ElapsedMilliseconds}ms");
@@ -262,6 +262,9 @@ namespace ZenreVex.Hud
 		{
 			// Fields are cleared and the flag reset so that late hand updates return early instead
 			// of touching a disposed window.
+			HudBaseController.WindowSizeChanged -= OnTableWindowResized;
+			HudBaseController.WindowMoved -= OnTableWindowMoved;
+			HudBaseController.WindowClosed -= OnTableWindowClosed;
 			HwndSource?.Dispose();
 
 			_hudView = null;
