@@ -252,7 +252,13 @@ namespace ZenreVex.Import
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnWatchedFoldersChanged(object sender)
 		{
-			Start();
+			if (IsStarted)
+			{
+				if (DispatcherHelper.IsMainThread())
+					Task.Factory.StartNew(RestartWorker);
+				else
+					RestartWorker();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -270,7 +276,13 @@ namespace ZenreVex.Import
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SideDatabaseNameChanged(object sender)
 		{
-			Start();
+			if (IsStarted)
+			{
+				if (DispatcherHelper.IsMainThread())
+					Task.Factory.StartNew(RestartWorker);
+				else
+					RestartWorker();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
