@@ -240,9 +240,10 @@ namespace ZenreVex.Import
                         {
                             foreach (var playerNickname in hand.Players.Select(x => x.Nickname).NotEqual(hand.HeroPlayerByConfig.Nickname))
                             {
-                                // This block takes no lock on the opponent psd, unlike the
-                                // per-player block above.
-                                psd = this.PsdCache.GetItem(playerNickname.ToNicknameRoom(hand.Room));
+                                // The opponent psd is locked the same way as the per-player
+                                // block above.
+                                lock (psd = this.PsdCache.GetItem(playerNickname.ToNicknameRoom(hand.Room)))
+                                {
                                 // Only filters where the hero had an opportunity are counted
                                 // against opponents.
                                 foreach (var filterDatas in playerCheckData.FilterDatas.Where(x => x.Value.HitCaseOpp.Opp))
@@ -266,6 +267,7 @@ namespace ZenreVex.Import
                                 }
 
                                 psd.GetHerosGameTypeDateOrCreate(hand.GameTypeOption.Id).HandsCount++;
+                                }
                             }
                         }
                     }
