@@ -51,11 +51,10 @@ namespace ZenreVex.Import
                 if (handLight == null)
                     throw new ArgumentNullException(nameof(handLight));
 
-                // An errored hand is reported and dropped only when an observer exists; with a
-                // null observer it continues to the duplicate check.
-                if (handLight.ErrorOccured && observer != null)
+                // An errored hand is reported, when an observer exists, and dropped.
+                if (handLight.ErrorOccured)
                 {
-                    observer.OnError(handLight.HH.ToString());
+                    observer?.OnError(handLight.HH.ToString());
                     return;
                 }
 
@@ -100,7 +99,7 @@ namespace ZenreVex.Import
                 if (handLight == null)
                     throw new ArgumentNullException(nameof(handLight));
 
-                if (handLight.ErrorOccured && observer != null)
+                if (handLight.ErrorOccured)
                 {
                     observer?.OnError(handLight?.HH.ToString());
                     return false;
