@@ -102,6 +102,10 @@ namespace ZenreVex.Import
                             catch (OperationCanceledException) { break; }
                         }
                     }
+                    if (CancellationToken.IsCancellationRequested)
+                    {
+                        break;
+                    }
                     _observer.OnFileProcessed(file);
                     ImportedFilesService.MarkFileAsImported(file);
                 }
