@@ -579,7 +579,7 @@ namespace ZenreVex.Model
 				return AutoDescriptionHelper.GetRangeDescription((Range)fieldInfo.GetValue(this), fieldInfo.Name, typeof(DisplayOptions));
 
 			if (fieldInfo.FieldType == typeof(bool))
-				return (((bool)fieldInfo.GetValue(this)) == false ? Properties.Common.Not : null) + (string)typeof(DisplayOptions).GetProperty(fieldInfo.Name).GetValue(null);
+				return (((bool)fieldInfo.GetValue(this)) == false ? Properties.Common.Not : null) + ((string)typeof(DisplayOptions).GetProperty(fieldInfo.Name)?.GetValue(null) ?? fieldInfo.Name);
 
 			// Each field shown in a description must be a Range, a bool or have a matching
 			// Description property; anything else throws here.
