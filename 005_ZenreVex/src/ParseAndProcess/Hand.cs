@@ -861,9 +861,10 @@ namespace ZenreVex.ParseAndProcess
 
                         if (curData.ContainsKey(action.Nickname))
                         {
-                            // An action counts as all-in when less than 1.5 chip units remain
-                            // behind. This absolute threshold depends on the currency scale.
-                            action.IsAllin = action.EffStacksize - curData[action.Nickname].BetAmount < 1.5;
+                            // An action counts as all-in when nothing of the effective stack
+                            // remains behind.
+                            action.IsAllin = (action.EffStacksize - curData[action.Nickname].BetAmount).IsAlmostZero() ||
+                                             action.EffStacksize < curData[action.Nickname].BetAmount;
                         }
 
                         //действие олл-ин
@@ -1182,11 +1183,12 @@ namespace ZenreVex.ParseAndProcess
                     {
                         // The next button is the first player after the current button who still
                         // has chips. The big blind is two places past it among the players who
-                        // stay, and positions rotate as at the start of hand processing.
+                        // stay (one place heads-up), and positions rotate as at the start of hand
+                        // processing.
                         var nextButton = GetNextButton();
                         nextButton.EstimatedPositionInNextHand = Positions.BTN;
 
-                        var bbIndex = playersStayed.IndexOf(nextButton) + 2;
+                        var bbIndex = playersStayed.IndexOf(nextButton) + (playersStayed.Count > 2 ? 2 : 1);
                         if (bbIndex >= playersStayed.Count)
                         {
                             bbIndex -= playersStayed.Count;
@@ -1349,8 +1351,8 @@ namespace ZenreVex.ParseAndProcess
                                 // Each player can win at most what every player put in up to this
                                 // player's own total, plus the dead blinds, minus that pot's share
                                 // of the rake.
-                                potAtAllIn = Players.Sum(x => Math.Min(x.InvestmentInHand - x.UncalledBet, player.InvestmentInHand - player.UncalledBet) +
-                                                              postedBlindsOutOfQueue).RoundDeviation();
+                                potAtAllIn = (Players.Sum(x => Math.Min(x.InvestmentInHand - x.UncalledBet, player.InvestmentInHand - player.UncalledBet)) +
+                                              postedBlindsOutOfQueue).RoundDeviation();
                                 rakeAtAllIn = (Rake*potAtAllIn/FinalPotSize).RoundDeviation();
 
                                 if (rakeAtAllIn < 0.01)
