@@ -269,6 +269,7 @@ namespace ZenreVex.ParseAndProcess
 							Currency = Currencies.Dollar;
 							break;
 						case @"GPB":
+						case @"GBP":
 							Currency = Currencies.Pound;
 							break;
 						default:
