@@ -493,7 +493,7 @@ namespace ZenreVex.Poker
 				return false;
 			}
 			if ((other.IsOmaha && !this.IsOmaha) ||
-				(other.IsNoLimitOrPotLimit && !this.IsNoLimitOrPotLimit && !this.IsNoLimit) ||
+				(other.IsNoLimitOrPotLimit && !this.IsNoLimitOrPotLimit && !this.IsNoLimit && !this.IsPotLimit) ||
 				(other.IsNoLimit && !this.IsNoLimit) ||
 				(other.IsLimit && !this.IsLimit))
 			{
