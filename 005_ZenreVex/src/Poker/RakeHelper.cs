@@ -45,9 +45,9 @@ namespace ZenreVex.Poker
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double GetRakeApprox(double pot)
         {
-            // With a delta of 0, curRake is the whole pot's rake but delta is 0. The result is
-            // therefore always 0.
-            return GetRakeApprox(pot, 0);
+            // With the whole pot as the delta, no earlier rake exists, so the whole pot's rake is
+            // returned, capped.
+            return GetRakeApprox(pot, pot);
         }
     }
 }
