@@ -159,8 +159,8 @@ namespace ZenreVex.Poker
         public int BitData;
 
         /// <summary>
-        /// Zero means no table seen yet; string.GetHashCode is not stable across processes, so a
-        /// stored hash can mismatch after restart.
+        /// Zero means no table seen yet; the hash is computed deterministically so it stays
+        /// comparable across restarts.
         /// </summary>
         [ProtoMember(7)]
         public int TableIdHash;
@@ -181,7 +181,7 @@ namespace ZenreVex.Poker
                 return IsMtt = true;
             }
 
-            int hash = hand.TableName.GetHashCode();
+            int hash = StableHash(hand.TableName);
             // The first hand records its table; a later hand from a different table proves
             // multiple tables.
             if (TableIdHash == 0)
@@ -222,6 +222,17 @@ namespace ZenreVex.Poker
             if (hand.IsSpinNGo)
                 return IsMtt = false;
             return null;
+        }
+
+        private static int StableHash(string s)
+        {
+            unchecked
+            {
+                int h = 17;
+                foreach (char c in s)
+                    h = h * 31 + c;
+                return h;
+            }
         }
     }
 }
