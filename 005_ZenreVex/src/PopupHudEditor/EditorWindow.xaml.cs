@@ -100,7 +100,7 @@ namespace ZenreVex.PopupHudEditor
                 // delete of selected items; the two checks are independent.
                 if (keyArgs.Key == Key.Delete)
                 {
-                    vm.RootPopup?.SelectedStatPage?.DeleleSelectedItemsCommand.Execute(null);
+                    vm.SelectedPopup?.SelectedStatPage?.DeleleSelectedItemsCommand.Execute(null);
                 }
             }
         }
