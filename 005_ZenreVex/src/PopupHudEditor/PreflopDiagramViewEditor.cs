@@ -39,8 +39,8 @@ namespace ZenreVex.PopupHudEditor
 		}
 
 		/// <summary>
-		/// Any change of SizeId rebuilds all children, including the first assignment of the
-		/// default 6.
+		/// Any change of SizeId rebuilds all children; the default 6 is loaded at
+		/// initialization.
 		/// </summary>
 		private static void OnSizeIdChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
 		{
@@ -51,6 +51,7 @@ namespace ZenreVex.PopupHudEditor
 		{
 			base.OnInitialized(e);
 			DragDropController.SetIsDropTarget(this, true);
+			ReloadData();
 		}
 	}
 }
