@@ -77,6 +77,7 @@ namespace ZenreVex.PopupHudEditor
 
     public override void SetModel(GlobalModel.StatsTableCell model)
     {
+      Model = model;
       Column = model.Column;
       Row = model.Row;
       ColumnSpan = model.ColumnSpan;
@@ -87,6 +88,8 @@ namespace ZenreVex.PopupHudEditor
       Padding = model.Padding.ToThickness();
       Content = EditorFactory.GetViewModel<ProtoObject>(model.Content ?? new TextCellContent(), UndoRedoManager, this);
       IsDisplayOptionsHidden = model.IsDisplayOptionsHidden;
+      AlignmentDialog = null;
+      DisplayOptions = null;
     }
 
     // ReSharper disable once UnusedMethodReturnValue.Global
