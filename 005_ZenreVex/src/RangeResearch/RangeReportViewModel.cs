@@ -365,7 +365,7 @@ namespace ZenreVex.RangeResearch
             reportResult = new RangeReportResult()
             {
                 Data = data,
-                Header = new RangeReportResultHeader(report, data.PlayersFound, reportBuildObserver.PlayersProcessedWhileFinding, reportBuildObserver.LoadedPlayers)
+                Header = new RangeReportResultHeader(report, data?.PlayersFound ?? 0, reportBuildObserver.PlayersProcessedWhileFinding, reportBuildObserver.LoadedPlayers)
             };
             reportBuildObserver.OnSavingStarted();
             // Saving goes to a worker thread; OnSavingStarted and OnSavingCompleted bracket it so
