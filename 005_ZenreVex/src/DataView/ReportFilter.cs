@@ -20,8 +20,8 @@ namespace ZenreVex.DataView
         [ProtoMember(3)]
         public Range RebuysRange = Range.ZeroToInf;
 
-        /// <summary>Judged like the other ranges: it overlaps the default [0, inf].</summary>
-        public bool IsRebuysRangeDefault => RebuysRange.Overlaps(Range.ZeroToInf);
+        /// <summary>Judged like the other ranges: it equals the default [0, inf].</summary>
+        public bool IsRebuysRangeDefault => RebuysRange.IsZeroToInf;
 
         public bool HitsAllHands()
         {

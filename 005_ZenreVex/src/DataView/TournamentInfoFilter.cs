@@ -23,13 +23,14 @@ namespace ZenreVex.DataView
 
         public bool HitsAllHands()
         {
-            if (!BuyIn.Overlaps(Range.ZeroToInf)) return false;
-            if (!InitialStacksizeInBb.Overlaps(Range.ZeroToInf)) return false;
+            if (!BuyIn.IsZeroToInf) return false;
+            if (!InitialStacksizeInBb.IsZeroToInf) return false;
             if (HasBounty) return false;
             if (Room.HasValue) return false;
-            // Table size is judged against 2..10 here, unlike the other ranges.
-            if (!TableSize.Overlaps(new Range(2, 10))) return false;
-            return TotalPlayers.Overlaps(Range.ZeroToInf);
+            // Table size is judged against 2..10 here, unlike the other ranges: a range covering
+            // every table puts no limit.
+            if (!TableSize.IsFrom2To10) return false;
+            return TotalPlayers.IsZeroToInf;
         }
 
         public bool Hits(TournamentInfo info)
