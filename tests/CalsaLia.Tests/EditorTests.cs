@@ -59,6 +59,8 @@ namespace CalsaLia.Tests
             // Heroes' stack size is in big blinds unless the options say M.
             Assert.Equal(new Range(0, 40), options.HerosInitialStacksizeInBBRange);
             Assert.True(new DisplayOptionsViewModel(new DisplayOptions()).GetModel(new DisplayOptions()).IsDefault());
+            // The description names a flag that has no text of its own by the flag.
+            Assert.Contains("IsReg", options.GetInitialDescriptionStrokes(options.GetAllProperties()));
 
             // Saved on an item and a cell of a popup profile, loaded back, and opened again in the
             // editor, the options come back unchanged.

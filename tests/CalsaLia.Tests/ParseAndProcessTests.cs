@@ -116,6 +116,15 @@ namespace CalsaLia.Tests
             Assert.Equal(hero.AllInEvInHand - 1400, hero.AllInEvDiff, 6);
         }
 
+        [Fact]
+        public void AnActionIsAllinOnlyWhenItLeavesNothingBehind()
+        {
+            // stars_replay.txt: Bob's call of $0.05 from his $1.50 leaves $1.44 behind.
+            var hand = ParseAndProcess("stars_replay.txt");
+
+            Assert.DoesNotContain(hand.GetAllActions(), x => x.IsAllin);
+        }
+
         /// <summary>
         /// Tournament hands as the rooms write them: Party's tournament file begins the hand at
         /// "***** Hand History for Game" and names "Trny: 59658935"; Ongame names the tournament on

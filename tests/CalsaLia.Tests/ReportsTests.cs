@@ -113,6 +113,13 @@ namespace CalsaLia.Tests
             Assert.Equal(new object[] { ("NL2, 6max", 2, 0.1) }, Rows(reports));
             reports.FilterDialog.RemoveFilterCellCommand.Execute(Assert.Single(reports.FilterDialog.FilterCells));
 
+            // A range narrowed on its right end restricts too: no NL2 hand has a big blind up to 0.01.
+            reports.FilterDialog.ReportFilter.ReportHandDataFilter.BbAmount.Right = 0.01;
+            reports.FilterDialog.ApplyFilterCommand.Execute(null);
+            Assert.Empty(Rows(reports));
+            reports.FilterDialog.RemoveFilterCellCommand.Execute(Assert.Single(reports.FilterDialog.FilterCells));
+            Assert.Equal(4, reports.Rows[0].HandsCount);
+
             // The date range button tells the applied range: all time spans the stored hands.
             var range = reports.DateRange;
             Assert.Equal("15.01.2020 - 16.01.2020", range.Caption);
