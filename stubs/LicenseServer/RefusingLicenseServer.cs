@@ -1,5 +1,5 @@
 // Stand-in for the licence server (the vendor's remote service, which no registry serves). It speaks the real
-// protocol of 001_ClientServerCommon (PacketChannel) on 127.0.0.1 and answers every request with a refusal: the trial
+// protocol of ClientServerCommon (PacketChannel) on 127.0.0.1 and answers every request with a refusal: the trial
 // is not active, there is no subscription and no purchased pack, no serial is verified, no nickname is bound, and
 // every table is out of the licence limits. Nothing makes it grant anything.
 using System;
