@@ -160,7 +160,7 @@ namespace CalsaLia
             // During shutdown the exception is only logged, with no telemetry and no dialog.
             if (ApplicationHelper.IsShuttingDown)
             {
-                ((Session)LogSessions.Main).LogException("Unhanlded exception while shutting down in a background thread", ex);
+                LogSessions.Main.LogException("Unhanlded exception while shutting down in a background thread", ex);
                 return;
             }
             else
@@ -196,7 +196,7 @@ namespace CalsaLia
             {
                 if (ApplicationHelper.IsShuttingDown)
                 {
-                    ((Session)LogSessions.Main).LogException("Unhanlded exception while shutting down in the main thread", ex);
+                    LogSessions.Main.LogException("Unhanlded exception while shutting down in the main thread", ex);
                     // Marking the exception handled stops WPF from applying its default crash
                     // handling.
                     eventArgs.Handled = true;

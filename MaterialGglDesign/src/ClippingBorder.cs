@@ -11,7 +11,7 @@ namespace MaterialGglDesign
     {
         protected override void OnRender(DrawingContext dc)
         {
-            var child = Child as UIElement;
+            var child = Child;
             if (child != null)
             {
                 var inner = new Rect(BorderThickness.Left, BorderThickness.Top,

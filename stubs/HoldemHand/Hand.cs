@@ -145,7 +145,7 @@ namespace HoldemHand
 
         private static int BitCount(int mask)
         {
-            return BitCount((ulong)(uint)mask);
+            return BitCount((uint)mask);
         }
 
         /// <summary>

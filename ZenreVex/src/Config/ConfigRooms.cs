@@ -43,7 +43,7 @@ namespace ZenreVex.Config
         public int? GetCustomTimeShiftHours(Rooms room)
         {
             int hours;
-            return CustomTimeShiftHours.TryGetValue(room, out hours) ? hours : (int?)null;
+            return CustomTimeShiftHours.TryGetValue(room, out hours) ? hours : null;
         }
     }
 }

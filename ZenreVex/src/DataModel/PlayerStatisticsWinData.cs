@@ -108,7 +108,7 @@ namespace ZenreVex.DataModel
 				if (HandsCount > 0)
 				{
 					// Big blinds per 100 hands; 15 BB over 300 hands gives 5.
-					return (NetWonInBB * 100.0) / (double)HandsCount;
+					return (NetWonInBB * 100.0) / HandsCount;
 				}
 				// No hands gives 0 rather than a division by zero.
 				return 0.0;
@@ -121,7 +121,7 @@ namespace ZenreVex.DataModel
 			{
 				if (HandsCount > 0)
 				{
-					return (AllinEvInBB * 100.0) / (double)HandsCount;
+					return (AllinEvInBB * 100.0) / HandsCount;
 				}
 				return 0.0;
 			}

@@ -200,7 +200,7 @@ namespace ZenreVex.DataModel
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return (int)BitHelper.GetBits(FilterData, 16, 23); }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { FilterData = BitHelper.SetBits(FilterData, (long)value, 16, 23); }
+            set { FilterData = BitHelper.SetBits(FilterData, value, 16, 23); }
         }
         public Streets LastStreet
         {
@@ -217,7 +217,7 @@ namespace ZenreVex.DataModel
             set
             {
                 if (value == Streets.Preflop)
-                    FilterData = BitHelper.SetBits(FilterData, (long)0, 2, 39);
+                    FilterData = BitHelper.SetBits(FilterData, 0, 2, 39);
                 else
                     FilterData = BitHelper.SetBits(FilterData, (long)value - 2, 2, 39);
             }
@@ -239,11 +239,11 @@ namespace ZenreVex.DataModel
             set
             {
                 if (value == null)
-                    FilterData = BitHelper.SetBits(FilterData, (long)0, 3, 41);
+                    FilterData = BitHelper.SetBits(FilterData, 0, 3, 41);
                 else
                 {
                     FilterData = BitHelper.SetBool(FilterData, 41, true);
-                    FilterData = BitHelper.SetBits(FilterData, value.Value == Streets.Preflop ? (long)0 : (long)value.Value - 2, 2, 42);
+                    FilterData = BitHelper.SetBits(FilterData, value.Value == Streets.Preflop ? 0 : (long)value.Value - 2, 2, 42);
                 }
             }
         }
@@ -308,7 +308,7 @@ namespace ZenreVex.DataModel
             set
             {
                 FilterData = value == null
-                    ? BitHelper.SetBits(FilterData, (long) 0, 4, 54)
+                    ? BitHelper.SetBits(FilterData, 0, 4, 54)
                     : BitHelper.SetBits(FilterData, (long) (Math.Log((int)value.Value, 2) + 1), 4, 54);
             }
         }

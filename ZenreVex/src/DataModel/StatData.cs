@@ -152,7 +152,7 @@ namespace ZenreVex.DataModel
 				// Combines two groups' spreads via E[x²] = disp² + avg² per group, so the old
 				// Cases and ActionProfitAverage must still be unchanged here; Cases is only summed
 				// below and the average is overwritten on the next line.
-				ActionProfitDispersion = (float)CalculateDispersion( ActionProfitDispersion, ActionProfitAverage, Cases, statData.ActionProfitDispersion, statData.ActionProfitAverage, statData.Cases, avr);
+				ActionProfitDispersion = CalculateDispersion( ActionProfitDispersion, ActionProfitAverage, Cases, statData.ActionProfitDispersion, statData.ActionProfitAverage, statData.Cases, avr);
 				ActionProfitAverage = (float)avr;
 			}
 			Cases += statData.Cases;
@@ -236,7 +236,7 @@ namespace ZenreVex.DataModel
 						{
 							// The out parameter writes the new running average back into
 							// ActionProfitAverage.
-							ActionProfitDispersion = ( float )CalculateDispersion(ActionProfitDispersion, Cases, checkData.ActionProfit, ActionProfitAverage, out ActionProfitAverage );
+							ActionProfitDispersion = CalculateDispersion(ActionProfitDispersion, Cases, checkData.ActionProfit, ActionProfitAverage, out ActionProfitAverage );
 						}
 					}
 				}

@@ -16,7 +16,7 @@ namespace ZenreVex.DataView
             var value = content.EntityId.GetEntity<ExpressionStat>()?.Expression?.GetValue(data.GameTypeStatData, context.IsPackPurchased) ?? double.NaN;
             Text = double.IsNaN(value) ? "--" : Math.Round(value, 1).ToString(CultureInfo.InvariantCulture);
             FontOptions = (content.FontOptions ?? FontOptions.Default).Clone();
-            FontOptions.Foreground = ColorRangesHelper.GetColor(content.ColorRanges, double.IsNaN(value) ? (double?)null : value) ?? FontOptions.Foreground;
+            FontOptions.Foreground = ColorRangesHelper.GetColor(content.ColorRanges, double.IsNaN(value) ? null : value) ?? FontOptions.Foreground;
         }
     }
 }

@@ -211,7 +211,7 @@ namespace ZenreVex.DataView
         static NoteBox()
         {
             IsEmptyProperty = DependencyProperty.Register("IsEmpty", typeof(bool), typeof(NoteBox), new PropertyMetadata(true, OnIsEmptyChange));
-            HeronameProperty = DependencyProperty.Register("Heroname", typeof(string), typeof(NoteBox), new PropertyMetadata((PropertyChangedCallback)null));
+            HeronameProperty = DependencyProperty.Register("Heroname", typeof(string), typeof(NoteBox), new PropertyMetadata(null));
         }
 
         void NoteBox_MouseRightButtonDown(object sender, MouseButtonEventArgs e)

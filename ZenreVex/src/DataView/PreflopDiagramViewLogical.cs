@@ -252,7 +252,7 @@ namespace ZenreVex.DataView
 			PopupTreeHelper.SetParentElement(window, rootElement);
 			PopupTreeHelper.SetChildPopupWindow(rootElement, window);
 			PopupTreeHelper.SetParentDrawnElement(window, e.DrawnElement);
-			Window parentWindow = (Window)rootElement.FindParentWindow();
+			Window parentWindow = rootElement.FindParentWindow();
 			if (parentWindow != null)
 				PopupTreeHelper.SetChildPopupWindow(parentWindow, window);
 			window.Show();

@@ -132,7 +132,7 @@ namespace ZenreVex.DataView
         public ISessionsViewModel SelectedSessions
         {
             // The cast keeps both branches of the conditional typed as ISessionsViewModel.
-            get { return this.IsTourneysMode ? this.TournamentSessions : this.CashSessions as ISessionsViewModel; }
+            get { return this.IsTourneysMode ? this.TournamentSessions : this.CashSessions; }
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace ZenreVex.Database
             {
                 command.Parameters.AddWithValue("key", key);
                 var value = command.ExecuteScalar();
-                return value == null || value is DBNull ? (long?)null : Convert.ToInt64(value);
+                return value == null || value is DBNull ? null : Convert.ToInt64(value);
             }
         }
     }

@@ -350,7 +350,7 @@ namespace ZenreVex.Database
 			this._playersRepository = Workflow.Get<PlayersRepository>();
 			// The PlayerChanged subscription is queued on the dispatcher at Loaded priority rather
 			// than made here, so events raised before that point are not seen.
-			VsyncDispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Loaded, (Action) (() => this._playersRepository.PlayerChanged += OnPlayerChanged));
+			VsyncDispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Loaded, () => this._playersRepository.PlayerChanged += OnPlayerChanged);
 
 			this._playerNotesProvider = Workflow.Get<PlayerNotesProvider>();
 			this._playersBaseStatsRepository = Workflow.Get<PlayersBaseStatsRepository>();
@@ -655,8 +655,8 @@ namespace ZenreVex.Database
 		{
 			// Returns null when the active mode's filter is default, meaning no filtering. The
 			// lambdas read the config at call time, so they see later filter changes.
-			return IsInCashMode ? (!ConfigPlayersList.I.PlayersCashFilter.IsDefault() ? (Func<PlayerInListViewModel, bool>)(x => x.HitsFilter(ConfigPlayersList.I.PlayersCashFilter)) : null) :
-				(!ConfigPlayersList.I.PlayersTournamentsFilter.IsDefault() ? (Func<PlayerInListViewModel, bool>)(x => x.HitsFilter(ConfigPlayersList.I.PlayersTournamentsFilter)) : null);
+			return IsInCashMode ? (!ConfigPlayersList.I.PlayersCashFilter.IsDefault() ? (x => x.HitsFilter(ConfigPlayersList.I.PlayersCashFilter)) : null) :
+				(!ConfigPlayersList.I.PlayersTournamentsFilter.IsDefault() ? (x => x.HitsFilter(ConfigPlayersList.I.PlayersTournamentsFilter)) : null);
 		}
 
 		private PlayerInListViewModel GetPlayer(PlayerHandsData data)

@@ -25,10 +25,10 @@ namespace ZenreVex.Hud {
 				CalledOpenRaisePreflop = player.CalledOpenRaisePreflop,
 				Did3betPreflop = player.Did3betPreflop,
 				IsHeadsUpOnFlop = player.WasHuOnFlop,
-				EffStackOnFirstActionInBB = player.EffStackOnFirstAction == null ? null : (double?)(player.EffStackOnFirstAction.Value / hand.BBAmount).RoundDeviation(),
-				EffStackOnFirstActionInM = player.EffStackOnFirstAction == null ? null : (double?)(player.EffStackOnFirstAction.Value / hand.M).RoundDeviation(),
-				EffStackOnFirstActionAmongVpipedInBB = player.EffStackAmongVpipedOnFirstAction == null ? null : (double?)(player.EffStackAmongVpipedOnFirstAction.Value / hand.BBAmount).RoundDeviation(),
-				EffStackOnFirstActionAmongVpipedInM = player.EffStackAmongVpipedOnFirstAction == null ? null : (double?)(player.EffStackAmongVpipedOnFirstAction.Value / hand.M).RoundDeviation(),
+				EffStackOnFirstActionInBB = player.EffStackOnFirstAction == null ? null : (player.EffStackOnFirstAction.Value / hand.BBAmount).RoundDeviation(),
+				EffStackOnFirstActionInM = player.EffStackOnFirstAction == null ? null : (player.EffStackOnFirstAction.Value / hand.M).RoundDeviation(),
+				EffStackOnFirstActionAmongVpipedInBB = player.EffStackAmongVpipedOnFirstAction == null ? null : (player.EffStackAmongVpipedOnFirstAction.Value / hand.BBAmount).RoundDeviation(),
+				EffStackOnFirstActionAmongVpipedInM = player.EffStackAmongVpipedOnFirstAction == null ? null : (player.EffStackAmongVpipedOnFirstAction.Value / hand.M).RoundDeviation(),
 				PlayersLeftCount = hand.PlayersLeftCount,
 				IsHeroFolded = !hand.HasHero || hand.GetHero().IsFolded
 			};

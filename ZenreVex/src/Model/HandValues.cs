@@ -45,5 +45,5 @@ public enum HandValues : ulong
     /// count.
     /// </summary>
     Trips = (ulong)1 << 34,
-    Set = (ulong)1uL << 35
+    Set = 1uL << 35
 }

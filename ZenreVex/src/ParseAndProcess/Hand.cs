@@ -1635,7 +1635,7 @@ namespace ZenreVex.ParseAndProcess
         {
             // StreetDatas is assumed to be indexed by street: preflop at 0 and later streets at
             // enum value minus 2.
-            int i = (int)street == (int)Streets.Preflop ? 0 : (int)street - 2;
+            int i = street == Streets.Preflop ? 0 : (int)street - 2;
             return (StreetDatas.Count > i) ? StreetDatas[i] : null;
         }
 

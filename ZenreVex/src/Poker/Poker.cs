@@ -515,7 +515,7 @@ namespace ZenreVex.Poker
 			}
 
 			if ((this.IsCash && hand.IsTourney) ||
-				!this.PlayersInHandRange.Contains((double)hand.Players.Count, 0) ||
+				!this.PlayersInHandRange.Contains(hand.Players.Count, 0) ||
 				(this.IsCap && !hand.IsCap))
 			{
 				return false;

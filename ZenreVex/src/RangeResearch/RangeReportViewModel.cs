@@ -308,7 +308,7 @@ namespace ZenreVex.RangeResearch
             // Throws when GameType is null; the build commands are disabled in that state, but the
             // auto-save handlers still call this.
             model.GameTypeOptionId = GameType.Id;
-            model.Room = Room != Rooms.Unrecognized ? Room : (Rooms?)null;
+            model.Room = Room != Rooms.Unrecognized ? Room : null;
             // Zero stores "no profile"; SetModel then falls back to the first repository profile.
             model.PopupProfileId = PopupProfile?.Id ?? 0;
 

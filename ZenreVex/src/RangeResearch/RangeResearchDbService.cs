@@ -22,7 +22,7 @@ namespace ZenreVex.RangeResearch
             {
                 command.Parameters.AddWithValue("id", result.Header.ReportId);
                 command.Parameters.AddWithValue("header", Convert.ToBase64String(ProtoHelper.SerializeToBytes(result.Header)));
-                command.Parameters.Add(new NpgsqlParameter("data", NpgsqlTypes.NpgsqlDbType.Bytea) { Value = result.Data != null ? ProtoHelper.SerializeToBytes(result.Data) : (object)DBNull.Value });
+                command.Parameters.Add(new NpgsqlParameter("data", NpgsqlTypes.NpgsqlDbType.Bytea) { Value = result.Data != null ? ProtoHelper.SerializeToBytes(result.Data) : DBNull.Value });
                 command.ExecuteNonQuery();
             }
         }

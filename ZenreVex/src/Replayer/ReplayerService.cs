@@ -27,7 +27,7 @@ namespace ZenreVex.Replayer
         /// </summary>
         public static void ShowReplayer(Hand hand, bool isModal, List<Hand> hands, string nickname, Window owner, bool showHud, HudProfile hudProfile, bool isEditorsPreview)
         {
-            ((Session)LogSessions.Replayer).LogMessage("ShowReplayer, gameNumber = " + hand?.GameNumber);
+            LogSessions.Replayer.LogMessage("ShowReplayer, gameNumber = " + hand?.GameNumber);
             hands = hands ?? new List<Hand> { hand };
             var index = hand == null ? 0 : Math.Max(0, hands.IndexOf(hand));
             var viewModel = new ReplayerViewModel(hands, index, nickname);

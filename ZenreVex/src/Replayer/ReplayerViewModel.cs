@@ -88,10 +88,10 @@ namespace ZenreVex.Replayer
                         value.Hand.DatePlayed
                     });
                     RaisePropertyChanged("CurrentHand");
-                    ((Session)LogSessions.Replayer).LogMessage("CurrentHand changed. CurrentHand=\n" + ((CurrentHand != null && CurrentHand.Hand != null) ? CurrentHand.Hand.HH : (string)null));
+                    LogSessions.Replayer.LogMessage("CurrentHand changed. CurrentHand=\n" + ((CurrentHand != null && CurrentHand.Hand != null) ? CurrentHand.Hand.HH : null));
                     if (this.currentHand == null)
                     {
-                        ((Session)LogSessions.Replayer).LogError("CurrentHand becomes null");
+                        LogSessions.Replayer.LogError("CurrentHand becomes null");
                     }
                 }
             }
@@ -202,7 +202,7 @@ namespace ZenreVex.Replayer
                 ConfigPopupHudEditor.I.Save();
                 return;
             }
-            ((Session)LogSessions.Replayer).LogMessage("Switching to CUSTOM HH \n" + text);
+            LogSessions.Replayer.LogMessage("Switching to CUSTOM HH \n" + text);
             ConfigPopupHudEditor.I.PreviewedHandHistory = text;
             ConfigPopupHudEditor.I.Save();
             // Hands is cleared so next/previous stay disabled for a single pasted hand; the hero
@@ -215,7 +215,7 @@ namespace ZenreVex.Replayer
 
         private void ShowPreviousHand()
         {
-            ((Session)LogSessions.UserActions).LogMessage("Replayer: Show previous hand");
+            LogSessions.UserActions.LogMessage("Replayer: Show previous hand");
             // Relies on HasPreviousHand having gated the command; the index is not range-checked
             // here.
             this.CurrentHandIndex--;
@@ -224,7 +224,7 @@ namespace ZenreVex.Replayer
 
         private void ShowNextHand()
         {
-            ((Session)LogSessions.UserActions).LogMessage("Replayer: Show next hand");
+            LogSessions.UserActions.LogMessage("Replayer: Show next hand");
             // Relies on HasNextHand having gated the command; the index is not range-checked here.
             this.CurrentHandIndex++;
             this.CurrentHand = new ReplayerHandViewModel(this.Hands[this.CurrentHandIndex], this.nickname);
@@ -237,7 +237,7 @@ namespace ZenreVex.Replayer
             {
                 return;
             }
-            ((Session)LogSessions.UserActions).LogMessage("Replayer: Switch profile. profile.RootDir = " + profile.RootDir);
+            LogSessions.UserActions.LogMessage("Replayer: Switch profile. profile.RootDir = " + profile.RootDir);
             this.CurrentReplayerProfile = profile;
             // The choice is keyed by the current hand's room, so CurrentHand must be set before
             // switching.
