@@ -606,7 +606,7 @@ namespace ZenreVex.DataModel
 	        public int Days;
 	        public int Cases;
 	        public int Opps;
-            public ushort LatestDateMask;
+            public ushort EarliestDateMask;
 	    }
 
         //стата по периоду
@@ -623,11 +623,11 @@ namespace ZenreVex.DataModel
                 // Days sums the length of each bucket, so overlapping buckets count more than
                 // once.
                 result.Days += (int)(statDataByPeriod.EndDate.ToDateTime() - statDataByPeriod.StartDate.ToDateTime()).TotalDays;
-                // Despite its name, LatestDateMask keeps the smallest nonzero start mask. Zero
-                // means unset until the first bucket.
-                if (result.LatestDateMask > statDataByPeriod.StartDate || result.LatestDateMask == 0)
+                // EarliestDateMask keeps the smallest nonzero start mask. Zero means unset until
+                // the first bucket.
+                if (result.EarliestDateMask > statDataByPeriod.StartDate || result.EarliestDateMask == 0)
                 {
-                    result.LatestDateMask = statDataByPeriod.StartDate;
+                    result.EarliestDateMask = statDataByPeriod.StartDate;
                 }
             }
             return result;

@@ -418,8 +418,7 @@ namespace ZenreVex.ParseAndProcess
 
 			// Parse Streets
 			StreetDatas = new List<StreetData> { new StreetData { Street = Streets.Preflop, Actions = GetActions(xPreflopStreet, Streets.Preflop).ToList() } };
-			// Despite the name, this is true when the hero made any preflop action.
-			bool heroWentToShowdown = HeroName != null && StreetDatas[0].Actions.Any(a => a.Nickname == HeroName);
+			bool heroActedPreflop = HeroName != null && StreetDatas[0].Actions.Any(a => a.Nickname == HeroName);
 
 			var flopStreet = GetStreet(xStreets, "2");
 			StreetData prevStreetData = null;
@@ -518,7 +517,7 @@ namespace ZenreVex.ParseAndProcess
 
 			// The hero is kept only if posting in round 0 or acting preflop; otherwise HeroName is
 			// cleared even when the nickname was found among the seated players.
-			HeroName = heroFoundInBlinds || heroWentToShowdown ? HeroName : null;
+			HeroName = heroFoundInBlinds || heroActedPreflop ? HeroName : null;
 		}
 
 		/// <summary>

@@ -84,9 +84,8 @@ namespace ZenreVex.PopupHudEditor
                     EasingFunction = new ExponentialEase { EasingMode = EasingMode.EaseInOut }
                 };
 
-                // Despite its name, Popup_Closing runs when the slide-up finishes and fades in the
-                // header and option buttons.
-                daMove.Completed += this.Popup_Closing;
+                // When the slide-up finishes, the header and option buttons fade in.
+                daMove.Completed += this.SlideUp_Completed;
 
                 tMove.BeginAnimation(TranslateTransform.YProperty, daMove);
             };
@@ -144,7 +143,7 @@ namespace ZenreVex.PopupHudEditor
             Popup.IsOpen = false;
         }
         
-        private void Popup_Closing(object sender, EventArgs e)
+        private void SlideUp_Completed(object sender, EventArgs e)
         {
             // Only animates if the popup is still open; otherwise the flag is cleared at once.
             if (this.Popup.IsOpen)
