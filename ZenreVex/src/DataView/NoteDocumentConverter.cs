@@ -58,21 +58,13 @@ namespace ZenreVex.DataView
             {
                 foreach (var inline in par.Inlines.OfType<InlineUIContainer>())
                 {
-                    if (inline.Child is HandView)
+                    // A hand view, or the text of a hand that did not parse, stands for a noted hand.
+                    var hh = (inline.Child as HandView)?.Hand.HH ?? ((inline.Child as System.Windows.Controls.TextBlock)?.Tag as NotedHand)?.Hh;
+                    if (hh != null)
                     {
                         data.NotedHands.Add(new NotedHand
                         {
-                            Hh = (inline.Child as HandView).Hand.HH,
-                            OffsetIndex = doc.ContentStart.GetOffsetToPosition(inline.ContentStart)
-                        });
-
-                        inlines.Add(new System.Tuple<Paragraph, Inline>(par, inline));
-                    }
-                    else if (inline.Child is System.Windows.Controls.TextBlock block && block.Tag is NotedHand unparsed)
-                    {
-                        data.NotedHands.Add(new NotedHand
-                        {
-                            Hh = unparsed.Hh,
+                            Hh = hh,
                             OffsetIndex = doc.ContentStart.GetOffsetToPosition(inline.ContentStart)
                         });
 
@@ -93,43 +85,29 @@ namespace ZenreVex.DataView
         private void AddParsedHandToNoteDocument(FlowDocument doc, int offsetIndex, Hand hand)
         {
             HandView handView = new HandView(hand, heroname, null, null, true, true);
+            AddToNoteDocument(doc, offsetIndex, new InlineUIContainer(handView));
+        }
 
+        /// <summary>The text of a hand that did not parse stands in its place, so saving the note keeps it.</summary>
+        private void AddUnparsedHandToNoteDocument(FlowDocument doc, NotedHand notedHand)
+        {
+            AddToNoteDocument(doc, notedHand.OffsetIndex, new InlineUIContainer(new System.Windows.Controls.TextBlock { Text = notedHand.Hh, Tag = notedHand }));
+        }
+
+        private void AddToNoteDocument(FlowDocument doc, int offsetIndex, InlineUIContainer container)
+        {
             var pointer = doc.ContentStart.GetPositionAtOffset(offsetIndex);
             if (pointer != null && pointer.Paragraph != null && pointer.Parent is Inline par)
             {
-                pointer.Paragraph.Inlines.InsertAfter(par, new InlineUIContainer(handView));
+                pointer.Paragraph.Inlines.InsertAfter(par, container);
             }
             else if (pointer != null && pointer.Paragraph != null && !(pointer.Parent is Inline))
             {
-                pointer.Paragraph.Inlines.Add(handView);
+                pointer.Paragraph.Inlines.Add(container);
             }
             else
             {
-                var run = new InlineUIContainer(handView);
-                GetRootPar(doc).Inlines.Add(run);
-            }
-        }
-
-        private void AddUnparsedHandToNoteDocument(FlowDocument doc, NotedHand notedHand)
-        {
-            var placeholder = new InlineUIContainer(new System.Windows.Controls.TextBlock
-            {
-                Text = notedHand.Hh,
-                Tag = notedHand
-            });
-
-            var pointer = doc.ContentStart.GetPositionAtOffset(notedHand.OffsetIndex);
-            if (pointer != null && pointer.Paragraph != null && pointer.Parent is Inline par)
-            {
-                pointer.Paragraph.Inlines.InsertAfter(par, placeholder);
-            }
-            else if (pointer != null && pointer.Paragraph != null)
-            {
-                pointer.Paragraph.Inlines.Add(placeholder);
-            }
-            else
-            {
-                GetRootPar(doc).Inlines.Add(placeholder);
+                GetRootPar(doc).Inlines.Add(container);
             }
         }
 

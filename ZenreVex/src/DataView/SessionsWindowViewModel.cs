@@ -131,7 +131,6 @@ namespace ZenreVex.DataView
 
         public ISessionsViewModel SelectedSessions
         {
-            // The cast keeps both branches of the conditional typed as ISessionsViewModel.
             get { return this.IsTourneysMode ? this.TournamentSessions : this.CashSessions; }
         }
 

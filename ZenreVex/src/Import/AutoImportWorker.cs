@@ -172,6 +172,20 @@ namespace ZenreVex.Import
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RestartIfStarted()
+		{
+			if (IsStarted)
+			{
+				// Start blocks on repository loading and throws on an STA thread, so from the main
+				// thread the restart runs on a pool thread instead.
+				if (DispatcherHelper.IsMainThread())
+					Task.Factory.StartNew(RestartWorker);
+				else
+					RestartWorker();
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnAutoImportFilesChanged(List<string> files)
 		{
 			// Checked before taking the lock so shutdown is not held up behind a running import.
@@ -235,15 +249,7 @@ namespace ZenreVex.Import
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void UpdateTelemetryContext()
 		{
-			if (IsStarted)
-			{
-				// Start blocks on repository loading and throws on an STA thread, so from the main
-				// thread the restart runs on a pool thread instead.
-				if (DispatcherHelper.IsMainThread())
-					Task.Factory.StartNew(RestartWorker);
-				else
-					RestartWorker();
-			}
+			RestartIfStarted();
 
 			if (ConfigAutoImport.I.EnableImportFromSideTracker && ConfigAutoImport.I.SideTrackerService != null)
 				Telemetric.SetContextProperty(TeleProperties.SideTrackerDatabase, ConfigAutoImport.I.SideTrackerService.Value.GetSideTracker());
@@ -252,13 +258,7 @@ namespace ZenreVex.Import
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnWatchedFoldersChanged(object sender)
 		{
-			if (IsStarted)
-			{
-				if (DispatcherHelper.IsMainThread())
-					Task.Factory.StartNew(RestartWorker);
-				else
-					RestartWorker();
-			}
+			RestartIfStarted();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -276,13 +276,7 @@ namespace ZenreVex.Import
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SideDatabaseNameChanged(object sender)
 		{
-			if (IsStarted)
-			{
-				if (DispatcherHelper.IsMainThread())
-					Task.Factory.StartNew(RestartWorker);
-				else
-					RestartWorker();
-			}
+			RestartIfStarted();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
