@@ -124,6 +124,10 @@ namespace CalsaLia.Tests
             streets.Actions[1].Pars[ActionParameters.AmountInBBLeft] = 20;
             Assert.False(loaded.Hits(threeBet, "Hero"));
             Assert.True(loaded.Reaches(threeBet, "Hero", out _));
+
+            // A bound on the pot before the action is saved too.
+            reloaded.PotBeforeActionRange.Left = 2;
+            Assert.Equal(2, reloaded.GetModel(new ActionInFilter()).Pars[ActionParameters.PotBeforeActionLeft]);
         }
 
         [Fact]
