@@ -136,6 +136,29 @@ namespace CalsaLia.Tests
             Assert.Equal(10, HandsFromDatabaseProvider.GetHand(row.Id).StreetDatas.Sum(x => x.Actions.Count));
         }
 
+        [Fact]
+        public void AFlushThatFailsKeepsItsHandsForTheNextFlush()
+        {
+            var helper = new LightImportHelper();
+            helper.ImportFile(WriteFile("f.txt", Hh("stars_cash.txt"), Hh("fulltilt_cash.txt")), new LightImportObserver());
+            var database = ConfigDbServer.I.DatabaseName;
+            try
+            {
+                // The hands' INSERT fails and is logged; the players' part then throws.
+                ConfigDbServer.I.DatabaseName = database + "_gone";
+                Assert.ThrowsAny<Npgsql.PostgresException>(() => helper.FlushCache());
+            }
+            finally
+            {
+                ConfigDbServer.I.DatabaseName = database;
+            }
+            Assert.Empty(StoredGamenumbers());
+
+            helper.FlushCache();
+            Assert.Equal(new long[] { 2001, 3001 }, StoredGamenumbers());
+            Assert.Equal(2, DatabaseService.GetHandsCount());
+        }
+
         /// <summary>
         /// Files as the rooms write them: each hand is stored with its own date and reads back
         /// processed; the hand cut off on the flop is not stored.

@@ -55,9 +55,9 @@ namespace ZenreVex.ParseAndProcess
                    _cache.Append(ImportNmbStr);
                 }
                 _cache.Append("),");
+                CacheSize++;
             }
 
-            CacheSize++;
             if (CacheMaxSize != 0 && CacheSize > CacheMaxSize)
                 FlushCache();
         }
@@ -71,7 +71,6 @@ namespace ZenreVex.ParseAndProcess
                     if (CacheSize <= 0)
                         return;
                     string valString = _cache.ToString().CutLastChar();
-                    _cache.Clear();
 
                     string query = "INSERT INTO handhistory (room_id, gamenumber, hh, date_played" +
                                 (ImportNmbStr != null ? ",last_import_nmb" : null) + ") VALUES" + valString +
@@ -84,6 +83,8 @@ namespace ZenreVex.ParseAndProcess
                         command.ExecuteNonQuery();
                     }
 
+                    // Cleared only once stored, so a failed flush keeps its hands and count for the next one.
+                    _cache.Clear();
                     CacheSize = 0;
                 }
                 catch (Exception e)
