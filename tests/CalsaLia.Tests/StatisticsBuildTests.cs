@@ -174,6 +174,15 @@ namespace CalsaLia.Tests
         }
 
         [Fact]
+        public void PeriodBucketsEndSomeDaysAfterTheHandsDateAcrossTheYearsEnd()
+        {
+            // The date masks of StatData's buckets by period, as IncrementCaseOppStat makes and
+            // ages them.
+            Assert.Equal(new DateTime(2024, 3, 20), new DateTime(2024, 3, 15).ToDateHash().IncrementDays(5).ToDateTime());
+            Assert.Equal(new DateTime(2024, 1, 3), new DateTime(2023, 12, 29).ToDateHash().IncrementDays(5).ToDateTime());
+        }
+
+        [Fact]
         public void TournamentHandUpdatesTournamentInfoAndSummaries()
         {
             var helper = new BuildStatsHelper(new PsdCache(), new UnbuiltHandsProvider());

@@ -57,10 +57,10 @@ namespace ZenreVex.Common
 		public static ushort IncrementDays(this ushort date, ushort daysToincrement)
 		{
 			int year, days;
-			// The low 3 bits hold days and the higher bits hold the year. A day count over 365
-			// carries into the year.
-			days = BitHelper.GetBits(date, 3, 0);
-			year = date >> 3;
+			// The mask as ToDateHash writes it: year offset times 1000 plus the day of year. A day
+			// count over 365 carries into the year.
+			days = date % 1000;
+			year = date / 1000;
 
 			days += daysToincrement;
 			if (days > 365)
@@ -69,13 +69,13 @@ namespace ZenreVex.Common
 				year++;
 			}
 
-			return (ushort)BitHelper.PushBits(year, days, 3);
+			return (ushort)(year * 1000 + days);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static DateTime ToDateTime(this ushort date)
 		{
-			return new DateTime(2010 + (date >> 3), 1, 1) + new TimeSpan(BitHelper.GetBits(date, 3, 0), 0, 0, 0);
+			return new DateTime(2010 + date / 1000, 1, 1) + new TimeSpan(date % 1000 - 1, 0, 0, 0);
 		}
 
 		/// <summary>
