@@ -167,9 +167,10 @@ namespace ZenreVex.PopupHudEditor
 
         /// <summary>
         /// This flag is required when isBoundsNan is set to false manually. 
-        /// So after drag ended we can set Bounds.Height and Bounds.Width to Nan
+        /// So after drag ended we can set the dimensions that were NaN back to NaN
         /// </summary>
         protected bool IsBoundsNan;
+        private bool _isWidthNan, _isHeightNan;
 
         protected Rect PreviewDragBounds;
 
@@ -215,13 +216,17 @@ namespace ZenreVex.PopupHudEditor
             // Bounds as they were before the drag.
             PreviewDragBounds = Bounds.GetModel();
             // An auto-sized item has NaN width or height, and adding drag deltas to NaN would keep
-            // it NaN. The rendered size is used during the drag. OnDragCompleted sets it back to
-            // NaN if IsBoundsNan is set.
-            if (double.IsNaN(Bounds.Width) || double.IsNaN(Bounds.Height))
+            // it NaN. The rendered size is used during the drag. OnDragCompleted sets the dimensions
+            // that were NaN back to NaN.
+            _isWidthNan = double.IsNaN(Bounds.Width);
+            _isHeightNan = double.IsNaN(Bounds.Height);
+            if (_isWidthNan || _isHeightNan)
             {
                 IsBoundsNan = true;
-                Bounds.Width = actualWidth;
-                Bounds.Height = actualHeight;
+                if (_isWidthNan)
+                    Bounds.Width = actualWidth;
+                if (_isHeightNan)
+                    Bounds.Height = actualHeight;
             }
             // Every Shift pushed during the drag goes into this one transaction, so a whole drag
             // is undone in a single step.
@@ -239,8 +244,11 @@ namespace ZenreVex.PopupHudEditor
 			DragObserver.OnDragCompleted();
 			if (IsBoundsNan)
 			{
-				Bounds.Width = double.NaN;
-				Bounds.Height = double.NaN;
+				if (_isWidthNan)
+					Bounds.Width = double.NaN;
+				if (_isHeightNan)
+					Bounds.Height = double.NaN;
+				IsBoundsNan = false;
 			}
 			UndoRedoManager.EndTransaction(Transaction);
 		}
@@ -324,11 +332,13 @@ namespace ZenreVex.PopupHudEditor
 
         public virtual void Shift(DeltaSize delta)
         {
+            double curX = Bounds.X;
+            double curY = Bounds.Y;
             double curWidth = Bounds.Width;
             double curheight = Bounds.Height;
-            // The undo entry is pushed before Bounds changes. It replays Shift with the negated
-            // delta, which adds the values back. Example: a delta of (10, 0, -10, 0) is undone by
-            // (-10, 0, 10, 0).
+            // The undo entry is pushed before Bounds changes. It replays Shift with the change
+            // from the bounds at undo time back to these, so a clamped size is undone by what it
+            // really changed. Example: a delta of (10, 0, -10, 0) is undone by (-10, 0, 10, 0).
             UndoRedoManager.Push<StatPageItemViewModel>(x =>
             {
                 // NaN plus any number stays NaN, so an auto-sized width has no value to shift
@@ -348,7 +358,7 @@ namespace ZenreVex.PopupHudEditor
                 }
                 // The inverse shift calls Shift, so it pushes its own undo entry through the same
                 // manager.
-                Shift(delta.GetMultiplied(-1));
+                Shift(new DeltaSize(curX - x.Bounds.X, curY - x.Bounds.Y, curWidth - x.Bounds.Width, curheight - x.Bounds.Height));
                 if (isWidthNaN)
                 {
                     x.Bounds.Width = double.NaN;

@@ -16,12 +16,12 @@ namespace ZenreVex.PopupHudEditor
 
         /// <summary>
         /// Returns the width of the first cell in this column that spans exactly one column.
-        /// Spanning cells do not give that column's own width.
+        /// When every cell starting in it spans more, the one with the smallest span gives its width.
         /// </summary>
         public double GetColumnActualWidth(int column)
         {
             double w = 0.0;
-            int minCspan = int.MinValue;
+            int minCspan = int.MaxValue;
             foreach (StatsTableCellViewModel cellViewModel in Cells.Where(cell => cell.Column == column))
             {
                 if (cellViewModel.ColumnSpan == 1)
@@ -55,7 +55,7 @@ namespace ZenreVex.PopupHudEditor
         public double GetRowActualHeight(int row)
         {
             double h = 0.0;
-            int minRspan = int.MinValue;
+            int minRspan = int.MaxValue;
             foreach (StatsTableCellViewModel cellViewModel in Cells.Where(cell => cell.Row == row))
             {
                 if (cellViewModel.RowSpan == 1)
