@@ -101,8 +101,8 @@ namespace ZenreVex.Replayer
         }
 
         /// <summary>
-        /// Keeps the content ratio fixed: a width change recomputes width from the new height,
-        /// anything else recomputes height from width. With ratio 1.5, header 40 and border 5, a
+        /// Keeps the content ratio fixed: a width change recomputes height from the new width,
+        /// anything else recomputes width from height. With ratio 1.5, header 40 and border 5, a
         /// height of 440 gives width 400*1.5+10=610.
         /// </summary>
         protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
@@ -113,7 +113,7 @@ namespace ZenreVex.Replayer
             {
                 return;
             }
-            if (sizeInfo.WidthChanged)
+            if (!sizeInfo.WidthChanged)
             {
                 base.Width = (sizeInfo.NewSize.Height - this._headerAndBorderHeight) * this.aspectRatio + 2.0 * this._horizontalBorderWidth;
             }
